@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+public class BossMove_OLD : MonoBehaviour
+{
+    public List<Transform> listtranform = new List<Transform>();
+
+    private List<Vector3> listvector = new List<Vector3>();
+
+    public Transform startPoint;
+
+    public float speed;
+
+    public float coutMove;
+
+    private float x1;
+
+    private float x2;
+
+    public bool miniboss;
+
+    public bool NewBossMove;
+
+    private float after_x;
+
+    private float after_y;
+
+    public int CountPoint;
+
+    public int BeforePoint;
+
+    public int CurrrentPoint;
+
+    private Transform mTransform;
+
+    private void Awake()
+    {
+        CountPoint = listtranform.Count;
+        for (var i = 0; i < CountPoint; i++)
+            listvector.Add(listtranform[i].position);
+        mTransform = base.transform;
+    }
+
+    private void Start()
+    {
+        if (speed == 0f) speed = 3f;
+        if (!NewBossMove)
+        {
+            x1 = startPoint.position.x + coutMove;
+            x2 = startPoint.position.x - coutMove;
+            mTransform.DOMove(startPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(Move);
+        }
+        else
+        {
+            mTransform.DOMove(startPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(NewMove);
+        }
+    }
+
+    /// <summary>
+    /// Needs at least two points, or the loop never ends; BeforePoint starts at 0, so the first
+    /// pick is never point 0.
+    /// </summary>
+    private void NewMove()
+    {
+        do
+        {
+            CurrrentPoint = Random.Range(0, CountPoint);
+        } while (CurrrentPoint == BeforePoint);
+
+        BeforePoint = CurrrentPoint;
+        mTransform.DOMove(listvector[CurrrentPoint], 2.0f).SetEase(Ease.OutCubic).OnComplete(NewMove);
+    }
+
+    /// <summary>
+    /// Minibosses trace a 1-unit square from their arrival point; others swing between startPoint ±
+    /// coutMove.
+    /// </summary>
+    private void Move()
+    {
+        if (miniboss)
+        {
+            after_x = mTransform.position.x;
+            after_y = mTransform.position.y;
+            move2_1();
+        }
+        else
+        {
+            mTransform.DOMoveX(x1, 3f).SetEase(Ease.Linear).OnComplete(Move2);
+        }
+    }
+
+    private void Move2()
+    {
+        // 6 s for 2×coutMove keeps the same speed as the 3 s first half-swing.
+        mTransform.DOMoveX(x2, 6).SetEase(Ease.Linear).OnComplete(Move3);
+    }
+
+    private void Move3()
+    {
+        mTransform.DOMoveX(x1, 6).SetEase(Ease.Linear).OnComplete(Move2);
+    }
+
+    private void move2_1()
+    {
+        mTransform.DOMoveX(after_x + 1f, 1.5f).SetEase(Ease.Linear).OnComplete(move2_2);
+    }
+
+    private void move2_2()
+    {
+        mTransform.DOMoveY(after_y + 1f, 1.5f).SetEase(Ease.Linear).OnComplete(move2_3);
+    }
+
+    private void move2_3()
+    {
+        mTransform.DOMoveX(after_x, 1.5f).SetEase(Ease.Linear).OnComplete(move2_4);
+    }
+
+    private void move2_4()
+    {
+        mTransform.DOMoveY(after_y, 1.5f).SetEase(Ease.Linear).OnComplete(Move);
+    }
+}

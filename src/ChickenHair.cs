@@ -1,0 +1,61 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class ChickenHair : MonoBehaviour {
+    public float timeChangeTrend;
+    public float angleTrend;
+    public float speedMove;
+    float time;
+    Transform mTransform;
+    int x,x1,x2;
+    void Awake() {
+        mTransform = transform;
+    }
+	// Use this for initialization
+	void Start () {
+        AutoMove();
+        EndRot();
+	}
+
+    void AutoMove()
+    {
+        time = Random.Range(2.0f, 2.5f);
+        x2 = Random.Range(0, 2);
+        if(mTransform.position.x + 2 > 3.6f)
+        {
+            x2 = 0;
+        }
+        if (mTransform.position.x - 2 < -3.6f)
+        {
+            x2 = 1;
+        }
+        if(x2 == x1 && x == x1)
+        {
+            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.Linear).OnComplete(EndMove);
+        }
+        if (x2 == x1 && x != x1)
+        {
+            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.InQuad).OnComplete(EndMove);
+        }
+        if(x2 != x1 && x != x1)
+        {
+            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.InOutQuad).OnComplete(EndMove);
+        }
+        if (x2 != x1 && x == x1)
+        {
+            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.OutQuad).OnComplete(EndMove);
+        }
+        mTransform.DOMoveY(mTransform.position.y + Random.Range(-2.0f, 0.1f), time).SetEase(Ease.Linear);
+    }
+    void EndMove()
+    {
+        x = x1;
+        x1 = x2;
+        AutoMove();
+    }
+
+    void EndRot()
+    {
+        mTransform.DORotate(new Vector3(0, 0, -90), time, RotateMode.Fast).SetEase(Ease.Linear).SetLoops(1000,LoopType.Yoyo);
+    }
+}

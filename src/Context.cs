@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Context : MonoBehaviour {
+
+    public static int musicSetting;
+    public static int soundSetting;
+     
+}

@@ -1,0 +1,46 @@
+/// <summary>
+/// Members take implicit values from 0 in order, so inserting or reordering shifts every later
+/// value and breaks any stored or serialized ids.
+/// </summary>
+public enum ExpertItem_EffectId
+{
+	AddDamagePerc,
+	AddEvasionPerc,
+	AddReviveChance,
+	EMPInSecs,
+	FreezeInSecs,
+	BurnInSecs,
+	AddCritDmgPerc,
+	AddCritChance,
+	Headshot,
+	AddShieldBreakChance,
+	SummonBestDrone,
+	FireLaserDPS,
+	FireChainLightning,
+	ActivateSuper,
+	AvoidTrapChance,
+	AddGoldEarnPerc,
+	AddMeteorAvoidPerc,
+	AddLevelBull,
+	SetLaserDmgPerc,
+	SetHomingDmgPerc,
+	SpinShield,
+	RapidEvolve,
+	KeepMinPower,
+	NoPowerLossChance,
+	AddThermalResist,
+	FullShield,
+	DropBonusShip,
+	AddPowerChance,
+	SwapShipToPower,
+	AddHeadshotChance,
+	AddRuptureChance,
+	PointDefence,
+	IceColumn,
+	SummonRandomDrone,
+	FireMissileBarrage,
+	FlameColumn,
+	AddDamagePercStack,
+	AddDamagePercMultWave,
+	EnableChronosphere
+}

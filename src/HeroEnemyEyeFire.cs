@@ -1,0 +1,79 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using PathologicalGames;
+using DG.Tweening;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Eye boss that fires from paired portals and later releases drones.
+/// </summary>
+public class HeroEnemyEyeFire : MonoBehaviour
+{
+    public int numDrone;
+
+    Coroutine corSpawnBullet;
+    Coroutine corSpawnDrone;
+    WaitForSeconds timeSpawnBullet;
+    WaitForSeconds timeSpawnDrone;
+
+    Transform mTrans;
+    Vector3[] posPortal;
+
+    private void Awake()
+    {
+        mTrans = gameObject.transform;
+
+        timeSpawnBullet = new WaitForSeconds(1.5f);
+        timeSpawnDrone = new WaitForSeconds(15f);
+    }
+
+    private void OnEnable()
+    {
+    }
+
+    private void OnDisable()
+    {
+        StopCoroutine(corSpawnDrone);
+    }
+
+    IEnumerator WaitSpawnBullet()
+    {
+        yield return timeSpawnBullet;
+
+        Transform p1 = BulletController.SpawnImpact("BulletPortal", mTrans.position,Quaternion.identity);
+        Transform p2 = BulletController.SpawnImpact("BulletPortal", mTrans.position, Quaternion.identity);
+        var saveIndex = 0;
+
+        // Picks two different portal slots out of four; the retry loop below ends because four
+        // slots always leave another free.
+        saveIndex = Random.Range(0, 4);
+        p1.position = posPortal[saveIndex];
+
+        var saveIndex2 = Random.Range(0, 4);
+
+        while (saveIndex2 == saveIndex)
+        {
+            saveIndex2 = Random.Range(0, 4);
+        }
+        p2.position = posPortal[saveIndex2];
+    }
+
+    /// <summary>
+    /// Waits 15 seconds, then releases numDrone drones 1.5 seconds apart, each parented to this
+    /// object's parent.
+    /// </summary>
+    IEnumerator WaitSpawnDrone()
+    {
+        yield return timeSpawnDrone;
+
+        for (int i = 0; i < numDrone; i++)
+        {
+            yield return timeSpawnBullet;
+            Transform drone1 = BulletController.SpawnImpact("HeroEnemyEyeFireMini", mTrans.position, Quaternion.identity);
+            drone1.parent = mTrans.parent;
+        }
+    }
+
+}

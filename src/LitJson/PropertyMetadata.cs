@@ -1,0 +1,17 @@
+using System;
+using System.Reflection;
+
+
+namespace LitJson
+{
+    /// <summary>
+    /// IsField tells whether Info refers to a field or a property, which decides how the value is
+    /// read or set.
+    /// </summary>
+    internal struct PropertyMetadata
+    {
+        public MemberInfo Info;
+        public bool       IsField;
+        public Type       Type;
+    }
+}

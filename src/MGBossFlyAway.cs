@@ -1,0 +1,15 @@
+using UnityEngine;
+using DG.Tweening;
+using DG.Tweening.Core;
+using DG.Tweening.Plugins.Options;
+public class MGBossFlyAway : MonoBehaviour 
+{
+	public GameObject body;
+	[Tooltip("The outter-most parent of this boss. (the one with BossCampaign script, not the one with MGBossController_OLD script)")]
+	public GameObject boss;
+	public void OnFinish()
+	{
+		Destroy(body);
+		Destroy(boss);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour usable as a host for coroutines.
+/// </summary>
+public class MGCoroutineDummy : MonoBehaviour
+{
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class MGEMP : MonoBehaviour {
+    public float duration = 5f;
+    public bool activateOnEanble = true;
+    public float damage;
+
+    /// <summary>
+    /// Activate runs on every enable unless the flag is cleared.
+    /// </summary>
+    void OnEnable() {
+        if (activateOnEanble) {
+            Activate();
+        }
+    }
+
+    public void Activate() {
+        foreach (object obj in GameManager.aliveEnemies) {
+        }
+    }
+}
