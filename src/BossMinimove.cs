@@ -37,3 +37,36 @@ public class MGBossCoronaP1 : MonoBehaviour {
 		}
 	}
 }
+
+/// <summary>
+/// The boss body's small idle movement: it drifts round its rest position and sways a little,
+/// unless keepStraight holds its rotation.
+/// </summary>
+public class BossMinimove : MonoBehaviour
+{
+	public float range = 0.15f;
+	public float speed = 1f;
+	public float swayAngle = 3f;
+	public bool keepStraight = false;
+	private Vector3 startPos;
+	private float time;
+
+	void Awake()
+	{
+		startPos = transform.localPosition;
+	}
+
+	void Update()
+	{
+		time += Time.deltaTime * speed;
+		transform.localPosition = startPos + new Vector3(Mathf.Sin(time) * range, Mathf.Sin(time * 2f) * range * 0.5f, 0);
+		if (keepStraight)
+		{
+			transform.localEulerAngles = Vector3.zero;
+		}
+		else
+		{
+			transform.localEulerAngles = new Vector3(0, 0, Mathf.Sin(time) * swayAngle);
+		}
+	}
+}

@@ -92,6 +92,16 @@ public class BulletController : MonoBehaviour
         damage = damage + (damage / 20f) * cardLevel;
     }
 
+    public static Transform SpawnImpact(string pool, Vector3 pos, Quaternion rot, ImpactType iType = ImpactType.BulletImpact, bool limit = false)
+    {
+        // A limited impact is skipped while its type already has impactCountMax effects showing.
+        if (limit && MGEffectManager.impactCountMax.ContainsKey(iType) && MGEffectManager.isMaxImpactCount(iType))
+        {
+            return null;
+        }
+        return PoolUtils.Spawn(pool, pos, rot);
+    }
+
     /// <summary>
     /// img 41 marks the bullet as invisible. The collider enabled here is not cleared until Destroy
     /// or Destroy2.

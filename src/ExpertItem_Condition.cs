@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using TMPro;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
-using UnityEngine.Rendering.VirtualTexturing;
 
 /// <summary>
 /// ExpertItem Condition 구조체

@@ -38,8 +38,9 @@ public class GameManager : MonoBehaviour
         DontLoadMulti,
         Die,
         Lose4PvP,
-        Win4Pvp
-
+        Win4Pvp,
+        Ready,
+        Lose
     }
 
     public static bool canDeleteAll = false;
@@ -923,9 +924,19 @@ public class GameManager : MonoBehaviour
 
     }
 
-    internal static int screenHalfWidth;
-    internal static int screenHalfHeight;
-    internal static IEnumerable<object> aliveEnemies;
+    internal static float screenHalfWidth { get { return Camera.main.orthographicSize * Screen.width / Screen.height; } }
+    internal static float screenHalfHeight { get { return Camera.main.orthographicSize; } }
+    internal static IEnumerable<object> aliveEnemies { get { return FindObjectsOfType<Enemy>(); } }
+    internal Dictionary<ExpertItemId, float> expertItemUsage = new Dictionary<ExpertItemId, float>();
+
+    public void RecordExpertItemUsage(ExpertItemId id, float duration)
+    {
+        // Adds up, per item, the seconds it stayed in its HUD slot this session.
+        float total;
+        expertItemUsage.TryGetValue(id, out total);
+        expertItemUsage[id] = total + duration;
+    }
+
     internal object droppingBonuses;
 
     IEnumerator DestroyAllEnemy()

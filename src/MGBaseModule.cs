@@ -189,6 +189,11 @@ public class MGBaseModule : Enemy
 		return base.OnHpChanged(delta);
 	}
 
+	protected override void Die()
+	{
+		DisableModule();
+	}
+
 	protected void BossDes()
 	{
 		if(parentModule != null)

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
+using PathologicalGames;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Rendering;
@@ -64,6 +66,8 @@ public class MGBossController_OLD : MGBaseModule
     public Transform explosionCenter;
     public ParticleSystem effectDeadExplosion;
     public GameObject prefabDeadExplosion;
+    [HideInInspector]
+    public BossMove_OLD bossMove;
     [HideInInspector]
     public MGBossMove_OLD MGBossMove_OLD;
     [HideInInspector]
@@ -918,6 +922,7 @@ public class MGBossController_OLD : MGBaseModule
                 continue;
             }
             objsToPool[i].inspectorInstanceConstructor();
+            PoolUtils.Pool.CreatePrefabPool(objsToPool[i]);
         }
     }
 
@@ -1330,7 +1335,7 @@ public class MGBossController_OLD : MGBaseModule
         }
     }
 
-    public void KillCurrentPhase(bool to1HP)
+    public void KillCurrentPhase(bool to1HP = false)
     {
         foreach (MGBaseModule module in phaseObjects[currentPhase])
         {

@@ -127,7 +127,7 @@ public class MGBossVariant : MonoBehaviour
     private void Awake()
     {
         GameManager gm = GameManager.Instance;
-        GameManager.GameMode gameMode = gm.GetGameMode();
+        GamePlayMode gameMode = gm.GetGameMode();
         ApplyDifficult();
     }
 

@@ -37,8 +37,7 @@ public class MGDebug
 			}
 			else
 			{
-				// A member not listed in this switch gets no colour, so the ToColor lookup below
-				// throws for it.
+				// A member not listed in this switch gets white.
 				switch (devId)
 				{
 					case DevId.NONE:
@@ -60,6 +59,7 @@ public class MGDebug
 						logHexColors[devId] = "00ABFF";
 						break;
 					default:
+						logHexColors[devId] = "FFFFFF";
 						break;
 				}
 			}

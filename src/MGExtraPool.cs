@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PathologicalGames;
 using UnityEngine;
 
 /// <summary>
@@ -40,6 +41,7 @@ public class MGExtraPool : MonoBehaviour {
                 continue;
             }
             objsToPool[i].inspectorInstanceConstructor();
+            PoolUtils.Pool.CreatePrefabPool(objsToPool[i]);
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lean.Pool;
 using DG.Tweening;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PathologicalGames;
 using UnityEngine;
 
 public class MGPoolModifier : MonoBehaviour
@@ -24,6 +25,7 @@ public class MGPoolModifier : MonoBehaviour
                 continue;
             }
             objsToPool[i].inspectorInstanceConstructor();
+            PoolUtils.Pool.CreatePrefabPool(objsToPool[i]);
         }
     }
 }

@@ -1,10 +1,8 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using TMPro;
 
 /// <summary>
 /// Hidden panel opened by tapping sensors in a set order. Each tap appends its index to a rolling

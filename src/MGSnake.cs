@@ -78,7 +78,7 @@ public class MGSnake : MonoBehaviour
 		{
 			if (s.onStopUsingSkill_1 != null)
 			{
-				s.onStopUsingSkill_1();
+				s.onStopUsingSkill_1.Invoke();
 			}
 			s.anim.Play("P0_S1_Out", -1 ,0);
 			s.enemy.gameObject.SetActive(false);

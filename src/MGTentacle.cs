@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using MoreMountains.Feedbacks;
 
 public class MGTentacle : MonoBehaviour
 {

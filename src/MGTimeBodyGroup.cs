@@ -4,7 +4,6 @@ using MoreMountains.Tools;
 
 using DG.Tweening;
 
-using Spine.Unity;
 
 /// <summary>
 /// Drives a set of MGTimeBody objects together, with an optional slow-motion tween.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using MoreMountains.Feedbacks;
 using System.Linq;
 using System.Timers;
 

@@ -63,6 +63,7 @@ public class Player : MonoBehaviour
         mInstance = this;
         playerCtrl = PlayerController.Instance;
         audioSource = gameObject.GetComponent<AudioSource>();
+        col3D = GetComponent<Collider2D>();
         startPos = mTransform.position;
         // The tutorial starts with one power-up and one super power. PassFirstToutorial resets all
         // four values.
@@ -81,7 +82,36 @@ public class Player : MonoBehaviour
     public static float[] relativeDpsSingle = new float[] { 0f, 0.1f, 0.3f, 0.4f, 0.6f, 0.7f, 0.8f, 1f, 1.2f, 1.4f };
     public static float[] relativeDpsMulti = new float[] { 0f, 0.2f, 0.2f, 0.3f, 0.5f, 0.6f, 0.7f, 0.8f, 1.1f, 1.3f };
     internal float temperature;
-    internal static object gooPerHit;
+    internal static float gooPerHit = 1f;
+    internal float goo;
+    float tempInFrame;
+    float gooInFrame;
+
+    public void AddTempInFrame(float temp)
+    {
+        // Of all the heat or cold a frame brings, only the strongest change counts; LateUpdate
+        // applies it.
+        if (Mathf.Abs(temp) > Mathf.Abs(tempInFrame))
+        {
+            tempInFrame = temp;
+        }
+    }
+
+    public void AddGooInFrame(float amount)
+    {
+        if (amount > gooInFrame)
+        {
+            gooInFrame = amount;
+        }
+    }
+
+    void LateUpdate()
+    {
+        temperature += tempInFrame;
+        goo += gooInFrame;
+        tempInFrame = 0f;
+        gooInFrame = 0f;
+    }
 
     // Start is called before the first frame update
     void Start()

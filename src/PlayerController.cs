@@ -2692,8 +2692,15 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	private Vector3 castLaser5Rays_dir;
 	private float castLaser5Rays_rad;
 
-	internal object shieldType;
+	internal ShieldType shieldType;
 	internal object fxLaserBoosted;
+	internal float[] debuffEndTime = new float[Enum.GetValues(typeof(PlayerDebuff)).Length];
+
+	public void ApplyDebuff(PlayerDebuff debuff, float duration)
+	{
+		// A debuff lasts until Time.time passes its end; a new hit only ever extends it.
+		debuffEndTime[(int)debuff] = Mathf.Max(debuffEndTime[(int)debuff], Time.time + duration);
+	}
 
     public void StartGame()
 	{

@@ -1,4 +1,3 @@
-using SolsalixLibrary.Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -212,7 +211,7 @@ public class SoundManager : Singleton<SoundManager>
         fxSource.Stop();
     }
 
-    public void PlaySoundUI(string clipName, bool isLoop)
+    public void PlaySoundUI(string clipName, bool isLoop = false)
     {
         for (int i = 0; i < listSoundUI.Count; i++)
         {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Boosters the HUD can reset between rounds.
+/// </summary>
+public enum BoosterType
+{
+    None
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How one element fares against another.
+/// </summary>
+public enum ElementCounter
+{
+    None,
+    Stronger,
+    Weaker
+}

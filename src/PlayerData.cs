@@ -1,0 +1,14 @@
+/// <summary>
+/// The player's saved record: campaign score and level, the furthest level reached, coins and the
+/// sound and music switches.
+/// </summary>
+[System.Serializable]
+public class PlayerData
+{
+    public int score;
+    public int level = 1;
+    public int backupLevel = 1;
+    public int coin;
+    public bool sound = true;
+    public bool music = true;
+}

@@ -1,0 +1,76 @@
+// Replacement of UniBulletHell's shot controller (project "_OLD" fork): fires its ShotInfo list in order, waiting each _AfterDelay, looping while _Loop.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UbhShotCtrl_OLD : MonoBehaviour
+{
+    [System.Serializable]
+    public class ShotInfo
+    {
+        public UbhBaseShot_OLD _ShotObj;
+        public float _AfterDelay;
+    }
+
+    public bool _Loop = true;
+    public List<ShotInfo> _ShotList = new List<ShotInfo>();
+
+    bool _Shooting;
+
+    public void StartShotRoutine()
+    {
+        if (_Shooting || _ShotList == null || _ShotList.Count == 0)
+        {
+            return;
+        }
+        StartCoroutine(ShotCoroutine());
+    }
+
+    public void StopShotRoutine()
+    {
+        StopAllCoroutines();
+        _Shooting = false;
+    }
+
+    IEnumerator ShotCoroutine()
+    {
+        _Shooting = true;
+        while (true)
+        {
+            float roundDelay = 0f;
+            for (int i = 0; i < _ShotList.Count; i++)
+            {
+                ShotInfo info = _ShotList[i];
+                if (info == null)
+                {
+                    continue;
+                }
+                if (info._ShotObj != null)
+                {
+                    info._ShotObj.Shot();
+                }
+                float waited = 0f;
+                while (waited < info._AfterDelay)
+                {
+                    yield return null;
+                    waited += UbhTimer.Instance.DeltaTime;
+                }
+                roundDelay += info._AfterDelay;
+            }
+            if (!_Loop)
+            {
+                break;
+            }
+            if (roundDelay <= 0f)
+            {
+                yield return null;
+            }
+        }
+        _Shooting = false;
+    }
+
+    void OnDisable()
+    {
+        _Shooting = false;
+    }
+}
