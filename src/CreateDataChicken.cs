@@ -35,7 +35,7 @@ public class CreateDataChicken : MonoBehaviour {
             dt["typeEnemy"] = enemy.typeEnemy;
 
             dt["isShield"] = enemy.isShield;
-            dt["delayTimeShield"] = enemy.delayTimeShield;
+            dt["timeDelayShield"] = enemy.delayTimeShield;
             jd.Add(dt);
         }
         WriteJson(gameObject.name, jd);

@@ -51,7 +51,7 @@ public class CreateDataRock : MonoBehaviour {
     public void WriteJson(string to_fileName_dot_json, JsonData content)
     {
         //只一次性写入fileName中，会清除以前的数据
-        string str = Application.dataPath + "/DataRockWave/"+ to_fileName_dot_json;
+        string str = Application.dataPath + "/Resources/DataRockWave/"+ to_fileName_dot_json + ".txt";
         if (File.Exists(str))
         {
             File.Delete(str);

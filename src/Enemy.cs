@@ -73,7 +73,7 @@ public class Enemy : MonoBehaviour
 
     protected void Start()
     {
-        // A max hp left at 0 in the inspector takes the starting hp.
+        // Max hp is at least the starting hp, e.g. when left at 0 in the inspector.
         if (maxHp < hp)
         {
             maxHp = hp;

@@ -182,7 +182,7 @@ public class MGBaseModule : Enemy
 			FlashOnHit();
 			if(parentBossController != null)
 			{
-				parentBossController.health += delta;	
+				if(parentModule != parentBossController) parentBossController.health += delta;
 				parentBossController.OnModuleGetHit(this);
 			}
 		}
@@ -191,7 +191,8 @@ public class MGBaseModule : Enemy
 
 	protected override void Die()
 	{
-		DisableModule();
+		// A module without a parent (the boss itself) has no one to tell of its death.
+		DisableModule(parentModule != null);
 	}
 
 	protected void BossDes()

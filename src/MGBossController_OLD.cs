@@ -1537,6 +1537,8 @@ public class MGBossController_OLD : MGBaseModule
     public void ApplyStun(float duration)
     {
         base.ApplyStun(duration);
+        CancelInvoke("RemoveStun");
+        Invoke("RemoveStun", duration);
 
         // An empty speed cache means not stunned, so repeated stuns only extend the base effect.
         if (preStun_animSpeed.Count == 0)

@@ -7,8 +7,8 @@ using System.IO;
 
 public class MGCryptography : MonoBehaviour
 {
-    static string cKey = "BASE64_AES_KEY_PLACEHOLDER";
-    static string cIV = "BASE64_AES_IV_PLACEHOLDER";
+    static string cKey = "UExBQ0VIT0xERVJfS0VZXw==";
+    static string cIV = "UExBQ0VIT0xERVJfSVZfXw==";
 
     static byte[] bKey;
     static byte[] bIV;

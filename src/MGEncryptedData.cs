@@ -106,6 +106,8 @@ public class MGEncryptedData {
     }
     public static int GetInt( string key, int defaultValue = 0, bool encrypted = true )
     {
+        /* INT ARE NOT SAVED ENCRYPTED NOW */
+        return PlayerPrefs.GetInt( key, defaultValue );
         if( !isIniting && encrypted )
         {
             if( encData == null || encData.ints == null )
@@ -244,6 +246,7 @@ public class MGEncryptedData {
                     try
                     {
                         Debug.Log("Init _encData 4");
+                        _encData = System.Text.Json.JsonSerializer.Deserialize<MGEncryptedData>(dataAsJson, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
                         isTampered = _encData.tampered;
                     }
                     catch (Exception) { }
@@ -287,7 +290,7 @@ public class MGEncryptedData {
 
     public static string GetCurLastVersionKey(string accountId=null)
     {
-        return null;
+        return "lastVersion" + accountId;
     }
     public static int GetCurLastVersion()
     {
@@ -312,6 +315,8 @@ public class MGEncryptedData {
 
     public static void Save( bool checkLimit=false )
     {
+        if( _encData != null )
+            PlayerPrefs.SetString( CRYPTO_DATA_KEY, MGCryptography.Encrypt( GetSecurityVersion().ToString("D6") + System.Text.Json.JsonSerializer.Serialize(_encData, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }) ) );
         PlayerPrefs.Save();
     }
 

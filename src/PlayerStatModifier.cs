@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A player stat built from named modifiers (an expert item adds one under its id). total is their
+/// A player stat built from named modifiers, kept under their ids. total is their
 /// sum, used as a chance from 0 to 1 by Check, which then waits cooldown seconds before it can
 /// succeed again.
 /// </summary>
@@ -28,11 +28,6 @@ public class PlayerStatModifier
     public float curCooldown
     {
         get { return Mathf.Max(0f, readyTime - Time.time); }
-    }
-
-    public void AddMod(string id, float value)
-    {
-        mods[id] = value;
     }
 
     public void RemoveMod(string id)

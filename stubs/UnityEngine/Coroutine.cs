@@ -35,15 +35,17 @@ namespace UnityEngine
 
         internal void Stop()
         {
-            if (done)
-            {
-                return;
-            }
             done = true;
             stack.Clear();
+            waiters.Clear();
+        }
+
+        void Finish()
+        {
+            done = true;
             foreach (Coroutine w in waiters.ToArray())
             {
-                if (!w.done && w.waitingOn == this)
+                if (!w.done && w.waitingOn == this && !w.owner.destroyed && w.owner.m_gameObject.IsLive)
                 {
                     w.Advance();
                 }
@@ -111,7 +113,7 @@ namespace UnityEngine
                     stack.Pop();
                     if (stack.Count == 0)
                     {
-                        Stop();
+                        Finish();
                         return;
                     }
                     continue;

@@ -320,6 +320,12 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
+                        if (f.IsNotSerialized)
+                        {
+                            // not serialized: the copy starts empty (an event's runtime listeners)
+                            f.SetValue(copy, IsList(f.FieldType) ? Activator.CreateInstance(f.FieldType) : null);
+                            continue;
+                        }
                         f.SetValue(copy, CopyValue(f.GetValue(value), map, seen));
                     }
                 }

@@ -12,6 +12,7 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        [NonSerialized]
         readonly List<Delegate> listeners = new List<Delegate>();
 
         protected void Add(Delegate call) { listeners.Add(call); }

@@ -1,0 +1,253 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+public class BossJobsTests
+{
+    // What a scene file gives every serialized field the inspector left alone: empty arrays, lists and events, not null.
+    internal static T Add<T>(GameObject go) where T : Component
+    {
+        T c = go.AddComponent<T>();
+        for (Type t = typeof(T); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) != null)
+                {
+                    continue;
+                }
+                if (f.FieldType.IsArray)
+                {
+                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                }
+                else if ((f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) || typeof(UnityEventBase).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+            }
+        }
+        return c;
+    }
+
+    internal static GameObject Child(string name, Transform parent, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.SetActive(active);
+        return go;
+    }
+
+    // The boss campaign scene's GameManager, without its level loading.
+    internal static GameManager BossScene()
+    {
+        var gmObject = new GameObject("GameManager");
+        gmObject.SetActive(false);
+        GameManager gm = gmObject.AddComponent<GameManager>();
+        gm.bossCampaign = true;
+        GameManager.Instance = gm;
+        GameManager.state = GameManager.State.Playing;
+        return gm;
+    }
+
+    class Boss
+    {
+        public GameObject root;
+        public MGBossController_OLD ctrl;
+        public MGBaseModule[] parts;
+        public Animator anim;
+    }
+
+    // The smallest boss prefab: root (BossCampain) > body (controller, animator, movement, hp bar) > parts; phases[i] lists the hp shares of phase i.
+    static Boss BuildBoss(float hp, params float[][] phases)
+    {
+        var boss = new Boss();
+        boss.root = new GameObject("LevelBoss1-1");
+        boss.root.SetActive(false);
+        Add<BossCampain>(boss.root);
+        GameObject body = Child("Boss", boss.root.transform);
+        boss.anim = body.AddComponent<Animator>();
+        boss.ctrl = Add<MGBossController_OLD>(body);
+        boss.ctrl.anim = boss.anim;
+        boss.ctrl.hp = hp;
+        MGBossMove_OLD move = Add<MGBossMove_OLD>(body);
+        move.startPoint = Child("StartPoint", boss.root.transform).transform;
+        boss.ctrl.hpBoss = Add<Image>(Child("Fill", Child("HpBar", body.transform).transform));
+        var all = new List<MGBaseModule>();
+        var byPhase = new MGBaseModule[3][];
+        for (int p = 0; p < 3; p++)
+        {
+            var list = new List<MGBaseModule>();
+            for (int i = 0; p < phases.Length && i < phases[p].Length; i++)
+            {
+                MGBaseModule part = Add<MGBaseModule>(Child("P" + p + "Part" + i, body.transform, p == 0));
+                part.parentHealthShare = phases[p][i];
+                part.parentModule = boss.ctrl;
+                list.Add(part);
+            }
+            byPhase[p] = list.ToArray();
+            all.AddRange(list);
+        }
+        boss.ctrl.phase0Objs = byPhase[0];
+        boss.ctrl.phase1Objs = byPhase[1];
+        boss.ctrl.phase2Objs = byPhase[2];
+        boss.ctrl.childModules = all.ToArray();
+        boss.ctrl.phaseShots = Enumerable.Repeat(1, phases.Length).ToArray();
+        boss.parts = all.ToArray();
+        return boss;
+    }
+
+    [Fact]
+    public void BossSharesHealthLosesPartsChangesPhaseAndDiesIntoWaitWin()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.25f, 0.25f }, new[] { 0.5f });
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        // hp x 1.8, split by share
+        Assert.Equal(1800f, boss.ctrl.maxHp);
+        Assert.Equal(new[] { 450f, 450f, 900f }, boss.parts.Select(p => p.maxHp).ToArray());
+
+        boss.parts[0].TakeDame(450);
+        EngineHost.Step();
+        Assert.True(boss.parts[0].isDead);
+        Assert.Equal(1350f, boss.ctrl.hp);
+        Assert.Equal(0, boss.ctrl.currentPhase);
+        Assert.False(boss.parts[2].gameObject.activeSelf);
+
+        boss.parts[1].TakeDame(1000);
+        EngineHost.Step();
+        Assert.Equal(1, boss.ctrl.currentPhase);
+        Assert.Equal(1, boss.anim.GetInteger("phase"));
+        Assert.True(boss.parts[2].gameObject.activeSelf);
+        Assert.False(boss.parts[0].hitBox != null && boss.parts[0].hitBox.enabled);
+
+        boss.parts[2].TakeDame(900);
+        EngineHost.Step(2);
+        Assert.True(boss.root == null);
+        Assert.Equal(GameManager.State.WaitWin, GameManager.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static int LiveBullets()
+    {
+        return UbhObjectPool.Instance.GetComponentsInChildren<UbhBullet>().Length;
+    }
+
+    static string Clip(Animator anim)
+    {
+        return anim.GetCurrentAnimatorClipInfo(0)[0].clip.name;
+    }
+
+    [Fact]
+    public void AnimEventsPlayEachPhaseShotOnceFireItAndDropShotsOfDeadParts()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.3f, 0.3f }, new[] { 0.4f });
+        boss.ctrl.phaseShots = new[] { 3, 1 };
+        boss.parts[0].disableShotsOnDes = new[] { 2 };
+        var bullet = EngineHost.CreatePrefab("EBullet");
+        UbhCircleShot_OLD spread = Add<UbhCircleShot_OLD>(Child("Spread", boss.ctrl.transform));
+        spread._BulletPrefab = bullet;
+        spread._BulletNum = 4;
+        MGAnimEvent animEvent = Add<MGAnimEvent>(boss.ctrl.gameObject);
+        animEvent.baseShots = new UbhBaseShot_OLD[] { spread };
+        GameObject guns = Child("Guns", boss.ctrl.transform);
+        MGAnimFire fire = Add<MGAnimFire>(Child("Gun", guns.transform));
+        fire.shot = spread;
+        MGAnimGroup group = Add<MGAnimGroup>(guns);
+        group.anims.Add(new MGAnimInfo { anim = fire, afterDelay = 0.5f });
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        // every shot of the phase but the main one (0) is used once before any repeats
+        boss.ctrl.SwitchShotType();
+        string first = Clip(boss.anim);
+        animEvent.OnShotTypeEnd("");
+        Assert.Equal(new[] { "P0_S1", "P0_S2" }, new[] { first, Clip(boss.anim) }.OrderBy(x => x).ToArray());
+
+        animEvent.OnFire("Spread");
+        Assert.Equal(4, LiveBullets());
+        animEvent.OnAnimGroupPlay("Guns");
+        EngineHost.Step();
+        Assert.Equal(8, LiveBullets());
+
+        // the part that carries shot 2 dies: only shot 1 is left in phase 0
+        boss.parts[0].TakeDame(10000);
+        for (int i = 0; i < 3; i++)
+        {
+            animEvent.OnShotTypeEnd("");
+            Assert.Equal("P0_S1", Clip(boss.anim));
+        }
+
+        GameManager.state = GameManager.State.GameOver;
+        animEvent.OnFire("Spread");
+        Assert.Equal(8, LiveBullets());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void PhaseTimerRunsOutIntoARagingPhase()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.5f }, new[] { 0.5f });
+        boss.ctrl.phaseDuration = new[] { 2f, 0f };
+        boss.ctrl.phaseAngry = new[] { false, true };
+        boss.ctrl.angryIncrAnim = 0.1f;
+        boss.ctrl.txtPhaseTimer = Add<Text>(Child("Timer", boss.root.transform));
+        boss.root.SetActive(true);
+        EngineHost.StepSeconds(0.5f);
+
+        Assert.Equal("00:01", boss.ctrl.txtPhaseTimer.text);
+        Assert.Equal(0, boss.ctrl.currentPhase);
+        Assert.Equal(1f, boss.anim.speed);
+
+        EngineHost.StepSeconds(1.7f);
+        Assert.Equal(1, boss.ctrl.currentPhase);
+        Assert.True(boss.parts[1].gameObject.activeSelf);
+        EngineHost.StepSeconds(1.1f);
+        float speed = boss.anim.speed;
+        EngineHost.StepSeconds(2f);
+        Assert.True(speed > 1.05f);
+        Assert.True(boss.anim.speed > speed + 0.15f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void RingBlowStunsTheBossForItsDuration()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 1f });
+        var sparks = boss.ctrl.gameObject.AddComponent<ParticleSystem>();
+        boss.ctrl.psStunned = new[] { sparks };
+        GameObject stars = Child("Stars", boss.ctrl.transform, false);
+        boss.ctrl.activateOnStunned = new[] { stars };
+        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", boss.root.transform));
+        ring.owner = boss.ctrl;
+        ring.stunDuration = 2f;
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        ring.Blow();
+        EngineHost.StepSeconds(1f);
+        Assert.Equal(0f, boss.anim.speed);
+        Assert.True(sparks.isPlaying);
+        Assert.True(stars.activeSelf);
+
+        EngineHost.StepSeconds(1.2f);
+        Assert.Equal(1f, boss.anim.speed);
+        Assert.False(sparks.isPlaying);
+        Assert.False(stars.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}

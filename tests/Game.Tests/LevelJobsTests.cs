@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 1-8 and 11: the "Level" scene the example builds (LevelScene), played through the game's classes.
+public class LevelJobsTests
+{
+    int frame;
+
+    void Start(int level)
+    {
+        EngineHost.Reset();
+        UnityEngine.Random.InitState(7);
+        LevelScene.Register();
+        LevelScene.Load(level);
+        frame = 0;
+    }
+
+    // Steps frames with the example's sweeping finger (or none) until the condition holds; false at the cap.
+    bool PlayUntil(Func<bool> done, float seconds, bool sweep = true)
+    {
+        for (int end = frame + (int)(seconds * 60); frame < end; frame++)
+        {
+            if (sweep)
+            {
+                LevelScene.Sweep(frame);
+            }
+            EngineHost.Step();
+            if (done())
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    static LevelManager Levels { get { return UnityEngine.Object.FindObjectOfType<LevelManager>(); } }
+
+    [Fact]
+    public void SessionStartsTheCampaignLevel()
+    {
+        Start(1);
+        EngineHost.Step(2);
+
+        Assert.Equal(GameManager.State.Playing, GameManager.state);
+        Assert.Equal(1, Levels.level);
+        Assert.Equal(1, Levels.GetWave());
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<Camera>().GetComponent<CameraFollow>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void LevelManagerGoesFromWaveToWaveToWaitWin()
+    {
+        Start(1);
+        var waves = new List<int>();
+
+        Assert.True(PlayUntil(() =>
+        {
+            if (waves.LastOrDefault() != Levels.GetWave()) waves.Add(Levels.GetWave());
+            return GameManager.state == GameManager.State.WaitWin;
+        }, 90));
+
+        Assert.Equal(new[] { 1, 2, 3 }, waves);
+    }
+
+    [Fact]
+    public void EnemyWaveFromDataSpawnsAndFliesItsPaths()
+    {
+        Start(1);
+        Assert.True(PlayUntil(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Length == 4, 6, false));
+        Assert.Equal(4, SpawnEnemy.count);
+
+        EngineHost.StepSeconds(4f);
+
+        Enemy[] enemies = UnityEngine.Object.FindObjectsOfType<Enemy>();
+        Assert.Contains(enemies, e => Vector3.Distance(e.transform.position, new Vector3(-2.4f, 3.5f, 0)) < 0.01f);
+        Assert.Contains(enemies, e => Vector3.Distance(e.transform.position, new Vector3(2.4f, 3.5f, 0)) < 0.01f);
+    }
+
+    [Fact]
+    public void RockWaveFromDataFalls()
+    {
+        Start(1);
+        Assert.True(PlayUntil(() => Levels.GetWave() == 2 && UnityEngine.Object.FindObjectOfType<Stone>() != null, 30));
+        Stone rock = UnityEngine.Object.FindObjectOfType<Stone>();
+        float y = rock.transform.position.y;
+
+        EngineHost.StepSeconds(0.5f);
+
+        Assert.Equal(y - 0.75f, rock.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void ShipFollowsTheDrag()
+    {
+        Start(1);
+        EngineHost.Step(10);
+        Transform ship = PlayerController.Instance.transform;
+
+        EngineHost.SetTouches(new Touch { position = new Vector2(540, 400), phase = TouchPhase.Began });
+        EngineHost.Step();
+        EngineHost.SetTouches(new Touch { position = new Vector2(690, 550), phase = TouchPhase.Moved });
+        EngineHost.Step();
+
+        Assert.Equal(1f, ship.position.x, 3);
+        Assert.Equal(-3.5f, ship.position.y, 3);
+    }
+
+    [Fact]
+    public void BulletsKillAnEnemyAndARock()
+    {
+        Start(1);
+        var seen = new HashSet<Component>();
+        var killed = new List<Component>();
+
+        Assert.True(PlayUntil(() =>
+        {
+            seen.UnionWith(UnityEngine.Object.FindObjectsOfType<Enemy>());
+            seen.UnionWith(UnityEngine.Object.FindObjectsOfType<Stone>());
+            killed.AddRange(seen.Where(c => !c.gameObject.activeSelf && (c is Enemy ? ((Enemy)c).hp : ((Stone)c).hp) <= 0));
+            seen.ExceptWith(killed);
+            return killed.OfType<Enemy>().Any() && killed.OfType<Stone>().Any();
+        }, 30));
+        Assert.True(Singleton<Score>.Instance.score >= 100);
+    }
+
+    [Fact]
+    public void PickupRaisesThePower()
+    {
+        Start(1);
+        EngineHost.Step(10);
+        PlayerController ship = PlayerController.Instance;
+        int level = ship.levelBull;
+
+        PoolUtils.Spawn<BonusController>("Bonus", ship.transform.position + Vector3.up * 2, Quaternion.identity).SetType(BonusController.BULLET_ITEM_INDEX);
+        EngineHost.StepSeconds(1.5f);
+
+        Assert.Equal(level + 1, ship.levelBull);
+        Assert.Equal((level + 2).ToString(), PowerController.Instance.txtPower.text);
+    }
+
+    [Fact]
+    public void ShipHitByAnEnemyBulletShowsTheDefeatPopup()
+    {
+        Start(2);
+
+        Assert.True(PlayUntil(() => GameManager.state == GameManager.State.GameOver, 60));
+        EngineHost.Step();
+
+        Assert.False(Player.Instance.gameObject.activeSelf);
+        Assert.True(GameManager.Instance.DefeatPopup.activeSelf);
+        Assert.False(GameManager.Instance.VictoryPopup.activeSelf);
+    }
+
+    [Fact]
+    public void ClearingTheLastWaveShowsTheVictoryPopup()
+    {
+        Start(1);
+
+        Assert.True(PlayUntil(() => GameManager.state == GameManager.State.Win, 90));
+        EngineHost.Step();
+
+        Assert.True(GameManager.Instance.VictoryPopup.activeSelf);
+        Assert.False(GameManager.Instance.DefeatPopup.activeSelf);
+        Assert.Equal(2, GameManager.levelScene);
+        Assert.Equal(GameManager.Instance.score.ToString(), GameManager.Instance.VictoryPopup.GetComponent<UIVictoryManager>().txtGold.text);
+    }
+}

@@ -1,0 +1,135 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PlayerExtrasJobsTests
+{
+    static float Temperature()
+    {
+        return (float)typeof(Player).GetField("temperature", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Player.Instance);
+    }
+
+    static GameObject Child(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    [Fact]
+    public void HudShowsTemperatureAndGooOncePerFrameAndTintsTheScreen()
+    {
+        EngineHost.Reset();
+        GameObject canvas = new GameObject("CanvasHUD");
+        canvas.SetActive(false);
+        MGCanvasHUD hud = canvas.AddComponent<MGCanvasHUD>();
+        hud.tStage = Child("Stage", canvas.transform).transform;
+        hud.tStage.position = new Vector3(3f, 2f, 0f);
+        hud.expertItemContainer = Child("ExpertItems", canvas.transform).transform;
+        hud.expertItemPrefab = EngineHost.CreatePrefab("ExpertItemSlot");
+        hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
+        hud.cgTimeFuelBG = Child("TimeFuelBG", canvas.transform).AddComponent<CanvasGroup>();
+        hud.animDialog = Child("Dialog", canvas.transform).AddComponent<Animator>();
+        hud.cgGoo = Child("Goo", canvas.transform).AddComponent<CanvasGroup>();
+        hud.cgGoo.alpha = 0f;
+        hud.imgGoo = Child("GooFill", hud.cgGoo.transform).AddComponent<Image>();
+        hud.gooShakeHint = Child("GooHint", hud.cgGoo.transform);
+        hud.gooShakeHint.SetActive(false);
+        hud.txtTemperature = Child("Temperature", canvas.transform).AddComponent<Text>();
+        hud.imgTemperatureFill = Child("TempFill", canvas.transform).AddComponent<Image>();
+        hud.imgTemperatureFillEnd = Child("TempFillEnd", canvas.transform).AddComponent<Image>();
+        hud.imgScreenColor = Child("ScreenColor", canvas.transform).AddComponent<Image>();
+        canvas.SetActive(true);
+
+        Assert.Equal(Vector3.zero, hud.tStage.position);
+        Assert.Equal(2, hud.expertItemContainer.childCount);
+        Assert.False(hud.expertItems[1].gameObject.activeSelf);
+
+        hud.SetTemperature(12f, 0.25f);
+        hud.SetTemperature(42.4f);
+        EngineHost.Step();
+        Assert.Equal("42º", hud.txtTemperature.text);
+        Assert.Equal(0.25f, hud.imgGoo.fillAmount);
+        Assert.Equal(0.9f, hud.cgGoo.alpha);
+        Assert.True(hud.gooShakeHint.activeSelf);
+
+        hud.SetTemperature(-1f, 0f);
+        hud.SetScreenColor(Color.red);
+        EngineHost.StepSeconds(1.5f);
+        Assert.Equal("42º", hud.txtTemperature.text);
+        Assert.Equal(0f, hud.cgGoo.alpha);
+        Assert.False(hud.gooShakeHint.activeSelf);
+        Assert.Equal(Color.red, hud.imgScreenColor.color);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FlamesHeatAndFrostChillsThePlayer()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        LevelScene.Load(1);
+        EngineHost.Step();
+        Vector3 shipPos = Player.Instance.transform.position;
+
+        GameObject flame = new GameObject("Flame");
+        flame.transform.position = shipPos;
+        flame.AddComponent<BoxCollider2D>().isTrigger = true;
+        flame.AddComponent<MGFlameCollider>().tempPerSec = 30f;
+        EngineHost.StepSeconds(1f);
+        float heated = Temperature();
+        Assert.InRange(heated, 10f, 30f);
+        Object.Destroy(flame);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(heated, Temperature());
+
+        GameObject frost = new GameObject("Frost");
+        frost.transform.position = shipPos + new Vector3(1f, 0f, 0f);
+        MGFreezingExplosion freeze = frost.AddComponent<MGFreezingExplosion>();
+        freeze.disableOnExp = new GameObject[0];
+        EngineHost.Step();
+        Assert.Equal(heated, Temperature());
+        freeze.Explode();
+        Assert.Equal(heated - 20f, Temperature(), 3);
+        EngineHost.StepSeconds(1f);
+        Assert.InRange(Temperature(), heated - 31f, heated - 28f);
+
+        Assert.Equal(ElementCounter.Stronger, MGElementManager.GetCounterState(ElementType.Fire, ElementType.Acid));
+        Assert.Equal(ElementCounter.Weaker, MGElementManager.GetCounterState(ElementType.Fire, ElementType.Ice));
+        Assert.Equal(ElementCounter.Stronger, MGElementManager.GetCounterState(ElementType.Acid, ElementType.Electro));
+        Assert.Equal(ElementCounter.Stronger, MGElementManager.GetCounterState(ElementType.Electro, ElementType.Ice));
+        Assert.Equal(ElementCounter.None, MGElementManager.GetCounterState(ElementType.Fire, ElementType.Electro));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TimeBodyRewindsTheRecordedFlight()
+    {
+        EngineHost.Reset();
+        GameObject piece = new GameObject("Piece");
+        MGTimeBody body = piece.AddComponent<MGTimeBody>();
+        body.StartRecording();
+        Assert.True(MGTimeBody.isPlayingRewind);
+        for (int i = 1; i <= 20; i++)
+        {
+            EngineHost.Step();
+            piece.transform.position = new Vector3(0f, i * 0.1f, 0f);
+            piece.transform.rotation = Quaternion.Euler(0f, 0f, i * 9f);
+        }
+
+        body.PlayBackward(true);
+        EngineHost.Step(5);
+        Assert.InRange(piece.transform.position.y, 1.2f, 1.8f);
+        Assert.True(MGTimeBody.isPlayingRewind);
+        EngineHost.Step(20);
+        Assert.Equal(Vector3.zero, piece.transform.position);
+        Assert.Equal(Quaternion.identity, piece.transform.rotation);
+        Assert.False(MGTimeBody.isPlayingRewind);
+
+        body.PlayForward(true);
+        EngineHost.Step(25);
+        Assert.Equal(2f, piece.transform.position.y, 3);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
