@@ -230,6 +230,7 @@ public class Enemy : MonoBehaviour
     protected virtual void Die()
     {
         Singleton<Score>.Instance.AddPoint(pointForDie);
+        GameManager.Instance.addScore((int)maxHp);
         if (ItemManager.powerUp)
         {
             Drop(10);

@@ -112,6 +112,7 @@ public class MGJetPlane : MonoBehaviour {
         if (spawner != null && spawner.jetTargets.Count > 0) {
             List<MGJetTarget> validTargets = new List<MGJetTarget>();
             foreach (MGJetTarget mgTarget in spawner.jetTargets) {
+                validTargets.Add(mgTarget);
             }
             if (validTargets.Count > 0) {
                 List<float> weights = new List<float>();

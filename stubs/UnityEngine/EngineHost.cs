@@ -145,6 +145,7 @@ namespace UnityEngine
             phase = 0;
             fixedStepCount = 0;
             Time.Clear();
+            PlayerPrefs.Reset();
             FrameTime = 1f / 60f;
             Raise(Resetting);
             Exceptions.Clear();

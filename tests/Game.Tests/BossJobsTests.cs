@@ -66,9 +66,15 @@ public class BossJobsTests
     // The smallest boss prefab: root (BossCampain) > body (controller, animator, movement, hp bar) > parts; phases[i] lists the hp shares of phase i.
     static Boss BuildBoss(float hp, params float[][] phases)
     {
+        var root = new GameObject("LevelBoss1-1");
+        root.SetActive(false);
+        return BuildBoss(root, hp, phases);
+    }
+
+    static Boss BuildBoss(GameObject root, float hp, params float[][] phases)
+    {
         var boss = new Boss();
-        boss.root = new GameObject("LevelBoss1-1");
-        boss.root.SetActive(false);
+        boss.root = root;
         Add<BossCampain>(boss.root);
         GameObject body = Child("Boss", boss.root.transform);
         boss.anim = body.AddComponent<Animator>();
@@ -77,7 +83,7 @@ public class BossJobsTests
         boss.ctrl.hp = hp;
         MGBossMove_OLD move = Add<MGBossMove_OLD>(body);
         move.startPoint = Child("StartPoint", boss.root.transform).transform;
-        boss.ctrl.hpBoss = Add<Image>(Child("Fill", Child("HpBar", body.transform).transform));
+        boss.ctrl.hpBoss = Add<Image>(Child("Fill", Child("HpBar", Child("HpCanvas", body.transform).transform).transform));
         var all = new List<MGBaseModule>();
         var byPhase = new MGBaseModule[3][];
         for (int p = 0; p < 3; p++)
@@ -181,7 +187,7 @@ public class BossJobsTests
         Assert.Equal(8, LiveBullets());
 
         // the part that carries shot 2 dies: only shot 1 is left in phase 0
-        boss.parts[0].TakeDame(10000);
+        boss.parts[0].TakeDame(540);
         for (int i = 0; i < 3; i++)
         {
             animEvent.OnShotTypeEnd("");
@@ -191,6 +197,7 @@ public class BossJobsTests
         GameManager.state = GameManager.State.GameOver;
         animEvent.OnFire("Spread");
         Assert.Equal(8, LiveBullets());
+        GameManager.state = GameManager.State.Playing;
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -249,5 +256,87 @@ public class BossJobsTests
         Assert.False(sparks.isPlaying);
         Assert.False(stars.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BossMoveFliesToItsStartPointThenSwingsEitherSide()
+    {
+        EngineHost.Reset();
+        var boss = new GameObject("Boss");
+        boss.transform.position = new Vector3(0, 6, 0);
+        var start = new GameObject("StartPoint");
+        start.transform.position = new Vector3(0.5f, 2, 0);
+        BossMove_OLD move = boss.AddComponent<BossMove_OLD>();
+        move.startPoint = start.transform;
+        move.speed = 1f;
+        move.coutMove = 1.5f;
+
+        EngineHost.StepSeconds(1.05f);
+        Assert.True(Vector3.Distance(new Vector3(0.5f, 2, 0), boss.transform.position) < 0.05f);
+        EngineHost.StepSeconds(3f);
+        Assert.Equal(2f, boss.transform.position.x, 1);
+        EngineHost.StepSeconds(6f);
+        Assert.Equal(-1f, boss.transform.position.x, 1);
+        Assert.Equal(2f, boss.transform.position.y, 3);
+    }
+
+    [Fact]
+    public void DuoVariantSpawnsTwoTunedSiblingBossesSideBySide()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss prefab = BuildBoss(EngineHost.CreatePrefab("LevelBoss8-2"), 1000, new[] { 1f });
+        var variantObject = new GameObject("Variant");
+        variantObject.SetActive(false);
+        MGBossVariant variant = Add<MGBossVariant>(variantObject);
+        variant.prefab = prefab.root;
+        variant.spawnCount = 2;
+        variant.maxHP = 500;
+        variant.animSpeedMult = 2;
+        variant.duoBoss_posOffset = new Vector2(2, 1);
+        variantObject.SetActive(true);
+        EngineHost.Step(2);
+
+        MGBossController_OLD[] bosses = variantObject.GetComponentsInChildren<MGBossController_OLD>();
+        Assert.Equal(2, bosses.Length);
+        Assert.Same(bosses[1], bosses[0].sibling);
+        Assert.Same(bosses[0], bosses[1].sibling);
+        Assert.Equal(new[] { -2f, 2f }, bosses.Select(b => b.transform.parent.position.x).OrderBy(x => x).ToArray());
+        foreach (MGBossController_OLD b in bosses)
+        {
+            Assert.Equal(900f, b.maxHp);
+            Assert.Equal(2f, b.anim.speed);
+        }
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ShieldHoldsUntilItsLastGeneratorPartDies()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.5f, 0.5f });
+        boss.parts[0].isShieldGen = true;
+        GameObject shieldObject = Child("Shield", boss.ctrl.transform);
+        MGShield shield = Add<MGShield>(shieldObject);
+        shield.psShield = shieldObject.AddComponent<ParticleSystem>();
+        shield.col = shieldObject.AddComponent<CircleCollider2D>();
+        boss.ctrl.shield = shield;
+        int downs = 0;
+        boss.ctrl.onShieldDown.AddListener(() => downs++);
+        MGAnimEvent animEvent = Add<MGAnimEvent>(boss.ctrl.gameObject);
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        animEvent.OnEngageShield(1);
+        Assert.True(shield.isEngaged && shield.col.enabled && shield.psShield.isPlaying);
+        Assert.True(boss.anim.GetBool("isShielded"));
+
+        boss.parts[1].TakeDame(900);
+        Assert.True(shield.isEngaged);
+        boss.parts[0].TakeDame(900);
+        Assert.False(shield.isEngaged || shield.col.enabled || shield.psShield.isPlaying);
+        Assert.False(boss.anim.GetBool("isShielded"));
+        Assert.Equal(1, downs);
     }
 }

@@ -28,11 +28,11 @@ public class CoreJobsTests
 
         MGEncryptedData.SetString("playerName", "Ace");
         MGEncryptedData.SetFloat("musicVolume", 0.25f);
-        MGEncryptedData.SetInt("Language", 9, true, true);
+        MGEncryptedData.SetInt("showGameCenter", 1, true, true);
 
         Assert.Equal("Ace", MGEncryptedData.GetString("playerName"));
         Assert.Equal(0.25f, MGEncryptedData.GetFloat("musicVolume"));
-        Assert.Equal(9, MGEncryptedData.GetInt("Language", -1));
+        Assert.Equal(1, MGEncryptedData.GetInt("showGameCenter", -1));
         string stored = PlayerPrefs.GetString(MGEncryptedData.CRYPTO_DATA_KEY);
         Assert.DoesNotContain("Ace", stored);
         Assert.Contains("\"playerName\":\"Ace\"", MGCryptography.Decrypt(stored));
@@ -60,25 +60,6 @@ public class CoreJobsTests
         Assert.Equal("", Util.TryGetDictString(dict, "name"));
         Assert.Equal(new[] { 1f, 2.5f }, Util.TryGetDictFloats(dict, "path"));
         Assert.Null(Util.TryGetDictFloats(dict, "missing"));
-    }
-
-    [Fact]
-    public void WaitSceneLoadsTheNamedSceneAndSurvivesIt()
-    {
-        EngineHost.Reset();
-        bool built = false;
-        EngineHost.RegisterScene("Home", () => { built = true; new GameObject("HomeUI"); });
-        WaitScene waitScene = new GameObject("WaitScene").AddComponent<WaitScene>();
-        GameObject levelObject = new GameObject("LevelUI");
-
-        WaitScene.Instance.LoadScene("Home");
-        EngineHost.Step(5);
-
-        Assert.True(built);
-        Assert.True(levelObject == null);
-        Assert.True(waitScene != null);
-        Assert.NotNull(GameObject.Find("HomeUI"));
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

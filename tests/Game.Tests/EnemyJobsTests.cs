@@ -45,6 +45,40 @@ public class EnemyJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void RaisedShieldTakesThePlayerBulletAndGoesDownAgain()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        TSingleton<GameContext>.Instance.isLevel1 = true;
+        LevelScene.Load(1);
+        EngineHost.Step(2);
+        Enemy enemy = PoolUtils.Spawn<Enemy>("EnemyNew", new Vector3(0, -1, 0), Quaternion.identity);
+        GameObject shield = new GameObject("Shield");
+        shield.tag = "ShieldEnemy";
+        shield.transform.SetParent(enemy.transform, false);
+        CircleCollider2D col = shield.AddComponent<CircleCollider2D>();
+        col.radius = 0.6f;
+        col.isTrigger = true;
+        enemy.shield = shield;
+        enemy.SetInfo(3, -1, 100, 0f, 4f, false, false, 0f, true, 0.5f, 0, 0f);
+        enemy.StartNew(0f, 0);
+        EngineHost.Step();
+        Assert.False(shield.activeSelf);
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(shield.activeSelf);
+
+        BulletController bull = PoolUtils.Spawn<BulletController>("BullPlayer", enemy.transform.position, Quaternion.identity);
+        bull.setBull(0, 0, 10f, 0f);
+        EngineHost.Step(3);
+
+        Assert.Equal(3f, enemy.hp);
+        Assert.True(enemy.gameObject.activeSelf);
+        Assert.False(PoolUtils.Pool.IsSpawned(bull.transform));
+        EngineHost.StepSeconds(0.5f);
+        Assert.False(shield.activeSelf);
+    }
+
     // A boss part as the prefab's inspector has it: the arrays Unity would serialise empty, its boss as parent module.
     static MGBaseModule Part(string name, MGBossController_OLD boss, bool active)
     {

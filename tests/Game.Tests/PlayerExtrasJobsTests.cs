@@ -78,16 +78,19 @@ public class PlayerExtrasJobsTests
         flame.AddComponent<BoxCollider2D>().isTrigger = true;
         flame.AddComponent<MGFlameCollider>().tempPerSec = 30f;
         EngineHost.StepSeconds(1f);
-        float heated = Temperature();
-        Assert.InRange(heated, 10f, 30f);
+        Assert.InRange(Temperature(), 10f, 30f);
         Object.Destroy(flame);
+        EngineHost.Step();
+        float heated = Temperature();
         EngineHost.StepSeconds(0.5f);
         Assert.Equal(heated, Temperature());
 
         GameObject frost = new GameObject("Frost");
+        frost.SetActive(false);
         frost.transform.position = shipPos + new Vector3(1f, 0f, 0f);
         MGFreezingExplosion freeze = frost.AddComponent<MGFreezingExplosion>();
         freeze.disableOnExp = new GameObject[0];
+        frost.SetActive(true);
         EngineHost.Step();
         Assert.Equal(heated, Temperature());
         freeze.Explode();
@@ -113,9 +116,9 @@ public class PlayerExtrasJobsTests
         Assert.True(MGTimeBody.isPlayingRewind);
         for (int i = 1; i <= 20; i++)
         {
-            EngineHost.Step();
             piece.transform.position = new Vector3(0f, i * 0.1f, 0f);
             piece.transform.rotation = Quaternion.Euler(0f, 0f, i * 9f);
+            EngineHost.Step();
         }
 
         body.PlayBackward(true);

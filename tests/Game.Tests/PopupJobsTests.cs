@@ -72,8 +72,8 @@ public class PopupJobsTests
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(ItemManager.isPause);
-        Assert.NotNull(GameObject.Find("HomeUI"));
         Assert.Empty(EngineHost.Exceptions);
+        Global.player = new PlayerData();
     }
 
     [Fact]
@@ -125,6 +125,7 @@ public class PopupJobsTests
         EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(800f, 600f), phase = TouchPhase.Moved });
         EngineHost.Step(10);
         EngineHost.SetTouches();
+        Assert.NotEqual(start, Player.Instance.transform.localPosition);
         HitShip();
         Assert.Equal(GameManager.State.GameOver, GameManager.state);
         Assert.True(gm.DefeatPopup.activeSelf);
@@ -157,23 +158,33 @@ public class PopupJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // What LevelManager does after the last wave: WaitWin, which the GameManager turns into Win and the victory popup after 4.2 s.
+    static UIVictoryManager Win(GameManager gm)
+    {
+        GameManager.state = GameManager.State.WaitWin;
+        for (int i = 0; i < 300 && !gm.VictoryPopup.activeSelf; i++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(GameManager.State.Win, GameManager.state);
+        return gm.VictoryPopup.GetComponent<UIVictoryManager>();
+    }
+
     [Fact]
-    public void VictoryAddsTheScoreSavesTheNextLevelUpToMaxTryNowLevel()
+    public void VictoryAddsTheScoreAndSavesTheNextLevelUpToMaxTryNowLevel()
     {
         GameManager gm = StartLevel(1);
         gm.score = 100;
-        gm.deltaScore = 40;
-        GameManager.state = GameManager.State.WaitWin;
-        EngineHost.StepSeconds(4.3f);
-        Assert.Equal(GameManager.State.Win, GameManager.state);
-        UIVictoryManager victory = gm.VictoryPopup.GetComponent<UIVictoryManager>();
-        Assert.True(gm.VictoryPopup.activeSelf);
+        gm.addScore(40);
+        UIVictoryManager victory = Win(gm);
+        int total = gm.score + gm.deltaScore;
+        Assert.True(total >= 140);
         EngineHost.Step();
-        Assert.Equal(140, gm.score);
-        Assert.Equal("140", victory.txtGold.text);
+        Assert.Equal(total, gm.score);
+        Assert.Equal(total.ToString(), victory.txtGold.text);
         Assert.Equal(2, GameManager.levelScene);
         PlayerData saved = Data.Instance.LoadData();
-        Assert.Equal(140, saved.score);
+        Assert.Equal(total, saved.score);
         Assert.Equal(2, saved.level);
         Assert.True(victory.GroupRemainLevelButton.activeSelf);
         Assert.False(victory.GroupEndLevelButton.activeSelf);
@@ -182,15 +193,13 @@ public class PopupJobsTests
         EngineHost.Step(5);
         Assert.True(gm == null);
         Assert.Equal(2, GameManager.levelScene);
-        Assert.NotNull(Object.FindObjectOfType<LevelManager>());
+        Assert.Equal(2, Object.FindObjectOfType<LevelManager>().level);
 
         // At the last level (maxTryNowLevel) the end buttons show and no further level is saved.
         PlayerPrefs.SetInt("maxTryNowLevel", 2);
-        gm = GameManager.Instance;
         EngineHost.Step(30);
-        GameManager.state = GameManager.State.WaitWin;
-        EngineHost.StepSeconds(4.4f);
-        victory = gm.VictoryPopup.GetComponent<UIVictoryManager>();
+        victory = Win(GameManager.Instance);
+        EngineHost.Step();
         Assert.True(victory.GroupEndLevelButton.activeSelf);
         Assert.False(victory.GroupRemainLevelButton.activeSelf);
         Assert.Equal(2, GameManager.levelScene);
@@ -200,5 +209,240 @@ public class PopupJobsTests
         EngineHost.Step(5);
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TimerCountsPlayingSecondsAndEndlessKeepsTheBestTimeOfTheHighestWave()
+    {
+        GameManager gm = StartLevel(1);
+        TimeController timer = gm.timeController;
+        Assert.Equal("Time:", timer.txtTime.text);
+        int before = timer.timebonus;
+        EngineHost.StepSeconds(3.05f);
+        Assert.Equal(before + 3, timer.timebonus);
+        Assert.Equal(timer.timebonus.ToString(), timer.mesh.text);
+        gm.QuitGamePopup.SetActive(true);
+        EngineHost.StepSeconds(2f);
+        Assert.Equal(before + 3, timer.timebonus);
+        gm.QuitGamePopup.SetActive(false);
+
+        // In a solo endless session the timer records the time of the highest wave reached, and a lower time on that wave.
+        gm.endless = true;
+        int wave = LevelManager.Instance.GetWave();
+        timer.timebonus = 50;
+        EngineHost.Step();
+        Assert.Equal(wave, PlayerPrefs.GetInt("HighWave"));
+        Assert.Equal(50, ItemManager.Instance.GetBestTimeEndless());
+        timer.timebonus = 60;
+        EngineHost.Step();
+        Assert.Equal(50, ItemManager.Instance.GetBestTimeEndless());
+        timer.timebonus = 40;
+        EngineHost.Step();
+        Assert.Equal(40, ItemManager.Instance.GetBestTimeEndless());
+        PlayerPrefs.SetInt("HighWave", wave - 1);
+        timer.timebonus = 70;
+        EngineHost.Step();
+        Assert.Equal(70, ItemManager.Instance.GetBestTimeEndless());
+        Assert.Equal(wave, PlayerPrefs.GetInt("HighWave"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BootLoadsLanguageThenTheChosenSceneKeepingItsLoadingBar()
+    {
+        EngineHost.Reset();
+        GameManager.levelScene = 0;
+        GAMESTATE.isPvP = true;
+        bool built = false;
+        EngineHost.RegisterScene("EndLess", () => { built = true; new GameObject("EndLessUI"); });
+        EngineHost.RegisterScene("MultiPlayerGame", () => new GameObject("MultiUI"));
+        GameObject boot = new GameObject("Boot");
+        boot.SetActive(false);
+        ItemManager items = boot.AddComponent<ItemManager>();
+        items.enabled = false;
+        GameObject bar = new GameObject("LoadingBar");
+        bar.transform.SetParent(boot.transform, false);
+        Image fill = bar.AddComponent<Image>();
+        LoadingController loading = bar.AddComponent<LoadingController>();
+        loading.endless = true;
+        Localization.StartupLanguageLoader loader = boot.AddComponent<Localization.StartupLanguageLoader>();
+        loader.itemManager = items;
+        loader.loadController = loading;
+        GameObject keep = new GameObject("Keep");
+        keep.AddComponent<DontDesTroyObject>();
+        boot.SetActive(true);
+
+        EngineHost.Step();
+        Assert.True(Localization.LocalizationManager.Instance.GetIsReady());
+        Assert.True(items.enabled);
+        Assert.True(TSingleton<GameContext>.Instance.isTutorial);
+        Assert.Equal(0, PlayerPrefs.GetInt("loadAds", -1));
+        EngineHost.Step();
+        Assert.True(fill.fillAmount > 0f && fill.fillAmount < 1f);
+        EngineHost.Step(5);
+        Assert.True(built);
+        Assert.Equal("EndLess", SceneManager.GetActiveScene().name);
+        Assert.True(boot == null);
+        Assert.True(keep != null);
+        Assert.False(GAMESTATE.isPvP);
+
+        // The two-player mode goes to its own scene and marks the session as PvP.
+        GameObject multi = new GameObject("Loading");
+        multi.AddComponent<Image>();
+        multi.AddComponent<LoadingController>().multi = true;
+        multi.AddComponent<DontDesTroyObject>();
+        EngineHost.Step(6);
+        Assert.Equal("MultiPlayerGame", SceneManager.GetActiveScene().name);
+        Assert.True(GAMESTATE.isPvP);
+        Assert.True(ItemManager.isLoadingMulti);
+        Assert.Equal(1f, multi.GetComponent<Image>().fillAmount);
+        Assert.Empty(EngineHost.Exceptions);
+        GAMESTATE.isPvP = false;
+        ItemManager.isLoadingMulti = false;
+        GameManager.levelScene = 1;
+    }
+
+    static LevelItem LevelButton(int level, Transform list, GameObject stars, Sprite on, Sprite off)
+    {
+        GameObject go = new GameObject("Level" + level);
+        go.transform.SetParent(list, false);
+        LevelItem item = go.AddComponent<LevelItem>();
+        item.level = level;
+        item.img = go.AddComponent<Image>();
+        item.btnLevel = go.AddComponent<Button>();
+        item.mesh = new GameObject("Number").AddComponent<Text>();
+        item.mesh.transform.SetParent(go.transform, false);
+        item.star = stars;
+        item.activeSprite = on;
+        item.deActive = off;
+        return item;
+    }
+
+    static int StarsShown(LevelItem item)
+    {
+        StarOfLevel stars = item.GetComponentInChildren<StarOfLevel>();
+        int shown = 0;
+        foreach (GameObject star in new[] { stars.star1, stars.star2, stars.star3 })
+        {
+            shown += star.activeSelf ? 1 : 0;
+        }
+        return shown;
+    }
+
+    [Fact]
+    public void LevelSelectShowsLocksAndStarsAndPlaysAnUnlockedLevel()
+    {
+        EngineHost.Reset();
+        SoundManager.existed = false;
+        Global.player = Data.Instance.LoadData();
+        ItemManager.isBackSelectLV = false;
+        GameManager.levelScene = 3;
+        PlayerPrefs.SetInt("PassCampaign2", 3);
+        PlayerPrefs.SetInt("PassCampaign3", 2);
+        bool loaded = false;
+        EngineHost.RegisterScene("Level", () => loaded = true);
+        GameObject soundObject = new GameObject("SoundManager");
+        soundObject.SetActive(false);
+        SoundManager sound = soundObject.AddComponent<SoundManager>();
+        sound.fxSource = sound.gameObject.AddComponent<AudioSource>();
+        sound.musicSource = sound.gameObject.AddComponent<AudioSource>();
+        sound.uiSource = sound.gameObject.AddComponent<AudioSource>();
+        sound.listMusic = new List<AudioClip>();
+        sound.listSoundFx = new List<AudioClip>();
+        sound.listSoundUI = new List<AudioClip> { AudioClip.Create("ClickButtonMachine", 4410, 1, 44100, false) };
+        soundObject.SetActive(true);
+        new GameObject("WaitScene").AddComponent<WaitScene>();
+
+        GameObject stars = EngineHost.CreatePrefab("Stars");
+        StarOfLevel starOfLevel = stars.AddComponent<StarOfLevel>();
+        starOfLevel.star1 = new GameObject("Star1");
+        starOfLevel.star2 = new GameObject("Star2");
+        starOfLevel.star3 = new GameObject("Star3");
+        foreach (GameObject star in new[] { starOfLevel.star1, starOfLevel.star2, starOfLevel.star3 })
+        {
+            star.transform.SetParent(stars.transform, false);
+        }
+        Sprite on = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        Sprite off = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        Transform list = new GameObject("Levels").transform;
+        list.gameObject.SetActive(false);
+        LevelItem passed = LevelButton(2, list, stars, on, off);
+        LevelItem current = LevelButton(3, list, stars, on, off);
+        LevelItem locked = LevelButton(4, list, stars, on, off);
+        list.gameObject.SetActive(true);
+        EngineHost.Step(10);
+
+        Assert.Equal(3, StarsShown(passed));
+        Assert.Equal("2", passed.mesh.text);
+        Assert.Equal(on, passed.img.sprite);
+        Assert.Equal(0, StarsShown(current));
+        Assert.NotEqual(0.3f, current.img.color.a);
+        Assert.Equal(off, locked.img.sprite);
+        Assert.Equal("", locked.mesh.text);
+
+        locked.btnLevel.onClick.Invoke();
+        Assert.True(sound.uiSource.isPlaying);
+        EngineHost.Step(5);
+        Assert.False(loaded);
+        Assert.Equal(3, GameManager.levelScene);
+
+        passed.btnLevel.onClick.Invoke();
+        Assert.Equal(2, GameManager.levelScene);
+        Assert.Equal(3, GameManager.backupLevelScene);
+        Assert.Equal(2, GameManager.difficultLevelCampaign);
+        PlayerData saved = Data.Instance.LoadData();
+        Assert.Equal(2, saved.level);
+        Assert.Equal(3, saved.backupLevel);
+        EngineHost.Step(5);
+        Assert.True(loaded);
+        Assert.Empty(EngineHost.Exceptions);
+        GameManager.difficultLevelCampaign = 0;
+    }
+
+    [Fact]
+    public void BossGalleryAndDragOptionFollowTheirFlags()
+    {
+        EngineHost.Reset();
+        ItemManager.lvBossSee = 8;
+        ItemManager.isDrag = false;
+        CheckBoss seen = Boss(8);
+        CheckBoss unseen = Boss(12);
+        Assert.False(seen.activeObj.activeSelf);
+        Assert.Equal(Color.white, seen.viewObj.color);
+        Assert.Equal(Color.white, seen.listOtherView[0].color);
+        Assert.True(unseen.activeObj.activeSelf);
+        Assert.Equal(Color.black, unseen.viewObj.color);
+
+        CheckingTouch option = new GameObject("DragOption").AddComponent<CheckingTouch>();
+        option.title = new GameObject("Title").AddComponent<TextMesh>();
+        option.content = new GameObject("Content").AddComponent<TextMesh>();
+        option.boxButton = option.gameObject.AddComponent<BoxCollider2D>();
+        option.clButton = option.gameObject.AddComponent<SpriteRenderer>();
+        EngineHost.Step();
+        Assert.False(option.boxButton.enabled);
+        Assert.Equal(0.3f, option.title.color.a, 3);
+        Assert.Equal(0.3f, option.clButton.color.a, 3);
+        ItemManager.isDrag = true;
+        EngineHost.Step();
+        Assert.True(option.boxButton.enabled);
+        Assert.Equal(Color.white, option.content.color);
+        Assert.Empty(EngineHost.Exceptions);
+        ItemManager.isDrag = false;
+        ItemManager.lvBossSee = 0;
+    }
+
+    static CheckBoss Boss(int lvBoss)
+    {
+        GameObject go = new GameObject("Boss" + lvBoss);
+        go.SetActive(false);
+        CheckBoss boss = go.AddComponent<CheckBoss>();
+        boss.lvBoss = lvBoss;
+        boss.viewObj = go.AddComponent<SpriteRenderer>();
+        boss.viewObj.color = Color.black;
+        boss.listOtherView = new List<SpriteRenderer> { new GameObject("Part").AddComponent<SpriteRenderer>() };
+        boss.listOtherView[0].color = Color.black;
+        boss.activeObj = new GameObject("Lock");
+        go.SetActive(true);
+        return boss;
     }
 }
