@@ -125,11 +125,15 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
+            // OnDisable/OnDestroy may create objects (a lazy singleton); those go too.
+            while (objects.Exists(go => !go.destroyed && go.inWorld && go.transform.parent == null))
             {
-                if (!go.destroyed && go.inWorld && go.transform.parent == null)
+                foreach (GameObject go in objects.ToArray())
                 {
-                    go.DestroyNow();
+                    if (!go.destroyed && go.inWorld && go.transform.parent == null)
+                    {
+                        go.DestroyNow();
+                    }
                 }
             }
             Resources.Clear();

@@ -273,6 +273,7 @@ public class PopupJobsTests
         boot.SetActive(true);
 
         EngineHost.Step();
+        Assert.Empty(EngineHost.Exceptions);
         Assert.True(Localization.LocalizationManager.Instance.GetIsReady());
         Assert.True(items.enabled);
         Assert.True(TSingleton<GameContext>.Instance.isTutorial);
@@ -341,16 +342,7 @@ public class PopupJobsTests
         PlayerPrefs.SetInt("PassCampaign3", 2);
         bool loaded = false;
         EngineHost.RegisterScene("Level", () => loaded = true);
-        GameObject soundObject = new GameObject("SoundManager");
-        soundObject.SetActive(false);
-        SoundManager sound = soundObject.AddComponent<SoundManager>();
-        sound.fxSource = sound.gameObject.AddComponent<AudioSource>();
-        sound.musicSource = sound.gameObject.AddComponent<AudioSource>();
-        sound.uiSource = sound.gameObject.AddComponent<AudioSource>();
-        sound.listMusic = new List<AudioClip>();
-        sound.listSoundFx = new List<AudioClip>();
-        sound.listSoundUI = new List<AudioClip> { AudioClip.Create("ClickButtonMachine", 4410, 1, 44100, false) };
-        soundObject.SetActive(true);
+        SoundManager sound = SoundScreenJobsTests.Sound("SoundManager");
         new GameObject("WaitScene").AddComponent<WaitScene>();
 
         GameObject stars = EngineHost.CreatePrefab("Stars");

@@ -18,7 +18,7 @@ public class SoundScreenJobsTests
     }
 
     // A scene's SoundManager with its three sources and clip lists, set up before it wakes.
-    static SoundManager Sound(string name)
+    internal static SoundManager Sound(string name)
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
