@@ -60,7 +60,7 @@ public class BonusController : MonoBehaviour
 
     private Vector3 posRightBorder;
 
-    private void Awake()
+    protected void Awake()
     {
         mTransform = transform;
         mPlayerController = FindObjectOfType<PlayerController>();

@@ -307,7 +307,7 @@ public class MGPlayerAI : MonoBehaviour
         {
             foreach (var s in sensors)
             {
-                if (s.enabled)
+                if (s.col.enabled)
                 {
                     safeZones.Add(s.col);
                 }

@@ -14,7 +14,8 @@ public class MGWTA_HoleItem : BonusController {
 	public MGWTA_HoleItemData holeItemData;
 	public Image itemImage;
 
-	protected void Awake() {
+	protected new void Awake() {
+		base.Awake();
 		speed = 0f;
 	}
 
