@@ -16,17 +16,27 @@ namespace UnityEngine
         public int cullingMask = -1;
         public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 
-        // The first enabled camera tagged "MainCamera" on an active object.
+        static Camera mainCache;
+
+        // The first enabled camera tagged "MainCamera" on an active object; the last one found is
+        // kept while it still is one, so the many per-frame reads don't scan the world.
         public static Camera main
         {
             get
             {
+                if (IsMain(mainCache)) return mainCache;
+                mainCache = null;
                 foreach (Camera cam in FindObjectsOfType<Camera>())
                 {
-                    if (cam.enabled && cam.gameObject.CompareTag("MainCamera")) return cam;
+                    if (IsMain(cam)) return mainCache = cam;
                 }
                 return null;
             }
+        }
+
+        static bool IsMain(Camera cam)
+        {
+            return cam != null && cam.enabled && cam.gameObject.activeInHierarchy && cam.gameObject.CompareTag("MainCamera");
         }
 
         public float aspect
