@@ -8,6 +8,7 @@ public class MGEncryptedData {
     public static bool isIniting = true;
 
     static WaitForSeconds wait2s = new WaitForSeconds(2);
+    static System.Text.Json.JsonSerializerOptions jsonOptions = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
 
     public Dictionary<string, float> floats = new Dictionary<string, float>();
     public Dictionary<string, int> ints = new Dictionary<string, int>();
@@ -107,26 +108,6 @@ public class MGEncryptedData {
     public static int GetInt( string key, int defaultValue = 0, bool encrypted = true )
     {
         /* INT ARE NOT SAVED ENCRYPTED NOW */
-        return PlayerPrefs.GetInt( key, defaultValue );
-        if( !isIniting && encrypted )
-        {
-            if( encData == null || encData.ints == null )
-            {
-                if( encData == null )
-                    Debug.LogError("ERROR: MGEncryptedData GetInt NULL encdata");
-                else
-                    Debug.LogError("ERROR: MGEncryptedData GetString NULL encdata.ints");
-                return defaultValue;
-            }
-            if( !encData.ints.ContainsKey(key) )
-            {
-                if( ENFORCED_CRYPTO )
-                    encData.ints[key] = defaultValue;
-                else
-                    encData.ints[key] = GetInt(key, defaultValue, false);
-            }
-            return encData.ints[key];
-        }
         return PlayerPrefs.GetInt( key, defaultValue );
     }
 
@@ -246,7 +227,7 @@ public class MGEncryptedData {
                     try
                     {
                         Debug.Log("Init _encData 4");
-                        _encData = System.Text.Json.JsonSerializer.Deserialize<MGEncryptedData>(dataAsJson, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+                        _encData = System.Text.Json.JsonSerializer.Deserialize<MGEncryptedData>(dataAsJson, jsonOptions);
                         isTampered = _encData.tampered;
                     }
                     catch (Exception) { }
@@ -316,7 +297,7 @@ public class MGEncryptedData {
     public static void Save( bool checkLimit=false )
     {
         if( _encData != null )
-            PlayerPrefs.SetString( CRYPTO_DATA_KEY, MGCryptography.Encrypt( GetSecurityVersion().ToString("D6") + System.Text.Json.JsonSerializer.Serialize(_encData, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }) ) );
+            PlayerPrefs.SetString( CRYPTO_DATA_KEY, MGCryptography.Encrypt( GetSecurityVersion().ToString("D6") + System.Text.Json.JsonSerializer.Serialize(_encData, jsonOptions) ) );
         PlayerPrefs.Save();
     }
 
