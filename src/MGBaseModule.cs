@@ -406,9 +406,17 @@ public class MGBaseModule : Enemy
 
 	}
 
+	/// <summary>
+	/// As DesChildren does, a living part's hp is set and checked: at 0 it dies and tells its
+	/// parent, at 1 (to1HP) it lives on.
+	/// </summary>
 	public virtual void Kill(bool to1HP)
 	{
-
+		if(!isDead && hp > 0)
+		{
+			hp = to1HP ? 1 : 0;
+			CheckDie();
+		}
 	}
 
 	public void Unhide()

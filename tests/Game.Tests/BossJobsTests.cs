@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -106,6 +107,69 @@ public class BossJobsTests
         boss.ctrl.phaseShots = Enumerable.Repeat(1, phases.Length).ToArray();
         boss.parts = all.ToArray();
         return boss;
+    }
+
+    // The boss campaign scene (the Level scene with its GameManager in boss campaign mode) and the variant prefab
+    // "DataBossCampaign/LevelBoss1-1" its GameManager.Start loads; the boss prefab's parts get hit boxes for the ship's bullets.
+    static MGBossVariant BossCampaign(Boss prefab)
+    {
+        EngineHost.RegisterScene("BossCampaign", () =>
+        {
+            LevelScene.Build();
+            GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            gm.isCampaign = false;
+            gm.bossCampaign = true;
+        });
+        foreach (MGBaseModule part in prefab.parts)
+        {
+            part.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        }
+        GameObject variantObject = EngineHost.CreatePrefab("LevelBoss1-1");
+        MGBossVariant variant = Add<MGBossVariant>(variantObject);
+        variant.prefab = prefab.root;
+        EngineHost.RegisterResource("DataBossCampaign/LevelBoss1-1", variantObject);
+        GameManager.levelScene = 1;
+        GameManager.difficultLevelBoss = 1;
+        return variant;
+    }
+
+    // Plays with the ship firing from below x (touch drag), until done holds; false after the given seconds.
+    static bool PlayUntil(Func<bool> done, float seconds, float x = 0f)
+    {
+        for (int frame = 0; frame < seconds * 60; frame++)
+        {
+            if (frame == 0 || PlayerController.Instance == null)
+            {
+                EngineHost.Step();
+                continue;
+            }
+            Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, -4.5f, 0));
+            EngineHost.SetTouches(new Touch { fingerId = 0, position = screen, phase = frame == 1 ? TouchPhase.Began : TouchPhase.Moved });
+            EngineHost.Step();
+            if (done())
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    [Fact]
+    public void CriticalPartShotDownKillsTheRestOfItsPhase()
+    {
+        EngineHost.Reset();
+        Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 100, new[] { 0.25f, 0.25f }, new[] { 0.5f });
+        prefab.parts[0].isCritical = true;
+        prefab.parts[1].transform.localPosition = new Vector3(3, 0, 0);
+        BossCampaign(prefab);
+        SceneManager.LoadScene("BossCampaign");
+
+        MGBossController_OLD boss = null;
+        Assert.True(PlayUntil(() => (boss = UnityEngine.Object.FindObjectOfType<MGBossController_OLD>()).currentPhase == 1, 20f));
+        Assert.True(boss.phase0Objs[1].isDead);
+        Assert.Equal(0f, boss.phase0Objs[1].hp);
+        Assert.True(boss.phase1Objs[0].gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
