@@ -707,8 +707,11 @@ public class MGBossController_OLD : MGBaseModule
             phaseIndex++;
         }
 
+        // The boss and each part link their children and find their hit boxes before any damage.
+        Init();
         foreach (MGBaseModule module in allModules.Values)
         {
+            module.Init();
         }
     }
 

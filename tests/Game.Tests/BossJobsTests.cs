@@ -94,7 +94,6 @@ public class BossJobsTests
             {
                 MGBaseModule part = Add<MGBaseModule>(Child("P" + p + "Part" + i, body.transform, p == 0));
                 part.parentHealthShare = phases[p][i];
-                part.parentModule = boss.ctrl;
                 list.Add(part);
             }
             byPhase[p] = list.ToArray();

@@ -79,7 +79,7 @@ public class EnemyJobsTests
         Assert.False(shield.activeSelf);
     }
 
-    // A boss part as the prefab's inspector has it: the arrays Unity would serialise empty, its boss as parent module.
+    // A boss part as the prefab's inspector has it: the arrays Unity would serialise empty.
     static MGBaseModule Part(string name, MGBossController_OLD boss, bool active)
     {
         GameObject go = new GameObject(name);
@@ -87,7 +87,6 @@ public class EnemyJobsTests
         go.SetActive(active);
         MGBaseModule part = go.AddComponent<MGBaseModule>();
         part.hp = 10;
-        part.parentModule = boss;
         part.awakeTweens = new MGTweener[0];
         part.childModules = new MGBaseModule[0];
         part.phaseDisableAnimOverride = new MGAttachTransform[0];
