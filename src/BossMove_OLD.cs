@@ -34,6 +34,8 @@ public class BossMove_OLD : MonoBehaviour
 
     private Transform mTransform;
 
+    protected Tween twnMove;
+
     private void Awake()
     {
         CountPoint = listtranform.Count;
@@ -49,11 +51,11 @@ public class BossMove_OLD : MonoBehaviour
         {
             x1 = startPoint.position.x + coutMove;
             x2 = startPoint.position.x - coutMove;
-            mTransform.DOMove(startPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(Move);
+            twnMove = mTransform.DOMove(startPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(Move);
         }
         else
         {
-            mTransform.DOMove(startPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(NewMove);
+            twnMove = mTransform.DOMove(startPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(NewMove);
         }
     }
 
@@ -61,7 +63,7 @@ public class BossMove_OLD : MonoBehaviour
     /// Needs at least two points, or the loop never ends; BeforePoint starts at 0, so the first
     /// pick is never point 0.
     /// </summary>
-    private void NewMove()
+    protected void NewMove()
     {
         do
         {
@@ -69,14 +71,14 @@ public class BossMove_OLD : MonoBehaviour
         } while (CurrrentPoint == BeforePoint);
 
         BeforePoint = CurrrentPoint;
-        mTransform.DOMove(listvector[CurrrentPoint], 2.0f).SetEase(Ease.OutCubic).OnComplete(NewMove);
+        twnMove = mTransform.DOMove(listvector[CurrrentPoint], 2.0f).SetEase(Ease.OutCubic).OnComplete(NewMove);
     }
 
     /// <summary>
     /// Minibosses trace a 1-unit square from their arrival point; others swing between startPoint ±
     /// coutMove.
     /// </summary>
-    private void Move()
+    protected void Move()
     {
         if (miniboss)
         {
@@ -86,38 +88,38 @@ public class BossMove_OLD : MonoBehaviour
         }
         else
         {
-            mTransform.DOMoveX(x1, 3f).SetEase(Ease.Linear).OnComplete(Move2);
+            twnMove = mTransform.DOMoveX(x1, 3f).SetEase(Ease.Linear).OnComplete(Move2);
         }
     }
 
     private void Move2()
     {
         // 6 s for 2×coutMove keeps the same speed as the 3 s first half-swing.
-        mTransform.DOMoveX(x2, 6).SetEase(Ease.Linear).OnComplete(Move3);
+        twnMove = mTransform.DOMoveX(x2, 6).SetEase(Ease.Linear).OnComplete(Move3);
     }
 
     private void Move3()
     {
-        mTransform.DOMoveX(x1, 6).SetEase(Ease.Linear).OnComplete(Move2);
+        twnMove = mTransform.DOMoveX(x1, 6).SetEase(Ease.Linear).OnComplete(Move2);
     }
 
     private void move2_1()
     {
-        mTransform.DOMoveX(after_x + 1f, 1.5f).SetEase(Ease.Linear).OnComplete(move2_2);
+        twnMove = mTransform.DOMoveX(after_x + 1f, 1.5f).SetEase(Ease.Linear).OnComplete(move2_2);
     }
 
     private void move2_2()
     {
-        mTransform.DOMoveY(after_y + 1f, 1.5f).SetEase(Ease.Linear).OnComplete(move2_3);
+        twnMove = mTransform.DOMoveY(after_y + 1f, 1.5f).SetEase(Ease.Linear).OnComplete(move2_3);
     }
 
     private void move2_3()
     {
-        mTransform.DOMoveX(after_x, 1.5f).SetEase(Ease.Linear).OnComplete(move2_4);
+        twnMove = mTransform.DOMoveX(after_x, 1.5f).SetEase(Ease.Linear).OnComplete(move2_4);
     }
 
     private void move2_4()
     {
-        mTransform.DOMoveY(after_y, 1.5f).SetEase(Ease.Linear).OnComplete(Move);
+        twnMove = mTransform.DOMoveY(after_y, 1.5f).SetEase(Ease.Linear).OnComplete(Move);
     }
 }

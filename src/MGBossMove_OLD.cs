@@ -81,6 +81,13 @@ public class MGBossMove_OLD : BossMove_OLD
     {
         if (isChasingPlayer) return;
         StopMoving(false);
+        isChasingPlayer = true;
+        curContLeaps = maxContLeaps;
+        // The chase picks up from standstill to chaseSpeed over chaseAcceTime, and ends by itself
+        // after chaseMaxDuration when one is set.
+        _chaseSpeed = 0f;
+        twnChaseAcce = DOTween.To(() => _chaseSpeed, x => _chaseSpeed = x, chaseSpeed, chaseAcceTime);
+        if (chaseMaxDuration > 0) corDelayStopChasing = StartCoroutine(DelayStopChasing(chaseMaxDuration));
     }
 
     bool isJumpQueued;
@@ -118,6 +125,14 @@ public class MGBossMove_OLD : BossMove_OLD
         // A queued jump or move is retried every frame until OnCompleteMove can clear or carry it
         // out.
         if (isJumpQueued || isMoveQueued) this.OnCompleteMove();
+
+        if (isChasingPlayer && !isLeaping)
+        {
+            // The front (down) turns to the ship and the boss closes in at the chase speed.
+            Vector3 target = Player.Instance.transform.position;
+            transform.rotation = Quaternion.Euler(0, 0, MGUtils.Get2DRotationToward(target, transform.position) + 90);
+            transform.position = Vector3.MoveTowards(transform.position, target, _chaseSpeed * Time.deltaTime);
+        }
 
         if (isChasingPlayer && !isLeaping && isLeapAllowed)
         {
@@ -160,9 +175,11 @@ public class MGBossMove_OLD : BossMove_OLD
             Vector3 wpos = transform.position - transform.up * leapDistance;
             float heightOffset = (float)(transform.position.y - wpos.y);
             // Height offsets strictly between -1 and 1 are pushed out to a magnitude of 1, keeping
-            // their sign; an offset of exactly 0 is left unchanged.
+            // their sign; an offset of exactly 0 is left unchanged. The offset is the leap's arc, up
+            // to maxLeapPower either way.
             if (heightOffset < 1 && heightOffset > 0) heightOffset = 1;
             if (heightOffset > -1 && heightOffset < 0) heightOffset = -1;
+            seqJump = transform.DOJump(wpos, Mathf.Clamp(heightOffset, -maxLeapPower, maxLeapPower), 1, leapDuration);
         }
     }
 
@@ -217,9 +234,14 @@ public class MGBossMove_OLD : BossMove_OLD
                 }
             }
             
-            // A move is held while movement is disabled or a beam is firing.
+            // A move is held while movement is disabled or a beam is firing, and resumes once
+            // neither holds.
             if (!isMoveEnabled || owner.isUsingBeam) isMoveQueued = true;
-            else isMoveQueued = false;
+            else if (isMoveQueued)
+            {
+                isMoveQueued = false;
+                ResumeMoving();
+            }
         }
         catch (Exception ex)
         {
@@ -252,15 +274,22 @@ public class MGBossMove_OLD : BossMove_OLD
             if (seqJump != null && seqJump.IsActive()) seqJump.Kill();
 
             owner.anim.Play(string.Concat("P", owner.currentPhase, "_", "Jump"), -1, 0);
+
+            // The jump goes jumpDistance along the front, or straight down with onlyJumpDown.
+            preJumpPos = transform.position;
+            seqJump = DOTween.Sequence().Append(transform.DOMove(preJumpPos + (onlyJumpDown ? Vector3.down : -transform.up) * jumpDistance, jumpDuration)).OnComplete(EndJump);
         }
     }
 
     void EndJump()
     {
+        // Landed: back to where the jump started.
+        seqJump = DOTween.Sequence().Append(transform.DOMove(preJumpPos, jumpDuration)).OnComplete(OnCompleteJump);
     }
 
     void OnCompleteJump()
     {
+        OnCompleteMove();
     }
 
     public void ReturnToStart(int oriPointIndex = 0)
@@ -269,6 +298,8 @@ public class MGBossMove_OLD : BossMove_OLD
         // Index 0, or an empty oriPoints array, selects the single oriPoint.
         _oriPoint = oriPointIndex == 0 || this.oriPoints.Length == 0 ? oriPoint : oriPoints[oriPointIndex];
         CurrrentPoint = 0;
+        transform.DORotateQuaternion(_oriPoint.rotation, speed);
+        twnMove = transform.DOMove(_oriPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(OnComplete_ReturnToStart);
     }
 
     Transform _oriPoint;
@@ -281,10 +312,10 @@ public class MGBossMove_OLD : BossMove_OLD
 
     public void StopMoving(bool complete = true)
     {
-        // isMoving always returns false, so nothing in this block currently runs.
         if (isMoving)
         {
             if (seqJump != null && seqJump.IsActive()) seqJump.Kill();
+            if (twnMove != null && twnMove.IsActive()) twnMove.Kill();
             if (killAllTweensOnStop) DOTween.Kill(this);
 
             if(complete)
@@ -294,16 +325,18 @@ public class MGBossMove_OLD : BossMove_OLD
 
     public void ResumeMoving()
     {
-        _ = NewBossMove;
+        if (NewBossMove) NewMove();
+        else Move();
     }
 
     public bool isMoving
     {
-        get { return false; }
+        get { return (twnMove != null && twnMove.IsActive()) || (seqJump != null && seqJump.IsActive()); }
     }
 
     public void KeepStraight(bool isOn)
     {
+        miniMove.keepStraight = isOn;
     }
     bool isMoveEnabled = true;
 }

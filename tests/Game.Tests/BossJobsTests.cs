@@ -132,18 +132,11 @@ public class BossJobsTests
         return variant;
     }
 
-    // Plays with the ship firing from below x (touch drag), until done holds; false after the given seconds.
-    static bool PlayUntil(Func<bool> done, float seconds, float x = 0f)
+    // Steps frames (the ship firing from below) until done holds; false after the given seconds.
+    static bool PlayUntil(Func<bool> done, float seconds)
     {
         for (int frame = 0; frame < seconds * 60; frame++)
         {
-            if (frame == 0 || PlayerController.Instance == null)
-            {
-                EngineHost.Step();
-                continue;
-            }
-            Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, -4.5f, 0));
-            EngineHost.SetTouches(new Touch { fingerId = 0, position = screen, phase = frame == 1 ? TouchPhase.Began : TouchPhase.Moved });
             EngineHost.Step();
             if (done())
             {
@@ -151,6 +144,24 @@ public class BossJobsTests
             }
         }
         return false;
+    }
+
+    static MGBossController_OLD Spawned()
+    {
+        return UnityEngine.Object.FindObjectOfType<MGBossController_OLD>();
+    }
+
+    // A boss prefab that takes the ship's fire without dying: it flies in to (0, 3) and swings 1 either side.
+    static Boss MovingBoss()
+    {
+        Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 100000, new[] { 1f });
+        MGBossMove_OLD move = prefab.ctrl.GetComponent<MGBossMove_OLD>();
+        move.startPoint.localPosition = new Vector3(0, 3, 0);
+        move.oriPoint = move.startPoint;
+        move.speed = 0.5f;
+        move.coutMove = 1f;
+        Add<MGAnimEvent>(prefab.ctrl.gameObject);
+        return prefab;
     }
 
     [Fact]
@@ -163,11 +174,75 @@ public class BossJobsTests
         BossCampaign(prefab);
         SceneManager.LoadScene("BossCampaign");
 
-        MGBossController_OLD boss = null;
-        Assert.True(PlayUntil(() => (boss = UnityEngine.Object.FindObjectOfType<MGBossController_OLD>()).currentPhase == 1, 20f));
+        Assert.True(PlayUntil(() => Spawned().currentPhase == 1, 20f));
+        MGBossController_OLD boss = Spawned();
         Assert.True(boss.phase0Objs[1].isDead);
         Assert.Equal(0f, boss.phase0Objs[1].hp);
         Assert.True(boss.phase1Objs[0].gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void StunHoldsTheSwingingBossThenAJumpLandsAndComesBack()
+    {
+        EngineHost.Reset();
+        Boss prefab = MovingBoss();
+        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", prefab.ctrl.transform, false));
+        ring.owner = prefab.ctrl;
+        ring.stunDuration = 1f;
+        ring.isBlownOnEnable = true;
+        BossCampaign(prefab);
+        SceneManager.LoadScene("BossCampaign");
+        EngineHost.StepSeconds(1.5f);
+        Transform body = Spawned().transform;
+        Assert.InRange(body.position.x, 0.2f, 1f);
+
+        // the clip's OnEnableObject("Ring") blows the ring: the body holds still for the stun, then swings on
+        Spawned().animEvent.OnEnableObject("Ring");
+        float x = body.position.x;
+        EngineHost.StepSeconds(0.9f);
+        Assert.Equal(x, body.position.x);
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(body.position.x > x + 0.05f);
+
+        // OnForceJump: straight down to safeJumpOffsetToEdge (2) below the middle, then back up
+        Spawned().animEvent.OnForceJump();
+        Vector3 from = body.position;
+        EngineHost.StepSeconds(1f);
+        Assert.Equal("P0_Jump", Spawned().currentClipName);
+        Assert.Equal(-2f, body.position.y, 1);
+        Assert.Equal(from.x, body.position.x, 3);
+        EngineHost.StepSeconds(1f);
+        Assert.True(Vector3.Distance(from, body.position) < 0.01f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ChasingBossTurnsToTheShipClosesInAndLeaps()
+    {
+        EngineHost.Reset();
+        BossCampaign(MovingBoss());
+        SceneManager.LoadScene("BossCampaign");
+        EngineHost.StepSeconds(3.6f);
+        Transform body = Spawned().transform;
+        Transform ship = PlayerController.Instance.transform;
+        float distance = Vector3.Distance(body.position, ship.position);
+
+        // the shot clip's events: leaps allowed, chase on
+        Spawned().animEvent.OnSetLeap(1);
+        Spawned().animEvent.OnChasePlayer(1);
+        Assert.True(PlayUntil(() => Spawned().currentClipName == "Leap", 5f));
+        Assert.InRange(Vector3.Distance(body.position, ship.position), 4.9f, 5f);
+        Assert.True(distance > 7f);
+        Assert.True(MGUtils.GetFrontAngle2D(body, ship) < 1f);
+
+        // the Leap clip's events: the leap covers leapDistance (4) toward the ship
+        Vector3 from = body.position;
+        Spawned().animEvent.OnLeap();
+        EngineHost.StepSeconds(0.5f);
+        Spawned().animEvent.OnFinishLeap();
+        Assert.Equal(4f, Vector3.Distance(from, body.position), 2);
+        Assert.InRange(Vector3.Distance(body.position, ship.position), 0.9f, 1.1f);
         Assert.Empty(EngineHost.Exceptions);
     }
 
