@@ -24,10 +24,18 @@ public class BossCampain : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroying the boss object puts the game into WaitWin in boss stages.
+    /// Destroying the last boss object puts the game into WaitWin in boss stages; while a twin, or
+    /// the clone that takes over from it, is still up, the fight goes on.
     /// </summary>
     public void OnDestroy()
     {
+        foreach (BossCampain other in FindObjectsOfType<BossCampain>())
+        {
+            if (other != this)
+            {
+                return;
+            }
+        }
         if (GameManager.Instance.bossCampaign || GameManager.Instance.isBossWorld) GameManager.state = GameManager.State.WaitWin;
     }
 }

@@ -146,6 +146,19 @@ public class BossJobsTests
         return false;
     }
 
+    // A finger drags the ship sideways to x (the drag moves it by as much as the finger moves).
+    static void DragShipTo(float x)
+    {
+        Vector3 from = new Vector3(540f, 400f, 0f);
+        float dx = (x - PlayerController.Instance.transform.position.x) * Screen.width / (2f * Camera.main.orthographicSize * Camera.main.aspect);
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = from, phase = TouchPhase.Began });
+        EngineHost.Step();
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = from + Vector3.right * dx, phase = TouchPhase.Moved });
+        EngineHost.Step();
+        EngineHost.SetTouches();
+        EngineHost.Step();
+    }
+
     static MGBossController_OLD Spawned()
     {
         return UnityEngine.Object.FindObjectOfType<MGBossController_OLD>();
@@ -243,6 +256,36 @@ public class BossJobsTests
         Spawned().animEvent.OnFinishLeap();
         Assert.Equal(4f, Vector3.Distance(from, body.position), 2);
         Assert.InRange(Vector3.Distance(body.position, ship.position), 0.9f, 1.1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TwinFightGoesOnUntilTheGriefCloneOfTheSecondTwinDies()
+    {
+        EngineHost.Reset();
+        Boss prefab = MovingBoss();
+        prefab.ctrl.GetComponent<MGBossMove_OLD>().coutMove = 0f;
+        MGBossVariant variant = BossCampaign(prefab);
+        variant.maxHP = 20;
+        variant.spawnCount = 2;
+        variant.duoBoss_posOffset = new Vector2(2, 0);
+        SceneManager.LoadScene("BossCampaign");
+        EngineHost.Step(2);
+        MGBossController_OLD[] twins = UnityEngine.Object.FindObjectsOfType<MGBossController_OLD>();
+        MGBossController_OLD left = twins.First(b => b.transform.position.x < 0), right = twins.First(b => b.transform.position.x > 0);
+
+        // the left twin shot down: the right one grieves and a stronger clone takes its place
+        DragShipTo(-2f);
+        Assert.True(PlayUntil(() => left == null, 20f));
+        Assert.True(PlayUntil(() => right.grief_clone.activeSelf, 2f));
+        Assert.Equal(GameManager.State.Playing, GameManager.state);
+        Assert.False(right.transform.parent.gameObject.activeSelf);
+
+        // the clone flies in to the start point, in the middle
+        DragShipTo(0f);
+        Assert.True(PlayUntil(() => GameManager.state != GameManager.State.Playing, 30f));
+        Assert.True(right.grief_clone == null);
+        Assert.Equal(GameManager.State.WaitWin, GameManager.state);
         Assert.Empty(EngineHost.Exceptions);
     }
 
