@@ -1235,7 +1235,8 @@ public class MGBossController_OLD : MGBaseModule
 
     /// <summary>
     /// Runs once per enable; the flag blocks a second explosion. Errors are logged and shown in the
-    /// debug overlay instead of propagating.
+    /// debug overlay instead of propagating. The parent object then goes, after destroyDelay, or is
+    /// only deactivated with disableOnly.
     /// </summary>
     protected void ObjBossDes(bool disableOnly = false, float destroyDelay = 0)
     {
@@ -1302,6 +1303,15 @@ public class MGBossController_OLD : MGBaseModule
             {
                 MGDebugHotkey.instance.txtError.text = "ERROR: ObjBossDes: " + name + " :: " + e.ToString();
             }
+        }
+
+        if (disableOnly)
+        {
+            transform.parent.gameObject.SetActive(false);
+        }
+        else
+        {
+            Destroy(transform.parent.gameObject, destroyDelay);
         }
     }
 
@@ -1694,26 +1704,37 @@ public class MGBossController_OLD : MGBaseModule
     }
 
     /// <summary>
-    /// With a die animation the first call only starts it; the parent object is destroyed on every
-    /// call.
+    /// With a die animation the first call only starts it, and the explosion and the end of the
+    /// parent object wait for the animation to finish; calls during it change nothing more.
     /// </summary>
     protected void BossDes()
     {
         if (hasDieAnim && !isPlayingDieAnim)
         {
             PlayDieAnim();
+            StartCoroutine(DelayObjBossDes());
         }
         else if (!isPlayingDieAnim)
         {
             base.BossDes();
+            ObjBossDes();
         }
 
         if (sibling != null && !sibling.isDead)
         {
             sibling.OnSiblingDies(this);
         }
+    }
 
-        Destroy(transform.parent.gameObject);
+    private IEnumerator DelayObjBossDes()
+    {
+        // The "Die" state starts playing on the next frame.
+        yield return null;
+        while (anim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
+        {
+            yield return null;
+        }
+        ObjBossDes();
     }
 
     /// <summary>

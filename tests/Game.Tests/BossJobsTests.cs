@@ -184,7 +184,7 @@ public class BossJobsTests
         Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 100, new[] { 0.25f, 0.25f }, new[] { 0.5f });
         prefab.parts[0].isCritical = true;
         prefab.parts[1].transform.localPosition = new Vector3(3, 0, 0);
-        BossCampaign(prefab);
+        BossCampaign(prefab).maxHP = 100;
         SceneManager.LoadScene("BossCampaign");
 
         Assert.True(PlayUntil(() => Spawned().currentPhase == 1, 20f));
@@ -286,6 +286,42 @@ public class BossJobsTests
         Assert.True(PlayUntil(() => GameManager.state != GameManager.State.Playing, 30f));
         Assert.True(right.grief_clone == null);
         Assert.Equal(GameManager.State.WaitWin, GameManager.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ShotDownBossPlaysItsDieAnimThenExplodesIntoWaitWin()
+    {
+        EngineHost.Reset();
+        Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 10, new[] { 1f });
+        Child("MiniMove", prefab.ctrl.transform).AddComponent<BossMinimove>();
+        prefab.ctrl.deadExpPieces = new[] { Child("Shell", prefab.ctrl.transform) };
+        GameObject explosion = EngineHost.CreatePrefab("DeadExplosion");
+        explosion.SetActive(false);
+        explosion.AddComponent<ParticleSystem>();
+        prefab.ctrl.prefabDeadExplosion = explosion;
+        MGBossVariant variant = BossCampaign(prefab);
+        variant.maxHP = 20;
+        variant.hasDieAnim = 1;
+        SceneManager.LoadScene("BossCampaign");
+        EngineHost.Step();
+        MGBossController_OLD boss = Spawned();
+        GameObject effect = boss.effectDeadExplosion.gameObject;
+
+        Assert.True(PlayUntil(() => boss.currentClipName == "Die", 20f));
+        EngineHost.StepSeconds(0.9f);
+        Assert.True(boss != null && !effect.activeSelf);
+        Assert.Equal(GameManager.State.Playing, GameManager.state);
+
+        // the die animation over: the explosion shows, the shell flies off and the boss object goes
+        Assert.True(PlayUntil(() => effect.activeSelf, 0.2f));
+        EngineHost.Step();
+        Assert.True(boss == null);
+        Assert.Equal(GameManager.State.WaitWin, GameManager.state);
+        Transform shell = GameObject.Find("Fragment - Shell").transform;
+        Vector3 at = shell.position;
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(Vector3.Distance(at, shell.position) > 1f);
         Assert.Empty(EngineHost.Exceptions);
     }
 
