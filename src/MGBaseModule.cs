@@ -191,7 +191,13 @@ public class MGBaseModule : Enemy
 
 	protected override void Die()
 	{
-		// A module without a parent (the boss itself) has no one to tell of its death.
+		// A part scores as the game's enemies do. A module without a parent (the boss itself) has
+		// no one to tell of its death, and its parts already hold its score.
+		if(parentModule != null)
+		{
+			Singleton<Score>.Instance.AddPoint(pointForDie);
+			GameManager.Instance.addScore((int)maxHp);
+		}
 		DisableModule(parentModule != null);
 	}
 

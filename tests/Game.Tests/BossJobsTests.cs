@@ -290,7 +290,7 @@ public class BossJobsTests
     }
 
     [Fact]
-    public void ShotDownBossPlaysItsDieAnimThenExplodesIntoWaitWin()
+    public void ShotDownBossPlaysItsDieAnimExplodesAndScoresItsVictory()
     {
         EngineHost.Reset();
         Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 10, new[] { 1f });
@@ -307,6 +307,7 @@ public class BossJobsTests
         EngineHost.Step();
         MGBossController_OLD boss = Spawned();
         GameObject effect = boss.effectDeadExplosion.gameObject;
+        int saved = GameManager.Instance.score;
 
         Assert.True(PlayUntil(() => boss.currentClipName == "Die", 20f));
         EngineHost.StepSeconds(0.9f);
@@ -322,6 +323,11 @@ public class BossJobsTests
         Vector3 at = shell.position;
         EngineHost.StepSeconds(0.5f);
         Assert.True(Vector3.Distance(at, shell.position) > 1f);
+
+        // the victory popup adds what the parts were worth (their max hp) to the saved score
+        Assert.True(PlayUntil(() => GameManager.Instance.VictoryPopup.activeSelf, 5f));
+        EngineHost.Step();
+        Assert.Equal((saved + 36).ToString(), GameManager.Instance.VictoryPopup.GetComponent<UIVictoryManager>().txtGold.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -103,6 +103,7 @@ public class EnemyJobsTests
     public void BossPartKilledEndsItsPhase()
     {
         EngineHost.Reset();
+        BossJobsTests.BossScene();
         GameObject go = new GameObject("Boss");
         go.SetActive(false);
         MGBossController_OLD boss = go.AddComponent<MGBossController_OLD>();
