@@ -95,6 +95,7 @@ public class MGBossController_OLD : MGBaseModule
     private MGShuffleShot[] shuffleShots;
     private MGBombDetonator[] detonators;
     private Dictionary<AudioSource, float> oriPitch;
+    private Dictionary<UbhBaseShot_OLD, float> oriBulletSpeed;
     public bool isMultiHpSet;
 
     public bool canTakeDamage
@@ -172,13 +173,31 @@ public class MGBossController_OLD : MGBaseModule
     }
 
     /// <summary>
-    /// Negative means keep the current multiplier; 0 is an accepted value.
+    /// Negative means keep the current multiplier; 0 is an accepted value. Every shot's bullets fly
+    /// at its own speed times the base multiplier plus rage plus grief bonus.
     /// </summary>
     public void SetBulletSpeedMult(float spdMult = -1)
     {
         if (spdMult >= 0)
         {
             bulletSpeedMult = spdMult;
+        }
+
+        // Original speeds are cached once so repeated calls multiply from the original, not the
+        // previous result.
+        if (oriBulletSpeed == null)
+        {
+            oriBulletSpeed = new Dictionary<UbhBaseShot_OLD, float>();
+            foreach (UbhBaseShot_OLD shot in GetComponentsInChildren<UbhBaseShot_OLD>(true))
+            {
+                oriBulletSpeed[shot] = shot._BulletSpeed;
+            }
+        }
+
+        float floatMult = bulletSpeedMult + curAngryRateBullet + (isGriefing ? grief_bulletSpdIncr : 0);
+        foreach (KeyValuePair<UbhBaseShot_OLD, float> shot in oriBulletSpeed)
+        {
+            shot.Key._BulletSpeed = shot.Value * floatMult;
         }
     }
 

@@ -332,6 +332,29 @@ public class BossJobsTests
     }
 
     [Fact]
+    public void VariantBulletSpeedMultSpeedsUpTheBossShots()
+    {
+        EngineHost.Reset();
+        Boss prefab = MovingBoss();
+        UbhCircleShot_OLD gun = Add<UbhCircleShot_OLD>(Child("Gun", prefab.ctrl.transform));
+        gun._BulletPrefab = EngineHost.CreatePrefab("EBullet");
+        gun._BulletNum = 1;
+        gun._BulletSpeed = 2f;
+        prefab.ctrl.GetComponent<MGAnimEvent>().baseShots = new UbhBaseShot_OLD[] { gun };
+        BossCampaign(prefab).bulletSpeedMult = 1.5f;
+        SceneManager.LoadScene("BossCampaign");
+        EngineHost.StepSeconds(1f);
+
+        // the shot clip's OnFire("Gun"): the bullet flies at 2 x 1.5 = 3 a second
+        Spawned().animEvent.OnFire("Gun");
+        Transform bullet = UbhObjectPool.Instance.GetComponentInChildren<UbhBullet>().transform;
+        Vector3 from = bullet.position;
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(1.5f, Vector3.Distance(from, bullet.position), 2);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void BossSharesHealthLosesPartsChangesPhaseAndDiesIntoWaitWin()
     {
         EngineHost.Reset();
