@@ -1724,7 +1724,7 @@ public class MGBossController_OLD : MGBaseModule
 
     /// <summary>
     /// With a die animation the first call only starts it, and the explosion and the end of the
-    /// parent object wait for the animation to finish; calls during it change nothing more.
+    /// parent object follow once the animation has finished.
     /// </summary>
     protected void BossDes()
     {
