@@ -125,6 +125,40 @@ public static class LevelScene
         pause.btnMusic = Button("Music", pause.transform);
         pause.sprEnable = blank;
         pause.sprDisable = blank;
+        BuildHud();
+    }
+
+    // The HUD canvas: temperature and goo gauges, screen tint, dialog, the expert-item slots, and the shield and bomb buttons with their docked anchors (bottom left).
+    static void BuildHud()
+    {
+        Transform canvas = Obj("CanvasHUD", null, false).transform;
+        MGCanvasHUD hud = canvas.gameObject.AddComponent<MGCanvasHUD>();
+        hud.tStage = Obj("Stage", canvas).transform;
+        hud.expertItemContainer = Obj("ExpertItems", canvas).transform;
+        hud.expertItemPrefab = Prefab("ExpertItemSlot", typeof(ExpertItemHUDSlot));
+        hud.cgTimeFuelBG = Obj("TimeFuelBG", canvas).AddComponent<CanvasGroup>();
+        hud.animDialog = Obj("Dialog", canvas).AddComponent<Animator>();
+        hud.cgGoo = Obj("Goo", canvas).AddComponent<CanvasGroup>();
+        hud.cgGoo.alpha = 0f;
+        hud.imgGoo = Obj("GooFill", hud.cgGoo.transform).AddComponent<Image>();
+        hud.gooShakeHint = Obj("GooShakeHint", hud.cgGoo.transform, false);
+        hud.cgTemperature = Obj("Temperature", canvas).AddComponent<CanvasGroup>();
+        hud.txtTemperature = hud.cgTemperature.gameObject.AddComponent<Text>();
+        hud.imgTemperatureFill = Obj("Fill", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgTemperatureFillEnd = Obj("FillEnd", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgMarkBurned = Obj("MarkBurned", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgMarkChilled = Obj("MarkChilled", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgScreenColor = Obj("ScreenColor", canvas).AddComponent<Image>();
+        hud.screenColorBurned = new Color(1f, 0.3f, 0f, 0.3f);
+        hud.screenColorChilled = new Color(0f, 0.6f, 1f, 0.2f);
+        hud.screenColorFrozen = new Color(0.6f, 0.9f, 1f, 0.4f);
+        hud.bombAnchor = Obj("BombAnchor", canvas).transform;
+        hud.bombAnchor.position = new Vector3(-2.9f, -5.5f, 0f);
+        hud.shieldAnchor = Obj("ShieldAnchor", canvas).transform;
+        hud.shieldAnchor.position = new Vector3(-2.1f, -5.5f, 0f);
+        hud.buttonBomb = Button("Bomb", canvas);
+        hud.buttonShield = Button("Shield", canvas);
+        canvas.gameObject.SetActive(true);
     }
 
     static GameObject BuildShip()

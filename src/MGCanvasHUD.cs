@@ -14,6 +14,7 @@ public class MGCanvasHUD : MonoBehaviour
     {
         for (int i = 0; i < progSkillCd.Length; ++i)
         {
+            progSkillCd[i].transform.position = (GameManager.Instance.fourPvP ? progSkillAnchors_1v3 : progSkillAnchors_1v1)[i].position;
         }
     }
 
@@ -27,6 +28,10 @@ public class MGCanvasHUD : MonoBehaviour
     public Color colorTempNorm = Color.grey;
     public Color colorTempBurn = Color.red;
     public Color colorTempCold = Color.blue;
+    // The ship is frozen at 0º, chilled at tempChilled or below and burned at tempBurned or above.
+    public float tempChilled = 10f;
+    public float tempBurned = 50f;
+    Color screenColorTemp;
 
     float dialogSpeed = 1f;
     float gooAmount;
@@ -161,7 +166,28 @@ public class MGCanvasHUD : MonoBehaviour
 
 
         txtTemperature.text = _temperature.ToString("F0") + "º";
+        // The bar fills from frozen to burned; the colour, the marks and the screen tint follow
+        // the band the temperature is in, and the gauge fades out a second after it is normal.
+        imgTemperatureFill.fillAmount = _temperature / tempBurned;
+        imgMarkBurned.enabled = _temperature >= tempBurned;
+        imgMarkChilled.enabled = _temperature <= tempChilled;
+        imgTemperatureFill.color = imgMarkBurned.enabled ? colorTempBurn : imgMarkChilled.enabled ? colorTempCold : colorTempNorm;
         imgTemperatureFillEnd.color = imgTemperatureFill.color;
+        Color screenColor = imgMarkBurned.enabled ? screenColorBurned : _temperature <= 0f ? screenColorFrozen : imgMarkChilled.enabled ? screenColorChilled : screenColorNormal;
+        if (screenColor != screenColorTemp)
+        {
+            screenColorTemp = screenColor;
+            SetScreenColor(screenColor);
+        }
+        if (imgMarkBurned.enabled || imgMarkChilled.enabled)
+        {
+            MGUtils.KillTween(twnFadeTemp);
+            cgTemperature.alpha = 1f;
+        }
+        else if (cgTemperature.alpha > 0 && (twnFadeTemp == null || twnFadeTemp.IsActive() == false))
+        {
+            twnFadeTemp = cgTemperature.DOFade(0f, 0.3f).SetDelay(1f);
+        }
     }
     public void SetScreenColor(Color c)
     {
@@ -222,6 +248,13 @@ public class MGCanvasHUD : MonoBehaviour
     {
         if (PlayerController.Instance != null)
         {
+            // The buttons keep their docked layout, moved so its middle is at the ship, no
+            // further than maxMidPosX to either side.
+            midAdjustPos = PlayerController.Instance.transform.position;
+            midAdjustPos.x = Mathf.Clamp(midAdjustPos.x, -maxMidPosX, maxMidPosX);
+            midAdjustPos -= (bombAnchor.position + shieldAnchor.position) * 0.5f;
+            buttonBomb.transform.position = bombAnchor.position + midAdjustPos;
+            buttonShield.transform.position = shieldAnchor.position + midAdjustPos;
         }
     }
 

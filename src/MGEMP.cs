@@ -16,6 +16,8 @@ public class MGEMP : MonoBehaviour {
 
     public void Activate() {
         foreach (object obj in GameManager.aliveEnemies) {
+            // Each enemy takes the damage and is stunned for the duration.
+            ((Enemy)obj).TakeDamageByLazer(damage, duration);
         }
     }
 }

@@ -17,5 +17,13 @@ public class MGSetPlayerDebuff : MonoBehaviour {
         if (!collision.CompareTag ("Player")) {
             return;
         }
+        // Without stacking, a debuff still running is left as it is.
+        if (!canStack && PlayerController.Instance.debuffEndTime[(int)debuffType] > Time.time) {
+            return;
+        }
+        PlayerController.Instance.ApplyDebuff (debuffType, duration);
+        if (customCharFx != null) {
+            Destroy (Instantiate (customCharFx, collision.transform), duration);
+        }
     }
 }

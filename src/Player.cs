@@ -81,11 +81,13 @@ public class Player : MonoBehaviour
 
     public static float[] relativeDpsSingle = new float[] { 0f, 0.1f, 0.3f, 0.4f, 0.6f, 0.7f, 0.8f, 1f, 1.2f, 1.4f };
     public static float[] relativeDpsMulti = new float[] { 0f, 0.2f, 0.2f, 0.3f, 0.5f, 0.6f, 0.7f, 0.8f, 1.1f, 1.3f };
-    internal float temperature;
+    // The ship starts at a normal 25º, between frozen at 0º and burned (MGCanvasHUD).
+    internal float temperature = 25f;
     internal static float gooPerHit = 1f;
     internal float goo;
     float tempInFrame;
     float gooInFrame;
+    MGCanvasHUD hud;
 
     public void AddTempInFrame(float temp)
     {
@@ -111,12 +113,18 @@ public class Player : MonoBehaviour
         goo += gooInFrame;
         tempInFrame = 0f;
         gooInFrame = 0f;
+        // SetTemperature keeps its last value for a negative argument, so below 0º shows as 0º.
+        if (hud != null)
+        {
+            hud.SetTemperature(Mathf.Max(temperature, 0f), goo);
+        }
     }
 
     // Start is called before the first frame update
     void Start()
     {
         audioSource.mute = !Global.player.sound;
+        hud = FindObjectOfType<MGCanvasHUD>();
         endless = GameManager.Instance.endless;
         if (!GameManager.Instance.bossCampaign && !GameManager.Instance.multiPlayer && !GameManager.Instance.fourPvP && !GameManager.Instance.isEvent)
         {

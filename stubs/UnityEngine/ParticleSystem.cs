@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's ParticleSystem and its modules (Unity does not run here): settings persist through the module structs and a system plays in game time (at its simulation speed) until stopped or, when not looping, until its delay, duration and particle lifetime have passed; no particle is drawn or simulated, so none reaches a trigger.
+// Stand-in for UnityEngine's ParticleSystem and its modules (Unity does not run here): settings persist through the module structs and a system plays in game time (at its simulation speed) until stopped or, when not looping, until its delay, duration and particle lifetime have passed; while it emits, particles leave its position at its rate along its forward axis (no shape, no forces) and move for their lifetime in world space; those that touch a collider of the trigger module raise OnParticleTrigger on the system's object and are read back with GetTriggerParticles (Inside, Enter). Nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -143,6 +143,19 @@ namespace UnityEngine
         float m_Anchor;
         float m_StopTime = float.NegativeInfinity;
 
+        // Live particles, and those inside or newly inside a trigger collider in the last frame.
+        readonly List<Particle> m_Particles = new List<Particle>();
+        readonly List<Particle> m_Inside = new List<Particle>();
+        readonly List<Particle> m_Enter = new List<Particle>();
+        float m_EmitDebt;
+        static readonly List<ParticleSystem> simulated = new List<ParticleSystem>();
+
+        static ParticleSystem()
+        {
+            EngineHost.Updating += SimulateAll;
+            EngineHost.Resetting += simulated.Clear;
+        }
+
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public TriggerModule trigger { get { return new TriggerModule(this); } }
@@ -239,6 +252,10 @@ namespace UnityEngine
 
         void PlaySelf()
         {
+            if (!simulated.Contains(this))
+            {
+                simulated.Add(this);
+            }
             if (m_Paused)
             {
                 m_Paused = false;
@@ -252,6 +269,7 @@ namespace UnityEngine
             m_Playing = true;
             m_Time = 0f;
             m_Anchor = Time.time;
+            m_EmitDebt = 0f;
         }
 
         public void Pause()
@@ -295,6 +313,7 @@ namespace UnityEngine
                 if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear)
                 {
                     ps.m_StopTime = float.NegativeInfinity;
+                    ps.m_Particles.Clear();
                 }
             }
         }
@@ -309,14 +328,102 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Systems(withChildren))
             {
                 ps.m_StopTime = float.NegativeInfinity;
+                ps.m_Particles.Clear();
             }
         }
 
-        // No particle is simulated, so none is inside a trigger collider.
         public int GetTriggerParticles(ParticleSystemTriggerEventType type, List<Particle> particles)
         {
             particles.Clear();
-            return 0;
+            if (type == ParticleSystemTriggerEventType.Inside || type == ParticleSystemTriggerEventType.Enter)
+            {
+                particles.AddRange(type == ParticleSystemTriggerEventType.Inside ? m_Inside : m_Enter);
+            }
+            return particles.Count;
+        }
+
+        static void SimulateAll()
+        {
+            foreach (ParticleSystem ps in simulated.ToArray())
+            {
+                if (ps == null || !ps.Simulate())
+                {
+                    simulated.Remove(ps);
+                }
+            }
+        }
+
+        // One frame: particles age and move, new ones are emitted, and the trigger colliders are tested. False once nothing is left to simulate.
+        bool Simulate()
+        {
+            if (m_Paused || !gameObject.activeInHierarchy)
+            {
+                return m_Playing;
+            }
+            float dt = Time.deltaTime * m_SimulationSpeed;
+            for (int i = m_Particles.Count - 1; i >= 0; i--)
+            {
+                Particle p = m_Particles[i];
+                p.remainingLifetime -= dt;
+                p.position += p.velocity * dt;
+                if (p.remainingLifetime > 0f)
+                {
+                    m_Particles[i] = p;
+                }
+                else
+                {
+                    m_Particles.RemoveAt(i);
+                }
+            }
+            if (isEmitting)
+            {
+                for (m_EmitDebt += m_RateOverTime.constant * dt; m_EmitDebt >= 1f; m_EmitDebt -= 1f)
+                {
+                    if (m_Particles.Count < m_MaxParticles)
+                    {
+                        m_Particles.Add(new Particle { position = transform.position, velocity = transform.forward * m_StartSpeed.constant, startLifetime = m_StartLifetime.constant, remainingLifetime = m_StartLifetime.constant });
+                    }
+                }
+            }
+            m_Inside.Clear();
+            m_Enter.Clear();
+            if (m_TriggerColliders.Length > 0)
+            {
+                for (int i = 0; i < m_Particles.Count; i++)
+                {
+                    Particle p = m_Particles[i];
+                    bool wasInside = p.inside;
+                    p.inside = InTrigger(p.position);
+                    m_Particles[i] = p;
+                    if (p.inside)
+                    {
+                        m_Inside.Add(p);
+                        if (!wasInside)
+                        {
+                            m_Enter.Add(p);
+                        }
+                    }
+                }
+                if (m_Inside.Count > 0)
+                {
+                    gameObject.SendMessage("OnParticleTrigger", SendMessageOptions.DontRequireReceiver);
+                }
+            }
+            return m_Particles.Count > 0 || isEmitting;
+        }
+
+        bool InTrigger(Vector3 position)
+        {
+            Shape2D particle = Shape2D.Circle(position, m_StartSize.constant * 0.5f);
+            foreach (Component c in m_TriggerColliders)
+            {
+                Collider2D col = c as Collider2D;
+                if (col != null && col.isActiveAndEnabled && Shape2D.Overlap(particle, col.GetShape(), out _, out _))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public struct Particle
@@ -326,6 +433,7 @@ namespace UnityEngine
             public float startLifetime;
             public float remainingLifetime;
             public Color32 startColor;
+            internal bool inside;
         }
 
         public struct MainModule

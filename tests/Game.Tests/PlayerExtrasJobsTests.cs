@@ -1,84 +1,185 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class PlayerExtrasJobsTests
 {
-    static float Temperature()
+    static T Read<T>(object target, string field)
     {
-        return (float)typeof(Player).GetField("temperature", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Player.Instance);
+        return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
     }
 
-    static GameObject Child(string name, Transform parent)
+    static float Temperature()
+    {
+        return Read<float>(Player.Instance, "temperature");
+    }
+
+    // The "Level" scene of level 1, with its HUD canvas, a moment after it starts.
+    static MGCanvasHUD PlayLevel()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        LevelScene.Load(1);
+        EngineHost.Step(10);
+        return Object.FindObjectOfType<MGCanvasHUD>();
+    }
+
+    // A hazard's trigger box 1.5 right of and 1 above the ship, where DragShip(1.5, 1) takes it.
+    static GameObject Hazard(string name)
     {
         GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
+        go.transform.position = Player.Instance.transform.position + new Vector3(1.5f, 1f, 0f);
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
         return go;
     }
 
-    [Fact]
-    public void HudShowsTemperatureAndGooOncePerFrameAndTintsTheScreen()
+    // A finger drags the ship by (dx, dy) world units (150 screen pixels each) and lets go; a physics step follows.
+    static void DragShip(float dx, float dy)
     {
-        EngineHost.Reset();
-        GameObject canvas = new GameObject("CanvasHUD");
-        canvas.SetActive(false);
-        MGCanvasHUD hud = canvas.AddComponent<MGCanvasHUD>();
-        hud.tStage = Child("Stage", canvas.transform).transform;
-        hud.tStage.position = new Vector3(3f, 2f, 0f);
-        hud.expertItemContainer = Child("ExpertItems", canvas.transform).transform;
-        hud.expertItemPrefab = EngineHost.CreatePrefab("ExpertItemSlot");
-        hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
-        hud.cgTimeFuelBG = Child("TimeFuelBG", canvas.transform).AddComponent<CanvasGroup>();
-        hud.animDialog = Child("Dialog", canvas.transform).AddComponent<Animator>();
-        hud.cgGoo = Child("Goo", canvas.transform).AddComponent<CanvasGroup>();
-        hud.cgGoo.alpha = 0f;
-        hud.imgGoo = Child("GooFill", hud.cgGoo.transform).AddComponent<Image>();
-        hud.gooShakeHint = Child("GooHint", hud.cgGoo.transform);
-        hud.gooShakeHint.SetActive(false);
-        hud.txtTemperature = Child("Temperature", canvas.transform).AddComponent<Text>();
-        hud.imgTemperatureFill = Child("TempFill", canvas.transform).AddComponent<Image>();
-        hud.imgTemperatureFillEnd = Child("TempFillEnd", canvas.transform).AddComponent<Image>();
-        hud.imgScreenColor = Child("ScreenColor", canvas.transform).AddComponent<Image>();
-        canvas.SetActive(true);
-
-        Assert.Equal(Vector3.zero, hud.tStage.position);
-        Assert.Equal(2, hud.expertItemContainer.childCount);
-        Assert.False(hud.expertItems[1].gameObject.activeSelf);
-
-        hud.SetTemperature(12f, 0.25f);
-        hud.SetTemperature(42.4f);
+        EngineHost.SetTouches(new Touch { position = new Vector2(540f, 400f), phase = TouchPhase.Began });
         EngineHost.Step();
-        Assert.Equal("42º", hud.txtTemperature.text);
-        Assert.Equal(0.25f, hud.imgGoo.fillAmount);
+        EngineHost.SetTouches(new Touch { position = new Vector2(540f + 150f * dx, 400f + 150f * dy), phase = TouchPhase.Moved });
+        EngineHost.Step();
+        EngineHost.SetTouches();
+        EngineHost.Step(2);
+    }
+
+    [Fact]
+    public void HudShowsTheShipsHeatAndAcidGooAndItsButtonsFollowTheShip()
+    {
+        MGCanvasHUD hud = PlayLevel();
+        Assert.Equal("25º", hud.txtTemperature.text);
+        Assert.Equal(0.5f, hud.imgTemperatureFill.fillAmount);
+        Assert.Equal(hud.colorTempNorm, hud.imgTemperatureFill.color);
+
+        GameObject flame = Hazard("Flame");
+        flame.AddComponent<MGFlameCollider>().tempPerSec = 30f;
+        // An acid stream pours down onto the flame (a system turned 90 degrees about x emits down the screen).
+        GameObject acid = new GameObject("AcidStream");
+        acid.SetActive(false);
+        acid.transform.position = flame.transform.position + new Vector3(0f, 3f, 0f);
+        acid.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+        ParticleSystem ps = acid.AddComponent<ParticleSystem>();
+        MGElementalParticle elemental = acid.AddComponent<MGElementalParticle>();
+        elemental.element = ElementType.Acid;
+        elemental.tempPerHit = 0f;
+        MGParticleGroup group = acid.AddComponent<MGParticleGroup>();
+        group.playOnEnable = true;
+        group.pss = new[] { ps };
+        acid.SetActive(true);
+        EngineHost.StepSeconds(1f);
+        Assert.Equal("25º", hud.txtTemperature.text);
+        Assert.Equal(0f, hud.cgGoo.alpha);
+
+        DragShip(1.5f, 1f);
+        EngineHost.StepSeconds(1.5f);
+        Assert.True(Temperature() > hud.tempBurned);
+        Assert.Equal(Temperature().ToString("F0") + "º", hud.txtTemperature.text);
+        Assert.Equal(1f, hud.imgTemperatureFill.fillAmount);
+        Assert.Equal(hud.colorTempBurn, hud.imgTemperatureFill.color);
+        Assert.Equal(hud.colorTempBurn, hud.imgTemperatureFillEnd.color);
+        Assert.True(hud.imgMarkBurned.enabled);
+        Assert.Equal(1f, hud.cgTemperature.alpha);
+        Assert.Equal(hud.screenColorBurned, hud.imgScreenColor.color);
+        Assert.Equal(1f, hud.imgGoo.fillAmount);
         Assert.Equal(0.9f, hud.cgGoo.alpha);
         Assert.True(hud.gooShakeHint.activeSelf);
 
-        hud.SetTemperature(-1f, 0f);
-        hud.SetScreenColor(Color.red);
-        EngineHost.StepSeconds(1.5f);
-        Assert.Equal("42º", hud.txtTemperature.text);
-        Assert.Equal(0f, hud.cgGoo.alpha);
-        Assert.False(hud.gooShakeHint.activeSelf);
-        Assert.Equal(Color.red, hud.imgScreenColor.color);
+        Vector3 ship = Player.Instance.transform.position;
+        Assert.Equal(ship.x - 0.4f, hud.buttonBomb.transform.position.x, 3);
+        Assert.Equal(ship.x + 0.4f, hud.buttonShield.transform.position.x, 3);
+        Assert.Equal(ship.y, hud.buttonShield.transform.position.y, 3);
+
+        // The editor's "ALIGN SKILL CDS" menu puts each skill cooldown bar on its anchor.
+        hud.progSkillCd = new[] { new GameObject("SkillCd").AddComponent<MGProgressBar>() };
+        hud.progSkillAnchors_1v1 = new[] { hud.bombAnchor };
+        hud.AlignSkillCd();
+        Assert.Equal(hud.bombAnchor.position, hud.progSkillCd[0].transform.position);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DebuffZoneSetsItsDebuffOnTheShipWithoutStacking()
+    {
+        PlayLevel();
+        MGSetPlayerDebuff zone = Hazard("JamZone").AddComponent<MGSetPlayerDebuff>();
+        zone.debuffType = PlayerDebuff.Jammed;
+        zone.duration = 2f;
+        zone.canStack = false;
+        zone.customCharFx = EngineHost.CreatePrefab("JamFx");
+        float[] endTimes = Read<float[]>(PlayerController.Instance, "debuffEndTime");
+        Assert.Equal(0f, endTimes[(int)PlayerDebuff.Jammed]);
+
+        DragShip(1.5f, 1f);
+        float end = endTimes[(int)PlayerDebuff.Jammed];
+        Assert.InRange(end - Time.time, 1.9f, 2f);
+        Assert.NotNull(Player.Instance.transform.Find("JamFx(Clone)"));
+        DragShip(-1.5f, -1f);
+        DragShip(1.5f, 1f);
+        Assert.Equal(end, endTimes[(int)PlayerDebuff.Jammed]);
+        EngineHost.StepSeconds(2f);
+        Assert.Null(Player.Instance.transform.Find("JamFx(Clone)"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EmpAndIceColumnStunTheEnemies()
+    {
+        PlayLevel();
+        DragShip(3f, 0f);
+        for (int i = 0; i < 600 && Object.FindObjectsOfType<Enemy>().Length < 2; i++)
+        {
+            EngineHost.Step();
+        }
+        Enemy[] enemies = Object.FindObjectsOfType<Enemy>();
+        Vector3 stunnedAt = enemies[1].transform.position;
+        GameObject empObj = new GameObject("EMP");
+        empObj.SetActive(false);
+        MGEMP emp = empObj.AddComponent<MGEMP>();
+        emp.damage = 1f;
+        emp.duration = 1f;
+        empObj.SetActive(true);
+        Assert.Equal(new[] { 2f, 2f }, new[] { enemies[0].hp, enemies[1].hp });
+        EngineHost.StepSeconds(0.9f);
+        Assert.Equal(stunnedAt, enemies[1].transform.position);
+        EngineHost.StepSeconds(0.5f);
+        Assert.NotEqual(stunnedAt, enemies[1].transform.position);
+
+        // An ice column (its collider on, as the scene places it) stands where the first enemy flies.
+        GameObject column = new GameObject("IceColumn");
+        column.SetActive(false);
+        column.transform.position = enemies[0].transform.position;
+        MGIceColumn ice = column.AddComponent<MGIceColumn>();
+        ice.col = column.AddComponent<BoxCollider2D>();
+        ice.col.isTrigger = true;
+        ((BoxCollider2D)ice.col).size = new Vector2(0.2f, 20f);
+        column.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        ice.line = column.AddComponent<LineRenderer>();
+        ice.frozenDur = 1f;
+        column.SetActive(true);
+        EngineHost.Step(2);
+        Vector3 frozenAt = enemies[0].transform.position;
+        EngineHost.StepSeconds(0.9f);
+        Assert.Equal(frozenAt, enemies[0].transform.position);
+        Assert.Equal(2f, enemies[0].hp);
+        EngineHost.StepSeconds(0.5f);
+        Assert.NotEqual(frozenAt, enemies[0].transform.position);
         Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
     public void FlamesHeatAndFrostChillsThePlayer()
     {
-        EngineHost.Reset();
-        LevelScene.Register();
-        LevelScene.Load(1);
-        EngineHost.Step();
+        PlayLevel();
         Vector3 shipPos = Player.Instance.transform.position;
+        float start = Temperature();
 
         GameObject flame = new GameObject("Flame");
         flame.transform.position = shipPos;
         flame.AddComponent<BoxCollider2D>().isTrigger = true;
         flame.AddComponent<MGFlameCollider>().tempPerSec = 30f;
         EngineHost.StepSeconds(1f);
-        Assert.InRange(Temperature(), 10f, 30f);
+        Assert.InRange(Temperature() - start, 10f, 30f);
         Object.Destroy(flame);
         EngineHost.Step();
         float heated = Temperature();
