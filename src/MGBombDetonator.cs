@@ -72,6 +72,12 @@ public class MGBombDetonator : MonoBehaviour
 			lrLaser.SetPosition(0, transform.position);
 			lrLaser.SetPosition(1, bomb.transform.position);
 			lrLaser.enabled = true;
+			// The laser hurts the ship it crosses as the bomb it sets off does.
+			Vector3 dir = bomb.transform.position - transform.position;
+			if(laserCanKill && Physics2D.CircleCast(transform.position, laserRadius, dir, dir.magnitude, playerLayerMask).collider != null)
+			{
+				Player.Instance.SendMessage("OnTriggerEnter2D", bomb.GetComponentInParent<Collider2D>());
+			}
 			yield return 0;
 		}
 

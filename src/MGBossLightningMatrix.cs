@@ -103,6 +103,8 @@ public class MGBossLightningMatrix : MonoBehaviour
 			{
 				if(hit.collider.gameObject == Player.Instance.gameObject)
 				{
+					// The line hurts the ship as the ball's blast does.
+					Player.Instance.SendMessage("OnTriggerEnter2D", b.col);
 					break;
 				}
 			}
@@ -125,6 +127,7 @@ public class MGBossLightningMatrix : MonoBehaviour
 				{
 					if(hit.collider.gameObject == Player.Instance.gameObject)
 					{
+						Player.Instance.SendMessage("OnTriggerEnter2D", b.col);
 						break;
 					}
 				}
