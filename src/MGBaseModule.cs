@@ -77,7 +77,7 @@ public class MGBaseModule : Enemy
 	private Tweener twnFlash;
 	private Tweener twnFlash2;
 	private MGAttachTransform currentAnimOverride;
-	internal float hpPercent;
+	internal float hpPercent { get { return hp / maxHp; } }
 
 	/// <summary>
 	/// Raises maxHp only when the new hp exceeds it, so hp never starts above max.

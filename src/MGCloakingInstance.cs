@@ -16,7 +16,7 @@ public class MGCloakingInstance : MGCloaking
         }
         if (targetRenderer != null)
         {
-            targetRenderer.material = new Material(this.mat);
+            this.mat = targetRenderer.material = new Material(this.mat);
         }
     }
 }

@@ -69,6 +69,8 @@ public class MGElectroMatrix_Node : MonoBehaviour {
 
         if (lineBox.box != null)
             lineBox.box.enabled = false;
+        // Without a target the line keeps its box off.
+        lineBox.target = null;
 
         psLinked.Stop(true);
     }

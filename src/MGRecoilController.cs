@@ -25,6 +25,11 @@ public class MGRecoilController : MonoBehaviour
         }
         
         allShots = GetComponentsInChildren<UbhBaseShot_OLD>(true);
+        foreach (UbhBaseShot_OLD shot in allShots)
+        {
+            // Each shot kicks the barrel back one unit against the mean flight of its bullets.
+            shot._OnSpawnBullet.AddListener(bullet => Recoil(-bullet.transform.up / shot._BulletNum));
+        }
     }
 
     /// <summary>

@@ -72,6 +72,7 @@ public class MGSpawnWorms : MonoBehaviour
             {
                 foreach (MGWorm worm in worms.ToArray())
                 {
+                    worm.enemy.health = 0;
                 }
             }
         }

@@ -96,4 +96,193 @@ public class BossSkillJobsTests
         }
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void CloakedPartFadesItsOwnMaterial()
+    {
+        EngineHost.Reset();
+        Material shared = new Material(Shader.Find("Sprites/Default"));
+        GameObject part = new GameObject("Part");
+        part.SetActive(false);
+        SpriteRenderer sr = part.AddComponent<SpriteRenderer>();
+        sr.sharedMaterial = shared;
+        MGCloakingInstance cloak = BossJobsTests.Add<MGCloakingInstance>(part);
+        cloak.mat = shared;
+        cloak.duration = 0.5f;
+        cloak.autoDisengage = 1f;
+        part.SetActive(true);
+
+        cloak.Engage();
+        EngineHost.StepSeconds(0.6f);
+        Assert.NotSame(shared, sr.sharedMaterial);
+        Assert.Equal(0f, sr.sharedMaterial.GetFloat("_Progress"), 3);
+        Assert.Equal(1f, shared.GetFloat("_Progress"));
+        EngineHost.StepSeconds(1f);
+        Assert.Equal(1f, sr.sharedMaterial.GetFloat("_Progress"), 3);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WormsHealTheirTargetAndDieWithTheirSpawner()
+    {
+        Level();
+        GameObject worm = EngineHost.CreatePrefab("Worm");
+        MGWorm w = worm.AddComponent<MGWorm>();
+        w.enemy = worm.AddComponent<Enemy>();
+        w.enemy.maxHp = 10f;
+        w.col = worm.AddComponent<CircleCollider2D>();
+        w.psChargeLink = Fx("ChargeLink", worm.transform);
+        w.nodes = new List<MGWormNode>();
+        foreach (string name in new[] { "Head", "Tail" })
+        {
+            MGWormNode node = Child(name, worm.transform).AddComponent<MGWormNode>();
+            node.container = Child("Container", node.transform).transform;
+            node.gameObject.AddComponent<SpriteRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+            w.nodes.Add(node);
+        }
+        w.nodeCount = 2;
+        w.nav = w.nodes[0].gameObject.AddComponent<SineWaveMove>();
+        w.nav.speed = -5f;
+        w.nav.amplitude = 0f;
+        w.webber = w.nodes[0].gameObject.AddComponent<MGWebber>();
+        w.webber.range = 20f;
+        GameObject heal = EngineHost.CreatePrefab("HealFx");
+        heal.AddComponent<ParticleSystem>();
+        heal.AddComponent<MGAttachTransform>();
+        w.prefabFxHeal = heal.transform;
+
+        Enemy target = new GameObject("BossPart").AddComponent<Enemy>();
+        target.hp = 50f;
+        target.maxHp = 100f;
+        GameObject go = new GameObject("Worms");
+        go.SetActive(false);
+        MGSpawnWorms spawner = BossJobsTests.Add<MGSpawnWorms>(go);
+        spawner.batchGap = new[] { 0.5f, 0.5f };
+        spawner.wormGap = new[] { 0.1f, 0.1f };
+        spawner.spawnCount = new[] { 1, 1 };
+        spawner.healTarget = target;
+        spawner.wormPrefab = worm.transform;
+        go.SetActive(true);
+
+        // The first worm comes at 0.5 s, linked to the ship all the way, and ends its life at the bottom about 2.2 s later.
+        EngineHost.StepSeconds(2.5f);
+        Assert.Equal(50f, target.hp);
+        EngineHost.StepSeconds(0.5f);
+        Assert.InRange(target.hp, 53f, 55f);
+
+        List<MGWorm> alive = spawner.worms.ToList();
+        Assert.NotEmpty(alive);
+        go.SetActive(false);
+        Assert.Empty(spawner.worms);
+        Assert.All(alive, x => Assert.False(x.gameObject.activeSelf));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void RepairDroneTurnsToTheMostDamagedPartAndRepairsIt()
+    {
+        EngineHost.Reset();
+        GameObject bossObject = new GameObject("Boss");
+        bossObject.SetActive(false);
+        MGBossController_OLD boss = bossObject.AddComponent<MGBossController_OLD>();
+        boss.childModules = new MGBaseModule[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject part = Child("Part" + i, null, false);
+            part.transform.rotation = Quaternion.Euler(0f, 0f, 90f * i);
+            boss.childModules[i] = BossJobsTests.Add<MGBaseModule>(part);
+            boss.childModules[i].hp = boss.childModules[i].maxHp = 10000f;
+            part.SetActive(true);
+        }
+        boss.childModules[1].TakeDame(3000);
+        boss.childModules[2].TakeDame(6000);
+
+        GameObject drone = new GameObject("Drone");
+        MGUFOBot bot = drone.AddComponent<MGUFOBot>();
+        bot.anim = drone.AddComponent<Animator>();
+        bot.boss = boss;
+        bot.container = Child("Container", drone.transform).transform;
+        GameObject disc = new GameObject("Disc");
+        disc.SetActive(false);
+        bot.disc = disc.AddComponent<MGBoss_Disc>();
+        bot.disc.mainShotSets.Add(BossJobsTests.Add<MGBossShotSet>(Child("Set", disc.transform)));
+
+        bot.OnDoneIntro();
+        EngineHost.StepSeconds(1.5f);
+        Assert.True(bot.anim.GetBool("Working"));
+        Assert.Equal(180f, bot.container.eulerAngles.z, 1);
+        bot.OnRepair();
+        Assert.Equal(4400f, boss.childModules[2].hp);
+        Assert.Equal(7000f, boss.childModules[1].hp);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FiringAShotOfTheBarrelKicksItBackThenItRecovers()
+    {
+        EngineHost.Reset();
+        GameObject barrel = Child("Barrel", new GameObject("Turret").transform, false);
+        UbhCircleShot_OLD shot = Child("Shot", barrel.transform).AddComponent<UbhCircleShot_OLD>();
+        shot._BulletPrefab = EngineHost.CreatePrefab("Bullet");
+        shot._BulletNum = 1;
+        shot.transform.rotation = Quaternion.Euler(0f, 0f, -90f);
+        barrel.AddComponent<MGRecoilController>();
+        barrel.SetActive(true);
+
+        shot.Shot();
+        EngineHost.Step();
+        Assert.Equal(1f, barrel.transform.localPosition.y, 3);
+        EngineHost.StepSeconds(5f);
+        Assert.InRange(barrel.transform.localPosition.y, 0f, 0.05f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ElectroLinkClearedBetweenRoundsNoLongerHurts()
+    {
+        Level();
+        GameObject node = EngineHost.CreatePrefab("ElectroNode");
+        MGElectroMatrix_Node n = node.AddComponent<MGElectroMatrix_Node>();
+        n.container = n.floatContainer = Child("Container", node.transform).transform;
+        n.psPrepLink = Fx("Prep", node.transform);
+        n.psLinked = Fx("Linked", node.transform);
+        GameObject beam = Child("Beam", node.transform);
+        beam.AddComponent<LineRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+        n.lbaLink = BossJobsTests.Add<LineBeamAnimator>(beam);
+        GameObject line = Child("Line", node.transform);
+        line.tag = "Ebull";
+        n.lineBox = line.AddComponent<MGBoxCol2DLine>();
+        n.lineBox.box = line.AddComponent<BoxCollider2D>();
+        n.lineBox.box.isTrigger = true;
+
+        GameObject go = Child("ElectroMatrix", null, false);
+        MGElectroMatrix matrix = BossJobsTests.Add<MGElectroMatrix>(go);
+        matrix.prefabNode = node;
+        matrix.nodeContainer = go.transform;
+        matrix.waypointLists = new[] { new MGWaypointList { waypoints = new List<Transform>() } };
+        foreach (float x in new[] { -3f, 3f })
+        {
+            Transform wp = Child("Waypoint", null).transform;
+            wp.position = new Vector3(x, 0f, 0f);
+            matrix.waypointLists[0].waypoints.Add(wp);
+        }
+        matrix.loops = 1;
+        matrix.lingerDelay = 0.5f;
+        go.SetActive(true);
+
+        // The link along y = 0 is live at 1.7 s and cleared at 2.2 s, for the swap pause of 3 s.
+        EngineHost.StepSeconds(2f);
+        BoxCollider2D box = go.GetComponentsInChildren<MGBoxCol2DLine>()[0].box;
+        Assert.True(box.enabled);
+        EngineHost.StepSeconds(0.5f);
+        EngineHost.SetTouches(new Touch { position = new Vector2(540, 400), phase = TouchPhase.Began });
+        EngineHost.Step();
+        EngineHost.SetTouches(new Touch { position = new Vector2(540, 1075), phase = TouchPhase.Moved });
+        EngineHost.Step();
+        Assert.Equal(0f, Player.Instance.transform.position.y, 3);
+        EngineHost.StepSeconds(1f);
+        Assert.False(box.enabled);
+        Assert.True(ShipAlive);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
