@@ -45,7 +45,7 @@ public class Enemy : MonoBehaviour
         set
         {
             bool alive = hp > 0;
-            hp += OnHpChanged(value - hp);
+            hp = Mathf.Max(0f, hp + OnHpChanged(value - hp));
             if (alive)
             {
                 CheckDie();
@@ -271,7 +271,7 @@ public class Enemy : MonoBehaviour
     /// Removes the enemy without a reward. Pooled enemies count down their spawner's wave and go
     /// back to the pool; bosses and enemies placed in a wave are destroyed.
     /// </summary>
-    public void Des()
+    public virtual void Des()
     {
         GameManager.enemyList.Remove(this);
         if (boss || enemyOld)

@@ -11,10 +11,9 @@ public class MGEnemy : Enemy {
     }
 
     /// <summary>
-    /// Hides the base method rather than overriding it, so the spawner penalty applies only when
-    /// called through an MGEnemy reference.
+    /// Overrides the base method, so the death path also puts the spawner's penalty on.
     /// </summary>
-    public new void Des(){
+    public override void Des(){
         base.Des();
 
         if (parentSpawner != null){

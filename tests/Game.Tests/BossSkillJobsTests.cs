@@ -285,4 +285,36 @@ public class BossSkillJobsTests
         Assert.True(ShipAlive);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void SpawnerWaitsItsPenaltyAfterAKillAndTheReusedShipDiesAgain()
+    {
+        Level();
+        GameObject prefab = EngineHost.CreatePrefab("SpawnedShip");
+        prefab.AddComponent<MGEnemy>().maxHp = 10f;
+        GameObject go = new GameObject("Spawner");
+        go.SetActive(false);
+        MGSpawner spawner = go.AddComponent<MGSpawner>();
+        spawner.spawnTweens = new MGTweener[0];
+        spawner.prefabShip = prefab;
+        spawner.maxShipCount = 1;
+        spawner.gap = 0.5f;
+        spawner.deathPenalty = 2f;
+        go.SetActive(true);
+        EngineHost.Step();
+
+        MGEnemy ship = spawner.spawnedShips[0];
+        for (int kill = 0; kill < 2; kill++)
+        {
+            Assert.Equal(10f, ship.hp);
+            ship.TakeDame(25);
+            Assert.False(ship.gameObject.activeSelf);
+            EngineHost.StepSeconds(1.5f);
+            Assert.False(ship.gameObject.activeSelf);
+            EngineHost.StepSeconds(1f);
+            Assert.True(ship.gameObject.activeSelf);
+            Assert.Single(spawner.spawnedShips);
+        }
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
