@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Time (Unity does not run here): frame and fixed-step clocks advanced by EngineHost.Step with a fixed frame time.
+// Stand-in for UnityEngine's Time (Unity does not run here): frame and fixed-step clocks advanced by EngineHost.Step with a fixed frame time; realtimeSinceStartup is real time.
 namespace UnityEngine
 {
     public static class Time
@@ -12,6 +12,7 @@ namespace UnityEngine
         internal static float fixedDelta = 0.02f;
         internal static int frames;
         internal static bool inFixedStep;
+        static readonly System.Diagnostics.Stopwatch realClock = System.Diagnostics.Stopwatch.StartNew();
 
         public static float deltaTime
         {
@@ -50,9 +51,10 @@ namespace UnityEngine
             get { return (float)fixedNow; }
         }
 
+        // Real time: the world's (re)start begins it, the frames do not advance it.
         public static float realtimeSinceStartup
         {
-            get { return (float)unscaledNow; }
+            get { return (float)realClock.Elapsed.TotalSeconds; }
         }
 
         public static int frameCount
@@ -77,6 +79,7 @@ namespace UnityEngine
             fixedDelta = 0.02f;
             frames = 0;
             inFixedStep = false;
+            realClock.Restart();
         }
     }
 }

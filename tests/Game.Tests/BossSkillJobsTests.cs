@@ -317,4 +317,28 @@ public class BossSkillJobsTests
         }
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void MinesOfOneThrowMerge()
+    {
+        Level();
+        GameObject prefab = EngineHost.CreatePrefab("AttractMine");
+        MGAttractMine mine = BossJobsTests.Add<MGAttractMine>(prefab);
+        mine.targetPlayer = false;
+        mine.attractRange = 10f;
+        mine.attractSpeed = 8f;
+        mine.spriteContainer = Child("Sprite", prefab.transform).transform;
+        mine.scaleContainer = Child("Scale", prefab.transform).transform;
+        MGMineThrower thrower = new GameObject("MineThrower").AddComponent<MGMineThrower>();
+        thrower.prefabMine = prefab;
+        thrower.mineCount = 3;
+
+        thrower.ThrowMines();
+        EngineHost.StepSeconds(6f);
+        List<MGAttractMine> mines = MGAttractMine_Manager.instance.aliveAtoms;
+        Assert.Equal(3, mines.Count);
+        Assert.Equal(3, mines.Max(m => m.level));
+        Assert.Equal(2, mines.Count(m => m.expired));
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
