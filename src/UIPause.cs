@@ -161,6 +161,7 @@ public class UIPause : MonoBehaviour
         AudioListener.volume = SoundManager.MAX_VOLUME;
         ItemManager.isPause = false;
         GameManager.difficultLevelCampaign = 0;
+        LevelItem.restoreOfflineLevel();
         // Time scale and listener volume carry over between scenes, so both are restored before
         // loading the next one.
         Time.timeScale = 1;

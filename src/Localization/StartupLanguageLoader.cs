@@ -35,6 +35,7 @@ namespace Localization
         {
             MGEncryptedData.SetInt("loadAds", 0, true, true);
             GameContext.Instance.isTutorial = Player.IsFirstToutorial();
+            LevelItem.restoreLevel();
 
             itemManager.enabled = true;
 

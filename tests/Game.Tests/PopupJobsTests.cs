@@ -41,8 +41,15 @@ public class PopupJobsTests
         EngineHost.StepSeconds(2f);
         Assert.Equal(time, gm.timeController.timebonus);
 
+        AudioSource ambient = SceneSound(true);
+        EngineHost.Step();
+        Assert.True(ambient.isPlaying);
         pause.btnSound.onClick.Invoke();
         pause.btnMusic.onClick.Invoke();
+        AudioSource engine = SceneSound(false);
+        EngineHost.Step();
+        Assert.False(ambient.isPlaying);
+        Assert.False(engine.isPlaying);
         Assert.False(Global.player.sound);
         Assert.False(Global.player.music);
         Assert.Equal(0f, SoundManager.instance.fxSource.volume);
@@ -72,8 +79,30 @@ public class PopupJobsTests
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(ItemManager.isPause);
+
+        // A new start of the game on the same saved data keeps the scene sounds silent.
+        Global.player = Data.Instance.LoadData();
+        ambient = SceneSound(true);
+        engine = SceneSound(false);
+        EngineHost.Step();
+        Assert.False(ambient.isPlaying);
+        Assert.False(engine.isPlaying);
         Assert.Empty(EngineHost.Exceptions);
         Global.player = new PlayerData();
+    }
+
+    // A scene sound on SoundFollow: the ambient music, or an engine sound played on awake.
+    static AudioSource SceneSound(bool music)
+    {
+        GameObject go = new GameObject(music ? "Ambient" : "Engine");
+        go.SetActive(false);
+        AudioSource source = go.AddComponent<AudioSource>();
+        source.clip = AudioClip.Create(go.name, 22050, 1, 44100, false);
+        SoundFollow follow = go.AddComponent<SoundFollow>();
+        follow.musicNotSound = music;
+        follow.playOnAwake = !music;
+        go.SetActive(true);
+        return source;
     }
 
     [Fact]
@@ -319,6 +348,76 @@ public class PopupJobsTests
         return item;
     }
 
+    static GameObject StarsPrefab()
+    {
+        GameObject stars = EngineHost.CreatePrefab("Stars");
+        StarOfLevel starOfLevel = stars.AddComponent<StarOfLevel>();
+        starOfLevel.star1 = new GameObject("Star1");
+        starOfLevel.star2 = new GameObject("Star2");
+        starOfLevel.star3 = new GameObject("Star3");
+        foreach (GameObject star in new[] { starOfLevel.star1, starOfLevel.star2, starOfLevel.star3 })
+        {
+            star.transform.SetParent(stars.transform, false);
+        }
+        return stars;
+    }
+
+    [Fact]
+    public void NewStartRestoresTheSavedLevelAndMenuAfterAReplayKeepsIt()
+    {
+        EngineHost.Reset();
+        SoundManager.existed = false;
+        ItemManager.isPause = false;
+        ItemManager.isBackSelectLV = false;
+        // A run that reached level 4, then a new start of the game on the same saved data.
+        Data.Instance.SaveData(new PlayerData { level = 4, backupLevel = 4 });
+        Global.player = Data.Instance.LoadData();
+        GameManager.levelScene = 1;
+        GameManager.backupLevelScene = 1;
+        GameObject boot = new GameObject("Boot");
+        boot.SetActive(false);
+        ItemManager items = boot.AddComponent<ItemManager>();
+        items.enabled = false;
+        boot.AddComponent<Localization.StartupLanguageLoader>().itemManager = items;
+        boot.SetActive(true);
+        EngineHost.Step();
+
+        GameObject stars = StarsPrefab();
+        LevelItem[] levels = new LevelItem[4];
+        LevelScene.Register();
+        EngineHost.RegisterScene("Home", () =>
+        {
+            new GameObject("WaitScene").AddComponent<WaitScene>();
+            Transform list = new GameObject("Levels").transform;
+            for (int i = 0; i < levels.Length; i++)
+            {
+                levels[i] = LevelButton(i + 1, list, stars, null, null);
+            }
+        });
+        SoundScreenJobsTests.Sound("SoundManager");
+        SceneManager.LoadScene("Home");
+        EngineHost.Step(2);
+        Assert.Equal(new[] { "1", "2", "3", "4" }, System.Array.ConvertAll(levels, l => l.mesh.text));
+
+        // Replaying level 1, then the pause popup's Menu.
+        levels[0].btnLevel.onClick.Invoke();
+        EngineHost.Step(30);
+        Assert.Equal("Level", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, GameManager.levelScene);
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+        GameManager.Instance.PauseGamePopup.GetComponent<UIPause>().btnMenu.onClick.Invoke();
+        EngineHost.Step(2);
+        Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        Assert.Equal("4", levels[3].mesh.text);
+        Assert.Equal(4, Data.Instance.LoadData().level);
+        Assert.Empty(EngineHost.Exceptions);
+        Global.player = new PlayerData();
+        GameManager.levelScene = 1;
+    }
+
     static int StarsShown(LevelItem item)
     {
         StarOfLevel stars = item.GetComponentInChildren<StarOfLevel>();
@@ -345,15 +444,7 @@ public class PopupJobsTests
         SoundManager sound = SoundScreenJobsTests.Sound("SoundManager");
         new GameObject("WaitScene").AddComponent<WaitScene>();
 
-        GameObject stars = EngineHost.CreatePrefab("Stars");
-        StarOfLevel starOfLevel = stars.AddComponent<StarOfLevel>();
-        starOfLevel.star1 = new GameObject("Star1");
-        starOfLevel.star2 = new GameObject("Star2");
-        starOfLevel.star3 = new GameObject("Star3");
-        foreach (GameObject star in new[] { starOfLevel.star1, starOfLevel.star2, starOfLevel.star3 })
-        {
-            star.transform.SetParent(stars.transform, false);
-        }
+        GameObject stars = StarsPrefab();
         Sprite on = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
         Sprite off = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
         Transform list = new GameObject("Levels").transform;

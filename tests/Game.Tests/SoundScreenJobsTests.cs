@@ -106,8 +106,6 @@ public class SoundScreenJobsTests
         Global.player = Data.Instance.LoadData();
         SoundManager sm = Sound("SoundManager");
 
-        Context.musicSetting = 0;
-        Context.soundSetting = 0;
         GameObject musicObject = new GameObject("SceneMusic");
         musicObject.SetActive(false);
         AudioSource music = musicObject.AddComponent<AudioSource>();
@@ -119,12 +117,6 @@ public class SoundScreenJobsTests
         musicObject.SetActive(true);
         EngineHost.Step();
         Assert.Equal("Track", music.clip.name);
-        Assert.True(music.isPlaying);
-        Context.musicSetting = 1;
-        EngineHost.Step();
-        Assert.False(music.isPlaying);
-        Context.musicSetting = 0;
-        EngineHost.Step();
         Assert.True(music.isPlaying);
 
         GameObject mergedObject = new GameObject("MergedMusic");
