@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Time (Unity does not run here): frame and fixed-step clocks advanced by EngineHost.Step with a fixed frame time; realtimeSinceStartup is real time.
+// Stand-in for UnityEngine's Time (Unity does not run here): frame and fixed-step clocks advanced by EngineHost.Step with a fixed frame time; realtimeSinceStartup is the frames' real time plus the real time spent in the current frame.
 namespace UnityEngine
 {
     public static class Time
@@ -51,10 +51,10 @@ namespace UnityEngine
             get { return (float)fixedNow; }
         }
 
-        // Real time: the world's (re)start begins it, the frames do not advance it.
+        // Each stepped frame stands for its frame time of real time; within a frame the real clock runs on.
         public static float realtimeSinceStartup
         {
-            get { return (float)realClock.Elapsed.TotalSeconds; }
+            get { return (float)(unscaledNow + realClock.Elapsed.TotalSeconds); }
         }
 
         public static int frameCount
@@ -69,6 +69,7 @@ namespace UnityEngine
             unscaledNow += frameTime;
             delta = frameTime * scale;
             now += delta;
+            realClock.Restart();
         }
 
         internal static void Clear()
