@@ -443,7 +443,8 @@ public class MGPlayerAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Always returns null as written, so melee and aiming never gain a target from here.
+    /// Picks the live enemy with the lowest hp. While a column is hot the lowest hp seen is kept,
+    /// so the target changes only to an enemy at or below it.
     /// </summary>
     public GameObject AcquireTarget ()
     {
@@ -452,6 +453,15 @@ public class MGPlayerAI : MonoBehaviour
         if (highestHitSensor == null)
         {
             lowestHP = float.MaxValue;
+        }
+
+        foreach (Enemy e in GameManager.enemyList)
+        {
+            if (e != null && e.isActiveAndEnabled && e.hp > 0 && e.hp <= lowestHP)
+            {
+                lowestHP = e.hp;
+                acquiredTarget = e.gameObject;
+            }
         }
 
         return acquiredTarget;

@@ -56,13 +56,27 @@ public class MGShipSkinController : MonoBehaviour {
     }
     #endregion
 
+    /// <summary>
+    /// Shows skin skinIndex, hides the others and links it to the ship; an unforced call for the
+    /// current skin does nothing.
+    /// </summary>
     public void LoadSkin(int skinIndex, bool forced) {
-
+        if (this.skinIndex == skinIndex && !forced) {
+            return;
+        }
+        for (int i = 0; i < skins.Length; ++i) {
+            if (skins[i] != null) {
+                skins[i].gameObject.SetActive(i == skinIndex);
+            }
+        }
+        Relink(skinIndex);
     }
 
     [ContextMenu("Load Owned Skins")]
     public void LoadOwnedSkins() {
-
+        // The skin this ship wears, saved under the key ItemManager reads into indexSkinSpaceship*.
+        skinIndex = PlayerPrefs.GetInt("SkinActive" + shipIndex, 0);
+        LoadSkin(skinIndex, true);
     }
 
     /// <summary>

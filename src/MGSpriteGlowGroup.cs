@@ -52,6 +52,7 @@ public class MGSpriteGlowGroup : MonoBehaviour
             brightnessMult = value;
             foreach (var item in spriteGlows)
             {
+                if (item != null) item.GlowBrightness = glowBrightness * brightnessMult;
             }
         }
     }

@@ -499,6 +499,10 @@ public class Player : MonoBehaviour
                 }
                 SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_EXPLOSE1);
                 Instantiate(explo, mTransform.position, Quaternion.identity);
+                if (MGShipSkin.instance != null)
+                {
+                    MGShipSkin.instance.Explode();
+                }
                 isDie = true;
                 gameObject.SetActive(false);
                 // Four-player PvP never sets GameOver from here. The ship only deactivates.

@@ -144,6 +144,13 @@ public class MinigameAutopilotJobsTests
         Assert.True(bullet.transform.position.y < ship.position.y - 1f);
         // Ship (radius 0.4) and bullet (0.15) never touch: the sensors on the bullet's predicted path were left out.
         Assert.True(closest > 0.55f);
+
+        // With the wave's enemies on screen, the aim line runs from the ship to one of them.
+        Assert.NotEmpty(Object.FindObjectsOfType<Enemy>());
+        EngineHost.Step(10);
+        Assert.True(ai.lrAim.enabled);
+        Assert.Equal(Player.Instance.transform.position, ai.lrAim.GetPosition(0));
+        Assert.Contains(Object.FindObjectsOfType<Enemy>(), e => Vector3.Distance(e.GetComponentInChildren<Collider2D>().bounds.center, ai.lrAim.GetPosition(1)) < 0.2f);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -106,6 +106,63 @@ public class PlayerExtrasJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A ship skin as the real scene holds it: a glow group and one dead piece to throw.
+    static MGShipSkin Skin(string name, Transform controller)
+    {
+        MGShipSkin skin = Child(name, controller).AddComponent<MGShipSkin>();
+        skin.relink_AttachExistance = new MGAttachExistance[0];
+        skin.spriteGlowGroup = skin.gameObject.AddComponent<MGSpriteGlowGroup>();
+        skin.spriteGlowGroup.spriteGlows = new[] { Child("Glow", skin.transform).AddComponent<SpriteGlow.SpriteGlowEffect>() };
+        GameObject piece = Child("DeadPiece", skin.transform);
+        piece.SetActive(false);
+        skin.deadExpPieces = new[] { piece };
+        return skin;
+    }
+
+    [Fact]
+    public void ShipSkinsChangeGlowAndThrowTheirPiecesWhenTheShipDies()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        LevelScene.Load(1);
+        EngineHost.Step();
+        GameObject skins = Child("Skins", Player.Instance.transform);
+        skins.SetActive(false);
+        MGShipSkinController controller = skins.AddComponent<MGShipSkinController>();
+        controller.shipIndex = 1;
+        controller.relink_AttachExistance = new GameObject[0];
+        controller.relink_LaserContainers = new MGArrayGameObject[0];
+        controller.evolveAnims = new Animator[0];
+        controller.skins = new[] { Skin("Skin0", skins.transform), Skin("Skin1", skins.transform) };
+        skins.SetActive(true);
+        EngineHost.Step();
+        Assert.True(controller.skins[0].gameObject.activeSelf);
+        Assert.False(controller.skins[1].gameObject.activeSelf);
+
+        controller.ChangeSkin(1);
+        EngineHost.Step();
+        Assert.False(controller.skins[0].gameObject.activeSelf);
+        Assert.True(controller.skins[1].gameObject.activeSelf);
+        SpriteGlow.SpriteGlowEffect glow = controller.skins[1].spriteGlowGroup.spriteGlows[0];
+        controller.skins[1].spriteGlowGroup.TweenBrightnessMult(0.5f, 1f, 0f);
+        Assert.Equal(0f, glow.GlowBrightness);
+        EngineHost.StepSeconds(0.25f);
+        Assert.InRange(glow.GlowBrightness, 0.5f, 1.5f);
+        EngineHost.StepSeconds(0.3f);
+        Assert.Equal(2f, glow.GlowBrightness);
+
+        Vector3 shipPos = Player.Instance.transform.position;
+        PopupJobsTests.HitShip();
+        Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        GameObject thrown = GameObject.Find("DeadPiece(Clone)");
+        Assert.NotNull(thrown);
+        Assert.True(thrown.activeInHierarchy);
+        Assert.Null(thrown.transform.parent);
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(Vector3.Distance(shipPos, thrown.transform.position) > 0.5f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void TimeBodyRewindsTheRecordedFlight()
     {

@@ -132,7 +132,7 @@ public class PopupJobsTests
     }
 
     // The ship dies the way a hit kills it: an enemy bullet lands on it.
-    static void HitShip()
+    internal static void HitShip()
     {
         GameObject shot = new GameObject("Shot");
         shot.tag = "Ebull";
