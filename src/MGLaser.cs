@@ -120,8 +120,19 @@ public class MGLaser : MonoBehaviour {
         _spreadDps = dmgSpreadMult[_spreadIndex] * dps;
         _spreadDpps = dmgSpreadMult[_spreadIndex] * hpPercPerSec;
 
+        // A single shot deals its damage at once; otherwise dps and hpPercPerSec (a fraction of
+        // the enemy's max hp) are dealt per second. Bosses take bossMult of it.
         foreach (var hit in hits) {
             enemy = hit.transform.GetComponentInParent<Enemy>();
+            if (enemy != null) {
+                enemy.TakeDamageByLazer((singleShot ? _spreadSsd : (_spreadDps + _spreadDpps * enemy.maxHp) * Time.deltaTime) * (enemy.boss ? bossMult : 1));
+            }
+            else {
+                stone = hit.transform.GetComponentInParent<Stone>();
+                if (stone != null) {
+                    stone.TakeDamageByLaser(singleShot ? _spreadSsd : _spreadDps * Time.deltaTime);
+                }
+            }
         }
     }
 }
