@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
 
 
     public PlayerStatModifier mod_ShieldBreakChance = new PlayerStatModifier();
-    internal object mod_DamageMultWave;
+    internal PlayerStatModifier mod_DamageMultWave = new PlayerStatModifier();
 
     public bool endless = false;
     public GameObject uiObj;
@@ -194,6 +194,14 @@ public class GameManager : MonoBehaviour
         // attempt uses a fresh value.
         percentDrop = UnityEngine.Random.Range(0, 100);
         state = State.StartGame;
+        // Play with the HUD runs the equipped expert items from its slots.
+        if (FindObjectOfType<MGCanvasHUD>() != null)
+        {
+            for (int i = 0; i < MGExpertItemManager.MAX_EQUIP_SLOTS; i++)
+            {
+                SetExpertItem(i);
+            }
+        }
 
         // Special, event and tutorial branches return early, so they skip the endless setup and
         // the delayed StartEndless call.
@@ -935,6 +943,14 @@ public class GameManager : MonoBehaviour
         float total;
         expertItemUsage.TryGetValue(id, out total);
         expertItemUsage[id] = total + duration;
+    }
+
+    public void SetExpertItem(int index)
+    {
+        // The HUD slot of that index stops the item it ran, then shows and runs the equipped one.
+        ExpertItemHUDSlot slot = FindObjectOfType<MGCanvasHUD>().expertItems[index];
+        slot.DeactivateSlot();
+        slot.SetItem(MGExpertItemManager.instance.equippedExpertItems[index]);
     }
 
     internal object droppingBonuses;

@@ -122,7 +122,25 @@ public class MGExpertItemManager : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Each selector takes the slot of its index, a "-" option followed by the database's names,
+    /// the rarities in enum order, and shows the item equipped in its slot.
+    /// </summary>
     public void SetUiSelectors( MGExpertItem_UI_Selector[] selectors ){
+        uiSelectors = selectors;
+        List<Dropdown.OptionData> opsName = new List<Dropdown.OptionData>{ new Dropdown.OptionData("-") };
+        foreach (ExpertItemInfo info in expertItemInfos){
+            opsName.Add(new Dropdown.OptionData(info.itemName));
+        }
+        List<Dropdown.OptionData> opsRarity = new List<Dropdown.OptionData>();
+        foreach (ExpertItemRarity rarity in Enum.GetValues(typeof(ExpertItemRarity))){
+            opsRarity.Add(new Dropdown.OptionData(rarity.ToString()));
+        }
+        for (int i = 0; i < selectors.Length; i ++){
+            selectors[i].index = i;
+            selectors[i].SetDDs(opsName, opsRarity);
+            selectors[i].SetItem(equippedExpertItems[i].itemId, equippedExpertItems[i].rarity);
+        }
     }
 
 	/// <summary>

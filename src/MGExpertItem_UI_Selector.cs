@@ -46,6 +46,7 @@ public class MGExpertItem_UI_Selector : MonoBehaviour
 
         if(GameManager.Instance != null)
         {
+            GameManager.Instance.SetExpertItem(index);
         }
     }
 
@@ -57,10 +58,12 @@ public class MGExpertItem_UI_Selector : MonoBehaviour
             {
                 if(ddName.options[i].text == MGExpertItemManager.instance.expertItemInfoDic[id].itemName)
                 {
+                    ddName.value = i;
                     break;
                 }
             }
         }
+        ddRarity.value = (int)rarity;
     }
 
     public void SetDDs(List<Dropdown.OptionData> opsName, List<Dropdown.OptionData> opsRarity)

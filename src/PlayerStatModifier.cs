@@ -30,6 +30,11 @@ public class PlayerStatModifier
         get { return Mathf.Max(0f, readyTime - Time.time); }
     }
 
+    public void AddMod(string id, float value)
+    {
+        mods[id] = value;
+    }
+
     public void RemoveMod(string id)
     {
         mods.Remove(id);

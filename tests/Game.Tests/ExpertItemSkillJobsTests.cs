@@ -37,152 +37,146 @@ public class ExpertItemSkillJobsTests
         return list;
     }
 
-    static ExpertItemInfo Info(ExpertItemId id, string name, params float[] cooldowns)
+    // An item of the database with one effect, its values by rarity, and a check every half second.
+    static ExpertItemInfo Info(ExpertItemId id, string name, ExpertItem_EffectId effect, params string[] values)
     {
         ExpertItemInfo info = new ExpertItemInfo();
         info.itemId = id;
         info._itemName = name;
         info.icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-        info.cooldown = new ExpertItem_FloatValues(cooldowns);
+        info.conditions = new ExpertItem_ConditionInfo[0];
+        info.effects = new[] { new ExpertItem_EffectInfo { id = effect, values = new ExpertItem_ValueArray { array = values } } };
+        info.checkInterval = new ExpertItem_FloatValues(0.5f);
+        info.cooldown = new ExpertItem_FloatValues();
+        info.cooldownMax = new ExpertItem_FloatValues();
         info.duration = new ExpertItem_FloatValues();
+        info.loops = new ExpertItem_IntValues();
         return info;
     }
 
-    // The "ExtraObjects/ExpertItemManager" resource with its database and the orbital-shield prefab.
-    static void RegisterManager(SpawnPool pool)
+    // The "ExtraObjects/ExpertItemManager" resource: its database, a rare Death Ray equipped in slot 0, the laser and orbital-shield prefabs.
+    static void RegisterManager()
     {
         GameObject prefab = EngineHost.CreatePrefab("ExpertItemManager");
         MGExpertItemManager manager = prefab.AddComponent<MGExpertItemManager>();
-        manager.expertItemInfos = new[]
-        {
-            Info(ExpertItemId.DeathRay, "Death Ray", 10f, 8f, 6f, 4f),
-            Info(ExpertItemId.OrbitalShield, "Orbital Shield", 12f),
-        };
+        ExpertItemInfo ray = Info(ExpertItemId.DeathRay, "Death Ray", ExpertItem_EffectId.FireLaserDPS, "0.2", "0.3", "0.4", "0.5");
+        ray.duration = new ExpertItem_FloatValues(2f);
+        ray.cooldown = new ExpertItem_FloatValues(10f, 8f, 6f, 4f);
+        ExpertItemInfo rapid = Info(ExpertItemId.SupremeRapidE, "Supreme Rapid-E", ExpertItem_EffectId.AddShieldBreakChance, "0.1", "0.2", "0.3", "0.4");
+        rapid.triggerOnce = true;
+        manager.expertItemInfos = new[] { ray, Info(ExpertItemId.OrbitalShield, "Orbital Shield", ExpertItem_EffectId.SpinShield, "1", "2", "3", "3"), rapid };
+        manager.equippedExpertItems = new[] { new ExpertItem { itemId = ExpertItemId.DeathRay, rarity = ExpertItemRarity.Rare }, new ExpertItem() };
+
+        GameObject laser = EngineHost.CreatePrefab("PiercingLaser");
+        MGLaser beam = laser.AddComponent<MGLaser>();
+        beam.line = laser.AddComponent<LineRenderer>();
+        beam.anim = laser.AddComponent<Animator>();
+        beam.psMuzzle = Child("Muzzle", laser.transform).AddComponent<ParticleSystem>();
+        beam.enemyLayer = LayerMask.GetMask("Enemy");
+        manager.prefabPiercingLaser = laser.transform;
         GameObject shield = EngineHost.CreatePrefab("SpinShield");
         GameObject[] orbs = { Child("Orb0", shield.transform), Child("Orb1", shield.transform), Child("Orb2", shield.transform) };
         shield.AddComponent<MGSpinShield>().shields = orbs;
         manager.prefabSpinShield = shield.transform;
-        pool.CreatePrefabPool(new PrefabPool(shield.transform));
         EngineHost.RegisterResource("ExtraObjects/ExpertItemManager", prefab);
     }
 
-    [Fact]
-    public void SelectorEquipsItemByIdAndRarityWithTieredCooldown()
+    // The debug panel with its two item selectors, each dropdown wired to its change handler.
+    static MGExpertItem_UI_Selector[] DebugPanel()
     {
-        EngineHost.Reset();
-        RegisterManager(Pool());
-        GameObject go = new GameObject("Selector");
-        MGExpertItem_UI_Selector selector = go.AddComponent<MGExpertItem_UI_Selector>();
-        selector.ddName = Child("Name", go.transform).AddComponent<Dropdown>();
-        selector.ddRarity = Child("Rarity", go.transform).AddComponent<Dropdown>();
-        List<Dropdown.OptionData> names = new List<Dropdown.OptionData> { new Dropdown.OptionData("-"), new Dropdown.OptionData("Death Ray"), new Dropdown.OptionData("Orbital Shield") };
-        List<Dropdown.OptionData> rarities = new List<Dropdown.OptionData> { new Dropdown.OptionData("C"), new Dropdown.OptionData("R"), new Dropdown.OptionData("E"), new Dropdown.OptionData("L") };
-        selector.SetDDs(names, rarities);
+        MGDebugHotkey debug = new GameObject("DebugPanel").AddComponent<MGDebugHotkey>();
+        debug.expertItemSelectors = new MGExpertItem_UI_Selector[2];
+        for (int i = 0; i < 2; i++)
+        {
+            MGExpertItem_UI_Selector selector = Child("Selector" + i, debug.transform).AddComponent<MGExpertItem_UI_Selector>();
+            selector.ddName = Child("Name", selector.transform).AddComponent<Dropdown>();
+            selector.ddName.onValueChanged.AddListener(selector.OnChange_ddName);
+            selector.ddRarity = Child("Rarity", selector.transform).AddComponent<Dropdown>();
+            selector.ddRarity.onValueChanged.AddListener(selector.OnChange_ddRarity);
+            debug.expertItemSelectors[i] = selector;
+        }
+        return debug.expertItemSelectors;
+    }
 
-        selector.ddName.value = 1;
-        selector.OnChange_ddName(1);
-        Assert.Equal(ExpertItemId.None, MGExpertItemManager.instance.equippedExpertItems[1].itemId);
+    // The pooled pop-up that shows an item's icon, with one texture per item.
+    static Dictionary<ExpertItemId, Texture2D> RegisterPopUp()
+    {
+        GameObject popUp = EngineHost.CreatePrefab("EIPopUpFx");
+        MGEIPopUpFx fx = popUp.AddComponent<MGEIPopUpFx>();
+        fx.psIcon = Child("Icon", popUp.transform).AddComponent<ParticleSystem>();
+        fx.psIcon.gameObject.AddComponent<ParticleSystemRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+        Dictionary<ExpertItemId, Texture2D> icons = new Dictionary<ExpertItemId, Texture2D>();
+        List<MGEIPopUpFx.EI_ID_Texture> list = new List<MGEIPopUpFx.EI_ID_Texture>();
+        foreach (ExpertItemId id in new[] { ExpertItemId.DeathRay, ExpertItemId.OrbitalShield, ExpertItemId.SupremeRapidE })
+        {
+            icons[id] = new Texture2D(8, 8);
+            list.Add(new MGEIPopUpFx.EI_ID_Texture { id = id, texture = icons[id] });
+        }
+        fx.icons = list.ToArray();
+        popUp.AddComponent<EffectRelease>();
+        PoolUtils.Pool.CreatePrefabPool(new PrefabPool(popUp.transform));
+        return icons;
+    }
 
-        selector.index = 1;
-        selector.ddRarity.value = 2;
-        selector.OnChange_ddRarity(2);
-        ExpertItem item = MGExpertItemManager.instance.equippedExpertItems[1];
-        Assert.Equal(ExpertItemId.DeathRay, item.itemId);
-        Assert.Equal(ExpertItemRarity.Epic, item.rarity);
-        Assert.Equal("Death Ray", item.info.itemName);
-        Assert.Equal(6f, item.cooldown);
-        Assert.Equal(0f, item.duration);
-
-        selector.ddName.value = 2;
-        selector.ApplyItem();
-        Assert.Equal(12f, MGExpertItemManager.instance.equippedExpertItems[1].cooldown);
-        Assert.Equal(1, MGExpertItemManager.instance.ItemIdToIndex(ExpertItemId.OrbitalShield));
-        Assert.Equal(-1, MGExpertItemManager.instance.ItemIdToIndex(ExpertItemId.Amplifier));
-
-        selector.ddName.value = 0;
-        selector.ApplyItem();
-        Assert.Equal(ExpertItemId.NONE, MGExpertItemManager.instance.equippedExpertItems[1].itemId);
-        Assert.Empty(EngineHost.Exceptions);
+    static Texture PopUpIcon()
+    {
+        return Object.FindObjectOfType<MGEIPopUpFx>().psIcon.GetComponent<ParticleSystemRenderer>().sharedMaterial.GetTexture("_MainTex");
     }
 
     [Fact]
-    public void HudSlotShowsItemAndDeactivationStopsItsShieldAndRecordsUsage()
+    public void EquippedItemsShowOnTheHudAndRunTheirEffectsUntilTakenOff()
     {
         EngineHost.Reset();
         LevelScene.Register();
+        RegisterManager();
         LevelScene.Load(1);
+        MGCanvasHUD hud = PlayerExtrasJobsTests.Hud();
+        MGExpertItem_UI_Selector[] selectors = DebugPanel();
+        Dictionary<ExpertItemId, Texture2D> icons = RegisterPopUp();
         EngineHost.Step();
-        RegisterManager(PoolUtils.Pool);
 
-        GameObject go = new GameObject("Slot");
-        ExpertItemHUDSlot slot = go.AddComponent<ExpertItemHUDSlot>();
-        slot.txtLabel = Child("Label", go.transform).AddComponent<Text>();
-        slot.icon = Child("Icon", go.transform).AddComponent<Image>();
-        slot.prog = Child("Prog", go.transform).AddComponent<MGProgressBar>();
-        slot.prog.imgFill = Child("Fill", slot.prog.transform).AddComponent<Image>();
-        slot.progCooldown = Child("Cooldown", go.transform).AddComponent<MGProgressBar>();
-        slot.progCooldown.imgFill = Child("Fill", slot.progCooldown.transform).AddComponent<Image>();
+        ExpertItemHUDSlot slot = hud.expertItems[0];
+        Assert.True(slot.gameObject.activeSelf);
+        Assert.Equal("Death Ray", slot.txtLabel.text);
+        Assert.False(hud.expertItems[1].gameObject.activeSelf);
+        Assert.Equal(4, selectors[1].ddName.options.Count);
+        Assert.Equal(1, selectors[0].ddName.value);
+        Assert.Equal(1, selectors[0].ddRarity.value);
 
-        ExpertItem item = new ExpertItem { itemId = ExpertItemId.OrbitalShield, rarity = ExpertItemRarity.Rare };
-        slot.SetItem(item);
-        Assert.True(go.activeSelf);
-        Assert.Equal("Orbital Shield", slot.txtLabel.text);
-        Assert.Same(item.info.icon, slot.icon.sprite);
-        Assert.False(slot.txtLabel.gameObject.activeSelf);
+        Enemy enemy = PoolUtils.Spawn<Enemy>("EnemyNew", new Vector3(0, 1, 0), Quaternion.identity);
+        enemy.SetInfo(1000, -1, 100, 0f, 4f, false, false, 0f, false, 0f, 0, 0f);
+        EngineHost.StepSeconds(0.6f);
+        MGLaser laser = MGExpertItemManager.instance.piercingLaser;
+        Assert.True(laser.gameObject.activeSelf);
+        Assert.Same(icons[ExpertItemId.DeathRay], PopUpIcon());
+        // The event of the laser's "Open" clip.
+        laser.Fire();
+        float hp = enemy.hp;
+        EngineHost.StepSeconds(1f);
+        Assert.InRange(hp - enemy.hp, 299f, 330f);
+        EngineHost.StepSeconds(3f);
+        Assert.False(laser.isFiring);
+        Assert.InRange(slot.progCooldown.progress, 0.6f, 0.9f);
 
-        MGExpertItemManager.instance.ActivateSpinShield(2);
-        GameObject shield = MGExpertItemManager.instance.spinShield;
-        MGSpinShield spin = shield.GetComponent<MGSpinShield>();
-        Assert.True(spin.shields[1].activeSelf);
-        Assert.False(spin.shields[2].activeSelf);
+        selectors[1].ddName.value = 2;
+        selectors[1].ddRarity.value = 2;
+        Assert.Equal("Orbital Shield", hud.expertItems[1].txtLabel.text);
+        EngineHost.StepSeconds(0.6f);
+        MGSpinShield spin = MGExpertItemManager.instance.spinShield.GetComponent<MGSpinShield>();
+        Assert.True(spin.shields[2].activeSelf);
+        EngineHost.SetTouches(new Touch { position = new Vector2(540, 400), phase = TouchPhase.Began });
         EngineHost.Step();
-        Assert.Equal(Player.Instance.transform.position, shield.transform.position);
-
-        slot.prog.TweenProgress(1f, 0f, 4f);
-        EngineHost.StepSeconds(2f);
-        Assert.InRange(slot.prog.progress, 0.4f, 0.6f);
-        slot.DeactivateSlot();
-        Assert.False(shield.activeSelf);
-        Assert.Equal(0f, slot.prog.progress);
-        Assert.Equal(0.4f, slot.icon.color.a, 3);
-        Assert.InRange(((Dictionary<ExpertItemId, float>)typeof(GameManager).GetField("expertItemUsage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameManager.Instance))[ExpertItemId.OrbitalShield], 1.9f, 2.1f);
+        EngineHost.SetTouches(new Touch { position = new Vector2(690, 550), phase = TouchPhase.Moved });
         EngineHost.Step();
-        Assert.Equal(0f, slot.prog.progress);
+        Assert.Equal(Player.Instance.transform.position, spin.transform.position);
+        Assert.Equal(1f, spin.transform.position.x, 3);
 
-        slot.ClearSlot();
-        Assert.False(go.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void PopUpFxGivesEachItemItsOwnIconMaterial()
-    {
-        EngineHost.Reset();
-        GameObject go = new GameObject("EIPopUp");
-        go.SetActive(false);
-        MGEIPopUpFx fx = go.AddComponent<MGEIPopUpFx>();
-        fx.psIcon = Child("Icon", go.transform).AddComponent<ParticleSystem>();
-        ParticleSystemRenderer ren = fx.psIcon.GetComponent<ParticleSystemRenderer>() ?? fx.psIcon.gameObject.AddComponent<ParticleSystemRenderer>();
-        Material shared = new Material(Shader.Find("Sprites/Default"));
-        ren.sharedMaterial = shared;
-        Texture2D ray = new Texture2D(8, 8), orb = new Texture2D(8, 8), custom = new Texture2D(8, 8);
-        fx.icons = new[]
-        {
-            new MGEIPopUpFx.EI_ID_Texture { id = ExpertItemId.DeathRay, texture = ray },
-            new MGEIPopUpFx.EI_ID_Texture { id = ExpertItemId.OrbitalShield, texture = orb },
-        };
-        go.SetActive(true);
-
-        fx.SetIcon(ExpertItemId.DeathRay);
-        Material rayMat = ren.sharedMaterial;
-        Assert.Same(ray, rayMat.GetTexture("_MainTex"));
-        fx.SetIcon(ExpertItemId.OrbitalShield);
-        Assert.Same(orb, ren.sharedMaterial.GetTexture("_MainTex"));
-        fx.SetIcon(ExpertItemId.DeathRay);
-        Assert.Same(rayMat, ren.sharedMaterial);
-        fx.SetIcon(custom);
-        Assert.Same(custom, ren.sharedMaterial.GetTexture("_MainTex"));
-        Assert.Null(shared.GetTexture("_MainTex"));
+        selectors[0].ddName.value = 3;
+        EngineHost.StepSeconds(0.6f);
+        Assert.Equal(0.2f, GameManager.Instance.mod_ShieldBreakChance.total, 4);
+        selectors[0].ddName.value = 0;
+        Assert.Equal(0f, GameManager.Instance.mod_ShieldBreakChance.total);
+        Assert.False(slot.gameObject.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 

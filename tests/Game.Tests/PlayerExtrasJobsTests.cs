@@ -17,10 +17,9 @@ public class PlayerExtrasJobsTests
         return go;
     }
 
-    [Fact]
-    public void HudShowsTemperatureAndGooOncePerFrameAndTintsTheScreen()
+    // The HUD canvas of the Level scene, with the expert item slot prefab its Awake builds the slots from.
+    internal static MGCanvasHUD Hud()
     {
-        EngineHost.Reset();
         GameObject canvas = new GameObject("CanvasHUD");
         canvas.SetActive(false);
         MGCanvasHUD hud = canvas.AddComponent<MGCanvasHUD>();
@@ -28,7 +27,13 @@ public class PlayerExtrasJobsTests
         hud.tStage.position = new Vector3(3f, 2f, 0f);
         hud.expertItemContainer = Child("ExpertItems", canvas.transform).transform;
         hud.expertItemPrefab = EngineHost.CreatePrefab("ExpertItemSlot");
-        hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
+        ExpertItemHUDSlot slot = hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
+        slot.txtLabel = Child("Label", slot.transform).AddComponent<Text>();
+        slot.icon = Child("Icon", slot.transform).AddComponent<Image>();
+        slot.prog = Child("Prog", slot.transform).AddComponent<MGProgressBar>();
+        slot.prog.imgFill = Child("Fill", slot.prog.transform).AddComponent<Image>();
+        slot.progCooldown = Child("Cooldown", slot.transform).AddComponent<MGProgressBar>();
+        slot.progCooldown.imgFill = Child("Fill", slot.progCooldown.transform).AddComponent<Image>();
         hud.cgTimeFuelBG = Child("TimeFuelBG", canvas.transform).AddComponent<CanvasGroup>();
         hud.animDialog = Child("Dialog", canvas.transform).AddComponent<Animator>();
         hud.cgGoo = Child("Goo", canvas.transform).AddComponent<CanvasGroup>();
@@ -41,6 +46,14 @@ public class PlayerExtrasJobsTests
         hud.imgTemperatureFillEnd = Child("TempFillEnd", canvas.transform).AddComponent<Image>();
         hud.imgScreenColor = Child("ScreenColor", canvas.transform).AddComponent<Image>();
         canvas.SetActive(true);
+        return hud;
+    }
+
+    [Fact]
+    public void HudShowsTemperatureAndGooOncePerFrameAndTintsTheScreen()
+    {
+        EngineHost.Reset();
+        MGCanvasHUD hud = Hud();
 
         Assert.Equal(Vector3.zero, hud.tStage.position);
         Assert.Equal(2, hud.expertItemContainer.childCount);
