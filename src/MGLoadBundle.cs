@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public class MGLoadBundle : MonoBehaviour
@@ -41,6 +42,12 @@ public class MGLoadBundle : MonoBehaviour
 	public static MGLoadBundle instance;
 	public static AssetBundleManifest manifest;
 	public bool isAndroid = true;
+	/// <summary>
+	/// Where the packs are fetched from: its platform folder ("Android" or "IOS") holds the
+	/// manifest bundle of that name and the packs. Left empty, it is the build's StreamingAssets
+	/// folder.
+	/// </summary>
+	public string urlBase = "";
 
 	public GameObject loadedAsset;
 	Dictionary<string, AssetBundle> cacheBundles = new Dictionary< string, AssetBundle>();
@@ -67,9 +74,9 @@ public class MGLoadBundle : MonoBehaviour
 			UpdateCachedVersions( bundleNames[i]);
 		}
 
-		// Built in Awake, so isAndroid must already be set from the inspector to pick the platform
-		// folder.
-		urlPrefix = "https://firebasestorage.googleapis.com/v0/b/sample-game.example/o/AssetBundle%2F" + (isAndroid ? "Android":"IOS") + "%2F";
+		// Built in Awake, so isAndroid and urlBase must already be set from the inspector to pick
+		// the platform folder.
+		urlPrefix = (urlBase != "" ? urlBase : "file://" + Application.streamingAssetsPath + "/") + (isAndroid ? "Android":"IOS") + "/";
 	}
 
 	/// <summary>
@@ -97,8 +104,25 @@ public class MGLoadBundle : MonoBehaviour
 		StartCoroutine(LoadManifest());
 	}
 
+	/// <summary>
+	/// isManifestLoaded is 0 until loaded, 1 while loading and 2 once the manifest is in. A failed
+	/// load goes back to 0, so the next pack that waits for it tries again.
+	/// </summary>
 	IEnumerator LoadManifest() {
-		yield break;
+		if (isManifestLoaded != 0) {
+			yield break;
+		}
+		isManifestLoaded = 1;
+		CoroutineWithData cd = new CoroutineWithData(this, LoadBundle(isAndroid ? "Android":"IOS", true));
+		yield return cd.coroutine;
+		AssetBundle bundle = (AssetBundle)cd.result;
+		if (bundle != null) {
+			manifest = bundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+			bundle.Unload(false);
+		}
+		isManifestLoaded = bundle != null ? 2 : 0;
+		objConnected.SetActive(bundle != null);
+		objNoConnection.SetActive(bundle == null);
 	}
 
 	public void GetPrefab(string bundleId, string prefabId, Action<GameObject> callback, bool isLocal) {
@@ -143,8 +167,31 @@ public class MGLoadBundle : MonoBehaviour
 		return instance.ShowPopUpQuestion(callback);
 	}
 
+	/// <summary>
+	/// Answers true at once when the pack (every pack when bundleId is null) is already cached.
+	/// Otherwise asks about the packs not cached yet; the popup's download button fetches them all
+	/// and callback hears how that went.
+	/// </summary>
 	public bool ShowPopUpQuestion(Action<bool> callback = null, string bundleId = null) {
-		return false;
+		List<string> missing = new List<string>();
+		totalFilesSize = 0;
+		foreach (string id in bundleNames) {
+			if ( ! IsBundleCached(id)) {
+				missing.Add(id);
+				totalFilesSize += fileSizes[id];
+			}
+		}
+		if (bundleId != null ? IsBundleCached(bundleId) : missing.Count == 0) {
+			if (callback != null) {
+				callback(true);
+			}
+			return true;
+		}
+		callbackOnLoadedAll = callback;
+		txtFileName.text = string.Join(", ", missing);
+		txtQuestion.text = "Download " + totalFilesSize.ToString("0.00") + " MB?";
+		popUpQuestion.SetActive(true);
+		return true;
 	}
 
 	/// <summary>
@@ -170,6 +217,7 @@ public class MGLoadBundle : MonoBehaviour
 		_allDownloadProgress = new Dictionary<string, float>();
 
 		objTimedOut.SetActive(false);
+		popUpProg.SetActive(true);
 		for(int i=0; i<bundleNames.Length; i++) {
 			StartCoroutine( LoadBundle( bundleNames[i] ) );
 		}
@@ -178,8 +226,9 @@ public class MGLoadBundle : MonoBehaviour
 		int doneAll = 1;
 
 		while( doneAll == 1 ) {
-			// Assume done; any Busy entry puts it back to waiting.
-			doneAll = 2;
+			// Done once every pack has an entry (a pack waiting for the manifest has none yet); any
+			// Busy entry puts it back to waiting.
+			doneAll = Array.TrueForAll(bundleNames, _bundlesDownloaded.ContainsKey) ? 2 : 1;
 			foreach(var pair in _bundlesDownloaded) {
 				if (pair.Value == (int)DownloadStatus.Busy) {
 					doneAll = 1;
@@ -206,6 +255,7 @@ public class MGLoadBundle : MonoBehaviour
 		}
 
 		popUpQuestion.SetActive(false);
+		popUpProg.SetActive(false);
 		if (doneAll == 2) {
 			Debug.Log("DOWNLOAD ALL: Finished successfully");
 			isDownloadedAll = 2;
@@ -309,7 +359,33 @@ public class MGLoadBundle : MonoBehaviour
 			yield return null;
 		} else {
 			Debug.Log("_LOADBUNDLE: " + bundleId + ", " + isManifest);
-			string bundleDownloadUrl = urlPrefix + bundleId + "?alt=media";
+			string bundleDownloadUrl = urlPrefix + bundleId;
+			_bundlesDownloaded[bundleId] = (int)DownloadStatus.Busy;
+
+			// The manifest is fetched afresh each time; a pack is kept in the cache under the
+			// version the manifest gives it, so a cached version is not downloaded again.
+			UnityWebRequest request = isManifest ? UnityWebRequestAssetBundle.GetAssetBundle(bundleDownloadUrl) : UnityWebRequestAssetBundle.GetAssetBundle(bundleDownloadUrl, manifest.GetAssetBundleHash(bundleId), 0);
+			request.SendWebRequest();
+			while ( ! request.isDone) {
+				_allDownloadProgress[bundleId] = request.downloadProgress;
+				yield return null;
+			}
+
+			AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(request);
+			if (bundle == null) {
+				Debug.LogError("_LOADBUNDLE ERROR: " + bundleId + ", " + request.error);
+				_bundlesDownloaded[bundleId] = (int)DownloadStatus.Failed;
+			} else {
+				cacheBundles[bundleId] = bundle;
+				_allDownloadProgress[bundleId] = 1;
+				_bundlesDownloaded[bundleId] = (int)DownloadStatus.Success;
+				UpdateCachedVersions(bundleId);
+			}
+			if (callback != null) {
+				callback((DownloadStatus)_bundlesDownloaded[bundleId]);
+			}
+			// The last value yielded is the bundle, for CoroutineWithData.
+			yield return bundle;
 		}
 	}
 

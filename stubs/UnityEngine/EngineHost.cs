@@ -1,4 +1,4 @@
-// The host-facing side of the engine stand-in (Unity does not run here): steps frames in Unity's order, holds the world, registers resources and scene builders, feeds input, resets everything between runs.
+// The host-facing side of the engine stand-in (Unity does not run here): steps frames in Unity's order, holds the world, registers resources and scene builders, builds asset bundles, feeds input, resets everything between runs.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -8,6 +8,8 @@ namespace UnityEngine
     public static class EngineHost
     {
         public static float FrameTime = 1f / 60f;
+        // How many bytes a web request reads from this machine each frame.
+        public static int DownloadBytesPerFrame = 1 << 20;
 
         internal static event Action Updating;
         internal static event Action FixedStepped;
@@ -87,6 +89,13 @@ namespace UnityEngine
             Resources.registered[path.Replace('\\', '/')] = asset;
         }
 
+        // What the editor's bundle build does: writes each bundle's file, holding the given assets,
+        // into folder, and the manifest bundle named after the folder that lists them with their versions.
+        public static void BuildAssetBundles(string folder, Dictionary<string, Object[]> bundles)
+        {
+            AssetBundle.Build(folder, bundles);
+        }
+
         public static GameObject CreatePrefab(string name)
         {
             return new GameObject(name, false);
@@ -151,6 +160,7 @@ namespace UnityEngine
             Time.Clear();
             PlayerPrefs.Reset();
             FrameTime = 1f / 60f;
+            DownloadBytesPerFrame = 1 << 20;
             Raise(Resetting);
             Exceptions.Clear();
         }
