@@ -7,6 +7,8 @@ namespace UnityEngine
 
         public Vector2 offset;
 
+        public PhysicsMaterial2D sharedMaterial;
+
         protected Collider2D()
         {
             Physics2D.Ensure();
@@ -28,6 +30,14 @@ namespace UnityEngine
         }
 
         internal abstract Shape2D GetShape();
+
+        // The collider's material, else its body's, as Unity falls back to the Rigidbody2D's.
+        internal float Bounciness()
+        {
+            Rigidbody2D rb = attachedRigidbody;
+            PhysicsMaterial2D m = sharedMaterial != null ? sharedMaterial : (rb != null ? rb.sharedMaterial : null);
+            return m != null ? m.bounciness : 0f;
+        }
 
         internal Vector2 WorldCenter()
         {

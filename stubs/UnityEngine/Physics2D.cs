@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Physics2D (Unity does not run here): each fixed step moves the Rigidbody2D bodies, finds touching circle/box colliders, pushes dynamic bodies apart and sends the trigger and collision messages; casts and overlap queries.
+// Stand-in for UnityEngine's Physics2D (Unity does not run here): each fixed step moves the Rigidbody2D bodies, finds touching circle/box colliders, pushes dynamic bodies apart (bouncing by their PhysicsMaterial2D) and sends the trigger and collision messages; casts and overlap queries.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -263,7 +263,8 @@ namespace UnityEngine
                     }
                     if (!trigger)
                     {
-                        Separate(ra, rb, normal, depth);
+                        // Unity keeps the larger bounciness of the two.
+                        Separate(ra, rb, normal, depth, Mathf.Max(cols[i].Bounciness(), cols[j].Bounciness()));
                     }
                     Pair p = new Pair(cols[i], cols[j]);
                     now[p] = trigger;
@@ -313,17 +314,17 @@ namespace UnityEngine
             return rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
         }
 
-        static void Separate(Rigidbody2D ra, Rigidbody2D rb, Vector2 normal, float depth)
+        static void Separate(Rigidbody2D ra, Rigidbody2D rb, Vector2 normal, float depth, float bounce)
         {
             bool da = IsDynamic(ra), db = IsDynamic(rb);
             float share = da && db ? 0.5f : 1f;
             if (da)
             {
-                ra.PushOut(-normal, depth * share);
+                ra.PushOut(-normal, depth * share, bounce);
             }
             if (db)
             {
-                rb.PushOut(normal, depth * share);
+                rb.PushOut(normal, depth * share, bounce);
             }
         }
 

@@ -32,6 +32,7 @@ namespace UnityEngine
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public RigidbodyInterpolation2D interpolation = RigidbodyInterpolation2D.None;
+        public PhysicsMaterial2D sharedMaterial;
 
         Vector2 force;
         float torque;
@@ -119,14 +120,14 @@ namespace UnityEngine
             }
         }
 
-        // Moves the body out of a contact and drops its velocity into it.
-        internal void PushOut(Vector2 direction, float distance)
+        // Moves the body out of a contact and drops its velocity into it, or turns it back scaled by the bounciness.
+        internal void PushOut(Vector2 direction, float distance, float bounce)
         {
             transform.position += (Vector3)(direction * distance);
             float into = Vector2.Dot(velocity, direction);
             if (into < 0f)
             {
-                velocity -= direction * into;
+                velocity -= direction * into * (1f + bounce);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,6 +11,97 @@ public class MinigameJobsTests
         LevelScene.Register();
         LevelScene.Load(1);
         EngineHost.Step();
+    }
+
+    // The boss campaign stage: the example's "Level" scene in boss-campaign mode, whose GameManager loads the boss prefab
+    // "DataBossCampaign/LevelBoss4-1" (two phases, the body at the top of the screen). minigames adds the minigame
+    // objects under the boss body, where its clip events (the live MGAnimEvent returned) find them.
+    internal static MGAnimEvent BossStage(System.Action<Transform> minigames)
+    {
+        EngineHost.Reset();
+        Random.InitState(7);
+        BossJobsTests.Boss boss = BossJobsTests.BuildBoss(EngineHost.CreatePrefab("LevelBoss4-1"), 1000, new[] { 1f }, new[] { 1f });
+        boss.root.transform.Find("StartPoint").position = boss.ctrl.transform.position = new Vector3(0f, 4f);
+        boss.ctrl.boss = true;
+        foreach (MGBaseModule part in boss.parts)
+        {
+            part.boss = true;
+        }
+        BossJobsTests.Add<MGAnimEvent>(boss.ctrl.gameObject);
+        minigames(boss.ctrl.transform);
+        EngineHost.RegisterResource("DataBossCampaign/LevelBoss4-1", boss.root);
+        EngineHost.RegisterScene("Level", () =>
+        {
+            LevelScene.Build();
+            Object.FindObjectOfType<GameManager>().bossCampaign = true;
+            GameObject crystal = BossJobsTests.Child("DropCrystal", null);
+            crystal.AddComponent<DropCrystalView>().anim = crystal.AddComponent<Animator>();
+        });
+        GameManager.levelScene = 4;
+        SceneManager.LoadScene("Level");
+        EngineHost.Step();
+        return Object.FindObjectOfType<MGAnimEvent>();
+    }
+
+    static BoxCollider2D Wall(string name, Transform parent, Vector2 pos, Vector2 size)
+    {
+        GameObject go = BossJobsTests.Child(name, parent);
+        go.transform.position = pos;
+        BoxCollider2D col = go.AddComponent<BoxCollider2D>();
+        col.size = size;
+        return col;
+    }
+
+    [Fact]
+    public void PongBallBouncesOffWallsAndPaddlesAndGoalsFireVolleys()
+    {
+        MGAnimEvent clips = BossStage(body =>
+        {
+            GameObject ball = EngineHost.CreatePrefab("PongBall");
+            MGPongBall pongBall = BossJobsTests.Add<MGPongBall>(ball);
+            pongBall.rig = ball.AddComponent<Rigidbody2D>();
+            pongBall.rig.gravityScale = 0f;
+            pongBall.col = ball.AddComponent<CircleCollider2D>();
+            ((CircleCollider2D)pongBall.col).radius = 0.3f;
+            pongBall.col.sharedMaterial = new PhysicsMaterial2D { bounciness = 1f };
+            pongBall.shot = BossJobsTests.Add<UbhCircleShot_OLD>(BossJobsTests.Child("Volley", ball.transform));
+            pongBall.shot._BulletNum = 8;
+            pongBall.prefabPlayerBullet = EngineHost.CreatePrefab("PlayerVolleyBullet");
+            pongBall.prefabEnemyBullet = EngineHost.CreatePrefab("EnemyVolleyBullet");
+            MGBossController_OLD boss = body.GetComponent<MGBossController_OLD>();
+            MGPongGame pong = BossJobsTests.Add<MGPongGame>(BossJobsTests.Child("Pong", body));
+            pong.mgbc = boss;
+            pong.prefabBall = ball;
+            boss.MGBossMove_OLDPong = body.gameObject.AddComponent<MGBossMove_OLDPong>();
+            boss.MGBossMove_OLDPong.owner = boss;
+            boss.shield = BossJobsTests.Add<MGShield>(BossJobsTests.Child("Shield", body));
+            boss.shield.col = boss.shield.gameObject.AddComponent<CircleCollider2D>();
+            ((CircleCollider2D)boss.shield.col).radius = 1.5f;
+            boss.shield.col.enabled = false;
+            Wall("WallL", body.parent, new Vector2(-4f, 0f), new Vector2(1f, 16f));
+            Wall("WallR", body.parent, new Vector2(4f, 0f), new Vector2(1f, 16f));
+            Wall("EnemyGoal", body.parent, new Vector2(0f, 7.5f), new Vector2(8f, 1f));
+            Wall("PlayerGoal", body.parent, new Vector2(0f, -7.5f), new Vector2(8f, 1f));
+        });
+        // The clip event serves; the ship sweeping along the bottom is the player's paddle, the boss's shield the boss's.
+        clips.OnInvoke("Pong|StartGame");
+        Rigidbody2D rig = MGPongBall.instance.rig;
+        int wallBounces = 0, bossReturns = 0, volleys = 0, bullets = 0;
+        Vector2 last = Vector2.zero;
+        for (int f = 0; f < 60 * 20; f++)
+        {
+            LevelScene.Sweep(f);
+            EngineHost.Step();
+            Vector2 v = rig.velocity, p = rig.transform.position;
+            wallBounces += last.x * v.x < 0f && Mathf.Abs(p.x) > 3f ? 1 : 0;
+            bossReturns += last.y > 0f && v.y < 0f && p.y > 2f && p.y < 4f ? 1 : 0;
+            // A goal fires a volley of 8 bullets.
+            volleys += BossJobsTests.LiveBullets() >= bullets + 8 ? 1 : 0;
+            bullets = BossJobsTests.LiveBullets();
+            last = v;
+        }
+        Assert.True(wallBounces > 0 && bossReturns > 0 && volleys > 0);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     static MGProgressBar_HStretch Bar(string name, Transform parent)
