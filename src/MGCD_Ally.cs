@@ -9,6 +9,7 @@ public class MGCD_Ally : MonoBehaviour
     public MGRandomExpDestruction exp;
 
     public float moveSpeed = 1;
+    public float bulletDamage = 100;
     public Animator anim;
     public Transform prefabFxDie;
     public MGProgressBar healthBar;
@@ -135,6 +136,8 @@ public class MGCD_Ally : MonoBehaviour
     {
         if (c.gameObject.GetComponent<EBull>() != null)
         {
+            c.gameObject.GetComponent<EBull>().HitFlore();
+            TakeHit(bulletDamage);
         }
     }
 }

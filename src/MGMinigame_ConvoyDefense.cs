@@ -81,7 +81,11 @@ public class MGMinigame_ConvoyDefense : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The game is lost; a revive brings the ally bar back through OnPlayerRevived.
+	/// </summary>
 	public void Lose () {
+		GameManager.state = GameManager.State.GameOver;
 	}
 
     /// <summary>
@@ -120,6 +124,7 @@ public class MGMinigame_ConvoyDefense : MonoBehaviour
         enemies.Clear();
 
         StartCoroutine( LoopSpawnAlly() );
+        StartCoroutine( LoopSpawnEnemy() );
 
         Player.Instance.gameObject.GetOrAddComponent<MGJetTarget>().priority = targPrio_Player;
 

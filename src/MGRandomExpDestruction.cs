@@ -95,9 +95,44 @@ public class MGRandomExpDestruction : MonoBehaviour
         GameManager.Instance.StartCoroutine(_StartExp());
     }
     
+    /// <summary>
+    /// Each array in turn: its pieces break off one by one after their delays with a small
+    /// explosion each, then a big explosion ends the array.
+    /// </summary>
     IEnumerator _StartExp()
     {
-        yield return null;
+        foreach (MGExpDelayRange range in pieceArrays)
+        {
+            foreach (GameObject piece in range.pieces)
+            {
+                yield return new WaitForSeconds(range.delayRange.GetRandomWithin());
+                PlayExp(range.psSmallExp, range.acSmallExp.Length > 0 ? range.acSmallExp.GetRandomELement() : null, piece.transform.position);
+                Explode(piece);
+            }
+            PlayExp(range.psBigExp, range.acBigExp, transform.position);
+        }
+        foreach (GameObject obj in disableOnFinish)
+        {
+            obj.SetActive(false);
+        }
+        foreach (GameObject obj in enableOnFinish)
+        {
+            obj.SetActive(true);
+        }
+        onFinishCallback.Invoke();
+    }
+
+    void PlayExp(ParticleSystem ps, AudioClip ac, Vector3 pos)
+    {
+        if (ps != null)
+        {
+            ps.transform.position = pos;
+            ps.Play(true);
+        }
+        if (ac != null)
+        {
+            MGUtils.PlayAudioClipAt(ac);
+        }
     }
 }
 

@@ -517,6 +517,10 @@ public class Player : MonoBehaviour
         GameManager.Instance.DefeatPopup.SetActive(false);
         GameManager.state = GameManager.State.Playing;
         isDie = false;
+        if (MGMinigame_ConvoyDefense.instance != null)
+        {
+            MGMinigame_ConvoyDefense.instance.OnPlayerRevived();
+        }
         // Revive reuses the tutorial respawn: the ship goes back to its saved position, is
         // reactivated and gets a safe zone.
         RealiveOnTutorial();

@@ -114,46 +114,87 @@ public class MinigameJobsTests
         return bar;
     }
 
-    [Fact]
-    public void ConvoyDefenseSpawnsAlliesAndScoresDeathsUntilWin()
+    // A finger drags the ship sideways to x (the drag is relative: the ship follows the finger's moves), then lifts.
+    internal static void DragShip(float x)
     {
-        EngineHost.Reset();
-        PlayLevel();
-        GameObject allyPrefab = EngineHost.CreatePrefab("ConvoyShip");
-        GameObject container = new GameObject("Container");
-        container.transform.SetParent(allyPrefab.transform, false);
-        MGCD_Ally allyTemplate = allyPrefab.AddComponent<MGCD_Ally>();
-        allyTemplate.container = container.transform;
-        allyTemplate.exp = allyPrefab.AddComponent<MGRandomExpDestruction>();
+        Transform ship = PlayerController.Instance.transform;
+        Vector3 finger = new Vector3(540f, 400f);
+        float pxPerUnit = Camera.main.WorldToScreenPoint(Vector3.right).x - Camera.main.WorldToScreenPoint(Vector3.zero).x;
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = finger, phase = TouchPhase.Began });
+        EngineHost.Step();
+        for (int f = 0; f < 120 && Mathf.Abs(ship.position.x - x) > 0.05f; f++)
+        {
+            finger.x += Mathf.Clamp(x - ship.position.x, -0.1f, 0.1f) * pxPerUnit;
+            EngineHost.SetTouches(new Touch { fingerId = 0, position = finger, phase = TouchPhase.Moved });
+            EngineHost.Step();
+        }
+        EngineHost.SetTouches();
+        EngineHost.Step();
+    }
 
-        GameObject game = new GameObject("ConvoyDefense");
-        game.SetActive(false);
-        MGMinigame_ConvoyDefense convoy = game.AddComponent<MGMinigame_ConvoyDefense>();
-        convoy.spawnPoint_Ally = new GameObject("AllySpawn").transform;
-        convoy.spawnPoint_Ally.position = new Vector3(-4f, -3f, 0f);
-        convoy.spawnPoint_Enemy = new GameObject("EnemySpawn").transform;
-        convoy.prefab_Ally = allyPrefab.transform;
-        convoy.progHP_Ally = Bar("AllyHP", game.transform);
-        convoy.progHP_Enemy = Bar("EnemyHP", game.transform);
-        GameObject jets = new GameObject("JetSpawner");
-        jets.SetActive(false);
-        MGJetSpawner spawner = jets.AddComponent<MGJetSpawner>();
-        spawner.startDelay = 100f;
-        jets.SetActive(true);
-        game.SetActive(true);
-        EngineHost.StepSeconds(0.1f);
+    [Fact]
+    public void ConvoyAlliesTakeEnemyFireAndEnemyDeathsEmptyTheBarUntilWin()
+    {
+        MGAnimEvent clips = BossStage(body =>
+        {
+            GameObject allyPrefab = EngineHost.CreatePrefab("ConvoyShip");
+            BoxCollider2D allyCol = allyPrefab.AddComponent<BoxCollider2D>();
+            allyCol.size = new Vector2(2f, 1f);
+            allyCol.isTrigger = true;
+            allyPrefab.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            MGCD_Ally allyTemplate = BossJobsTests.Add<MGCD_Ally>(allyPrefab);
+            allyTemplate.container = BossJobsTests.Child("Container", allyPrefab.transform).transform;
+            allyTemplate.bulletDamage = 1000f;
+            allyTemplate.exp = BossJobsTests.Add<MGRandomExpDestruction>(allyPrefab);
+            allyTemplate.exp.disableOldObjs = false;
+            allyTemplate.exp.pieceArrays = new[] { new MGExpDelayRange { pieces = new[] { BossJobsTests.Child("Hull", allyTemplate.container) }, delayRange = new[] { 0.1f, 0.2f }, acSmallExp = new AudioClip[0] } };
 
-        Assert.Single(convoy.allies);
-        MGCD_Ally ally = convoy.allies[0];
-        Assert.Equal(1000f, ally.hp);
-        Assert.Same(ally, convoy.allyLanes[ally.laneIndex]);
+            // Enemies drift right and fire once, a second after they appear.
+            GameObject enemyPrefab = EngineHost.CreatePrefab("ConvoyEnemy");
+            enemyPrefab.layer = LayerMask.NameToLayer("Enemy");
+            enemyPrefab.AddComponent<CircleCollider2D>().isTrigger = true;
+            MGEnemy enemyTemplate = enemyPrefab.AddComponent<MGEnemy>();
+            enemyTemplate.hp = 10f;
+            enemyTemplate.isFire = true;
+            enemyTemplate.delayStartFire = 1f;
+            enemyTemplate.speedBullet = 3f;
+            enemyTemplate.autoMoveSpeed = new Vector3(0.25f, 0f);
+            enemyPrefab.AddComponent<MGCD_Enemy>();
+
+            GameObject game = BossJobsTests.Child("Convoy", body, false);
+            MGMinigame_ConvoyDefense convoy = BossJobsTests.Add<MGMinigame_ConvoyDefense>(game);
+            convoy.allyLanes = new MGCD_Ally[1];
+            convoy.spawnInterval_Enemy = new[] { 0.5f, 0.5f };
+            convoy.enemyHPPerc = 1f;
+            convoy.spawnPoint_Ally = BossJobsTests.Child("AllySpawn", body.parent).transform;
+            convoy.spawnPoint_Ally.position = new Vector3(-4.5f, -1f);
+            convoy.spawnPoint_Enemy = BossJobsTests.Child("EnemySpawn", body.parent).transform;
+            convoy.spawnPoint_Enemy.position = new Vector3(-2f, 5f);
+            convoy.prefab_Ally = allyPrefab.transform;
+            convoy.prefab_Enemy = enemyPrefab.transform;
+            convoy.progHP_Ally = Bar("AllyHP", game.transform);
+            convoy.progHP_Enemy = Bar("EnemyHP", game.transform);
+            // The carrier: its damage lowers the enemy bar.
+            GameObject carrier = BossJobsTests.Child("Carrier", game.transform);
+            carrier.transform.position = new Vector3(3f, 2f);
+            carrier.layer = enemyPrefab.layer;
+            carrier.AddComponent<CircleCollider2D>().isTrigger = true;
+            MGCD_EnemyHit carrierHit = carrier.AddComponent<MGCD_EnemyHit>();
+            carrierHit.hp = 60f;
+            carrierHit.hpPercPerDmg = 0.005f;
+            MGJetSpawner jets = BossJobsTests.Add<MGJetSpawner>(BossJobsTests.Child("JetSpawner", body));
+            jets.startDelay = 100f;
+        });
+        MGMinigame_ConvoyDefense game = clips.transform.Find("Convoy").GetComponent<MGMinigame_ConvoyDefense>();
+        clips.OnEnableObject("Convoy");
+        DragShip(3f);
+
+        // One lane, so one ally at a time; the jets would pick it far more often than the ship.
+        MGCD_Ally ally = Assert.Single(game.allies);
         Assert.Equal(10, ally.GetComponent<MGJetTarget>().priority);
         Assert.Equal(1, Player.Instance.GetComponent<MGJetTarget>().priority);
-        Assert.Equal(2, spawner.jetTargets.Count);
-
-        GameObject planeObj = new GameObject("Jet");
-        MGJetPlane plane = planeObj.AddComponent<MGJetPlane>();
-        plane.spawner = spawner;
+        MGJetPlane plane = new GameObject("Jet").AddComponent<MGJetPlane>();
+        plane.spawner = MGJetSpawner.instance;
         var picked = new HashSet<Transform>();
         for (int i = 0; i < 60; i++)
         {
@@ -163,24 +204,26 @@ public class MinigameJobsTests
         }
         Assert.Contains(ally.transform, picked);
 
-        int lane = ally.laneIndex;
-        ally.TakeHit(600f);
-        Assert.Equal(400f, ally.hp);
-        ally.TakeHit(600f);
-        Assert.True(ally.isDead);
-        Assert.False(ally.gameObject.activeSelf);
-        Assert.Equal(0.8f, convoy.hpAlly, 3);
-        Assert.Empty(convoy.allies);
-        Assert.Null(convoy.allyLanes[lane]);
-
-        MGCD_Enemy enemy = new GameObject("ConvoyEnemy").AddComponent<MGCD_Enemy>();
-        for (int i = 0; i < 49; i++)
+        // The ship under the carrier shoots it; an enemy bullet wrecks the crossing ally.
+        for (int f = 0; f < 60 * 20 && !ally.isDead; f++)
         {
-            enemy.OnDie();
+            EngineHost.Step();
         }
-        Assert.True(game.activeSelf);
-        enemy.OnDie();
-        Assert.False(game.activeSelf);
+        Assert.Equal(0f, ally.hp);
+        Assert.Equal(0.8f, game.hpAlly, 3);
+        Assert.InRange(game.hpEnemy, 0.5f, 0.8f);
+        Assert.NotEmpty(game.enemies);
+        EngineHost.StepSeconds(0.3f);
+        Assert.NotNull(GameObject.Find("Fragment - Hull"));
+
+        // Drifting enemies reach the ship's fire; the death empties the bar and wins.
+        for (int f = 0; f < 60 * 20 && game.gameObject.activeSelf; f++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(0f, game.hpEnemy);
+        Assert.False(game.gameObject.activeSelf);
+        Assert.Equal(GameManager.State.Playing, GameManager.state);
         Assert.Empty(EngineHost.Exceptions);
     }
 
