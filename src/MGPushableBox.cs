@@ -35,6 +35,9 @@ public class MGPushableBox : Enemy
 
     protected void Awake()
     {
+        screenBottomY = -GameManager.screenHalfHeight;
+        // pushDamage points of damage push the box up by pushDistance.
+        distancePerDamage = MGPushableBoxManager.instance.pushDistance / MGPushableBoxManager.instance.pushDamage;
     }
 
     public void PlayExpSeq()
@@ -81,13 +84,40 @@ public class MGPushableBox : Enemy
         sprite.SetActive(false);
     }
 
+    /// <summary>
+    /// Falls, gets pushed by the damage taken since the last push once the cooldown is over, and
+    /// charges its shot near the bottom of the screen.
+    /// </summary>
     protected void Update()
     {
+        transform.position += Vector3.down * (fallSpeed * Time.deltaTime);
+        if (pushCooldown > 0f)
+        {
+            pushCooldown -= Time.deltaTime;
+        }
+        else if (pushDamageTaken > 0f)
+        {
+            Push(pushDamageTaken * distancePerDamage);
+            pushDamageTaken = 0f;
+        }
+        if (transform.position.y < screenBottomY + shotChargeY)
+        {
+            StartCoroutine(Shoot());
+        }
+    }
+
+    // Damage waits in pushDamageTaken until the next push.
+    protected override float OnHpChanged(float delta)
+    {
+        pushDamageTaken -= delta;
+        return base.OnHpChanged(delta);
     }
 
     public void Push(float distance)
     {
         pushCooldown = MGPushableBoxManager.instance.pushCooldown;
+        transform.position += Vector3.up * distance;
+        MGPushableBoxManager.instance.CorrectPos(this);
 
         if (psPush != null)
         {
@@ -100,6 +130,7 @@ public class MGPushableBox : Enemy
 
     protected virtual void OnDisable()
     {
+        pushDamageTaken = 0f;
         MGPushableBoxManager.RemoveBox(this);
         // Clears the row slot only if it still points at this box, so a newer box in the same slot
         // is kept.

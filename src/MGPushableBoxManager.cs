@@ -208,6 +208,9 @@ public class MGPushableBoxManager : MonoBehaviour
     {
         lrConnector.enabled = false;
         columns = boxesPerRow - 1;
+        // The columns span columnScale of the screen's width, centred.
+        columnOffsetX = -GameManager.screenHalfWidth * columnScale;
+        columnWidth = -2f * columnOffsetX / columns;
         // The row array is rebuilt on every enable, which drops any earlier row slots.
         boxesInRow = new MGPushableBox[boxesPerRow];
         StartSpawning();
@@ -261,6 +264,16 @@ public class MGPushableBoxManager : MonoBehaviour
 
         lastBoxIndex = boxIndex;
         availBoxIndexes.RemoveAt(availBoxIndexes.Count - 1);
+
+        // The box drops into its column from this object's height with a random speed, hp and
+        // slot sprite.
+        MGPushableBox box = PoolUtils.Spawn(prefabBox.transform, new Vector3(columnOffsetX + boxIndex * columnWidth, transform.position.y), Quaternion.identity).GetComponent<MGPushableBox>();
+        box.boxIndex = boxIndex;
+        box.fallSpeed = fallSpeed.GetRandomWithin();
+        box.hp = box.maxHp = boxHP.GetRandomWithin();
+        box.srSlot.sprite = smSprites.GetRandomELement();
+        boxesInRow[boxIndex] = box;
+        AddBox(box);
     }
 
     public void CheckSlotMachine(List<MGPushableBox> expBoxes)

@@ -6,13 +6,6 @@ using Xunit;
 
 public class MinigameJobsTests
 {
-    static void PlayLevel()
-    {
-        LevelScene.Register();
-        LevelScene.Load(1);
-        EngineHost.Step();
-    }
-
     // The boss campaign stage: the example's "Level" scene in boss-campaign mode, whose GameManager loads the boss prefab
     // "DataBossCampaign/LevelBoss4-1" (two phases, the body at the top of the screen). minigames adds the minigame
     // objects under the boss body, where its clip events (the live MGAnimEvent returned) find them.
@@ -228,70 +221,73 @@ public class MinigameJobsTests
     }
 
     [Fact]
-    public void PushedBoxRowOfMatchingSlotsBombsAndPaysRewards()
+    public void BoxesFallArePushedByShotsAndAMatchingRowBombsAndPaysRewards()
     {
-        EngineHost.Reset();
-        PlayLevel();
-        Assert.Equal(GameManager.State.Playing, GameManager.state);
         Sprite gold = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-        Sprite gem = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-
-        GameObject rewardPrefab = EngineHost.CreatePrefab("BoxReward");
-        MGPushableBoxRewardObject rewardTemplate = rewardPrefab.AddComponent<MGPushableBoxRewardObject>();
-        rewardTemplate.sr = rewardPrefab.AddComponent<SpriteRenderer>();
-        rewardTemplate.rig = rewardPrefab.AddComponent<Rigidbody2D>();
-
-        GameObject managerObj = new GameObject("PushableBoxes");
-        managerObj.SetActive(false);
-        MGPushableBoxManager manager = managerObj.AddComponent<MGPushableBoxManager>();
-        manager.lrConnector = managerObj.AddComponent<LineRenderer>();
-        manager.pool = managerObj.AddComponent<MGPoolModifier>();
-        manager.prefabReward = rewardPrefab;
-        manager.psRewardTiers = new ParticleSystem[0];
-        manager.rewards = new[]
+        MGAnimEvent clips = BossStage(body =>
         {
-            new MGPushableBoxReward { requirements = new[] { new MGSpriteCombination { sprite = gold, count = 3 } }, rewardSprite = gold, rewardCount = new[] { 2, 2 } },
-            new MGPushableBoxReward { requirements = new[] { new MGSpriteCombination { sprite = gem, count = 2 } }, rewardSprite = gem },
-        };
-        managerObj.SetActive(true);
-        MGPushableBoxManager.boxes.Clear();
+            GameObject boxPrefab = EngineHost.CreatePrefab("Box");
+            boxPrefab.layer = LayerMask.NameToLayer("Enemy");
+            MGPushableBox box = boxPrefab.AddComponent<MGPushableBox>();
+            box.srSlot = boxPrefab.AddComponent<SpriteRenderer>();
+            box.boxCol = boxPrefab.AddComponent<BoxCollider2D>();
+            box.boxCol.isTrigger = true;
+            box.boxAnim = boxPrefab.AddComponent<Animator>();
+            box.psCharge = boxPrefab.AddComponent<ParticleSystem>();
+            box.psShotCharge = BossJobsTests.Child("ShotCharge", boxPrefab.transform).AddComponent<ParticleSystem>();
+            box.sprite = BossJobsTests.Child("Sprite", boxPrefab.transform);
+            box.shot = BossJobsTests.Add<UbhCircleShot_OLD>(BossJobsTests.Child("Shot", boxPrefab.transform));
+            box.shot._BulletPrefab = EngineHost.CreatePrefab("BoxBullet");
+            box.shaker = BossJobsTests.Child("Shaker", boxPrefab.transform, false).AddComponent<MGAnimShake>();
+            box.shaker.target = box.shaker.transform;
 
-        var boxes = new List<MGPushableBox>();
-        for (int i = 0; i < 4; i++)
+            GameObject rewardPrefab = EngineHost.CreatePrefab("BoxReward");
+            MGPushableBoxRewardObject reward = rewardPrefab.AddComponent<MGPushableBoxRewardObject>();
+            reward.sr = rewardPrefab.AddComponent<SpriteRenderer>();
+            reward.rig = rewardPrefab.AddComponent<Rigidbody2D>();
+
+            GameObject managerObj = BossJobsTests.Child("Boxes", body, false);
+            managerObj.transform.position = new Vector3(0f, 6f);
+            MGPushableBoxManager manager = BossJobsTests.Add<MGPushableBoxManager>(managerObj);
+            manager.lrConnector = managerObj.AddComponent<LineRenderer>();
+            manager.pool = BossJobsTests.Add<MGPoolModifier>(managerObj);
+            manager.prefabBox = boxPrefab;
+            manager.prefabReward = rewardPrefab;
+            manager.boxSpawnTimeGap = new[] { 0.25f, 0.25f };
+            manager.fallSpeed = new[] { 1f, 1f };
+            manager.smSprites = new[] { gold };
+            manager.rewards = new[] { new MGPushableBoxReward { requirements = new[] { new MGSpriteCombination { sprite = gold, count = 4 } }, rewardSprite = gold, rewardCount = new[] { 2, 2 } } };
+        });
+        MGPushableBoxManager boxes = clips.transform.Find("Boxes").GetComponent<MGPushableBoxManager>();
+        clips.OnEnableObject("Boxes");
+        EngineHost.StepSeconds(0.2f);
+        MGPushableBox first = Assert.Single(MGPushableBoxManager.boxes);
+        Assert.Same(first, boxes.boxesInRow[first.boxIndex]);
+        Assert.Equal(gold, first.srSlot.sprite);
+        Assert.InRange(first.hp, 1500f, 2100f);
+        Assert.Equal(5.8f, first.transform.position.y, 1);
+
+        // The ship sweeps under the boxes: its shots push them up until four in a row line up.
+        var lastY = new Dictionary<MGPushableBox, float>();
+        int pushes = 0;
+        for (int f = 0; f < 60 * 5 && !boxes.isPlayingExpSeq; f++)
         {
-            GameObject go = new GameObject("Box" + i);
-            go.SetActive(false);
-            go.transform.position = new Vector3(-1.5f + i, i == 3 ? 3f : 2f, 0f);
-            MGPushableBox box = go.AddComponent<MGPushableBox>();
-            box.hp = 1500;
-            box.boxIndex = i;
-            box.srSlot = go.AddComponent<SpriteRenderer>();
-            box.srSlot.sprite = i == 3 ? gem : gold;
-            box.boxCol = go.AddComponent<BoxCollider2D>();
-            box.boxAnim = go.AddComponent<Animator>();
-            box.psCharge = go.AddComponent<ParticleSystem>();
-            GameObject shaker = new GameObject("Shaker");
-            shaker.SetActive(false);
-            shaker.transform.SetParent(go.transform, false);
-            box.shaker = shaker.AddComponent<MGAnimShake>();
-            box.shaker.target = shaker.transform;
-            go.SetActive(true);
-            MGPushableBoxManager.AddBox(box);
-            boxes.Add(box);
+            LevelScene.Sweep(f);
+            EngineHost.Step();
+            foreach (MGPushableBox box in MGPushableBoxManager.boxes)
+            {
+                pushes += lastY.TryGetValue(box, out float y) && box.transform.position.y > y ? 1 : 0;
+                lastY[box] = box.transform.position.y;
+            }
         }
+        Assert.True(pushes > 0);
+        Assert.True(boxes.isPlayingExpSeq && boxes.lrConnector.enabled);
+        MGPushableBox[] row = MGPushableBoxManager.boxes.FindAll(b => !b.boxCol.enabled).ToArray();
+        Assert.Equal(4, row.Length);
 
-        boxes[0].Push(manager.pushDistance);
-        Assert.False(manager.isPlayingExpSeq);
-        boxes[3].transform.position = new Vector3(1.5f, 2.2f, 0f);
-        boxes[3].Push(manager.pushDistance);
-        Assert.True(manager.isPlayingExpSeq);
-        Assert.True(manager.lrConnector.enabled);
-        Assert.False(boxes[0].boxCol.enabled);
-
-        EngineHost.StepSeconds(2.2f);
-        Assert.False(manager.isPlayingExpSeq);
-        Assert.True(boxes[0].hp <= 0);
-        MGPushableBoxRewardObject[] rewards = managerObj.GetComponentsInChildren<MGPushableBoxRewardObject>();
+        EngineHost.StepSeconds(2.1f);
+        Assert.All(row, b => Assert.True(b.hp <= 0));
+        MGPushableBoxRewardObject[] rewards = boxes.GetComponentsInChildren<MGPushableBoxRewardObject>();
         Assert.Equal(2, rewards.Length);
         Assert.Equal(gold, rewards[0].sr.sprite);
         Assert.Empty(EngineHost.Exceptions);
