@@ -48,4 +48,11 @@ public class MGWTA_HoleItem : BonusController {
 		hole.OnItemTaken();
 	}
 
+	// Replaces the falling pickup's ship switch: the ship takes the hole's item.
+	void OnTriggerEnter2D(Collider2D other) {
+		if(other.CompareTag("Player")) {
+			ApplyBonus();
+		}
+	}
+
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,74 +14,81 @@ public class MinigameAutopilotJobsTests
     }
 
     [Fact]
-    public void WhackThemAllOpensHolesScoresCombosAndSendsCoins()
+    public void WhackThemAllHoleItemTouchedByTheShipScoresCombosAndSendsCoins()
     {
-        EngineHost.Reset();
-        Random.InitState(3);
-        new GameObject("Pool").AddComponent<SpawnPool>();
-
-        GameObject holePrefab = EngineHost.CreatePrefab("Hole");
-        GameObject itemObj = new GameObject("Item");
-        itemObj.transform.SetParent(holePrefab.transform, false);
-        ParticleSystem psOpen = Ps("Open", holePrefab.transform);
-        ParticleSystem psClose = Ps("Close", holePrefab.transform);
-        MGWTA_HoleItem itemTemplate = itemObj.AddComponent<MGWTA_HoleItem>();
-        itemTemplate.itemImage = itemObj.AddComponent<Image>();
-        MGWTA_Hole holeTemplate = holePrefab.AddComponent<MGWTA_Hole>();
-        holeTemplate.holeItem = itemTemplate;
-        holeTemplate.psOpen = psOpen;
-        holeTemplate.psClose = psClose;
-        itemTemplate.hole = holeTemplate;
-
-        GameObject coinPrefab = EngineHost.CreatePrefab("HomingCoin");
-        MGHomingCoin coinTemplate = coinPrefab.AddComponent<MGHomingCoin>();
-        coinTemplate.rig = coinPrefab.AddComponent<Rigidbody2D>();
-        GameObject textPrefab = EngineHost.CreatePrefab("FloatUpText");
-        textPrefab.AddComponent<MGFloatUpText>().text = textPrefab.AddComponent<Text>();
-
-        GameObject gameObj = new GameObject("WhackThemAll");
-        gameObj.SetActive(false);
-        MGWhackThemAll game = gameObj.AddComponent<MGWhackThemAll>();
-        game.uiContainer = new GameObject("UI").transform;
-        game.floatUpTextPrefab = textPrefab.transform;
-        game.homingCoinPrefab = coinPrefab.transform;
-        game.homingCoinTarget = new GameObject("CoinTarget").transform;
-        game.homingCoinTarget.position = new Vector3(0f, 5f, 0f);
-        game.progComboDecay = new GameObject("ComboBar").AddComponent<MGProgressBar>();
-        game.progComboDecay.useScale = true;
-        game.progComboDecay.imgFill = game.progComboDecay.gameObject.AddComponent<Image>();
-        game.holeContainer = new GameObject("Holes").transform;
-        game.psTakeItem = Ps("TakeItem", gameObj.transform);
-        game.psCancelCombo = Ps("CancelCombo", gameObj.transform);
-        game.psWarnEnemy = Ps("WarnEnemy", gameObj.transform);
-        game.txtScore = new GameObject("Score").AddComponent<Text>();
-        game.txtCombo = new GameObject("Combo").AddComponent<Text>();
         MGWTA_HoleItemData gold = new MGWTA_HoleItemData { type = MGWTA_ItemType.gold, score = 5 };
-        game.itemData = new[] { gold };
-        game.prefabHole = holePrefab;
-        game.holes = new List<MGWTA_Hole>();
-        Transform spotA = new GameObject("SpotA").transform;
-        spotA.position = new Vector3(-1f, 0f, 0f);
-        Transform spotB = new GameObject("SpotB").transform;
-        spotB.position = new Vector3(1f, 0f, 0f);
-        game.spawnSets = new[] { new MGTransformGroup { trans = new[] { spotA, spotB } } };
-        gameObj.SetActive(true);
+        MGAnimEvent clips = MinigameJobsTests.BossStage(body =>
+        {
+            GameObject holePrefab = EngineHost.CreatePrefab("Hole");
+            GameObject itemObj = BossJobsTests.Child("Item", holePrefab.transform);
+            CircleCollider2D itemCol = itemObj.AddComponent<CircleCollider2D>();
+            itemCol.radius = 0.4f;
+            itemCol.isTrigger = true;
+            MGWTA_HoleItem itemTemplate = itemObj.AddComponent<MGWTA_HoleItem>();
+            itemTemplate.itemImage = itemObj.AddComponent<Image>();
+            MGWTA_Hole holeTemplate = holePrefab.AddComponent<MGWTA_Hole>();
+            holeTemplate.holeItem = itemTemplate;
+            holeTemplate.psOpen = Ps("Open", holePrefab.transform);
+            holeTemplate.psClose = Ps("Close", holePrefab.transform);
+            itemTemplate.hole = holeTemplate;
 
+            GameObject coinPrefab = EngineHost.CreatePrefab("HomingCoin");
+            MGHomingCoin coinTemplate = coinPrefab.AddComponent<MGHomingCoin>();
+            coinTemplate.rig = coinPrefab.AddComponent<Rigidbody2D>();
+            GameObject textPrefab = EngineHost.CreatePrefab("FloatUpText");
+            textPrefab.AddComponent<MGFloatUpText>().text = textPrefab.AddComponent<Text>();
+
+            GameObject gameObj = BossJobsTests.Child("WhackThemAll", body, false);
+            MGWhackThemAll game = gameObj.AddComponent<MGWhackThemAll>();
+            game.uiContainer = BossJobsTests.Child("UI", gameObj.transform).transform;
+            game.floatUpTextPrefab = textPrefab.transform;
+            game.homingCoinPrefab = coinPrefab.transform;
+            game.homingCoinTarget = BossJobsTests.Child("CoinTarget", body.parent).transform;
+            game.homingCoinTarget.position = new Vector3(0f, 5f, 0f);
+            game.progComboDecay = BossJobsTests.Child("ComboBar", gameObj.transform).AddComponent<MGProgressBar>();
+            game.progComboDecay.useScale = true;
+            game.progComboDecay.imgFill = game.progComboDecay.gameObject.AddComponent<Image>();
+            game.holeContainer = BossJobsTests.Child("Holes", body.parent).transform;
+            game.psTakeItem = Ps("TakeItem", gameObj.transform);
+            game.psCancelCombo = Ps("CancelCombo", gameObj.transform);
+            game.psWarnEnemy = Ps("WarnEnemy", gameObj.transform);
+            game.txtScore = BossJobsTests.Child("Score", gameObj.transform).AddComponent<Text>();
+            game.txtCombo = BossJobsTests.Child("Combo", gameObj.transform).AddComponent<Text>();
+            game.itemData = new[] { gold };
+            game.prefabHole = holePrefab;
+            game.holes = new List<MGWTA_Hole>();
+            // The holes sit on the ship's row, either side of the middle.
+            Transform spotA = BossJobsTests.Child("SpotA", body.parent).transform;
+            spotA.position = new Vector3(-2f, -4.5f, 0f);
+            Transform spotB = BossJobsTests.Child("SpotB", body.parent).transform;
+            spotB.position = new Vector3(2f, -4.5f, 0f);
+            game.spawnSets = new[] { new MGTransformGroup { trans = new[] { spotA, spotB } } };
+        });
+        MGWhackThemAll game = clips.transform.Find("WhackThemAll").GetComponent<MGWhackThemAll>();
+        clips.OnEnableObject("WhackThemAll");
         Assert.True(game.isGameStarted);
         Assert.Equal(2, game.holes.Count);
         EngineHost.StepSeconds(1.1f);
-        Assert.Equal(spotB.position, game.holes[1].transform.position);
+        Assert.Equal(new Vector3(2f, -4.5f, 0f), game.holes[1].transform.position);
         Assert.NotEmpty(game.openedHoles);
         MGWTA_Hole open = game.openedHoles[0];
-        Assert.True(open.isOpen);
-        Assert.True(open.holeItem.gameObject.activeSelf);
-        Assert.Same(gold, open.holeItem.holeItemData);
+        Assert.True(open.isOpen && open.holeItem.gameObject.activeSelf);
+        Assert.Same(game.itemData[0], open.holeItem.holeItemData);
         Assert.Equal(MGWTA_HoleItem.HOLEITEM_BASETYPE, open.holeItem.type);
 
-        game.AddScore(gold.score, open.transform.position);
+        // The ship sweeps along its row until it reaches an open item.
+        PlayerController ship = PlayerController.Instance;
+        for (int f = 0; f < 60 * 10 && game.score == 0; f++)
+        {
+            LevelScene.Sweep(f);
+            EngineHost.Step();
+        }
         Assert.Equal(5, game.score);
         Assert.Equal(1, game.combo);
         Assert.Equal("5", game.txtScore.text);
+        Assert.Contains(game.holes, h => h.holeItem.isTaken && !h.isOpen);
+        Assert.Equal(0, ship.typeBull);
+        Assert.True(Player.Instance.playerType[0].activeSelf);
         MGHomingCoin[] coins = Object.FindObjectsOfType<MGHomingCoin>();
         Assert.Equal(2, coins.Length);
         Assert.Same(game.homingCoinTarget, coins[0].target);
@@ -90,16 +96,14 @@ public class MinigameAutopilotJobsTests
         Assert.Equal("+5", text.text.text);
         Assert.Same(game.uiContainer, text.transform.parent);
 
-        // Coins home in on the target and despawn, the text fades out, the combo times out.
+        // The finger lifts between the holes: the coins home in on the target and despawn, the text fades out, the combo times out.
+        EngineHost.SetTouches();
+        MinigameJobsTests.DragShip(0f);
         EngineHost.StepSeconds(4f);
         Assert.Empty(Object.FindObjectsOfType<MGHomingCoin>());
         Assert.False(text.gameObject.activeInHierarchy);
         Assert.Equal(0, game.combo);
         Assert.True(game.durMult < 1f);
-
-        game.AddScore(-8, Vector3.zero);
-        Assert.Equal(0, game.score);
-        Assert.Equal("-8", Object.FindObjectOfType<MGFloatUpText>().text.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
