@@ -131,11 +131,21 @@ public static class LevelScene
     // The HUD canvas: temperature and goo gauges, screen tint, dialog, the expert-item slots, and the shield and bomb buttons with their docked anchors (bottom left).
     static void BuildHud()
     {
+        // Play with the HUD starts the expert item manager (a Resources prefab): unless one is registered, an empty database with nothing equipped.
+        if (Resources.Load<GameObject>("ExtraObjects/ExpertItemManager") == null)
+        {
+            EngineHost.RegisterResource("ExtraObjects/ExpertItemManager", Prefab("ExpertItemManager", typeof(MGExpertItemManager)));
+        }
         Transform canvas = Obj("CanvasHUD", null, false).transform;
         MGCanvasHUD hud = canvas.gameObject.AddComponent<MGCanvasHUD>();
         hud.tStage = Obj("Stage", canvas).transform;
         hud.expertItemContainer = Obj("ExpertItems", canvas).transform;
-        hud.expertItemPrefab = Prefab("ExpertItemSlot", typeof(ExpertItemHUDSlot));
+        hud.expertItemPrefab = Prefab("ExpertItemSlot");
+        ExpertItemHUDSlot slot = hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
+        slot.txtLabel = Prefab("Label", slot.transform, true).AddComponent<Text>();
+        slot.icon = Prefab("Icon", slot.transform, true).AddComponent<Image>();
+        slot.prog = Bar("Duration", slot.transform);
+        slot.progCooldown = Bar("Cooldown", slot.transform);
         hud.cgTimeFuelBG = Obj("TimeFuelBG", canvas).AddComponent<CanvasGroup>();
         hud.animDialog = Obj("Dialog", canvas).AddComponent<Animator>();
         hud.cgGoo = Obj("Goo", canvas).AddComponent<CanvasGroup>();
@@ -309,6 +319,13 @@ public static class LevelScene
         go.transform.SetParent(parent, false);
         go.SetActive(active);
         return go;
+    }
+
+    static MGProgressBar Bar(string name, Transform prefab)
+    {
+        MGProgressBar bar = Prefab(name, prefab, true).AddComponent<MGProgressBar>();
+        bar.imgFill = Prefab("Fill", bar.transform, true).AddComponent<Image>();
+        return bar;
     }
 
     static GameObject Popup(string name, Transform parent)
