@@ -227,7 +227,7 @@ public static class LevelScene
     }
 
     // Enemies and rocks: tagged "Ebull" on layer "Enemy", so they hurt the ship and the ship's casts find them.
-    static void Enemyish(GameObject go, float radius)
+    public static void Enemyish(GameObject go, float radius)
     {
         go.tag = "Ebull";
         go.layer = LayerMask.NameToLayer("Enemy");

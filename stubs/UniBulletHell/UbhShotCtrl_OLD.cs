@@ -1,4 +1,4 @@
-// Replacement of UniBulletHell's shot controller (project "_OLD" fork): fires its ShotInfo list in order, waiting each _AfterDelay, looping while _Loop.
+// Replacement of UniBulletHell's shot controller (project "_OLD" fork): fires its ShotInfo list in order, waiting each _AfterDelay, looping while _Loop; with _StartOnAwake it starts by itself _StartOnAwakeDelay after its object is switched on, and stops when switched off.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,6 +12,8 @@ public class UbhShotCtrl_OLD : MonoBehaviour
         public float _AfterDelay;
     }
 
+    public bool _StartOnAwake = true;
+    public float _StartOnAwakeDelay = 1f;
     public bool _Loop = true;
     public List<ShotInfo> _ShotList = new List<ShotInfo>();
 
@@ -32,6 +34,31 @@ public class UbhShotCtrl_OLD : MonoBehaviour
         _Shooting = false;
     }
 
+    void OnEnable()
+    {
+        if (_StartOnAwake)
+        {
+            StartCoroutine(StartAfterDelay());
+        }
+    }
+
+    IEnumerator StartAfterDelay()
+    {
+        yield return Wait(_StartOnAwakeDelay);
+        StartShotRoutine();
+    }
+
+    // Waits on the bullet timer, which stands still while the game is paused.
+    IEnumerator Wait(float seconds)
+    {
+        float waited = 0f;
+        while (waited < seconds)
+        {
+            yield return null;
+            waited += UbhTimer.Instance.DeltaTime;
+        }
+    }
+
     IEnumerator ShotCoroutine()
     {
         _Shooting = true;
@@ -49,12 +76,7 @@ public class UbhShotCtrl_OLD : MonoBehaviour
                 {
                     info._ShotObj.Shot();
                 }
-                float waited = 0f;
-                while (waited < info._AfterDelay)
-                {
-                    yield return null;
-                    waited += UbhTimer.Instance.DeltaTime;
-                }
+                yield return Wait(info._AfterDelay);
                 roundDelay += info._AfterDelay;
             }
             if (!_Loop)

@@ -48,31 +48,92 @@ public class EnemyKindsJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void BossGunsSwitchToTheHalfHealthSetAtHalfHealth()
+    // A fresh world and a wave prefab holding one enemy at (0, 3): shootable, destroyed when it dies.
+    static Enemy Placed(string name, float hp)
     {
         EngineHost.Reset();
-        var boss = new GameObject("Boss");
-        boss.SetActive(false);
-        Enemy enemy = boss.AddComponent<Enemy>();
-        enemy.hp = 200;
-        enemy.boss = true;
-        ctrl_gun guns = boss.AddComponent<ctrl_gun>();
-        guns.currentBoss = enemy;
-        guns.Gun100 = new[] { new GameObject("Gun100") };
-        guns.Gun50 = new[] { new GameObject("Gun50") };
-        boss.SetActive(true);
-        EngineHost.Step();
+        GameObject go = BossJobsTests.Child(name, EngineHost.CreatePrefab("Level2-1").transform);
+        go.transform.localPosition = new Vector3(0, 3, 0);
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<CircleCollider2D>();
+        LevelScene.Enemyish(go, 0.6f);
+        Enemy enemy = go.AddComponent<Enemy>();
+        enemy.hp = hp;
+        enemy.maxHp = hp;
+        enemy.enemyOld = true;
+        return enemy;
+    }
 
-        Assert.True(guns.Gun100[0].activeSelf);
-        Assert.False(guns.Gun50[0].activeSelf);
-        enemy.hp = 101;
-        EngineHost.Step();
-        Assert.True(guns.Gun100[0].activeSelf);
-        enemy.hp = 100;
-        EngineHost.Step();
-        Assert.False(guns.Gun100[0].activeSelf);
-        Assert.True(guns.Gun50[0].activeSelf);
+    // A gun as a prefab has it: a shot controller that fires its shot every half second; the bullets carry the gun's name.
+    static GameObject Gun<T>(string name, Transform parent, bool active) where T : UbhBaseShot_OLD
+    {
+        GameObject go = BossJobsTests.Child(name, parent, active);
+        T shot = go.AddComponent<T>();
+        shot._BulletPrefab = EngineHost.CreatePrefab(name + "Bullet");
+        shot._BulletNum = 4;
+        shot._BulletSpeed = 3f;
+        go.AddComponent<UbhShotCtrl_OLD>()._ShotList.Add(new UbhShotCtrl_OLD.ShotInfo { _ShotObj = shot, _AfterDelay = 0.5f });
+        return go;
+    }
+
+    static UbhBullet[] Bullets(string gun)
+    {
+        return Object.FindObjectsOfType<UbhBullet>().Where(b => b.name.StartsWith(gun)).ToArray();
+    }
+
+    // Plays until the gun's first bullets fly, then sees some of them come half a unit nearer to the ship in a quarter second.
+    static void FiresAtTheShip(string gun, float seconds)
+    {
+        Assert.True(LevelJobsTests.PlayUntil(() => Bullets(gun).Length > 0, seconds));
+        Transform ship = PlayerController.Instance.transform;
+        UbhBullet[] bullets = Bullets(gun);
+        float[] before = bullets.Select(b => Vector3.Distance(b.transform.position, ship.position)).ToArray();
+        EngineHost.StepSeconds(0.25f);
+        Assert.Contains(bullets, b => Vector3.Distance(b.transform.position, ship.position) < before[System.Array.IndexOf(bullets, b)] - 0.5f);
+    }
+
+    [Fact]
+    public void BossGunsFireAtTheShipAndTheHalfHealthSetTakesOver()
+    {
+        Enemy boss = Placed("Boss", 60f);
+        boss.boss = true;
+        ctrl_gun guns = boss.gameObject.AddComponent<ctrl_gun>();
+        guns.currentBoss = boss;
+        guns.Gun100 = new[] { Gun<UbhHomingShot>("Gun100", boss.transform, true) };
+        guns.Gun50 = new[] { Gun<UbhHomingShot>("Gun50", boss.transform, true) };
+        LevelJobsTests.Load(2, boss.transform.parent.gameObject);
+
+        FiresAtTheShip("Gun100", 6);
+        Assert.Empty(Bullets("Gun50"));
+        FiresAtTheShip("Gun50", 30);
+        Assert.InRange(Object.FindObjectOfType<ctrl_gun>().currentBoss.hp, 1f, 30f);
+        int left = Bullets("Gun100").Length;
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(Bullets("Gun100").Length <= left);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MeteoriteFiresItsCirclesAndSwitchesOnItsSecondGunAtTheThirdPiece()
+    {
+        Enemy enemy = Placed("MiniBossMeteorite", 60f);
+        enemy.boss = true;
+        MiniBossMeteorite meteorite = enemy.gameObject.AddComponent<MiniBossMeteorite>();
+        meteorite.enemy = enemy;
+        meteorite.pieceMeteorite = Enumerable.Range(0, 6).Select(i => BossJobsTests.Child("Piece" + i, enemy.transform)).ToArray();
+        meteorite.circle1 = Gun<UbhCircleShot_OLD>("Circle1", enemy.transform, true).GetComponent<UbhCircleShot_OLD>();
+        meteorite.circle2 = Gun<UbhCircleShot_OLD>("Circle2", enemy.transform, true).GetComponent<UbhCircleShot_OLD>();
+        meteorite.circle3 = Gun<UbhCircleShot_OLD>("Circle3", enemy.transform, true).GetComponent<UbhCircleShot_OLD>();
+        meteorite.gun2 = Gun<UbhHomingShot>("Gun2", enemy.transform, false);
+        LevelJobsTests.Load(2, enemy.transform.parent.gameObject);
+
+        FiresAtTheShip("Circle", 6);
+        Assert.Empty(Bullets("Gun2"));
+        FiresAtTheShip("Gun2", 40);
+        meteorite = Object.FindObjectOfType<MiniBossMeteorite>();
+        Assert.Equal(3, meteorite.pieceMeteorite.Count(p => !p.activeSelf));
+        Assert.Equal(8, meteorite.circle1._BulletNum);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

@@ -7,19 +7,29 @@ using Xunit;
 // Jobs 1-8 and 11: the "Level" scene the example builds (LevelScene), played through the game's classes.
 public class LevelJobsTests
 {
-    int frame;
+    static int frame;
 
     void Start(int level)
     {
         EngineHost.Reset();
         UnityEngine.Random.InitState(7);
+        Load(level);
+    }
+
+    // Loads the level as the level select does, with this prefab as its first wave when one is given.
+    internal static void Load(int level, GameObject wave = null)
+    {
         LevelScene.Register();
+        if (wave != null)
+        {
+            EngineHost.RegisterResource("Level" + level + "-1", wave);
+        }
         LevelScene.Load(level);
         frame = 0;
     }
 
     // Steps frames with the example's sweeping finger (or none) until the condition holds; false at the cap.
-    bool PlayUntil(Func<bool> done, float seconds, bool sweep = true)
+    internal static bool PlayUntil(Func<bool> done, float seconds, bool sweep = true)
     {
         for (int end = frame + (int)(seconds * 60); frame < end; frame++)
         {

@@ -43,6 +43,7 @@ public class PatternJobsTests
         circle._BulletNum = 8;
         circle._BulletSpeed = 3f;
         UbhShotCtrl_OLD ctrl = gun.AddComponent<UbhShotCtrl_OLD>();
+        ctrl._StartOnAwake = false;
         ctrl._Loop = false;
         ctrl._ShotList.Add(new UbhShotCtrl_OLD.ShotInfo { _ShotObj = circle, _AfterDelay = 0f });
         HeroEnemyEgg hatcher = egg.AddComponent<HeroEnemyEgg>();
