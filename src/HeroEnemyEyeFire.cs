@@ -31,6 +31,16 @@ public class HeroEnemyEyeFire : MonoBehaviour
 
     private void OnEnable()
     {
+        // The four portal slots: beside the eye and below it, on both sides.
+        posPortal = new Vector3[]
+        {
+            mTrans.position + new Vector3(-2f, 0f, 0f),
+            mTrans.position + new Vector3(2f, 0f, 0f),
+            mTrans.position + new Vector3(-2f, -2f, 0f),
+            mTrans.position + new Vector3(2f, -2f, 0f)
+        };
+        corSpawnBullet = StartCoroutine(WaitSpawnBullet());
+        corSpawnDrone = StartCoroutine(WaitSpawnDrone());
     }
 
     private void OnDisable()

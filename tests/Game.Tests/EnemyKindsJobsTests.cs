@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using PathologicalGames;
 using UnityEngine;
@@ -133,6 +134,30 @@ public class EnemyKindsJobsTests
         meteorite = Object.FindObjectOfType<MiniBossMeteorite>();
         Assert.Equal(3, meteorite.pieceMeteorite.Count(p => !p.activeSelf));
         Assert.Equal(8, meteorite.circle1._BulletNum);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EyeOpensTwoPortalsThenSendsItsDrones()
+    {
+        Enemy eye = Placed("HeroEnemyEyeFire", 10000f);
+        eye.gameObject.AddComponent<HeroEnemyEyeFire>().numDrone = 2;
+        LevelJobsTests.Load(2, eye.transform.parent.gameObject);
+        foreach (string name in new[] { "BulletPortal", "HeroEnemyEyeFireMini" })
+        {
+            PoolUtils.Pool.CreatePrefabPool(new PrefabPool(EngineHost.CreatePrefab(name).transform));
+        }
+
+        Assert.True(LevelJobsTests.PlayUntil(() => ExpertItemSkillJobsTests.Spawned("BulletPortal").Count > 0, 6, false));
+        Vector3 at = Object.FindObjectOfType<HeroEnemyEyeFire>().transform.position;
+        List<Transform> portals = ExpertItemSkillJobsTests.Spawned("BulletPortal");
+        Assert.Equal(2, portals.Count);
+        Assert.NotEqual(portals[0].position, portals[1].position);
+        Assert.All(portals, p => Assert.InRange(Vector3.Distance(p.position, at), 1.9f, 2.9f));
+        EngineHost.StepSeconds(17f);
+        Transform[] drones = Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("HeroEnemyEyeFireMini")).ToArray();
+        Assert.Equal(2, drones.Length);
+        Assert.All(drones, d => Assert.Equal("Level2-1(Clone)", d.parent.name));
         Assert.Empty(EngineHost.Exceptions);
     }
 

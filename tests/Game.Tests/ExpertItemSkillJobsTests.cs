@@ -24,7 +24,7 @@ public class ExpertItemSkillJobsTests
         return pool;
     }
 
-    static List<Transform> Spawned(string name)
+    internal static List<Transform> Spawned(string name)
     {
         List<Transform> list = new List<Transform>();
         foreach (Transform t in PoolUtils.Pool.transform)
