@@ -38,6 +38,11 @@ public class MiniBossMama : MonoBehaviour
         StartCoroutine(AttackTrap());
     }
 
+    private void Start()
+    {
+        SpawnEnemy.count++;
+    }
+
     private void OnDestroy()
     {
         SpawnEnemy.count--;

@@ -24,6 +24,7 @@ public class MiniBossStone : MonoBehaviour
 
     private void Start()
     {
+        SpawnEnemy.count++;
         if (GameManager.Instance != null)
         {
             enemy.hp += 0.25f * GameManager.difficultLevelCampaign * enemy.hp;

@@ -162,6 +162,22 @@ public class EnemyKindsJobsTests
     }
 
     [Fact]
+    public void WaveOfMamaAndDataEnemiesEndsOnlyAfterAllAreShotDown()
+    {
+        Enemy enemy = Placed("MiniBossMama", 8f);
+        enemy.transform.parent.gameObject.AddComponent<SpawnEnemy>().nameData = "Level1-1";
+        enemy.pointForDie = 500;
+        MiniBossMama mama = enemy.gameObject.AddComponent<MiniBossMama>();
+        mama.anim = enemy.gameObject.AddComponent<Animator>();
+        mama.cooldownAtt = 60f;
+        LevelJobsTests.Load(2, enemy.transform.parent.gameObject);
+
+        Assert.True(LevelJobsTests.PlayUntil(() => GameManager.state == GameManager.State.WaitWin, 60));
+        Assert.Equal(4 * 100 + 500, Singleton<Score>.Instance.score);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void GrowingBulletGrowsAndIsDespawnedOffScreenThenStartsSmallAgain()
     {
         EngineHost.Reset();
