@@ -258,7 +258,11 @@ public class Enemy : MonoBehaviour
         GameManager.Instance.DropCrystal();
         BulletController.SpawnImpact("EffDie", transform.position, Quaternion.identity, ImpactType.DeadExplosion, true);
         SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_ENEMY_DIE);
-        Des();
+        // A bat ends itself at 0 hp with its own explosion.
+        if (GetComponent<EggBat>() == null)
+        {
+            Des();
+        }
     }
 
     void Drop(int index)

@@ -178,6 +178,39 @@ public class EnemyKindsJobsTests
     }
 
     [Fact]
+    public void BatShotDownShowsItsOwnExplosion()
+    {
+        EngineHost.Reset();
+        GameObject bat = EngineHost.CreatePrefab("EggBat");
+        bat.AddComponent<SpriteRenderer>();
+        bat.AddComponent<CircleCollider2D>();
+        LevelScene.Enemyish(bat, 0.5f);
+        Enemy batEnemy = bat.AddComponent<Enemy>();
+        batEnemy.pointForDie = 40;
+        bat.AddComponent<EggBat>().enemy = batEnemy;
+        GameObject extra = EngineHost.CreatePrefab("XP_EggBat");
+        MGExtraPool pools = extra.AddComponent<MGExtraPool>();
+        foreach (GameObject prefab in new[] { bat, EngineHost.CreatePrefab("FxTrapExplose"), EngineHost.CreatePrefab("FxEnemyTele") })
+        {
+            pools.objsToPool.Add(new PrefabPool(prefab.transform));
+        }
+        EngineHost.RegisterResource("ExtraPool/XP_EggBat", extra);
+        GameObject wave = EngineHost.CreatePrefab("Level2-1");
+        GameObject egg = BossJobsTests.Child("HeroEnemyEgg", wave.transform);
+        egg.transform.localPosition = new Vector3(0, 3, 0);
+        egg.AddComponent<Enemy>().hp = 40f;
+        HeroEnemyEgg hatcher = egg.AddComponent<HeroEnemyEgg>();
+        hatcher.timeSpawn = 1f;
+        hatcher.maxSpawn = 1;
+        LevelJobsTests.Load(2, wave);
+
+        Assert.True(LevelJobsTests.PlayUntil(() => ExpertItemSkillJobsTests.Spawned("FxTrapExplose").Count > 0, 8, false));
+        Assert.Equal(40, Singleton<Score>.Instance.score);
+        Assert.Empty(Object.FindObjectsOfType<EggBat>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void GrowingBulletGrowsAndIsDespawnedOffScreenThenStartsSmallAgain()
     {
         EngineHost.Reset();
