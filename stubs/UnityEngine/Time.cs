@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Time (Unity does not run here): frame and fixed-step clocks advanced by EngineHost.Step with a fixed frame time.
+// Stand-in for UnityEngine's Time (Unity does not run here): frame and fixed-step clocks advanced by EngineHost.Step with a fixed frame time; realtimeSinceStartup is the frames' real time plus the real time spent in the current frame.
 namespace UnityEngine
 {
     public static class Time
@@ -12,6 +12,7 @@ namespace UnityEngine
         internal static float fixedDelta = 0.02f;
         internal static int frames;
         internal static bool inFixedStep;
+        static readonly System.Diagnostics.Stopwatch realClock = System.Diagnostics.Stopwatch.StartNew();
 
         public static float deltaTime
         {
@@ -50,9 +51,10 @@ namespace UnityEngine
             get { return (float)fixedNow; }
         }
 
+        // Each stepped frame stands for its frame time of real time; within a frame the real clock runs on.
         public static float realtimeSinceStartup
         {
-            get { return (float)unscaledNow; }
+            get { return (float)(unscaledNow + realClock.Elapsed.TotalSeconds); }
         }
 
         public static int frameCount
@@ -67,6 +69,7 @@ namespace UnityEngine
             unscaledNow += frameTime;
             delta = frameTime * scale;
             now += delta;
+            realClock.Restart();
         }
 
         internal static void Clear()
@@ -77,6 +80,7 @@ namespace UnityEngine
             fixedDelta = 0.02f;
             frames = 0;
             inFixedStep = false;
+            realClock.Restart();
         }
     }
 }
