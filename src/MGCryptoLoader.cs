@@ -8,6 +8,7 @@ public class MGCryptoLoader : MonoBehaviour
     [ContextMenu("Randomize Device Id")]
     public void RandomizeDeviceId()
     {
+        _RandomizeDeviceId();
     }
 
     void _RandomizeDeviceId()

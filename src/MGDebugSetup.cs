@@ -49,8 +49,7 @@ public class MGDebugSetup : MonoBehaviour {
 
 	public void RefreshStrWings() {
 		string s = "";
-		// Wings 1 to 9 are listed as a comma separated string, e.g. "1,3,4"; GetSuperWing returns
-		// -1 here so the string stays empty.
+		// Wings 1 to 9 are listed as a comma separated string, e.g. "1,3,4".
 		for (int i = 1; i <= 9; i++) {
 			if (GetSuperWing(i) > 0) {
 				s += (s.Length > 0 ? "," : "") + i;
@@ -82,11 +81,20 @@ public class MGDebugSetup : MonoBehaviour {
 
 	/// <summary>
 	/// Blank fields are skipped and keep their stored value. int.Parse throws on non-numeric text,
-	/// which aborts the save before the status turns green.
+	/// which aborts the save before the status turns green. Level and gold go to the player's
+	/// record, each listed drone is owned.
 	/// </summary>
 	public void OnSave() {
+		if (!string.IsNullOrEmpty(ifGold.text)) {
+			Global.player.coin = int.Parse(ifGold.text);
+		}
 		if (!string.IsNullOrEmpty(ifLevelUnlock.text)) {
-			int.Parse(ifLevelUnlock.text);
+			Global.player.level = int.Parse(ifLevelUnlock.text);
+		}
+		if (!string.IsNullOrEmpty(ifDrones.text)) {
+			foreach (string drone in ifDrones.text.Replace(" ", "").Split(',')) {
+				PlayerPrefs.SetInt("MiniShip" + int.Parse(drone), 1);
+			}
 		}
 		string[] array4 = null;
 		if (!string.IsNullOrEmpty(ifWingUnlocks.text)) {
@@ -127,6 +135,7 @@ public class MGDebugSetup : MonoBehaviour {
 		MGEncryptedData.SetInt("SkipPassword", this.tSkipPassword.isOn ? 1 : 0, true, true);
 		MGEncryptedData.SetInt("Logging", this.tLogging.isOn ? 1 : 0, true, true);
 		// Status is set to SAVED only after every write succeeded.
+		Data.Instance.SaveData(Global.player);
 		MGEncryptedData.Save(false);
 		this.txtOutput.text = "SAVED";
 		this.txtOutput.color = Color.green;
@@ -186,10 +195,11 @@ public class MGDebugSetup : MonoBehaviour {
 	}
 	
 	public int GetSuperWing(int indexWing) {
-		return -1;
+		return ReadCode("SuperWing" + indexWing);
 	}
 	
 	private void SetSuperWing(int indexWing, int value) {
+		WriteCode(value, "SuperWing" + indexWing);
 	}
 
 	private void WriteCode(int value, string key) {

@@ -100,14 +100,38 @@ public class MGEncryptedData {
     }
     public static void SetInt( string key, int value, bool encrypted = true, bool save = true )
     {
-        /* INT ARE NOT SAVED ENCRYPTED NOW */
-        PlayerPrefs.SetInt( key, value );
-        if( save )
-            PlayerPrefs.Save();
+        if( !isIniting && encrypted )
+        {
+            encData.ints[key] = value;
+            if( save )
+                Save(true);
+        }else{
+            PlayerPrefs.SetInt( key, value );
+            if( save )
+                PlayerPrefs.Save();
+        }
     }
     public static int GetInt( string key, int defaultValue = 0, bool encrypted = true )
     {
-        /* INT ARE NOT SAVED ENCRYPTED NOW */
+        if( !isIniting && encrypted )
+        {
+            if( encData == null || encData.ints == null )
+            {
+                if( encData == null )
+                    Debug.LogError("ERROR: MGEncryptedData GetInt NULL encdata");
+                else
+                    Debug.LogError("ERROR: MGEncryptedData GetString NULL encdata.ints");
+                return defaultValue;
+            }
+            if( !encData.ints.ContainsKey(key) )
+            {
+                if( ENFORCED_CRYPTO )
+                    encData.ints[key] = defaultValue;
+                else
+                    encData.ints[key] = GetInt(key, defaultValue, false);
+            }
+            return encData.ints[key];
+        }
         return PlayerPrefs.GetInt( key, defaultValue );
     }
 

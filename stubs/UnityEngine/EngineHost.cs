@@ -1,4 +1,4 @@
-// The host-facing side of the engine stand-in (Unity does not run here): steps frames in Unity's order, holds the world, registers resources and scene builders, feeds input, resets everything between runs.
+// The host-facing side of the engine stand-in (Unity does not run here): steps frames in Unity's order, holds the world, registers resources and scene builders, feeds input, resets everything between runs, or restarts on the saved data.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -153,6 +153,13 @@ namespace UnityEngine
             FrameTime = 1f / 60f;
             Raise(Resetting);
             Exceptions.Clear();
+        }
+
+        // A second start of the program on the same saved data: the world is reset, then PlayerPrefs are read again from their file.
+        public static void Restart()
+        {
+            Reset();
+            PlayerPrefs.Reload();
         }
 
         // ---- the frame ----

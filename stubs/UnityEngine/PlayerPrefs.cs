@@ -25,6 +25,13 @@ namespace UnityEngine
             loaded = true;
         }
 
+        // Forgets the keys in memory; the next use reads the file again.
+        internal static void Reload()
+        {
+            values.Clear();
+            loaded = false;
+        }
+
         static void Load()
         {
             if (loaded) return;

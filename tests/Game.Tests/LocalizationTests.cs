@@ -18,7 +18,7 @@ public class LocalizationTests
 
         Assert.Empty(EngineHost.Exceptions);
         Assert.True(manager.GetIsReady());
-        Assert.Equal(0, PlayerPrefs.GetInt("Language", -1));
+        Assert.Equal(0, MGEncryptedData.GetInt("Language", -1));
         Assert.Equal("VICTORY", text.text);
         Assert.Equal("Do you want to quit the game?", manager.GetLocalizedValue(LocalizationKey.popup_quit_game));
         Assert.Equal("Level 12", manager.GetLocalizedValue(LocalizationKey.title_level_with_value, 12));

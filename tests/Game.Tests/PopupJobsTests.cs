@@ -277,7 +277,7 @@ public class PopupJobsTests
         Assert.True(Localization.LocalizationManager.Instance.GetIsReady());
         Assert.True(items.enabled);
         Assert.True(TSingleton<GameContext>.Instance.isTutorial);
-        Assert.Equal(0, PlayerPrefs.GetInt("loadAds", -1));
+        Assert.Equal(0, MGEncryptedData.GetInt("loadAds", -1));
         EngineHost.Step();
         Assert.True(fill.fillAmount > 0f && fill.fillAmount < 1f);
         EngineHost.Step(5);
