@@ -81,6 +81,7 @@ public class MGDebugHotkeyLite : MonoBehaviour
 
     public void Suicide()
     {
-        
+        // An enemy bullet put on the ship: it hits as any enemy bullet does.
+        PoolUtils.Spawn("EBull", Player.Instance.transform.position, Quaternion.identity);
     }
 }

@@ -86,4 +86,35 @@ public class DevToolJobsTests
         Assert.Contains(rows, r => r.txtLabel.text == "fakeDeviceId" && r.inputField.text == deviceId);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    static void Press(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Step();
+        EngineHost.SetKey(key, false);
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void ScreenshotBombClearsTheEnemiesAndSuicideHotkeyEndsTheShip()
+    {
+        Start(false);
+        LevelScene.Register();
+        LevelScene.Load(1);
+        for (int frame = 0; frame < 360 && Object.FindObjectsOfType<Enemy>().Length < 4; frame++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(4, Object.FindObjectsOfType<Enemy>().Length);
+
+        new GameObject("Screenshots").AddComponent<MGScreenshotManager>();
+        Press(KeyCode.F4);
+        Assert.Empty(Object.FindObjectsOfType<Enemy>());
+
+        new GameObject("Hotkeys").AddComponent<MGDebugHotkeyLite>();
+        Press(KeyCode.F3);
+        Assert.False(Player.Instance.gameObject.activeSelf);
+        Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
