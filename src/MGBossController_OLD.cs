@@ -143,13 +143,18 @@ public class MGBossController_OLD : MGBaseModule
     }
 
     /// <summary>
-    /// Passing 0 keeps the current healthMult. Boss hp and maxHp are always rebuilt as the sum of
-    /// the child modules.
+    /// Passing 0 keeps the current healthMult; a new one scales every child module's hp by its
+    /// ratio to the old one. Boss hp and maxHp are always rebuilt as the sum of the child modules.
     /// </summary>
     public void SetHPMult(float mult = 0)
     {
         if (mult > 0)
         {
+            foreach (MGBaseModule childModule in childModules)
+            {
+                childModule.maxHp *= mult / healthMult;
+                childModule.hp *= mult / healthMult;
+            }
             healthMult = mult;
         }
 
@@ -827,7 +832,7 @@ public class MGBossController_OLD : MGBaseModule
         {
             // e.g. hp 1000 with the default 1.8 multiplier becomes 1800, then DistributeHealth
             // splits it by each child's parentHealthShare.
-            hp = maxHp = hpMult * hp;
+            hp = maxHp = hpMult * healthMult * hp;
             DistributeHealth();
         }
 

@@ -108,6 +108,8 @@ public class MGDummyTest : MonoBehaviour {
             dpsDur = Time.time - dpsStartTime;
             // Skips the first frame, when no time has passed yet.
             if (dpsDur != 0) {
+                // TestAt refills the boss just before StartDps, so what it lost since is the damage.
+                dps = (mgBoss.maxHp - mgBoss.health) / dpsDur;
                 ShowDps();
             }
         }

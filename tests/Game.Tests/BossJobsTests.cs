@@ -55,7 +55,7 @@ public class BossJobsTests
         return gm;
     }
 
-    class Boss
+    internal class Boss
     {
         public GameObject root;
         public MGBossController_OLD ctrl;
@@ -71,7 +71,7 @@ public class BossJobsTests
         return BuildBoss(root, hp, phases);
     }
 
-    static Boss BuildBoss(GameObject root, float hp, params float[][] phases)
+    internal static Boss BuildBoss(GameObject root, float hp, params float[][] phases)
     {
         var boss = new Boss();
         boss.root = root;

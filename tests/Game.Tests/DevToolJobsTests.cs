@@ -117,4 +117,73 @@ public class DevToolJobsTests
         Assert.Equal(GameManager.State.GameOver, GameManager.state);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    // A boss campaign session of the "Level" scene: GameManager loads a one-part boss whose part the ship's bullets can hit.
+    static MGBossController_OLD BossFight()
+    {
+        Start(false);
+        EngineHost.RegisterScene("BossCampaign", () =>
+        {
+            LevelScene.Build();
+            GameManager gm = Object.FindObjectOfType<GameManager>();
+            gm.isCampaign = false;
+            gm.bossCampaign = true;
+        });
+        BossJobsTests.Boss boss = BossJobsTests.BuildBoss(EngineHost.CreatePrefab("LevelBoss1-1"), 1000, new[] { 1f });
+        boss.parts[0].gameObject.layer = LayerMask.NameToLayer("Enemy");
+        boss.parts[0].gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        EngineHost.RegisterResource("DataBossCampaign/LevelBoss1-1", boss.root);
+        GameManager.levelScene = 1;
+        GameManager.difficultLevelBoss = 1;
+        SceneManager.LoadScene("BossCampaign");
+        EngineHost.Step();
+        return Object.FindObjectOfType<MGBossController_OLD>();
+    }
+
+    [Fact]
+    public void DummyTestShowsTheDamageTheShipDealsPerSecond()
+    {
+        MGBossController_OLD boss = BossFight();
+        GameObject debugPanel = new GameObject("DebugHotkey");
+        debugPanel.SetActive(false);
+        debugPanel.AddComponent<MGDebugHotkey>().toggleEnablePlayerCol = BossJobsTests.Child("PlayerCol", debugPanel.transform).AddComponent<Toggle>();
+        debugPanel.SetActive(true);
+        MGDummyTest dummy = new GameObject("DummyTest").AddComponent<MGDummyTest>();
+        Fill(dummy);
+        dummy.mgBoss = boss;
+
+        dummy.StartTest(0);
+        float start = Time.time;
+        EngineHost.StepSeconds(3f);
+        float dps = (boss.maxHp - boss.hp) / (Time.time - start);
+        Assert.True(dps > 0);
+        Assert.Equal("DPS: " + dps.ToString("F1"), dummy.txtDps.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BossEditorHpSliderScalesTheBossHp()
+    {
+        MGBossController_OLD boss = BossFight();
+        GameObject panel = new GameObject("BossEditor");
+        panel.SetActive(false);
+        MGBossEdit_BossInfo editor = panel.AddComponent<MGBossEdit_BossInfo>();
+        Fill(editor);
+        editor.boss = boss;
+        editor.prefabModInfo = EngineHost.CreatePrefab("MGModuleInfo");
+        editor.prefabModInfo.AddComponent<MGBossEdit_ModuleInfo>().txtInfo = editor.prefabModInfo.AddComponent<Text>();
+        editor.sliderHP.maxValue = 2f;
+        editor.sliderHP.onValueChanged.AddListener(editor.OnSliderHPChange);
+        panel.SetActive(true);
+        EngineHost.Step();
+
+        float maxHp = boss.maxHp;
+        float hp = boss.hp;
+        editor.sliderHP.value = 1.5f;
+        Assert.Equal(1.5f * maxHp, boss.maxHp);
+        Assert.Equal(1.5f * hp, boss.hp, 2);
+        EngineHost.Step();
+        Assert.Equal("TOTAL HP: " + boss.maxHp + " (150.0%)", editor.txtSliderHP.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
