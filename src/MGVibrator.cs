@@ -29,14 +29,16 @@ public class MGVibrator : MonoBehaviour {
     public void Vibrate() {
         // Stopping first keeps only one DelayFinish loop alive when Vibrate is called again.
         StopAllCoroutines();
+        Handheld.Vibrate();
         StartCoroutine(DelayFinish());
     }
 
     public void Stop() {
+        StopAllCoroutines();
     }
 
     IEnumerator DelayFinish() {
-        yield return new WaitForSeconds(duration);
+        yield return new WaitForSeconds(duration / 1000f);
         if(loop) {
             Vibrate();
         }

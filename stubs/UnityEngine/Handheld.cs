@@ -1,9 +1,16 @@
-// Stand-in for UnityEngine's Handheld (Unity does not run here): no device, so vibration and the activity indicator do nothing.
+// Stand-in for UnityEngine's Handheld (Unity does not run here): no device, so nothing buzzes; the vibrations asked for are counted (vibrateCount, cleared by EngineHost.Reset) so a run can read them, and the activity indicator does nothing.
 namespace UnityEngine
 {
     public static class Handheld
     {
-        public static void Vibrate() { }
+        static Handheld()
+        {
+            EngineHost.Resetting += () => vibrateCount = 0;
+        }
+
+        public static int vibrateCount { get; private set; }
+
+        public static void Vibrate() { vibrateCount++; }
         public static void StartActivityIndicator() { }
         public static void StopActivityIndicator() { }
     }

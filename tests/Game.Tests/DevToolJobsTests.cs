@@ -186,4 +186,22 @@ public class DevToolJobsTests
         Assert.Equal("TOTAL HP: " + boss.maxHp + " (150.0%)", editor.txtSliderHP.text);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void VibratorBuzzesEveryDurationWhileLoopingUntilStopped()
+    {
+        Start(false);
+        GameObject buzzer = new GameObject("Buzzer");
+        buzzer.SetActive(false);
+        MGVibrator vibrator = buzzer.AddComponent<MGVibrator>();
+        vibrator.duration = 100;
+        buzzer.SetActive(true);
+
+        EngineHost.StepSeconds(0.35f);
+        Assert.Equal(4, Handheld.vibrateCount);
+        vibrator.Stop();
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(4, Handheld.vibrateCount);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
