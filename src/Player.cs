@@ -499,6 +499,10 @@ public class Player : MonoBehaviour
                 }
                 SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_EXPLOSE1);
                 Instantiate(explo, mTransform.position, Quaternion.identity);
+                if (MGShipSkin.instance != null)
+                {
+                    MGShipSkin.instance.Explode();
+                }
                 isDie = true;
                 gameObject.SetActive(false);
                 // Four-player PvP never sets GameOver from here. The ship only deactivates.
@@ -517,6 +521,10 @@ public class Player : MonoBehaviour
         GameManager.Instance.DefeatPopup.SetActive(false);
         GameManager.state = GameManager.State.Playing;
         isDie = false;
+        if (MGMinigame_ConvoyDefense.instance != null)
+        {
+            MGMinigame_ConvoyDefense.instance.OnPlayerRevived();
+        }
         // Revive reuses the tutorial respawn: the ship goes back to its saved position, is
         // reactivated and gets a safe zone.
         RealiveOnTutorial();

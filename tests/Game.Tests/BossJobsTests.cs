@@ -142,7 +142,7 @@ public class BossJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    static int LiveBullets()
+    internal static int LiveBullets()
     {
         return UbhObjectPool.Instance.GetComponentsInChildren<UbhBullet>().Length;
     }

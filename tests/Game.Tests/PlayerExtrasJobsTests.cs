@@ -17,10 +17,9 @@ public class PlayerExtrasJobsTests
         return go;
     }
 
-    [Fact]
-    public void HudShowsTemperatureAndGooOncePerFrameAndTintsTheScreen()
+    // The HUD canvas of the Level scene, with the expert item slot prefab its Awake builds the slots from.
+    internal static MGCanvasHUD Hud()
     {
-        EngineHost.Reset();
         GameObject canvas = new GameObject("CanvasHUD");
         canvas.SetActive(false);
         MGCanvasHUD hud = canvas.AddComponent<MGCanvasHUD>();
@@ -28,7 +27,13 @@ public class PlayerExtrasJobsTests
         hud.tStage.position = new Vector3(3f, 2f, 0f);
         hud.expertItemContainer = Child("ExpertItems", canvas.transform).transform;
         hud.expertItemPrefab = EngineHost.CreatePrefab("ExpertItemSlot");
-        hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
+        ExpertItemHUDSlot slot = hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
+        slot.txtLabel = Child("Label", slot.transform).AddComponent<Text>();
+        slot.icon = Child("Icon", slot.transform).AddComponent<Image>();
+        slot.prog = Child("Prog", slot.transform).AddComponent<MGProgressBar>();
+        slot.prog.imgFill = Child("Fill", slot.prog.transform).AddComponent<Image>();
+        slot.progCooldown = Child("Cooldown", slot.transform).AddComponent<MGProgressBar>();
+        slot.progCooldown.imgFill = Child("Fill", slot.progCooldown.transform).AddComponent<Image>();
         hud.cgTimeFuelBG = Child("TimeFuelBG", canvas.transform).AddComponent<CanvasGroup>();
         hud.animDialog = Child("Dialog", canvas.transform).AddComponent<Animator>();
         hud.cgGoo = Child("Goo", canvas.transform).AddComponent<CanvasGroup>();
@@ -41,6 +46,14 @@ public class PlayerExtrasJobsTests
         hud.imgTemperatureFillEnd = Child("TempFillEnd", canvas.transform).AddComponent<Image>();
         hud.imgScreenColor = Child("ScreenColor", canvas.transform).AddComponent<Image>();
         canvas.SetActive(true);
+        return hud;
+    }
+
+    [Fact]
+    public void HudShowsTemperatureAndGooOncePerFrameAndTintsTheScreen()
+    {
+        EngineHost.Reset();
+        MGCanvasHUD hud = Hud();
 
         Assert.Equal(Vector3.zero, hud.tStage.position);
         Assert.Equal(2, hud.expertItemContainer.childCount);
@@ -103,6 +116,63 @@ public class PlayerExtrasJobsTests
         Assert.Equal(ElementCounter.Stronger, MGElementManager.GetCounterState(ElementType.Acid, ElementType.Electro));
         Assert.Equal(ElementCounter.Stronger, MGElementManager.GetCounterState(ElementType.Electro, ElementType.Ice));
         Assert.Equal(ElementCounter.None, MGElementManager.GetCounterState(ElementType.Fire, ElementType.Electro));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // A ship skin as the real scene holds it: a glow group and one dead piece to throw.
+    static MGShipSkin Skin(string name, Transform controller)
+    {
+        MGShipSkin skin = Child(name, controller).AddComponent<MGShipSkin>();
+        skin.relink_AttachExistance = new MGAttachExistance[0];
+        skin.spriteGlowGroup = skin.gameObject.AddComponent<MGSpriteGlowGroup>();
+        skin.spriteGlowGroup.spriteGlows = new[] { Child("Glow", skin.transform).AddComponent<SpriteGlow.SpriteGlowEffect>() };
+        GameObject piece = Child("DeadPiece", skin.transform);
+        piece.SetActive(false);
+        skin.deadExpPieces = new[] { piece };
+        return skin;
+    }
+
+    [Fact]
+    public void ShipSkinsChangeGlowAndThrowTheirPiecesWhenTheShipDies()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        LevelScene.Load(1);
+        EngineHost.Step();
+        GameObject skins = Child("Skins", Player.Instance.transform);
+        skins.SetActive(false);
+        MGShipSkinController controller = skins.AddComponent<MGShipSkinController>();
+        controller.shipIndex = 1;
+        controller.relink_AttachExistance = new GameObject[0];
+        controller.relink_LaserContainers = new MGArrayGameObject[0];
+        controller.evolveAnims = new Animator[0];
+        controller.skins = new[] { Skin("Skin0", skins.transform), Skin("Skin1", skins.transform) };
+        skins.SetActive(true);
+        EngineHost.Step();
+        Assert.True(controller.skins[0].gameObject.activeSelf);
+        Assert.False(controller.skins[1].gameObject.activeSelf);
+
+        controller.ChangeSkin(1);
+        EngineHost.Step();
+        Assert.False(controller.skins[0].gameObject.activeSelf);
+        Assert.True(controller.skins[1].gameObject.activeSelf);
+        SpriteGlow.SpriteGlowEffect glow = controller.skins[1].spriteGlowGroup.spriteGlows[0];
+        controller.skins[1].spriteGlowGroup.TweenBrightnessMult(0.5f, 1f, 0f);
+        Assert.Equal(0f, glow.GlowBrightness);
+        EngineHost.StepSeconds(0.25f);
+        Assert.InRange(glow.GlowBrightness, 0.5f, 1.5f);
+        EngineHost.StepSeconds(0.3f);
+        Assert.Equal(2f, glow.GlowBrightness);
+
+        Vector3 shipPos = Player.Instance.transform.position;
+        PopupJobsTests.HitShip();
+        Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        GameObject thrown = GameObject.Find("DeadPiece(Clone)");
+        Assert.NotNull(thrown);
+        Assert.True(thrown.activeInHierarchy);
+        Assert.Null(thrown.transform.parent);
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(Vector3.Distance(shipPos, thrown.transform.position) > 0.5f);
         Assert.Empty(EngineHost.Exceptions);
     }
 
