@@ -94,6 +94,8 @@ public static class LevelScene
         life.txtLife = life.gameObject.AddComponent<Text>();
         LevelChontroller levelText = Obj("LevelText", ui.transform).AddComponent<LevelChontroller>();
         levelText.txtMesh = levelText.gameObject.AddComponent<TextMesh>();
+        DropCrystalView crystal = Obj("DropCrystalView", ui.transform).AddComponent<DropCrystalView>();
+        crystal.anim = crystal.gameObject.AddComponent<Animator>();
 
         GameObject gmObj = Obj("GameManager", null);
         GameManager gm = gmObj.AddComponent<GameManager>();
@@ -117,7 +119,8 @@ public static class LevelScene
         pause.ConfigPanel = Obj("ConfigPanel", pause.transform);
         for (int i = 0; i < 4; i++)
         {
-            Obj("Input" + i, Obj("Row" + i, pause.ConfigPanel.transform).transform).AddComponent<InputField>();
+            InputField input = Obj("Input" + i, Obj("Row" + i, pause.ConfigPanel.transform).transform).AddComponent<InputField>();
+            input.textComponent = Obj("Text", input.transform).AddComponent<Text>();
         }
         pause.btnResume = Button("Resume", pause.transform);
         pause.btnMenu = Button("Menu", pause.transform);
@@ -189,10 +192,10 @@ public static class LevelScene
         bull.tag = "bull";
         bull.AddComponent<Rigidbody2D>().gravityScale = 0f;
         BulletController bc = bull.AddComponent<BulletController>();
-        bc.imageBull = Sprites(60);
+        bc.imageBull = Sprites(72);
         bc.imageBullMini = Sprites(10);
         bc.maskCheck = LayerMask.GetMask("Enemy");
-        bc.coll = new Collider2D[10];
+        bc.coll = new Collider2D[15];
         for (int i = 0; i < bc.coll.Length; i++)
         {
             CircleCollider2D col = bull.AddComponent<CircleCollider2D>();
@@ -220,10 +223,15 @@ public static class LevelScene
         {
             pool.CreatePrefabPool(new PrefabPool(prefab.transform));
         }
-        foreach (string effect in new[] { "ExStone", "EffHitBull8", "EffBossHit", "EffDie", "Explosion" })
+        foreach (string effect in new[] { "ExStone", "EffHitBull8", "EffBossHit", "Explosion" })
         {
             pool.CreatePrefabPool(new PrefabPool(Prefab(effect, typeof(EffectRelease)).transform));
         }
+        // The death explosion counts itself among the impact effects; the shield disruption effect is loaded by path.
+        GameObject effDie = Prefab("EffDie", typeof(EffectRelease), typeof(MGImpactEffect));
+        effDie.GetComponent<MGImpactEffect>().iType = ImpactType.DeadExplosion;
+        pool.CreatePrefabPool(new PrefabPool(effDie.transform));
+        EngineHost.RegisterResource("MG/FxEnemyShieldDisrupt", Prefab("FxEnemyShieldDisrupt", typeof(ParticleSystem)));
     }
 
     // Enemies and rocks: tagged "Ebull" on layer "Enemy", so they hurt the ship and the ship's casts find them.

@@ -155,10 +155,11 @@ public class GameManager : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        // The ship chance is recalculated before any level prefab is instantiated, so spawned
-        // content sees current chances.
+        // The ship chance and the impact effect counters are set up before any level prefab is
+        // instantiated, so spawned content sees them.
         gameState = GameState.Playing;
         RandomBonusManager.CalculateShipChance();
+        MGEffectManager.Init();
 
 
 

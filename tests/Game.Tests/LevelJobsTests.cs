@@ -125,6 +125,7 @@ public class LevelJobsTests
             return killed.OfType<Enemy>().Any() && killed.OfType<Stone>().Any();
         }, 30));
         Assert.True(Singleton<Score>.Instance.score >= 100);
+        Assert.Empty(EngineHost.Exceptions); // the enemies' death explosions are counted impact effects
     }
 
     [Fact]
