@@ -248,7 +248,7 @@ public static class LevelScene
         }
     }
 
-    static GameObject LevelPrefab(int level, int waves)
+    public static GameObject LevelPrefab(int level, int waves)
     {
         GameObject go = Prefab("Level" + level);
         LevelManager lm = go.AddComponent<LevelManager>();
@@ -260,7 +260,7 @@ public static class LevelScene
         return go;
     }
 
-    static GameObject WavePrefab(string wave)
+    public static GameObject WavePrefab(string wave)
     {
         string name = wave.Replace("rock:", "");
         GameObject go = Prefab(name);

@@ -227,6 +227,7 @@ public class GameManager : MonoBehaviour
                 relifeInlevel = false;
                 if (TSingleton<GameContext>.Instance.isTutorial)
                 {
+                    Instantiate(Resources.Load("LevelTutorial"), Vector3.zero, Quaternion.identity);
                     return;
                 }
                 Instantiate(Resources.Load("Level" + GameManager.levelScene), Vector3.zero, Quaternion.identity);
@@ -595,6 +596,8 @@ public class GameManager : MonoBehaviour
 
     void ShowOutOfTime()
     {
+        // The boss outlived the time limit: the session ends as a defeat.
+        state = State.GameOver;
     }
 
     void Win()
@@ -674,6 +677,9 @@ public class GameManager : MonoBehaviour
 
     public void ShowEndLess()
     {
+        // A lost run is over: the next endless entry starts a new run instead of resuming it.
+        PlayerPrefs.SetInt("SaveGame", 0);
+        state = State.GameOver;
     }
 
     public void ShowLose()

@@ -501,13 +501,18 @@ public class Player : MonoBehaviour
                 Instantiate(explo, mTransform.position, Quaternion.identity);
                 isDie = true;
                 gameObject.SetActive(false);
-                // Four-player PvP never sets GameOver from here. The ship only deactivates.
+                // Four-player PvP never sets GameOver from here. The ship only deactivates. A solo
+                // endless run ends through ShowEndLess.
                 if (!endless)
                 {
                     if (!GameManager.Instance.fourPvP)
                     {
                         GameManager.state = GameManager.State.GameOver;
                     }
+                }
+                else if (GameManager.Instance.GetGameMode() == GamePlayMode.Endless)
+                {
+                    GameManager.Instance.ShowEndLess();
                 }
             }
         }

@@ -21,7 +21,7 @@ public class LevelJobsTests
     // Steps frames with the example's sweeping finger (or none) until the condition holds; false at the cap.
     bool PlayUntil(Func<bool> done, float seconds, bool sweep = true)
     {
-        for (int end = frame + (int)(seconds * 60); frame < end; frame++)
+        for (int end = frame + (int)(seconds / EngineHost.FrameTime); frame < end; frame++)
         {
             if (sweep)
             {
@@ -126,6 +126,56 @@ public class LevelJobsTests
         }, 30));
         Assert.True(Singleton<Score>.Instance.score >= 100);
         Assert.Empty(EngineHost.Exceptions); // the enemies' death explosions are counted impact effects
+    }
+
+    [Fact]
+    public void TutorialStartsItsOwnLevel()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        EngineHost.RegisterResource("LevelTutorial", LevelScene.LevelPrefab(0, 2));
+        EngineHost.RegisterResource("LevelTutorial-1", LevelScene.WavePrefab("Level1-1"));
+        GameManager.levelScene = 0;
+        TSingleton<GameContext>.Instance.isTutorial = Player.IsFirstToutorial(); // as the boot decides
+        try
+        {
+            LevelScene.Load(0);
+
+            Assert.True(PlayUntil(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Length == 4, 6, false));
+            Assert.Equal(0, Levels.level);
+            Assert.Equal(1, Levels.GetWave());
+        }
+        finally
+        {
+            ItemManager.powerUp = ItemManager.superPower = false; // the tutorial's gifts, not dropped in this short run
+            ItemManager.numPower = ItemManager.numSuper = 0;
+        }
+    }
+
+    [Fact]
+    public void BossWorldRunOutOfTimeShowsTheDefeatPopup()
+    {
+        EngineHost.Reset();
+        EngineHost.RegisterScene("BossWorldLoopy", () =>
+        {
+            LevelScene.Build();
+            GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            gm.isCampaign = false;
+            gm.isBossWorld = true;
+        });
+        UnityEngine.SceneManagement.SceneManager.LoadScene("BossWorldLoopy");
+        EngineHost.FrameTime = Time.fixedDeltaTime = 0.25f; // coarse frames: the ten minutes pass in fewer steps
+
+        Assert.True(PlayUntil(() => GameManager.Instance.timeController.timebonus == 600, 610, false));
+        Assert.Equal(GameManager.State.Playing, GameManager.state);
+        EngineHost.StepSeconds(3f); // the ship flies off, then the session ends
+        int time = GameManager.Instance.timeController.timebonus;
+        EngineHost.StepSeconds(3f);
+
+        Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        Assert.True(GameManager.Instance.DefeatPopup.activeSelf);
+        Assert.False(GameManager.Instance.VictoryPopup.activeSelf);
+        Assert.Equal(time, GameManager.Instance.timeController.timebonus);
     }
 
     [Fact]

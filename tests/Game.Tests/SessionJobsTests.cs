@@ -76,4 +76,30 @@ public class SessionJobsTests
         Assert.Equal("2", PowerController.Instance.txtPower.text);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void LosingTheLastEndlessLifeEndsTheRunAndTheNextEntryStartsAnew()
+    {
+        EngineHost.Reset();
+        RegisterEndless();
+        SceneManager.LoadScene("Endless");
+        EngineHost.Step();
+        EngineHost.StepSeconds(1.1f); // StartEndless: wave 1, saved
+        for (int hit = 0; hit < 3; hit++)
+        {
+            PoolUtils.Spawn("EBull", PlayerController.Instance.transform.position, Quaternion.identity); // an enemy bullet reaches the ship
+            EngineHost.StepSeconds(3.5f); // past the safe zone
+        }
+        Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        Assert.True(GameManager.Instance.DefeatPopup.activeSelf);
+
+        SceneManager.LoadScene("Endless");
+        EngineHost.Step();
+        EngineHost.StepSeconds(1.1f);
+
+        Assert.Equal(3, GameManager.Instance.endlessLife);
+        Assert.Equal("3", Object.FindObjectOfType<GroupLife>().txtLife.text);
+        Assert.Equal(1, LevelManager.Instance.GetWave());
+        Assert.Equal(GameManager.State.Playing, GameManager.state);
+    }
 }
