@@ -70,7 +70,9 @@ public class BonusMiniController : MonoBehaviour
             miniCtrl.timeLife = miniCtrl.CalculatorDroneTime();
             return;
         }
-        int pos = GameManager.Instance.miniLeft == 0 ? 1 : 2;
+        // The side comes from the drones in flight, not from GameManager's side flags, which start
+        // at 1 with no drone out.
+        int pos = System.Array.Exists(mPlayer.miniShip, s => s.activeSelf && s.GetComponent<MiniShipController>().posOrder == 1) ? 2 : 1;
         foreach (GameObject ship in mPlayer.miniShip)
         {
             if (ship.activeSelf && ship.GetComponent<MiniShipController>().posOrder == pos)

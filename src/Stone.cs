@@ -112,6 +112,7 @@ public class Stone : MonoBehaviour {
 		}
 		if (hp <= 0)
 		{
+			Singleton<Score>.Instance.AddPoint(pointForDie);
 			// A pending powerUp or superPower drops bonus 10 or 11 instead of the random one. The
 			// first rock to die consumes the flag.
 			if (ItemManager.powerUp) {
@@ -218,6 +219,7 @@ public class Stone : MonoBehaviour {
 			}
 			if (hp <= 0) 
 			{
+				Singleton<Score>.Instance.AddPoint(pointForDie);
 				SpawnQuest();
 				SpawnMiniship();
 				if (ItemManager.powerUp) {
@@ -326,6 +328,7 @@ public class Stone : MonoBehaviour {
 	/// Unlike a bullet kill, this path never rolls a quest item or a mini-ship.
 	/// </summary>
 	private void CheckDie(){
+		Singleton<Score>.Instance.AddPoint(pointForDie);
 		if (ItemManager.powerUp) {
 			Drop(10);
 			ItemManager.powerUp = false;

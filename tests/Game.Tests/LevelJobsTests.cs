@@ -129,6 +129,25 @@ public class LevelJobsTests
     }
 
     [Fact]
+    public void RockKilledByBulletsAddsItsPoints()
+    {
+        Start(1);
+        Assert.True(PlayUntil(() => Levels.GetWave() == 2, 30));
+        int score = Singleton<Score>.Instance.score;
+        var seen = new HashSet<Stone>();
+        Stone rock = null;
+
+        Assert.True(PlayUntil(() =>
+        {
+            seen.UnionWith(UnityEngine.Object.FindObjectsOfType<Stone>());
+            return (rock = seen.FirstOrDefault(s => s.hp <= 0)) != null;
+        }, 30));
+
+        Assert.Equal(50, rock.pointForDie);
+        Assert.Equal(score + rock.pointForDie, Singleton<Score>.Instance.score);
+    }
+
+    [Fact]
     public void TutorialStartsItsOwnLevel()
     {
         EngineHost.Reset();
@@ -176,6 +195,43 @@ public class LevelJobsTests
         Assert.True(GameManager.Instance.DefeatPopup.activeSelf);
         Assert.False(GameManager.Instance.VictoryPopup.activeSelf);
         Assert.Equal(time, GameManager.Instance.timeController.timebonus);
+    }
+
+    [Fact]
+    public void TwoDronePickupsTakeBothSides()
+    {
+        Start(1);
+        PlayerPrefs.SetInt("MiniShip1", 1); // owned drones, as the shop saves them
+        PlayerPrefs.SetInt("MiniShip2", 1);
+        Player ship = Player.Instance;
+        ship.miniShip = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject drone = new GameObject("MiniShip" + (i + 1));
+            drone.transform.SetParent(ship.transform, false);
+            drone.SetActive(false);
+            MiniShipController mini = drone.AddComponent<MiniShipController>();
+            mini.typeMiniShip = i + 1;
+            mini.playerTrans = ship.transform;
+            mini.imgTimeLife = drone.AddComponent<UnityEngine.UI.Image>();
+            mini.targetLeft1 = mini.targetLeft2 = mini.targetRight1 = mini.targetRight2 = drone.transform;
+            ship.miniShip[i] = drone;
+        }
+        GameObject pickup = EngineHost.CreatePrefab("BonusMini");
+        pickup.AddComponent<SpriteRenderer>();
+        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
+        pickup.AddComponent<BonusMiniController>().sprites = new Sprite[5];
+        UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
+        EngineHost.Step(10);
+
+        for (int i = 0; i < 2; i++)
+        {
+            PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(i);
+            EngineHost.Step(2);
+        }
+
+        Assert.All(ship.miniShip, d => Assert.True(d.activeSelf));
+        Assert.Equal(new[] { 1, 2 }, ship.miniShip.Select(d => d.GetComponent<MiniShipController>().posOrder));
     }
 
     [Fact]
