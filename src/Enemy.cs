@@ -45,7 +45,7 @@ public class Enemy : MonoBehaviour
         set
         {
             bool alive = hp > 0;
-            hp += OnHpChanged(value - hp);
+            hp = Mathf.Max(0f, hp + OnHpChanged(value - hp));
             if (alive)
             {
                 CheckDie();
@@ -258,7 +258,11 @@ public class Enemy : MonoBehaviour
         GameManager.Instance.DropCrystal();
         BulletController.SpawnImpact("EffDie", transform.position, Quaternion.identity, ImpactType.DeadExplosion, true);
         SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_ENEMY_DIE);
-        Des();
+        // A bat ends itself at 0 hp with its own explosion.
+        if (GetComponent<EggBat>() == null)
+        {
+            Des();
+        }
     }
 
     void Drop(int index)
@@ -271,7 +275,7 @@ public class Enemy : MonoBehaviour
     /// Removes the enemy without a reward. Pooled enemies count down their spawner's wave and go
     /// back to the pool; bosses and enemies placed in a wave are destroyed.
     /// </summary>
-    public void Des()
+    public virtual void Des()
     {
         GameManager.enemyList.Remove(this);
         if (boss || enemyOld)
