@@ -155,10 +155,11 @@ public class GameManager : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        // The ship chance is recalculated before any level prefab is instantiated, so spawned
-        // content sees current chances.
+        // The ship chance and the impact effect counters are set up before any level prefab is
+        // instantiated, so spawned content sees them.
         gameState = GameState.Playing;
         RandomBonusManager.CalculateShipChance();
+        MGEffectManager.Init();
 
 
 
@@ -234,6 +235,7 @@ public class GameManager : MonoBehaviour
                 relifeInlevel = false;
                 if (TSingleton<GameContext>.Instance.isTutorial)
                 {
+                    Instantiate(Resources.Load("LevelTutorial"), Vector3.zero, Quaternion.identity);
                     return;
                 }
                 Instantiate(Resources.Load("Level" + GameManager.levelScene), Vector3.zero, Quaternion.identity);
@@ -602,6 +604,8 @@ public class GameManager : MonoBehaviour
 
     void ShowOutOfTime()
     {
+        // The boss outlived the time limit: the session ends as a defeat.
+        state = State.GameOver;
     }
 
     void Win()
@@ -681,6 +685,9 @@ public class GameManager : MonoBehaviour
 
     public void ShowEndLess()
     {
+        // A lost run is over: the next endless entry starts a new run instead of resuming it.
+        PlayerPrefs.SetInt("SaveGame", 0);
+        state = State.GameOver;
     }
 
     public void ShowLose()
