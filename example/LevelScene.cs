@@ -94,6 +94,8 @@ public static class LevelScene
         life.txtLife = life.gameObject.AddComponent<Text>();
         LevelChontroller levelText = Obj("LevelText", ui.transform).AddComponent<LevelChontroller>();
         levelText.txtMesh = levelText.gameObject.AddComponent<TextMesh>();
+        DropCrystalView crystal = Obj("DropCrystalView", ui.transform).AddComponent<DropCrystalView>();
+        crystal.anim = crystal.gameObject.AddComponent<Animator>();
 
         GameObject gmObj = Obj("GameManager", null);
         GameManager gm = gmObj.AddComponent<GameManager>();
@@ -117,7 +119,8 @@ public static class LevelScene
         pause.ConfigPanel = Obj("ConfigPanel", pause.transform);
         for (int i = 0; i < 4; i++)
         {
-            Obj("Input" + i, Obj("Row" + i, pause.ConfigPanel.transform).transform).AddComponent<InputField>();
+            InputField input = Obj("Input" + i, Obj("Row" + i, pause.ConfigPanel.transform).transform).AddComponent<InputField>();
+            input.textComponent = Obj("Text", input.transform).AddComponent<Text>();
         }
         pause.btnResume = Button("Resume", pause.transform);
         pause.btnMenu = Button("Menu", pause.transform);
@@ -125,6 +128,50 @@ public static class LevelScene
         pause.btnMusic = Button("Music", pause.transform);
         pause.sprEnable = blank;
         pause.sprDisable = blank;
+        BuildHud();
+    }
+
+    // The HUD canvas: temperature and goo gauges, screen tint, dialog, the expert-item slots, and the shield and bomb buttons with their docked anchors (bottom left).
+    static void BuildHud()
+    {
+        // Play with the HUD starts the expert item manager (a Resources prefab): unless one is registered, an empty database with nothing equipped.
+        if (Resources.Load<GameObject>("ExtraObjects/ExpertItemManager") == null)
+        {
+            EngineHost.RegisterResource("ExtraObjects/ExpertItemManager", Prefab("ExpertItemManager", typeof(MGExpertItemManager)));
+        }
+        Transform canvas = Obj("CanvasHUD", null, false).transform;
+        MGCanvasHUD hud = canvas.gameObject.AddComponent<MGCanvasHUD>();
+        hud.tStage = Obj("Stage", canvas).transform;
+        hud.expertItemContainer = Obj("ExpertItems", canvas).transform;
+        hud.expertItemPrefab = Prefab("ExpertItemSlot");
+        ExpertItemHUDSlot slot = hud.expertItemPrefab.AddComponent<ExpertItemHUDSlot>();
+        slot.txtLabel = Prefab("Label", slot.transform, true).AddComponent<Text>();
+        slot.icon = Prefab("Icon", slot.transform, true).AddComponent<Image>();
+        slot.prog = Bar("Duration", slot.transform);
+        slot.progCooldown = Bar("Cooldown", slot.transform);
+        hud.cgTimeFuelBG = Obj("TimeFuelBG", canvas).AddComponent<CanvasGroup>();
+        hud.animDialog = Obj("Dialog", canvas).AddComponent<Animator>();
+        hud.cgGoo = Obj("Goo", canvas).AddComponent<CanvasGroup>();
+        hud.cgGoo.alpha = 0f;
+        hud.imgGoo = Obj("GooFill", hud.cgGoo.transform).AddComponent<Image>();
+        hud.gooShakeHint = Obj("GooShakeHint", hud.cgGoo.transform, false);
+        hud.cgTemperature = Obj("Temperature", canvas).AddComponent<CanvasGroup>();
+        hud.txtTemperature = hud.cgTemperature.gameObject.AddComponent<Text>();
+        hud.imgTemperatureFill = Obj("Fill", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgTemperatureFillEnd = Obj("FillEnd", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgMarkBurned = Obj("MarkBurned", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgMarkChilled = Obj("MarkChilled", hud.cgTemperature.transform).AddComponent<Image>();
+        hud.imgScreenColor = Obj("ScreenColor", canvas).AddComponent<Image>();
+        hud.screenColorBurned = new Color(1f, 0.3f, 0f, 0.3f);
+        hud.screenColorChilled = new Color(0f, 0.6f, 1f, 0.2f);
+        hud.screenColorFrozen = new Color(0.6f, 0.9f, 1f, 0.4f);
+        hud.bombAnchor = Obj("BombAnchor", canvas).transform;
+        hud.bombAnchor.position = new Vector3(-2.9f, -5.5f, 0f);
+        hud.shieldAnchor = Obj("ShieldAnchor", canvas).transform;
+        hud.shieldAnchor.position = new Vector3(-2.1f, -5.5f, 0f);
+        hud.buttonBomb = Button("Bomb", canvas);
+        hud.buttonShield = Button("Shield", canvas);
+        canvas.gameObject.SetActive(true);
     }
 
     static GameObject BuildShip()
@@ -189,10 +236,10 @@ public static class LevelScene
         bull.tag = "bull";
         bull.AddComponent<Rigidbody2D>().gravityScale = 0f;
         BulletController bc = bull.AddComponent<BulletController>();
-        bc.imageBull = Sprites(60);
+        bc.imageBull = Sprites(72);
         bc.imageBullMini = Sprites(10);
         bc.maskCheck = LayerMask.GetMask("Enemy");
-        bc.coll = new Collider2D[10];
+        bc.coll = new Collider2D[15];
         for (int i = 0; i < bc.coll.Length; i++)
         {
             CircleCollider2D col = bull.AddComponent<CircleCollider2D>();
@@ -220,14 +267,19 @@ public static class LevelScene
         {
             pool.CreatePrefabPool(new PrefabPool(prefab.transform));
         }
-        foreach (string effect in new[] { "ExStone", "EffHitBull8", "EffBossHit", "EffDie", "Explosion" })
+        foreach (string effect in new[] { "ExStone", "EffHitBull8", "EffBossHit", "Explosion" })
         {
             pool.CreatePrefabPool(new PrefabPool(Prefab(effect, typeof(EffectRelease)).transform));
         }
+        // The death explosion counts itself among the impact effects; the shield disruption effect is loaded by path.
+        GameObject effDie = Prefab("EffDie", typeof(EffectRelease), typeof(MGImpactEffect));
+        effDie.GetComponent<MGImpactEffect>().iType = ImpactType.DeadExplosion;
+        pool.CreatePrefabPool(new PrefabPool(effDie.transform));
+        EngineHost.RegisterResource("MG/FxEnemyShieldDisrupt", Prefab("FxEnemyShieldDisrupt", typeof(ParticleSystem)));
     }
 
     // Enemies and rocks: tagged "Ebull" on layer "Enemy", so they hurt the ship and the ship's casts find them.
-    static void Enemyish(GameObject go, float radius)
+    public static void Enemyish(GameObject go, float radius)
     {
         go.tag = "Ebull";
         go.layer = LayerMask.NameToLayer("Enemy");
@@ -240,7 +292,7 @@ public static class LevelScene
         }
     }
 
-    static GameObject LevelPrefab(int level, int waves)
+    public static GameObject LevelPrefab(int level, int waves)
     {
         GameObject go = Prefab("Level" + level);
         LevelManager lm = go.AddComponent<LevelManager>();
@@ -252,7 +304,7 @@ public static class LevelScene
         return go;
     }
 
-    static GameObject WavePrefab(string wave)
+    public static GameObject WavePrefab(string wave)
     {
         string name = wave.Replace("rock:", "");
         GameObject go = Prefab(name);
@@ -275,6 +327,13 @@ public static class LevelScene
         go.transform.SetParent(parent, false);
         go.SetActive(active);
         return go;
+    }
+
+    static MGProgressBar Bar(string name, Transform prefab)
+    {
+        MGProgressBar bar = Prefab(name, prefab, true).AddComponent<MGProgressBar>();
+        bar.imgFill = Prefab("Fill", bar.transform, true).AddComponent<Image>();
+        return bar;
     }
 
     static GameObject Popup(string name, Transform parent)

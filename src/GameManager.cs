@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
 
 
     public PlayerStatModifier mod_ShieldBreakChance = new PlayerStatModifier();
-    internal object mod_DamageMultWave;
+    internal PlayerStatModifier mod_DamageMultWave = new PlayerStatModifier();
 
     public bool endless = false;
     public GameObject uiObj;
@@ -155,10 +155,11 @@ public class GameManager : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        // The ship chance is recalculated before any level prefab is instantiated, so spawned
-        // content sees current chances.
+        // The ship chance and the impact effect counters are set up before any level prefab is
+        // instantiated, so spawned content sees them.
         gameState = GameState.Playing;
         RandomBonusManager.CalculateShipChance();
+        MGEffectManager.Init();
 
 
 
@@ -194,6 +195,14 @@ public class GameManager : MonoBehaviour
         // attempt uses a fresh value.
         percentDrop = UnityEngine.Random.Range(0, 100);
         state = State.StartGame;
+        // Play with the HUD runs the equipped expert items from its slots.
+        if (FindObjectOfType<MGCanvasHUD>() != null)
+        {
+            for (int i = 0; i < MGExpertItemManager.MAX_EQUIP_SLOTS; i++)
+            {
+                SetExpertItem(i);
+            }
+        }
 
         // Special, event and tutorial branches return early, so they skip the endless setup and
         // the delayed StartEndless call.
@@ -226,6 +235,7 @@ public class GameManager : MonoBehaviour
                 relifeInlevel = false;
                 if (TSingleton<GameContext>.Instance.isTutorial)
                 {
+                    Instantiate(Resources.Load("LevelTutorial"), Vector3.zero, Quaternion.identity);
                     return;
                 }
                 Instantiate(Resources.Load("Level" + GameManager.levelScene), Vector3.zero, Quaternion.identity);
@@ -594,6 +604,8 @@ public class GameManager : MonoBehaviour
 
     void ShowOutOfTime()
     {
+        // The boss outlived the time limit: the session ends as a defeat.
+        state = State.GameOver;
     }
 
     void Win()
@@ -673,6 +685,9 @@ public class GameManager : MonoBehaviour
 
     public void ShowEndLess()
     {
+        // A lost run is over: the next endless entry starts a new run instead of resuming it.
+        PlayerPrefs.SetInt("SaveGame", 0);
+        state = State.GameOver;
     }
 
     public void ShowLose()
@@ -935,6 +950,14 @@ public class GameManager : MonoBehaviour
         float total;
         expertItemUsage.TryGetValue(id, out total);
         expertItemUsage[id] = total + duration;
+    }
+
+    public void SetExpertItem(int index)
+    {
+        // The HUD slot of that index stops the item it ran, then shows and runs the equipped one.
+        ExpertItemHUDSlot slot = FindObjectOfType<MGCanvasHUD>().expertItems[index];
+        slot.DeactivateSlot();
+        slot.SetItem(MGExpertItemManager.instance.equippedExpertItems[index]);
     }
 
     internal object droppingBonuses;

@@ -7,21 +7,31 @@ using Xunit;
 // Jobs 1-8 and 11: the "Level" scene the example builds (LevelScene), played through the game's classes.
 public class LevelJobsTests
 {
-    int frame;
+    static int frame;
 
     void Start(int level)
     {
         EngineHost.Reset();
         UnityEngine.Random.InitState(7);
+        Load(level);
+    }
+
+    // Loads the level as the level select does, with this prefab as its first wave when one is given.
+    internal static void Load(int level, GameObject wave = null)
+    {
         LevelScene.Register();
+        if (wave != null)
+        {
+            EngineHost.RegisterResource("Level" + level + "-1", wave);
+        }
         LevelScene.Load(level);
         frame = 0;
     }
 
     // Steps frames with the example's sweeping finger (or none) until the condition holds; false at the cap.
-    bool PlayUntil(Func<bool> done, float seconds, bool sweep = true)
+    internal static bool PlayUntil(Func<bool> done, float seconds, bool sweep = true)
     {
-        for (int end = frame + (int)(seconds * 60); frame < end; frame++)
+        for (int end = frame + (int)(seconds / EngineHost.FrameTime); frame < end; frame++)
         {
             if (sweep)
             {
@@ -125,6 +135,113 @@ public class LevelJobsTests
             return killed.OfType<Enemy>().Any() && killed.OfType<Stone>().Any();
         }, 30));
         Assert.True(Singleton<Score>.Instance.score >= 100);
+        Assert.Empty(EngineHost.Exceptions); // the enemies' death explosions are counted impact effects
+    }
+
+    [Fact]
+    public void RockKilledByBulletsAddsItsPoints()
+    {
+        Start(1);
+        Assert.True(PlayUntil(() => Levels.GetWave() == 2, 30));
+        int score = Singleton<Score>.Instance.score;
+        var seen = new HashSet<Stone>();
+        Stone rock = null;
+
+        Assert.True(PlayUntil(() =>
+        {
+            seen.UnionWith(UnityEngine.Object.FindObjectsOfType<Stone>());
+            return (rock = seen.FirstOrDefault(s => s.hp <= 0)) != null;
+        }, 30));
+
+        Assert.Equal(50, rock.pointForDie);
+        Assert.Equal(score + rock.pointForDie, Singleton<Score>.Instance.score);
+    }
+
+    [Fact]
+    public void TutorialStartsItsOwnLevel()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        EngineHost.RegisterResource("LevelTutorial", LevelScene.LevelPrefab(0, 2));
+        EngineHost.RegisterResource("LevelTutorial-1", LevelScene.WavePrefab("Level1-1"));
+        GameManager.levelScene = 0;
+        TSingleton<GameContext>.Instance.isTutorial = Player.IsFirstToutorial(); // as the boot decides
+        try
+        {
+            LevelScene.Load(0);
+
+            Assert.True(PlayUntil(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Length == 4, 6, false));
+            Assert.Equal(0, Levels.level);
+            Assert.Equal(1, Levels.GetWave());
+        }
+        finally
+        {
+            ItemManager.powerUp = ItemManager.superPower = false; // the tutorial's gifts, not dropped in this short run
+            ItemManager.numPower = ItemManager.numSuper = 0;
+        }
+    }
+
+    [Fact]
+    public void BossWorldRunOutOfTimeShowsTheDefeatPopup()
+    {
+        EngineHost.Reset();
+        EngineHost.RegisterScene("BossWorldLoopy", () =>
+        {
+            LevelScene.Build();
+            GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            gm.isCampaign = false;
+            gm.isBossWorld = true;
+        });
+        UnityEngine.SceneManagement.SceneManager.LoadScene("BossWorldLoopy");
+        EngineHost.FrameTime = Time.fixedDeltaTime = 0.25f; // coarse frames: the ten minutes pass in fewer steps
+
+        Assert.True(PlayUntil(() => GameManager.Instance.timeController.timebonus == 600, 610, false));
+        Assert.Equal(GameManager.State.Playing, GameManager.state);
+        EngineHost.StepSeconds(3f); // the ship flies off, then the session ends
+        int time = GameManager.Instance.timeController.timebonus;
+        EngineHost.StepSeconds(3f);
+
+        Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        Assert.True(GameManager.Instance.DefeatPopup.activeSelf);
+        Assert.False(GameManager.Instance.VictoryPopup.activeSelf);
+        Assert.Equal(time, GameManager.Instance.timeController.timebonus);
+    }
+
+    [Fact]
+    public void TwoDronePickupsTakeBothSides()
+    {
+        Start(1);
+        PlayerPrefs.SetInt("MiniShip1", 1); // owned drones, as the shop saves them
+        PlayerPrefs.SetInt("MiniShip2", 1);
+        Player ship = Player.Instance;
+        ship.miniShip = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject drone = new GameObject("MiniShip" + (i + 1));
+            drone.transform.SetParent(ship.transform, false);
+            drone.SetActive(false);
+            MiniShipController mini = drone.AddComponent<MiniShipController>();
+            mini.typeMiniShip = i + 1;
+            mini.playerTrans = ship.transform;
+            mini.imgTimeLife = drone.AddComponent<UnityEngine.UI.Image>();
+            mini.targetLeft1 = mini.targetLeft2 = mini.targetRight1 = mini.targetRight2 = drone.transform;
+            ship.miniShip[i] = drone;
+        }
+        GameObject pickup = EngineHost.CreatePrefab("BonusMini");
+        pickup.AddComponent<SpriteRenderer>();
+        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
+        pickup.AddComponent<BonusMiniController>().sprites = new Sprite[5];
+        UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
+        EngineHost.Step(10);
+
+        for (int i = 0; i < 2; i++)
+        {
+            PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(i);
+            EngineHost.Step(2);
+        }
+
+        Assert.All(ship.miniShip, d => Assert.True(d.activeSelf));
+        Assert.Equal(new[] { 1, 2 }, ship.miniShip.Select(d => d.GetComponent<MiniShipController>().posOrder));
     }
 
     [Fact]
