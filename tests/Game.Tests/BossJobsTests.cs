@@ -64,7 +64,7 @@ public class BossJobsTests
         public Animator anim;
     }
 
-    // The smallest boss prefab: root (BossCampain) > body (controller, animator, movement, hp bar) > parts; phases[i] lists the hp shares of phase i.
+    // The smallest boss prefab: root (BossCampain) > body (controller, animator, movement, mini move, hp bar) > parts; phases[i] lists the hp shares of phase i.
     static Boss BuildBoss(float hp, params float[][] phases)
     {
         var root = new GameObject("LevelBoss1-1");
@@ -84,6 +84,7 @@ public class BossJobsTests
         boss.ctrl.hp = hp;
         MGBossMove_OLD move = Add<MGBossMove_OLD>(body);
         move.startPoint = Child("StartPoint", boss.root.transform).transform;
+        Child("MiniMove", body.transform).AddComponent<BossMinimove>();
         boss.ctrl.hpBoss = Add<Image>(Child("Fill", Child("HpBar", Child("HpCanvas", body.transform).transform).transform));
         var all = new List<MGBaseModule>();
         var byPhase = new MGBaseModule[3][];
@@ -144,19 +145,6 @@ public class BossJobsTests
             }
         }
         return false;
-    }
-
-    // A finger drags the ship sideways to x (the drag moves it by as much as the finger moves).
-    static void DragShipTo(float x)
-    {
-        Vector3 from = new Vector3(540f, 400f, 0f);
-        float dx = (x - PlayerController.Instance.transform.position.x) * Screen.width / (2f * Camera.main.orthographicSize * Camera.main.aspect);
-        EngineHost.SetTouches(new Touch { fingerId = 0, position = from, phase = TouchPhase.Began });
-        EngineHost.Step();
-        EngineHost.SetTouches(new Touch { fingerId = 0, position = from + Vector3.right * dx, phase = TouchPhase.Moved });
-        EngineHost.Step();
-        EngineHost.SetTouches();
-        EngineHost.Step();
     }
 
     static MGBossController_OLD Spawned()
@@ -275,14 +263,14 @@ public class BossJobsTests
         MGBossController_OLD left = twins.First(b => b.transform.position.x < 0), right = twins.First(b => b.transform.position.x > 0);
 
         // the left twin shot down: the right one grieves and a stronger clone takes its place
-        DragShipTo(-2f);
+        MinigameJobsTests.DragShip(-2f);
         Assert.True(PlayUntil(() => left == null, 20f));
         Assert.True(PlayUntil(() => right.grief_clone.activeSelf, 2f));
         Assert.Equal(GameManager.State.Playing, GameManager.state);
         Assert.False(right.transform.parent.gameObject.activeSelf);
 
         // the clone flies in to the start point, in the middle
-        DragShipTo(0f);
+        MinigameJobsTests.DragShip(0f);
         Assert.True(PlayUntil(() => GameManager.state != GameManager.State.Playing, 30f));
         Assert.True(right.grief_clone == null);
         Assert.Equal(GameManager.State.WaitWin, GameManager.state);
@@ -294,7 +282,6 @@ public class BossJobsTests
     {
         EngineHost.Reset();
         Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 10, new[] { 1f });
-        Child("MiniMove", prefab.ctrl.transform).AddComponent<BossMinimove>();
         prefab.ctrl.deadExpPieces = new[] { Child("Shell", prefab.ctrl.transform) };
         GameObject explosion = EngineHost.CreatePrefab("DeadExplosion");
         explosion.SetActive(false);
