@@ -152,10 +152,11 @@ public class BossJobsTests
         return UnityEngine.Object.FindObjectOfType<MGBossController_OLD>();
     }
 
-    // A boss prefab that takes the ship's fire without dying: it flies in to (0, 3) and swings 1 either side.
+    // A boss prefab that flies in to (0, 3) and swings 1 either side; with the variant's 1000 x 1.8 hp it outlasts the
+    // ship's fire in these tests.
     static Boss MovingBoss()
     {
-        Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 100000, new[] { 1f });
+        Boss prefab = BuildBoss(EngineHost.CreatePrefab("Boss"), 1000, new[] { 1f });
         MGBossMove_OLD move = prefab.ctrl.GetComponent<MGBossMove_OLD>();
         move.startPoint.localPosition = new Vector3(0, 3, 0);
         move.oriPoint = move.startPoint;
@@ -175,6 +176,7 @@ public class BossJobsTests
         BossCampaign(prefab).maxHP = 100;
         SceneManager.LoadScene("BossCampaign");
 
+        // the ship shoots down the critical part; the part out of its line of fire is killed with the phase
         Assert.True(PlayUntil(() => Spawned().currentPhase == 1, 20f));
         MGBossController_OLD boss = Spawned();
         Assert.True(boss.phase0Objs[1].isDead);
