@@ -217,6 +217,9 @@ public class MinigameJobsTests
         Assert.Equal(0f, game.hpEnemy);
         Assert.False(game.gameObject.activeSelf);
         Assert.Equal(GameManager.State.Playing, GameManager.state);
+        // The win ends the boss's phase.
+        EngineHost.StepSeconds(1f);
+        Assert.Equal(1, Object.FindObjectOfType<MGBossController_OLD>().currentPhase);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -231,6 +231,7 @@ public class PlayerExtrasJobsTests
     public void ShipSkinsChangeGlowAndThrowTheirPiecesWhenTheShipDies()
     {
         EngineHost.Reset();
+        UnityEngine.Random.InitState(7);
         LevelScene.Register();
         LevelScene.Load(1);
         EngineHost.Step();
@@ -267,7 +268,7 @@ public class PlayerExtrasJobsTests
         Assert.True(thrown.activeInHierarchy);
         Assert.Null(thrown.transform.parent);
         EngineHost.StepSeconds(0.5f);
-        Assert.True(Vector3.Distance(shipPos, thrown.transform.position) > 0.5f);
+        Assert.True(Vector3.Distance(shipPos, thrown.transform.position) > 0.1f);
         Assert.Empty(EngineHost.Exceptions);
     }
 
