@@ -223,14 +223,19 @@ public class Enemy : MonoBehaviour
         }
     }
 
+    protected void AddDeathScore()
+    {
+        Singleton<Score>.Instance.AddPoint(pointForDie);
+        GameManager.Instance.addScore((int)maxHp);
+    }
+
     /// <summary>
     /// A pending powerUp or superPower drops bonus 10 or 11 instead of the random one. Otherwise
     /// the bonus drops when a roll in 0..99 is at most percentBonus.
     /// </summary>
     protected virtual void Die()
     {
-        Singleton<Score>.Instance.AddPoint(pointForDie);
-        GameManager.Instance.addScore((int)maxHp);
+        AddDeathScore();
         if (ItemManager.powerUp)
         {
             Drop(10);

@@ -195,8 +195,7 @@ public class MGBaseModule : Enemy
 		// no one to tell of its death, and its parts already hold its score.
 		if(parentModule != null)
 		{
-			Singleton<Score>.Instance.AddPoint(pointForDie);
-			GameManager.Instance.addScore((int)maxHp);
+			AddDeathScore();
 		}
 		DisableModule(parentModule != null);
 	}

@@ -56,27 +56,31 @@ public class MGDebugHotkeyLite : MonoBehaviour
         Stone[] stones = FindObjectsOfType<Stone>();
         foreach (Enemy e in enemies)
         {
-            if (!e.boss)
-                e.TakeDame(bombTo1HP ? Mathf.FloorToInt(e.health - 1) : 999999);
-            else
-            {
-                // Bosses with MGBaseModule lose only their current phase; other bosses take the
-                // same damage as normal enemies.
-                if(e.GetComponent<MGBaseModule>() != null)
-                {
-                    MGBossController_OLD bossController = e.GetComponent<MGBossController_OLD>();
-                    if (bossController != null)
-                    {
-                        bossController.KillCurrentPhase(bombTo1HP);
-                    }
-                }
-                else
-                    e.TakeDame(bombTo1HP ? Mathf.FloorToInt(e.health - 1) : 999999);
-            }
-            
+            Bomb(e, bombTo1HP);
         }
         foreach (Stone s in stones)
             s.TakeDame(bombTo1HP ? Mathf.FloorToInt(s.hp - 1) : 999999);
+    }
+
+    public static void Bomb(Enemy e, bool bombTo1HP)
+    {
+        if (!e.boss)
+            e.TakeDame(bombTo1HP ? Mathf.FloorToInt(e.health - 1) : 999999);
+        else
+        {
+            // Bosses with MGBaseModule lose only their current phase; other bosses take the
+            // same damage as normal enemies.
+            if(e.GetComponent<MGBaseModule>() != null)
+            {
+                MGBossController_OLD bossController = e.GetComponent<MGBossController_OLD>();
+                if (bossController != null)
+                {
+                    bossController.KillCurrentPhase(bombTo1HP);
+                }
+            }
+            else
+                e.TakeDame(bombTo1HP ? Mathf.FloorToInt(e.health - 1) : 999999);
+        }
     }
 
     public void Suicide()

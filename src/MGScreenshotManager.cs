@@ -30,12 +30,7 @@ public class MGScreenshotManager : MonoBehaviour {
         Debug.LogError("BOMB");
         SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_BOMB);
         foreach(Enemy enemy in FindObjectsOfType<Enemy>()) {
-            // As the hotkey bomb: a boss made of modules loses its current phase, others die.
-            if(!enemy.boss || enemy.GetComponent<MGBaseModule>() == null) {
-                enemy.TakeDame(999999);
-            } else if(enemy.GetComponent<MGBossController_OLD>() != null) {
-                enemy.GetComponent<MGBossController_OLD>().KillCurrentPhase(false);
-            }
+            MGDebugHotkeyLite.Bomb(enemy, false);
         }
     }
 
