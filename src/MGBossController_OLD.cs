@@ -1313,6 +1313,8 @@ public class MGBossController_OLD : MGBaseModule
 
             if (effectDeadExplosion != null)
             {
+                // Moved out of the boss so it plays on until CleanUpExplosion removes it.
+                effectDeadExplosion.transform.SetParent(null);
                 effectDeadExplosion.gameObject.SetActive(true);
             }
 

@@ -303,7 +303,7 @@ public class BossJobsTests
         Assert.True(boss != null && !effect.activeSelf);
         Assert.Equal(GameManager.State.Playing, GameManager.state);
 
-        // the die animation over: the explosion shows, the shell flies off and the boss object goes
+        // the die animation over: the explosion shows, the shell flies off and the boss object goes; the explosion plays on
         Assert.True(PlayUntil(() => effect.activeSelf, 0.2f));
         EngineHost.Step();
         Assert.True(boss == null);
@@ -312,6 +312,7 @@ public class BossJobsTests
         Vector3 at = shell.position;
         EngineHost.StepSeconds(0.5f);
         Assert.True(Vector3.Distance(at, shell.position) > 1f);
+        Assert.True(effect != null && effect.activeInHierarchy);
 
         // the victory popup adds what the parts were worth (their max hp) to the saved score
         Assert.True(PlayUntil(() => GameManager.Instance.VictoryPopup.activeSelf, 5f));
