@@ -312,6 +312,9 @@ public class MGBossMove_OLD : BossMove_OLD
 
     public void StopMoving(bool complete = true)
     {
+        // A chase holds still until ResumeMoving speeds it up again.
+        if (twnChaseAcce != null && twnChaseAcce.IsActive()) twnChaseAcce.Kill();
+        _chaseSpeed = 0f;
         if (isMoving)
         {
             if (seqJump != null && seqJump.IsActive()) seqJump.Kill();
@@ -325,7 +328,8 @@ public class MGBossMove_OLD : BossMove_OLD
 
     public void ResumeMoving()
     {
-        if (NewBossMove) NewMove();
+        if (isChasingPlayer) twnChaseAcce = DOTween.To(() => _chaseSpeed, x => _chaseSpeed = x, chaseSpeed, chaseAcceTime);
+        else if (NewBossMove) NewMove();
         else Move();
     }
 

@@ -185,15 +185,21 @@ public class BossJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // The ring that the clip's OnEnableObject("Ring") blows: it stuns the boss for 1 s.
+    static void StunRing(Boss prefab)
+    {
+        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", prefab.ctrl.transform, false));
+        ring.owner = prefab.ctrl;
+        ring.stunDuration = 1f;
+        ring.isBlownOnEnable = true;
+    }
+
     [Fact]
     public void StunHoldsTheSwingingBossThenAJumpLandsAndComesBack()
     {
         EngineHost.Reset();
         Boss prefab = MovingBoss();
-        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", prefab.ctrl.transform, false));
-        ring.owner = prefab.ctrl;
-        ring.stunDuration = 1f;
-        ring.isBlownOnEnable = true;
+        StunRing(prefab);
         BossCampaign(prefab);
         SceneManager.LoadScene("BossCampaign");
         EngineHost.StepSeconds(1.5f);
@@ -246,6 +252,30 @@ public class BossJobsTests
         Spawned().animEvent.OnFinishLeap();
         Assert.Equal(4f, Vector3.Distance(from, body.position), 2);
         Assert.InRange(Vector3.Distance(body.position, ship.position), 0.9f, 1.1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void StunHoldsTheChasingBossThenTheChaseGoesOn()
+    {
+        EngineHost.Reset();
+        Boss prefab = MovingBoss();
+        StunRing(prefab);
+        BossCampaign(prefab);
+        SceneManager.LoadScene("BossCampaign");
+        EngineHost.StepSeconds(3.6f);
+        Spawned().animEvent.OnChasePlayer(1);
+        EngineHost.StepSeconds(1f);
+        Transform body = Spawned().transform, ship = PlayerController.Instance.transform;
+
+        // the clip's OnEnableObject("Ring") during the chase: the body holds still for the stun, then closes in again
+        Spawned().animEvent.OnEnableObject("Ring");
+        Vector3 at = body.position;
+        EngineHost.StepSeconds(0.9f);
+        Assert.Equal(at, body.position);
+        float distance = Vector3.Distance(body.position, ship.position);
+        EngineHost.StepSeconds(1f);
+        Assert.True(Vector3.Distance(body.position, ship.position) < distance - 0.3f);
         Assert.Empty(EngineHost.Exceptions);
     }
 
