@@ -74,9 +74,14 @@ public class MGBombDetonator : MonoBehaviour
 			lrLaser.enabled = true;
 			// The laser hurts the ship it crosses as the bomb it sets off does.
 			Vector3 dir = bomb.transform.position - transform.position;
-			if(laserCanKill && Physics2D.CircleCast(transform.position, laserRadius, dir, dir.magnitude, playerLayerMask).collider != null)
+			Collider2D bombCol = bomb.GetComponentInParent<Collider2D>();
+			foreach (var hit in Physics2D.CircleCastAll(transform.position, laserRadius, dir, dir.magnitude, playerLayerMask))
 			{
-				Player.Instance.SendMessage("OnTriggerEnter2D", bomb.GetComponentInParent<Collider2D>());
+				if(laserCanKill && bombCol != null && hit.collider.gameObject == Player.Instance.gameObject)
+				{
+					Player.Instance.SendMessage("OnTriggerEnter2D", bombCol);
+					break;
+				}
 			}
 			yield return 0;
 		}

@@ -80,18 +80,19 @@ public class BossSkillJobsTests
         det.lrLaser.positionCount = 2;
         det.playerLayerMask = LayerMask.GetMask("Default");
         det.laserCanKill = false;
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < 4; i++)
         {
-            // A bomb below the ship: the laser to it crosses the ship.
+            // A bomb below the ship, on the ship's layer: the laser to it crosses the ship, but the second's passes
+            // 4.9 units beside it, and the third bomb has no hit box of its own.
             GameObject bullet = new GameObject("BombBullet" + i);
             bullet.tag = "Ebull";
-            bullet.transform.position = new Vector3(0f, -6.5f, 0f);
-            bullet.AddComponent<CircleCollider2D>().isTrigger = true;
+            bullet.transform.position = new Vector3(i == 1 ? 6f : 0f, -6.5f, 0f);
+            if (i != 2) bullet.AddComponent<CircleCollider2D>().isTrigger = true;
             Child("Bomb", bullet.transform).AddComponent<MGBomb>();
             det.OnUbhSpawnBomb(bullet.AddComponent<UbhBullet>());
             det.DetonateAll();
             EngineHost.StepSeconds(0.3f);
-            Assert.Equal(i == 0, ShipAlive);
+            Assert.Equal(i < 3, ShipAlive);
             det.laserCanKill = true;
         }
         Assert.Empty(EngineHost.Exceptions);
