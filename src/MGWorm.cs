@@ -73,7 +73,8 @@ public class MGWorm : MonoBehaviour
 		// The heal effect plays only on the first call and only if the worm healed while linked.
 		if (!mgFadeMatVal.enabled && actualHealPercent > 0f) {
 			// Heals the target by the charged share of its max hp, up to maxHealPercent.
-			healTarget.health = Mathf.Min(healTarget.hp + healTarget.maxHp * Mathf.Min(actualHealPercent, maxHealPercent) / 100f, healTarget.maxHp);
+			if (healTarget != null)
+				healTarget.health = Mathf.Min(healTarget.hp + healTarget.maxHp * Mathf.Min(actualHealPercent, maxHealPercent) / 100f, healTarget.maxHp);
 			ParticleSystem ps = PoolUtils.Spawn(prefabFxHeal, nodes[0].transform.position, Quaternion.identity).GetComponent<ParticleSystem>();
 			ps.GetComponent<MGAttachTransform>().target = nodes[0].transform;
 			ps.gameObject.SetActive(true);

@@ -123,10 +123,9 @@ public class BossSkillJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void WormsHealTheirTargetAndDieWithTheirSpawner()
+    // The boss's worm spawner, off until a clip enables it: from 0.5 s on a worm every 0.6 s from the top, linked to the ship, to heal target.
+    static MGSpawnWorms Worms(Enemy target)
     {
-        Level();
         GameObject worm = EngineHost.CreatePrefab("Worm");
         MGWorm w = worm.AddComponent<MGWorm>();
         w.enemy = worm.AddComponent<Enemy>();
@@ -152,9 +151,6 @@ public class BossSkillJobsTests
         heal.AddComponent<MGAttachTransform>();
         w.prefabFxHeal = heal.transform;
 
-        Enemy target = new GameObject("BossPart").AddComponent<Enemy>();
-        target.hp = 50f;
-        target.maxHp = 100f;
         GameObject go = new GameObject("Worms");
         go.SetActive(false);
         MGSpawnWorms spawner = BossJobsTests.Add<MGSpawnWorms>(go);
@@ -163,6 +159,18 @@ public class BossSkillJobsTests
         spawner.spawnCount = new[] { 1, 1 };
         spawner.healTarget = target;
         spawner.wormPrefab = worm.transform;
+        return spawner;
+    }
+
+    [Fact]
+    public void WormsHealTheirTargetAndDieWithTheirSpawner()
+    {
+        Level();
+        Enemy target = new GameObject("BossPart").AddComponent<Enemy>();
+        target.hp = 50f;
+        target.maxHp = 100f;
+        MGSpawnWorms spawner = Worms(target);
+        GameObject go = spawner.gameObject;
         go.SetActive(true);
 
         // The first worm comes at 0.5 s, linked to the ship all the way, and ends its life at the bottom about 2.2 s later.
@@ -176,6 +184,19 @@ public class BossSkillJobsTests
         go.SetActive(false);
         Assert.Empty(spawner.worms);
         Assert.All(alive, x => Assert.False(x.gameObject.activeSelf));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WormsWithNoHealTargetFadeAtTheBottom()
+    {
+        Level();
+        MGSpawnWorms spawner = Worms(null);
+        spawner.gameObject.SetActive(true);
+
+        // The first worm ends its life at the bottom about 2.7 s in, and fades.
+        EngineHost.StepSeconds(3f);
+        Assert.False(spawner.worms[0].col.enabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 
