@@ -210,6 +210,9 @@ public class MGMinigame_ConvoyDefense : MonoBehaviour
 
 	public void SpawnEnemy (Vector3 pos) {
 		MGCD_Enemy enemy = PoolUtils.Spawn(prefab_Enemy, pos, Quaternion.identity).GetComponent<MGCD_Enemy>();
+		// Pooled enemies come back with the hp they died with; a new one has its maxHp only after Start.
+		Enemy e = enemy.GetComponent<Enemy>();
+		e.hp = Mathf.Max(e.hp, e.maxHp);
 		
 		enemies.AddDistinct( enemy );
 	}

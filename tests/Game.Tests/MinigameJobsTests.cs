@@ -158,7 +158,7 @@ public class MinigameJobsTests
             MGMinigame_ConvoyDefense convoy = BossJobsTests.Add<MGMinigame_ConvoyDefense>(game);
             convoy.allyLanes = new MGCD_Ally[1];
             convoy.spawnInterval_Enemy = new[] { 0.5f, 0.5f };
-            convoy.enemyHPPerc = 1f;
+            convoy.enemyHPPerc = 0.25f;
             convoy.spawnPoint_Ally = BossJobsTests.Child("AllySpawn", body.parent).transform;
             convoy.spawnPoint_Ally.position = new Vector3(-4.5f, -1f);
             convoy.spawnPoint_Enemy = BossJobsTests.Child("EnemySpawn", body.parent).transform;
@@ -209,11 +209,12 @@ public class MinigameJobsTests
         EngineHost.StepSeconds(0.3f);
         Assert.NotNull(GameObject.Find("Fragment - Hull"));
 
-        // Drifting enemies reach the ship's fire; the death empties the bar and wins.
+        // Drifting enemies reach the ship's fire; those shot down come back from the pool whole, and the deaths empty the bar and win.
         for (int f = 0; f < 60 * 20 && game.gameObject.activeSelf; f++)
         {
             EngineHost.Step();
         }
+        Assert.All(game.enemies.FindAll(e => e.gameObject.activeSelf), e => Assert.True(e.GetComponent<Enemy>().hp > 0f));
         Assert.Equal(0f, game.hpEnemy);
         Assert.False(game.gameObject.activeSelf);
         Assert.Equal(GameManager.State.Playing, GameManager.state);
