@@ -70,8 +70,7 @@ public class BonusMiniController : MonoBehaviour
             miniCtrl.timeLife = miniCtrl.CalculatorDroneTime();
             return;
         }
-        // The side comes from the drones in flight, not from GameManager's side flags, which start
-        // at 1 with no drone out.
+        // The side comes from the drones in flight: the left one unless a flying drone holds it.
         int pos = System.Array.Exists(mPlayer.miniShip, s => s.activeSelf && s.GetComponent<MiniShipController>().posOrder == 1) ? 2 : 1;
         foreach (GameObject ship in mPlayer.miniShip)
         {

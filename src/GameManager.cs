@@ -116,8 +116,8 @@ public class GameManager : MonoBehaviour
 
     #region MiniShip
     [Header("MiniShip")]
-    public int miniLeft = 1;
-    public int miniRight = 1;
+    public int miniLeft = 0;
+    public int miniRight = 0;
     public int replaceTurn = 8;
     public int countMove = 0;
     #endregion

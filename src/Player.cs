@@ -370,6 +370,7 @@ public class Player : MonoBehaviour
         GameManager.levelScene = 1;
         Data.Instance.SaveData(Global.player);
         PlayerPrefs.SetInt("firstTutorialPass", 1);
+        TSingleton<GameContext>.Instance.isTutorial = false;
     }
 
     private Vector3 startPos;

@@ -6,8 +6,8 @@
 public class PlayerData
 {
     public int score;
-    public int level = 1;
-    public int backupLevel = 1;
+    public int level;
+    public int backupLevel;
     public int coin;
     public bool sound = true;
     public bool music = true;

@@ -42,6 +42,8 @@ public class UIVictoryManager : MonoBehaviour
 			Global.player.level = GameManager.levelScene;
 			Data.Instance.SaveData (Global.player);
 		}
+		if (GameContext.Instance.isTutorial)
+			Player.PassFirstToutorial ();
 
     }
 
@@ -58,6 +60,7 @@ public class UIVictoryManager : MonoBehaviour
     }
 	public void OnHomeClick()
 	{
+	    LevelItem.restoreOfflineLevel();
 	    WaitScene.Instance.LoadScene ("Home");
     }
 

@@ -34,8 +34,8 @@ namespace Localization
         private void LoadNextScene()
         {
             MGEncryptedData.SetInt("loadAds", 0, true, true);
-            GameContext.Instance.isTutorial = Player.IsFirstToutorial();
             LevelItem.restoreLevel();
+            GameContext.Instance.isTutorial = Player.IsFirstToutorial();
 
             itemManager.enabled = true;
 

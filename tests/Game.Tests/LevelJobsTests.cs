@@ -157,28 +157,49 @@ public class LevelJobsTests
         Assert.Equal(score + rock.pointForDie, Singleton<Score>.Instance.score);
     }
 
+    // A start of the game on the saved data (the statics at their start values): the boot scene's language loader, then its loading bar into "Level".
+    static void Boot()
+    {
+        Global.player = Data.Instance.LoadData();
+        GameManager.levelScene = GameManager.backupLevelScene = 1;
+        LevelScene.Register();
+        GameObject boot = new GameObject("Boot");
+        boot.SetActive(false);
+        boot.AddComponent<UnityEngine.UI.Image>();
+        boot.AddComponent<LoadingController>();
+        ItemManager items = boot.AddComponent<ItemManager>();
+        items.enabled = false;
+        boot.AddComponent<Localization.StartupLanguageLoader>().itemManager = items;
+        boot.SetActive(true);
+        frame = 0;
+    }
+
     [Fact]
-    public void TutorialStartsItsOwnLevel()
+    public void FirstStartPlaysTheTutorialWhoseWinGoesOnToLevelOne()
     {
         EngineHost.Reset();
-        LevelScene.Register();
         EngineHost.RegisterResource("LevelTutorial", LevelScene.LevelPrefab(0, 2));
         EngineHost.RegisterResource("LevelTutorial-1", LevelScene.WavePrefab("Level1-1"));
-        GameManager.levelScene = 0;
-        TSingleton<GameContext>.Instance.isTutorial = Player.IsFirstToutorial(); // as the boot decides
-        try
-        {
-            LevelScene.Load(0);
+        EngineHost.RegisterResource("DataBossCampaign/LevelBossTutorial", LevelScene.WavePrefab("Level1-3"));
+        Boot();
 
-            Assert.True(PlayUntil(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Length == 4, 6, false));
-            Assert.Equal(0, Levels.level);
-            Assert.Equal(1, Levels.GetWave());
-        }
-        finally
-        {
-            ItemManager.powerUp = ItemManager.superPower = false; // the tutorial's gifts, not dropped in this short run
-            ItemManager.numPower = ItemManager.numSuper = 0;
-        }
+        Assert.True(PlayUntil(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Length == 4, 6, false));
+        Assert.Equal(0, Levels.level);
+        Assert.Equal(1, Levels.GetWave());
+
+        Assert.True(PlayUntil(() => GameManager.Instance.VictoryPopup.activeSelf, 90));
+        GameManager.Instance.VictoryPopup.GetComponent<UIVictoryManager>().OnNextClick();
+        EngineHost.Step(5);
+        Assert.Equal(1, Levels.level);
+        Assert.False(ItemManager.powerUp || ItemManager.superPower); // the tutorial's gifts end with it
+        Assert.Equal(1, PlayerPrefs.GetInt("firstTutorialPass"));
+        Assert.Equal(1, Data.Instance.LoadData().level);
+
+        EngineHost.Restart();
+        Boot();
+        Assert.True(PlayUntil(() => Levels != null, 1, false));
+        Assert.Equal(1, Levels.level);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -215,6 +236,14 @@ public class LevelJobsTests
         PlayerPrefs.SetInt("MiniShip2", 1);
         Player ship = Player.Instance;
         ship.miniShip = new GameObject[2];
+        Transform[] points = new Transform[4]; // the ship's drone points: inner and outer left, inner and outer right
+        float[] xs = { -1f, -1.6f, 1f, 1.6f };
+        for (int i = 0; i < 4; i++)
+        {
+            points[i] = new GameObject("MiniPoint" + i).transform;
+            points[i].SetParent(ship.transform, false);
+            points[i].localPosition = new Vector3(xs[i], 0f, 0f);
+        }
         for (int i = 0; i < 2; i++)
         {
             GameObject drone = new GameObject("MiniShip" + (i + 1));
@@ -224,7 +253,10 @@ public class LevelJobsTests
             mini.typeMiniShip = i + 1;
             mini.playerTrans = ship.transform;
             mini.imgTimeLife = drone.AddComponent<UnityEngine.UI.Image>();
-            mini.targetLeft1 = mini.targetLeft2 = mini.targetRight1 = mini.targetRight2 = drone.transform;
+            mini.targetLeft1 = points[0];
+            mini.targetLeft2 = points[1];
+            mini.targetRight1 = points[2];
+            mini.targetRight2 = points[3];
             ship.miniShip[i] = drone;
         }
         GameObject pickup = EngineHost.CreatePrefab("BonusMini");
@@ -234,11 +266,19 @@ public class LevelJobsTests
         UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
         EngineHost.Step(10);
 
-        for (int i = 0; i < 2; i++)
-        {
-            PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(i);
-            EngineHost.Step(2);
-        }
+        PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(0);
+        EngineHost.Step(2);
+        // Alone on the left, the drone crosses to the inner right point when the finger takes the ship to the left edge.
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(540f, 400f), phase = TouchPhase.Began });
+        EngineHost.Step();
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(90f, 400f), phase = TouchPhase.Moved });
+        EngineHost.Step(60);
+        EngineHost.SetTouches();
+        Assert.True(ship.transform.position.x < -2.5f);
+        Assert.True(Vector3.Distance(points[2].position, ship.miniShip[0].transform.position) < 0.05f);
+
+        PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(1);
+        EngineHost.Step(2);
 
         Assert.All(ship.miniShip, d => Assert.True(d.activeSelf));
         Assert.Equal(new[] { 1, 2 }, ship.miniShip.Select(d => d.GetComponent<MiniShipController>().posOrder));

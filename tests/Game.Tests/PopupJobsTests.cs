@@ -280,7 +280,7 @@ public class PopupJobsTests
     public void BootLoadsLanguageThenTheChosenSceneKeepingItsLoadingBar()
     {
         EngineHost.Reset();
-        GameManager.levelScene = 0;
+        Global.player = Data.Instance.LoadData(); // a first start, with no save
         GAMESTATE.isPvP = true;
         bool built = false;
         EngineHost.RegisterScene("EndLess", () => { built = true; new GameObject("EndLessUI"); });
@@ -410,6 +410,18 @@ public class PopupJobsTests
         EngineHost.Step();
         GameManager.Instance.PauseGamePopup.GetComponent<UIPause>().btnMenu.onClick.Invoke();
         EngineHost.Step(2);
+        Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        Assert.Equal("4", levels[3].mesh.text);
+        Assert.Equal(4, Data.Instance.LoadData().level);
+
+        // Replaying level 2 and winning it, then the victory popup's Home.
+        levels[1].btnLevel.onClick.Invoke();
+        EngineHost.Step(30);
+        UIVictoryManager victory = Win(GameManager.Instance);
+        EngineHost.Step();
+        Assert.Equal(3, GameManager.levelScene);
+        victory.OnHomeClick();
+        EngineHost.Step(5);
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
         Assert.Equal("4", levels[3].mesh.text);
         Assert.Equal(4, Data.Instance.LoadData().level);
