@@ -312,6 +312,7 @@ public class MGLoadBundle : MonoBehaviour
 				loadedAsset = cacheBundles[bundleId].LoadAsset<GameObject>(prefabId);
 			} else {
 				AssetBundle bundle = null;
+				loadedAsset = null;
 				if( isLocal) {
 					bundle = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, bundleId));
 					if (bundle == null) {

@@ -73,7 +73,7 @@ public class BundleJobsTests
     }
 
     [Fact]
-    public void APackHandsItsPrefabToGetPrefabWhileOneMissingAtTheUrlFails()
+    public void APackHandsItsPrefabToGetPrefabWhileOneMissingAtTheUrlFailsAndHandsOverNothing()
     {
         GameObject level = EngineHost.CreatePrefab("Level100");
         MGLoadBundle loader = Loader(level, EngineHost.CreatePrefab("Boss25"));
@@ -86,6 +86,9 @@ public class BundleJobsTests
         EngineHost.Step(5);
         Assert.Same(level, got);
         Assert.Equal(MGLoadBundle.DownloadStatus.Failed, status);
+        loader.GetPrefab("pack1", "Boss25", prefab => got = prefab, false);
+        EngineHost.Step(5);
+        Assert.Null(got);
 
         bool? done = null;
         Assert.True(MGLoadBundle.DownloadAll(ok => done = ok));
