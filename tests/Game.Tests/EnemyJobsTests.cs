@@ -2,7 +2,7 @@ using PathologicalGames;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: Enemy as the pooled "EnemyNew" set up by SpawnEnemy, and as the base of boss parts (MGBaseModule) and bosses.
+// Enemy as the pooled "EnemyNew" set up by SpawnEnemy; as the base of boss parts, BossJobsTests.BossSharesHealthLosesPartsChangesPhaseAndDiesIntoWaitWin.
 public class EnemyJobsTests
 {
     [Fact]
@@ -77,68 +77,5 @@ public class EnemyJobsTests
         Assert.False(PoolUtils.Pool.IsSpawned(bull.transform));
         EngineHost.StepSeconds(0.5f);
         Assert.False(shield.activeSelf);
-    }
-
-    // A boss part as the prefab's inspector has it: the arrays Unity would serialise empty.
-    static MGBaseModule Part(string name, MGBossController_OLD boss, bool active)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(boss.transform, false);
-        go.SetActive(active);
-        MGBaseModule part = go.AddComponent<MGBaseModule>();
-        part.hp = 10;
-        part.awakeTweens = new MGTweener[0];
-        part.childModules = new MGBaseModule[0];
-        part.phaseDisableAnimOverride = new MGAttachTransform[0];
-        part.disableOnDes = new MonoBehaviour[0];
-        part.deactivateOnDes = new GameObject[0];
-        part.activateOnDes = new GameObject[0];
-        part.disableShotsOnDes = new int[0];
-        part.disableAnimStateOnDes = new int[0];
-        part.disablePathStateOnDes = new string[0];
-        return part;
-    }
-
-    [Fact]
-    public void BossPartKilledEndsItsPhase()
-    {
-        EngineHost.Reset();
-        BossJobsTests.BossScene();
-        GameObject go = new GameObject("Boss");
-        go.SetActive(false);
-        MGBossController_OLD boss = go.AddComponent<MGBossController_OLD>();
-        boss.phaseShots = new[] { 1, 1 };
-        boss.phaseShotGap = new MGArrayInt[0];
-        boss.phaseDuration = new float[0];
-        boss.awakeTweens = new MGTweener[0];
-        boss.fadeOutLasers = new MGFadeOutLaser[0];
-        boss.sortingGroups = new UnityEngine.Rendering.SortingGroup[0];
-        boss.anim = new GameObject("Body").AddComponent<Animator>();
-        boss.anim.transform.SetParent(go.transform, false);
-        MGBossMove_OLD move = boss.anim.gameObject.AddComponent<MGBossMove_OLD>();
-        move.startPoint = go.transform;
-        GameObject bar = new GameObject("HpBar");
-        bar.transform.SetParent(go.transform, false);
-        boss.hpBoss = new GameObject("Fill").AddComponent<UnityEngine.UI.Image>();
-        boss.hpBoss.transform.SetParent(bar.transform, false);
-        MGBaseModule first = Part("Wing", boss, true);
-        MGBaseModule second = Part("Core", boss, false);
-        boss.phase0Objs = new[] { first };
-        boss.phase1Objs = new[] { second };
-        boss.phase2Objs = new MGBaseModule[0];
-        boss.childModules = new[] { first, second };
-        go.SetActive(true);
-        EngineHost.Step(2);
-        Assert.Equal(20f, boss.hp);
-
-        first.TakeDame(10);
-
-        Assert.True(first.isDead);
-        Assert.Equal(1, boss.currentPhase);
-        Assert.True(second.gameObject.activeSelf);
-        Assert.Equal(1, boss.anim.GetInteger("phase"));
-        Assert.Equal(10f, boss.hp);
-        EngineHost.Step(2);
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 7: an endless session saves on every wave (GameManager.SaveEndless) and the next session resumes it (StartEndless).
+// An endless session saves on every wave (GameManager.SaveEndless) and the next session resumes it (StartEndless).
 public class SessionJobsTests
 {
     // The "Level" scene of LevelScene set up for endless, with the endless LevelManager the scene holds and empty endless waves.

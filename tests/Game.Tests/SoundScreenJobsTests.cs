@@ -258,17 +258,11 @@ public class SoundScreenJobsTests
         Vector3 rest = cam.position;
 
         cam.GetComponent<CameraFollow>().ShakeCamera();
-        GameObject shot = new GameObject("Shot");
-        shot.tag = "Ebull";
-        shot.transform.position = Player.Instance.transform.position;
-        CircleCollider2D col = shot.AddComponent<CircleCollider2D>();
-        col.radius = 0.2f;
-        col.isTrigger = true;
-        EngineHost.StepSeconds(0.3f);
+        PopupJobsTests.HitShip();
+        EngineHost.StepSeconds(0.25f);
         Assert.NotEqual(rest, cam.position);
         Assert.True(Player.Instance.gameObject.activeSelf);
         Assert.Equal(GameManager.State.Playing, GameManager.state);
-        Object.Destroy(shot);
         EngineHost.StepSeconds(0.8f);
         Assert.Equal(rest, cam.position);
         Assert.Empty(EngineHost.Exceptions);

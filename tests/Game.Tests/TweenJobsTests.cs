@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 4: tweens move values over stepped frames, end at their duration and call back, through BossMove_OLD.
+// Tweens move values over stepped frames, end at their duration and call back, through BossMove_OLD.
 public class TweenJobsTests
 {
     static BossMove_OLD Boss()
