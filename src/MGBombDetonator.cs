@@ -67,6 +67,7 @@ public class MGBombDetonator : MonoBehaviour
 		fxMuzzle.Play();
 		// The laser is drawn for one gap length and follows the bomb every frame in case it moves.
 		float t = Time.time + gap * gapMult;
+		Collider2D bombCol = bomb.GetComponentInParent<Collider2D>();
 		while(Time.time < t)
 		{
 			lrLaser.SetPosition(0, transform.position);
@@ -74,10 +75,9 @@ public class MGBombDetonator : MonoBehaviour
 			lrLaser.enabled = true;
 			// The laser hurts the ship it crosses as the bomb it sets off does.
 			Vector3 dir = bomb.transform.position - transform.position;
-			Collider2D bombCol = bomb.GetComponentInParent<Collider2D>();
-			foreach (var hit in Physics2D.CircleCastAll(transform.position, laserRadius, dir, dir.magnitude, playerLayerMask))
+			if(laserCanKill && bombCol != null) foreach (var hit in Physics2D.CircleCastAll(transform.position, laserRadius, dir, dir.magnitude, playerLayerMask))
 			{
-				if(laserCanKill && bombCol != null && hit.collider.gameObject == Player.Instance.gameObject)
+				if(hit.collider.gameObject == Player.Instance.gameObject)
 				{
 					Player.Instance.SendMessage("OnTriggerEnter2D", bombCol);
 					break;

@@ -83,10 +83,9 @@ public class MGBossMove_OLD : BossMove_OLD
         StopMoving(false);
         isChasingPlayer = true;
         curContLeaps = maxContLeaps;
-        // The chase picks up from standstill to chaseSpeed over chaseAcceTime, and ends by itself
-        // after chaseMaxDuration when one is set.
-        _chaseSpeed = 0f;
-        twnChaseAcce = DOTween.To(() => _chaseSpeed, x => _chaseSpeed = x, chaseSpeed, chaseAcceTime);
+        // The chase picks up from the standstill StopMoving left to chaseSpeed over chaseAcceTime,
+        // and ends by itself after chaseMaxDuration when one is set.
+        ResumeMoving();
         if (chaseMaxDuration > 0) corDelayStopChasing = StartCoroutine(DelayStopChasing(chaseMaxDuration));
     }
 
