@@ -52,8 +52,10 @@ public class MGPongGame : MonoBehaviour
 
         isGameStarted = true;
 
-        // mgbc is used here before the null check further down.
-        mgbc.anim.SetBool("isPlayingPong", true);
+        if (mgbc != null)
+        {
+            mgbc.anim.SetBool("isPlayingPong", true);
+        }
 
         MGPongBall.instance.transform.position = Vector3.zero;
         // Start direction is random within ±startAngleOffset, which is ±30 degrees, and then
@@ -146,7 +148,10 @@ public class MGPongGame : MonoBehaviour
         MGPongBall.instance.StopMoving();
         MGPongBall.instance.gameObject.SetActive(false);
 
-        mgbc.anim.SetBool("isPlayingPong", false);
+        if (mgbc != null)
+        {
+            mgbc.anim.SetBool("isPlayingPong", false);
+        }
 
         if (psScore != null)
         {

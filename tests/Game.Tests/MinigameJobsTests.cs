@@ -45,26 +45,32 @@ public class MinigameJobsTests
         return col;
     }
 
+    // The pong ball prefab: a bouncy circle whose goals fire a volley of 8 bullets.
+    static GameObject PongBall()
+    {
+        GameObject ball = EngineHost.CreatePrefab("PongBall");
+        MGPongBall pongBall = BossJobsTests.Add<MGPongBall>(ball);
+        pongBall.rig = ball.AddComponent<Rigidbody2D>();
+        pongBall.rig.gravityScale = 0f;
+        pongBall.col = ball.AddComponent<CircleCollider2D>();
+        ((CircleCollider2D)pongBall.col).radius = 0.3f;
+        pongBall.col.sharedMaterial = new PhysicsMaterial2D { bounciness = 1f };
+        pongBall.shot = BossJobsTests.Add<UbhCircleShot_OLD>(BossJobsTests.Child("Volley", ball.transform));
+        pongBall.shot._BulletNum = 8;
+        pongBall.prefabPlayerBullet = EngineHost.CreatePrefab("PlayerVolleyBullet");
+        pongBall.prefabEnemyBullet = EngineHost.CreatePrefab("EnemyVolleyBullet");
+        return ball;
+    }
+
     [Fact]
     public void PongBallBouncesOffWallsAndPaddlesAndGoalsFireVolleys()
     {
         MGAnimEvent clips = BossStage(body =>
         {
-            GameObject ball = EngineHost.CreatePrefab("PongBall");
-            MGPongBall pongBall = BossJobsTests.Add<MGPongBall>(ball);
-            pongBall.rig = ball.AddComponent<Rigidbody2D>();
-            pongBall.rig.gravityScale = 0f;
-            pongBall.col = ball.AddComponent<CircleCollider2D>();
-            ((CircleCollider2D)pongBall.col).radius = 0.3f;
-            pongBall.col.sharedMaterial = new PhysicsMaterial2D { bounciness = 1f };
-            pongBall.shot = BossJobsTests.Add<UbhCircleShot_OLD>(BossJobsTests.Child("Volley", ball.transform));
-            pongBall.shot._BulletNum = 8;
-            pongBall.prefabPlayerBullet = EngineHost.CreatePrefab("PlayerVolleyBullet");
-            pongBall.prefabEnemyBullet = EngineHost.CreatePrefab("EnemyVolleyBullet");
             MGBossController_OLD boss = body.GetComponent<MGBossController_OLD>();
             MGPongGame pong = BossJobsTests.Add<MGPongGame>(BossJobsTests.Child("Pong", body));
             pong.mgbc = boss;
-            pong.prefabBall = ball;
+            pong.prefabBall = PongBall();
             boss.MGBossMove_OLDPong = body.gameObject.AddComponent<MGBossMove_OLDPong>();
             boss.MGBossMove_OLDPong.owner = boss;
             boss.shield = BossJobsTests.Add<MGShield>(BossJobsTests.Child("Shield", body));
@@ -94,6 +100,30 @@ public class MinigameJobsTests
             last = v;
         }
         Assert.True(wallBounces > 0 && bossReturns > 0 && volleys > 0);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void PongWithNoBossControllerServesTheBallAndEndsWithTheScoreEffect()
+    {
+        MGAnimEvent clips = BossStage(body =>
+        {
+            MGPongGame pong = BossJobsTests.Add<MGPongGame>(BossJobsTests.Child("Pong", body));
+            pong.prefabBall = PongBall();
+            pong.psScore = BossJobsTests.Child("Score", pong.transform).AddComponent<ParticleSystem>();
+            pong.gameFieldAnim = BossJobsTests.Child("Field", pong.transform).AddComponent<Animator>();
+        });
+        MGPongGame game = MGPongGame.instance;
+        clips.OnInvoke("Pong|StartGame");
+        EngineHost.StepSeconds(2.5f);
+        Assert.True(MGPongBall.instance.isMoving && MGPongBall.instance.col.enabled);
+        Assert.True(game.gameFieldAnim.GetCurrentAnimatorStateInfo(0).IsName("Show"));
+
+        clips.OnInvoke("Pong|StopGame");
+        EngineHost.Step();
+        Assert.False(game.isGameStarted || MGPongBall.instance.gameObject.activeSelf);
+        Assert.True(game.psScore.isPlaying);
+        Assert.True(game.gameFieldAnim.GetCurrentAnimatorStateInfo(0).IsName("Hide"));
         Assert.Empty(EngineHost.Exceptions);
     }
 
