@@ -73,9 +73,9 @@ public class MGPushableBoxManager : MonoBehaviour
         int index = boxes.IndexOf(target);
 
         List<MGPushableBox> expBoxes = new List<MGPushableBox>();
-        // Indexed by boxIndex, so every boxIndex must be below minAlignedBoxCount. Each index
-        // holds at most one box: a higher box with the same index overwrites a lower one.
-        MGPushableBox[] boxesTemp = new MGPushableBox[minAlignedBoxCount];
+        // Indexed by boxIndex, one slot per column. Each index holds at most one box: a higher box
+        // with the same index overwrites a lower one.
+        MGPushableBox[] boxesTemp = new MGPushableBox[boxesPerRow];
 
         for (int i = 0; i < boxes.Count; i++)
         {
@@ -233,7 +233,7 @@ public class MGPushableBoxManager : MonoBehaviour
         yield return 0;
         SpawnBox();
         yield return new WaitForSeconds(boxSpawnTimeGap.GetRandomWithin());
-        StartCoroutine(SpawnLoop());
+        corSpawnLoop = StartCoroutine(SpawnLoop());
     }
 
     public void SpawnBox()

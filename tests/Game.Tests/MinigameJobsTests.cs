@@ -254,11 +254,10 @@ public class MinigameJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void BoxesFallArePushedByShotsAndAMatchingRowBombsAndPaysRewards()
+    // The box slot machine under the boss body, its boxes all of one gold slot sprite; a row of four golds pays 2 rewards.
+    static MGAnimEvent BoxStage(Sprite gold, int boxesPerRow)
     {
-        Sprite gold = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-        MGAnimEvent clips = BossStage(body =>
+        return BossStage(body =>
         {
             GameObject boxPrefab = EngineHost.CreatePrefab("Box");
             boxPrefab.layer = LayerMask.NameToLayer("Enemy");
@@ -291,7 +290,15 @@ public class MinigameJobsTests
             manager.fallSpeed = new[] { 1f, 1f };
             manager.smSprites = new[] { gold };
             manager.rewards = new[] { new MGPushableBoxReward { requirements = new[] { new MGSpriteCombination { sprite = gold, count = 4 } }, rewardSprite = gold, rewardCount = new[] { 2, 2 } } };
+            manager.boxesPerRow = boxesPerRow;
         });
+    }
+
+    [Fact]
+    public void BoxesFallArePushedByShotsAndAMatchingRowBombsAndPaysRewards()
+    {
+        Sprite gold = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        MGAnimEvent clips = BoxStage(gold, 4);
         MGPushableBoxManager boxes = clips.transform.Find("Boxes").GetComponent<MGPushableBoxManager>();
         clips.OnEnableObject("Boxes");
         EngineHost.StepSeconds(0.2f);
@@ -325,5 +332,36 @@ public class MinigameJobsTests
         Assert.Equal(2, rewards.Length);
         Assert.Equal(gold, rewards[0].sr.sprite);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BoxesSpawnedAgainKeepOneBoxPerGap()
+    {
+        MGAnimEvent clips = BoxStage(Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)), 4);
+        clips.OnEnableObject("Boxes");
+        EngineHost.StepSeconds(0.5f);
+        clips.OnInvoke("Boxes|StartSpawning");
+        EngineHost.Step();
+        int spawned = MGPushableBoxManager.boxes.Count;
+        // A box every 0.25 s.
+        EngineHost.StepSeconds(1f);
+        Assert.Equal(4, MGPushableBoxManager.boxes.Count - spawned);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FiveColumnsOfBoxesLineUpFourAndBomb()
+    {
+        MGAnimEvent clips = BoxStage(Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)), 5);
+        MGPushableBoxManager boxes = clips.transform.Find("Boxes").GetComponent<MGPushableBoxManager>();
+        clips.OnEnableObject("Boxes");
+        for (int f = 0; f < 60 * 10 && !boxes.isPlayingExpSeq && EngineHost.Exceptions.Count == 0; f++)
+        {
+            LevelScene.Sweep(f);
+            EngineHost.Step();
+        }
+        Assert.Empty(EngineHost.Exceptions);
+        Assert.True(boxes.isPlayingExpSeq);
+        Assert.Contains(MGPushableBoxManager.boxes, b => b.boxIndex == 4);
     }
 }
