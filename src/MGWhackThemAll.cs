@@ -183,11 +183,11 @@ public class MGWhackThemAll : MonoBehaviour {
         MGWTA_Hole openHole;
         List<MGWTA_Hole> avail = new List<MGWTA_Hole>();
         foreach (MGWTA_Hole hole in holes) {
-            if(!openedHoles.Contains(hole))
+            if(hole.gameObject.activeSelf && !openedHoles.Contains(hole))
                 avail.Add(hole);
         }
-        // Opens 1 to 3 holes but never more than are still closed; with none free the loop count
-        // is not consumed.
+        // Opens 1 to 3 of the layout's holes but never more than are still closed; with none free
+        // the loop count is not consumed.
         int openCount = Mathf.Clamp(Random.Range(1, maxOpenHoles + 1), 0, avail.Count);
         if (openCount <= 0) return;
 

@@ -13,57 +13,61 @@ public class MinigameAutopilotJobsTests
         return go.AddComponent<ParticleSystem>();
     }
 
+    // Whack-them-all under the boss body, its items all gold, its one layout two holes on the ship's row.
+    static MGWhackThemAll WhackThemAll(Transform body, MGWTA_HoleItemData gold)
+    {
+        GameObject holePrefab = EngineHost.CreatePrefab("Hole");
+        GameObject itemObj = BossJobsTests.Child("Item", holePrefab.transform);
+        CircleCollider2D itemCol = itemObj.AddComponent<CircleCollider2D>();
+        itemCol.radius = 0.4f;
+        itemCol.isTrigger = true;
+        MGWTA_HoleItem itemTemplate = itemObj.AddComponent<MGWTA_HoleItem>();
+        itemTemplate.itemImage = itemObj.AddComponent<Image>();
+        MGWTA_Hole holeTemplate = holePrefab.AddComponent<MGWTA_Hole>();
+        holeTemplate.holeItem = itemTemplate;
+        holeTemplate.psOpen = Ps("Open", holePrefab.transform);
+        holeTemplate.psClose = Ps("Close", holePrefab.transform);
+        itemTemplate.hole = holeTemplate;
+
+        GameObject coinPrefab = EngineHost.CreatePrefab("HomingCoin");
+        MGHomingCoin coinTemplate = coinPrefab.AddComponent<MGHomingCoin>();
+        coinTemplate.rig = coinPrefab.AddComponent<Rigidbody2D>();
+        GameObject textPrefab = EngineHost.CreatePrefab("FloatUpText");
+        textPrefab.AddComponent<MGFloatUpText>().text = textPrefab.AddComponent<Text>();
+
+        GameObject gameObj = BossJobsTests.Child("WhackThemAll", body, false);
+        MGWhackThemAll game = gameObj.AddComponent<MGWhackThemAll>();
+        game.uiContainer = BossJobsTests.Child("UI", gameObj.transform).transform;
+        game.floatUpTextPrefab = textPrefab.transform;
+        game.homingCoinPrefab = coinPrefab.transform;
+        game.homingCoinTarget = BossJobsTests.Child("CoinTarget", body.parent).transform;
+        game.homingCoinTarget.position = new Vector3(0f, 5f, 0f);
+        game.progComboDecay = BossJobsTests.Child("ComboBar", gameObj.transform).AddComponent<MGProgressBar>();
+        game.progComboDecay.useScale = true;
+        game.progComboDecay.imgFill = game.progComboDecay.gameObject.AddComponent<Image>();
+        game.holeContainer = BossJobsTests.Child("Holes", body.parent).transform;
+        game.psTakeItem = Ps("TakeItem", gameObj.transform);
+        game.psCancelCombo = Ps("CancelCombo", gameObj.transform);
+        game.psWarnEnemy = Ps("WarnEnemy", gameObj.transform);
+        game.txtScore = BossJobsTests.Child("Score", gameObj.transform).AddComponent<Text>();
+        game.txtCombo = BossJobsTests.Child("Combo", gameObj.transform).AddComponent<Text>();
+        game.itemData = new[] { gold };
+        game.prefabHole = holePrefab;
+        game.holes = new List<MGWTA_Hole>();
+        // The holes sit on the ship's row, either side of the middle.
+        Transform spotA = BossJobsTests.Child("SpotA", body.parent).transform;
+        spotA.position = new Vector3(-2f, -4.5f, 0f);
+        Transform spotB = BossJobsTests.Child("SpotB", body.parent).transform;
+        spotB.position = new Vector3(2f, -4.5f, 0f);
+        game.spawnSets = new[] { new MGTransformGroup { trans = new[] { spotA, spotB } } };
+        return game;
+    }
+
     [Fact]
     public void WhackThemAllHoleItemTouchedByTheShipScoresCombosAndSendsCoins()
     {
         MGWTA_HoleItemData gold = new MGWTA_HoleItemData { type = MGWTA_ItemType.gold, score = 5 };
-        MGAnimEvent clips = MinigameJobsTests.BossStage(body =>
-        {
-            GameObject holePrefab = EngineHost.CreatePrefab("Hole");
-            GameObject itemObj = BossJobsTests.Child("Item", holePrefab.transform);
-            CircleCollider2D itemCol = itemObj.AddComponent<CircleCollider2D>();
-            itemCol.radius = 0.4f;
-            itemCol.isTrigger = true;
-            MGWTA_HoleItem itemTemplate = itemObj.AddComponent<MGWTA_HoleItem>();
-            itemTemplate.itemImage = itemObj.AddComponent<Image>();
-            MGWTA_Hole holeTemplate = holePrefab.AddComponent<MGWTA_Hole>();
-            holeTemplate.holeItem = itemTemplate;
-            holeTemplate.psOpen = Ps("Open", holePrefab.transform);
-            holeTemplate.psClose = Ps("Close", holePrefab.transform);
-            itemTemplate.hole = holeTemplate;
-
-            GameObject coinPrefab = EngineHost.CreatePrefab("HomingCoin");
-            MGHomingCoin coinTemplate = coinPrefab.AddComponent<MGHomingCoin>();
-            coinTemplate.rig = coinPrefab.AddComponent<Rigidbody2D>();
-            GameObject textPrefab = EngineHost.CreatePrefab("FloatUpText");
-            textPrefab.AddComponent<MGFloatUpText>().text = textPrefab.AddComponent<Text>();
-
-            GameObject gameObj = BossJobsTests.Child("WhackThemAll", body, false);
-            MGWhackThemAll game = gameObj.AddComponent<MGWhackThemAll>();
-            game.uiContainer = BossJobsTests.Child("UI", gameObj.transform).transform;
-            game.floatUpTextPrefab = textPrefab.transform;
-            game.homingCoinPrefab = coinPrefab.transform;
-            game.homingCoinTarget = BossJobsTests.Child("CoinTarget", body.parent).transform;
-            game.homingCoinTarget.position = new Vector3(0f, 5f, 0f);
-            game.progComboDecay = BossJobsTests.Child("ComboBar", gameObj.transform).AddComponent<MGProgressBar>();
-            game.progComboDecay.useScale = true;
-            game.progComboDecay.imgFill = game.progComboDecay.gameObject.AddComponent<Image>();
-            game.holeContainer = BossJobsTests.Child("Holes", body.parent).transform;
-            game.psTakeItem = Ps("TakeItem", gameObj.transform);
-            game.psCancelCombo = Ps("CancelCombo", gameObj.transform);
-            game.psWarnEnemy = Ps("WarnEnemy", gameObj.transform);
-            game.txtScore = BossJobsTests.Child("Score", gameObj.transform).AddComponent<Text>();
-            game.txtCombo = BossJobsTests.Child("Combo", gameObj.transform).AddComponent<Text>();
-            game.itemData = new[] { gold };
-            game.prefabHole = holePrefab;
-            game.holes = new List<MGWTA_Hole>();
-            // The holes sit on the ship's row, either side of the middle.
-            Transform spotA = BossJobsTests.Child("SpotA", body.parent).transform;
-            spotA.position = new Vector3(-2f, -4.5f, 0f);
-            Transform spotB = BossJobsTests.Child("SpotB", body.parent).transform;
-            spotB.position = new Vector3(2f, -4.5f, 0f);
-            game.spawnSets = new[] { new MGTransformGroup { trans = new[] { spotA, spotB } } };
-        });
+        MGAnimEvent clips = MinigameJobsTests.BossStage(body => WhackThemAll(body, gold));
         MGWhackThemAll game = clips.transform.Find("WhackThemAll").GetComponent<MGWhackThemAll>();
         clips.OnEnableObject("WhackThemAll");
         Assert.True(game.isGameStarted);
@@ -104,6 +108,31 @@ public class MinigameAutopilotJobsTests
         Assert.False(text.gameObject.activeInHierarchy);
         Assert.Equal(0, game.combo);
         Assert.True(game.durMult < 1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WhackThemAllOpensOnlyTheHolesOfASmallerLayout()
+    {
+        MGAnimEvent clips = MinigameJobsTests.BossStage(body =>
+        {
+            MGWhackThemAll wta = WhackThemAll(body, new MGWTA_HoleItemData { type = MGWTA_ItemType.gold, score = 5 });
+            // The scene already holds two holes; the layout has room for one.
+            wta.holes.Add(Object.Instantiate(wta.prefabHole, wta.holeContainer).GetComponent<MGWTA_Hole>());
+            wta.holes.Add(Object.Instantiate(wta.prefabHole, wta.holeContainer).GetComponent<MGWTA_Hole>());
+            wta.spawnSets[0].trans = new[] { wta.spawnSets[0].trans[0] };
+        });
+        MGWhackThemAll game = clips.transform.Find("WhackThemAll").GetComponent<MGWhackThemAll>();
+        clips.OnEnableObject("WhackThemAll");
+        Assert.False(game.holes[1].gameObject.activeSelf);
+        int opened = 0;
+        for (int f = 0; f < 60 * 20; f++)
+        {
+            EngineHost.Step();
+            opened += game.holes[0].isOpen ? 1 : 0;
+            Assert.DoesNotContain(game.holes[1], game.openedHoles);
+        }
+        Assert.True(opened > 0);
         Assert.Empty(EngineHost.Exceptions);
     }
 
