@@ -230,7 +230,7 @@ public class MGSpriteGlowGroup : MonoBehaviour
             {
                 for (int i = 0; i < spriteGlows.Length; i++)
                 {
-                    if (spriteGlows[i] != null && spriteGlows[i].gameObject != baseRenderers[i].gameObject)
+                    if (spriteGlows[i] != null && (i >= baseRenderers.Length || spriteGlows[i].gameObject != baseRenderers[i].gameObject))
                         DestroyImmediate(spriteGlows[i].gameObject);
                     else if (spriteGlows[i] != null)
                         DestroyImmediate(spriteGlows[i]);
@@ -238,8 +238,7 @@ public class MGSpriteGlowGroup : MonoBehaviour
 
                 }
             }
-            else
-                spriteGlows = new SpriteGlowEffect[baseRenderers.Length];
+            spriteGlows = new SpriteGlowEffect[baseRenderers.Length];
         }
         else
         {
@@ -255,8 +254,7 @@ public class MGSpriteGlowGroup : MonoBehaviour
 
         //try add new
         SpriteRenderer _sr;
-        // This array is sized from spriteGlows while the loop runs over baseRenderers, so the two
-        // lengths must match.
+        // spriteGlows has one slot per base renderer by now, so this array fits the loop below.
         spriteRenderers = new SpriteRenderer[spriteGlows.Length];
         for (int i = 0; i < baseRenderers.Length; i++)
         {

@@ -273,6 +273,28 @@ public class PlayerExtrasJobsTests
     }
 
     [Fact]
+    public void GlowLayersAreMadeForEachBaseRendererOfANewGroup()
+    {
+        EngineHost.Reset();
+        GameObject skin = new GameObject("Skin");
+        MGSpriteGlowGroup group = skin.AddComponent<MGSpriteGlowGroup>();
+        group.spriteGlows = new SpriteGlow.SpriteGlowEffect[0];
+        group.baseRenderers = new[] { Child("Body", skin.transform).AddComponent<SpriteRenderer>(), Child("Wing", skin.transform).AddComponent<SpriteRenderer>() };
+        group.CreateLayers();
+        Assert.Equal(2, group.spriteGlows.Length);
+        Assert.Equal(group.baseRenderers[1].transform, group.spriteGlows[1].transform.parent);
+        Assert.Equal("[SpriteGlow] Wing", group.spriteGlows[1].name);
+
+        // The wing leaves the base renderers: its old layer goes with the next build.
+        group.baseRenderers = new[] { group.baseRenderers[0] };
+        group.CreateLayers();
+        Assert.Single(group.spriteGlows);
+        Assert.NotNull(skin.transform.Find("Body/[SpriteGlow] Body"));
+        Assert.Null(skin.transform.Find("Wing/[SpriteGlow] Wing"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void TimeBodyRewindsTheRecordedFlight()
     {
         EngineHost.Reset();
