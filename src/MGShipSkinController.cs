@@ -153,10 +153,13 @@ public class MGShipSkinController : MonoBehaviour {
                     var path = spriteGlow.transform.parent.GetPathToParent(copyFrom.skins[i].transform);
                     var t = skins[i].transform.Find(path + "/" + spriteGlow.name);
                     if (t != null) {
-                        // Destroy is deferred and does not work in edit mode.
-                        Destroy(t.gameObject);
+                        // DestroyImmediate, as Destroy is deferred and not allowed in edit mode.
+                        DestroyImmediate(t.gameObject);
                     }
                     t = skins[i].transform.Find(path);
+                    if (t != null) {
+                        Instantiate(spriteGlow.gameObject, t).name = spriteGlow.name;
+                    }
                 }
                 skins[i].spriteGlowGroup.FindAllSpriteGlows();
                 skins[i].spriteGlowGroup.CopyProperties(copyFrom.skins[i].spriteGlowGroup);

@@ -294,6 +294,38 @@ public class PlayerExtrasJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A prefab of ship skins in the editor, not playing: one skin whose body carries a glow layer.
+    static MGShipSkinController GlowSkins(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        MGShipSkinController controller = root.AddComponent<MGShipSkinController>();
+        MGShipSkin skin = Child("Skin0", root.transform).AddComponent<MGShipSkin>();
+        skin.spriteGlowGroup = skin.gameObject.AddComponent<MGSpriteGlowGroup>();
+        GameObject body = Child("Body", skin.transform);
+        body.AddComponent<SpriteRenderer>();
+        Child("[SpriteGlow] Body", body.transform).AddComponent<SpriteGlow.SpriteGlowEffect>();
+        skin.spriteGlowGroup.FindAllSpriteGlows();
+        controller.skins = new[] { skin };
+        return controller;
+    }
+
+    [Fact]
+    public void CopySpriteGlowsPutsTheSourceGlowsInPlaceOfTheOldOnes()
+    {
+        EngineHost.Reset();
+        MGShipSkinController from = GlowSkins("From");
+        MGShipSkinController to = GlowSkins("To");
+        GameObject old = to.skins[0].transform.Find("Body/[SpriteGlow] Body").gameObject;
+        to.copyFrom = from;
+        to.CopySpriteGlows();
+        SpriteGlow.SpriteGlowEffect glow = Assert.Single(to.skins[0].spriteGlowGroup.spriteGlows);
+        Assert.True(old == null);
+        Assert.Equal(to.skins[0].transform.Find("Body"), glow.transform.parent);
+        Assert.Equal("[SpriteGlow] Body", glow.name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void TimeBodyRewindsTheRecordedFlight()
     {
