@@ -38,6 +38,8 @@ public class MGSetupMapLine : MonoBehaviour {
         Transform go = Instantiate (linePrefab).GetComponent<Transform> ();
         go.SetParent (transform);
         go.position = from + Vector3.up * offsetY;
+        // Turns the line's Y axis, which the scale below stretches, toward the next node.
+        go.rotation = Quaternion.LookRotation (Vector3.forward, to - from);
         // Stretches Y by distance over defaultWidth, e.g. nodes 96 apart with width 32 give a Y
         // scale of 3.
         go.localScale = new Vector3 (1, (from - to).magnitude / defaultWidth, 1);

@@ -495,6 +495,29 @@ public class PopupJobsTests
     }
 
     [Fact]
+    public void MapSetupLaysALineFromEachLevelNodeToTheNext()
+    {
+        EngineHost.Reset();
+        MGSetupMapLine map = new GameObject("Map").AddComponent<MGSetupMapLine>();
+        map.linePrefab = new GameObject("Line");
+        map.nodes = new Transform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            map.nodes[i] = new GameObject("Node" + i).transform;
+        }
+        map.nodes[1].position = new Vector3(0f, 96f, 0f);
+        map.nodes[2].position = new Vector3(96f, 192f, 0f);
+        map.Setup();
+
+        Assert.Equal(2, map.lines.Count);
+        Assert.Equal(3f, map.lines[0].localScale.y, 3);
+        Assert.True(Vector3.Distance(Vector3.up, map.lines[0].up) < 0.001f);
+        Assert.Equal(map.nodes[1].position, map.lines[1].position);
+        Assert.True(Vector3.Distance(new Vector3(1f, 1f, 0f).normalized, map.lines[1].up) < 0.001f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void BossGalleryAndDragOptionFollowTheirFlags()
     {
         EngineHost.Reset();
