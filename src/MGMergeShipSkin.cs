@@ -59,7 +59,7 @@ public class MGMergeShipSkin : MGShipSkin
                 }
             });
         } else {
-            base.PlayIntro( forced, flashDur);
+            base.PlayIntro( forced, flashDur, onFlashEnd);
         }
     }
 

@@ -71,7 +71,7 @@ public class MGShipSkin_3Sub_Merge : MGShipSkin_3Sub
 		}
 		else
 		{
-			base.PlayIntro(forced, flashDur);
+			base.PlayIntro(forced, flashDur, onFlashEnd);
 		}
 	}
 

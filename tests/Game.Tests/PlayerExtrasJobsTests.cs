@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -269,6 +270,27 @@ public class PlayerExtrasJobsTests
         Assert.Null(thrown.transform.parent);
         EngineHost.StepSeconds(0.5f);
         Assert.True(Vector3.Distance(shipPos, thrown.transform.position) > 0.1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MergedSkinInPlayCallsBackWhenItsIntroFlashEnds()
+    {
+        PlayLevel();
+        GameObject go = Child("Skin3Merge", Player.Instance.transform);
+        go.SetActive(false);
+        MGShipSkin_3Sub_Merge skin = go.AddComponent<MGShipSkin_3Sub_Merge>();
+        skin.anim = Child("Anim", go.transform).AddComponent<Animator>();
+        skin.tGuns = new Transform[0];
+        skin.los = go.AddComponent<MGLineOfSight>();
+        skin.flashes = new List<SpriteRenderer> { Child("Flash", go.transform).AddComponent<SpriteRenderer>() };
+        go.SetActive(true);
+        EngineHost.Step();
+        bool flashEnded = false;
+        skin.PlayIntro(false, 0.5f, () => flashEnded = true);
+        EngineHost.StepSeconds(0.6f);
+        Assert.Equal(1f, skin.FlashMult);
+        Assert.True(flashEnded);
         Assert.Empty(EngineHost.Exceptions);
     }
 
