@@ -30,7 +30,7 @@ public class MGAttachWingInvert : MonoBehaviour {
 	public void Refresh() {
 		if(target != null) {
 			target.localPosition = new Vector3(-transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-			rot = transform.eulerAngles;
+			rot = transform.localEulerAngles;
 			target.localRotation = Quaternion.Euler(rot.x, rot.y, -rot.z);
 			target.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
 		}
