@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -269,6 +270,81 @@ public class PlayerExtrasJobsTests
         Assert.Null(thrown.transform.parent);
         EngineHost.StepSeconds(0.5f);
         Assert.True(Vector3.Distance(shipPos, thrown.transform.position) > 0.1f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MergedSkinInPlayCallsBackWhenItsIntroFlashEnds()
+    {
+        PlayLevel();
+        GameObject go = Child("Skin3Merge", Player.Instance.transform);
+        go.SetActive(false);
+        MGShipSkin_3Sub_Merge skin = go.AddComponent<MGShipSkin_3Sub_Merge>();
+        skin.anim = Child("Anim", go.transform).AddComponent<Animator>();
+        skin.tGuns = new Transform[0];
+        skin.los = go.AddComponent<MGLineOfSight>();
+        skin.flashes = new List<SpriteRenderer> { Child("Flash", go.transform).AddComponent<SpriteRenderer>() };
+        go.SetActive(true);
+        EngineHost.Step();
+        bool flashEnded = false;
+        skin.PlayIntro(false, 0.5f, () => flashEnded = true);
+        EngineHost.StepSeconds(0.6f);
+        Assert.Equal(1f, skin.FlashMult);
+        Assert.True(flashEnded);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void GlowLayersAreMadeForEachBaseRendererOfANewGroup()
+    {
+        EngineHost.Reset();
+        GameObject skin = new GameObject("Skin");
+        MGSpriteGlowGroup group = skin.AddComponent<MGSpriteGlowGroup>();
+        group.spriteGlows = new SpriteGlow.SpriteGlowEffect[0];
+        group.baseRenderers = new[] { Child("Body", skin.transform).AddComponent<SpriteRenderer>(), Child("Wing", skin.transform).AddComponent<SpriteRenderer>() };
+        group.CreateLayers();
+        Assert.Equal(2, group.spriteGlows.Length);
+        Assert.Equal(group.baseRenderers[1].transform, group.spriteGlows[1].transform.parent);
+        Assert.Equal("[SpriteGlow] Wing", group.spriteGlows[1].name);
+
+        // The wing leaves the base renderers: its old layer goes with the next build.
+        group.baseRenderers = new[] { group.baseRenderers[0] };
+        group.CreateLayers();
+        Assert.Single(group.spriteGlows);
+        Assert.NotNull(skin.transform.Find("Body/[SpriteGlow] Body"));
+        Assert.Null(skin.transform.Find("Wing/[SpriteGlow] Wing"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // A prefab of ship skins in the editor, not playing: one skin whose body carries a glow layer.
+    static MGShipSkinController GlowSkins(string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        MGShipSkinController controller = root.AddComponent<MGShipSkinController>();
+        MGShipSkin skin = Child("Skin0", root.transform).AddComponent<MGShipSkin>();
+        skin.spriteGlowGroup = skin.gameObject.AddComponent<MGSpriteGlowGroup>();
+        GameObject body = Child("Body", skin.transform);
+        body.AddComponent<SpriteRenderer>();
+        Child("[SpriteGlow] Body", body.transform).AddComponent<SpriteGlow.SpriteGlowEffect>();
+        skin.spriteGlowGroup.FindAllSpriteGlows();
+        controller.skins = new[] { skin };
+        return controller;
+    }
+
+    [Fact]
+    public void CopySpriteGlowsPutsTheSourceGlowsInPlaceOfTheOldOnes()
+    {
+        EngineHost.Reset();
+        MGShipSkinController from = GlowSkins("From");
+        MGShipSkinController to = GlowSkins("To");
+        GameObject old = to.skins[0].transform.Find("Body/[SpriteGlow] Body").gameObject;
+        to.copyFrom = from;
+        to.CopySpriteGlows();
+        SpriteGlow.SpriteGlowEffect glow = Assert.Single(to.skins[0].spriteGlowGroup.spriteGlows);
+        Assert.True(old == null);
+        Assert.Equal(to.skins[0].transform.Find("Body"), glow.transform.parent);
+        Assert.Equal("[SpriteGlow] Body", glow.name);
         Assert.Empty(EngineHost.Exceptions);
     }
 
