@@ -92,8 +92,8 @@ public class MGDataTool : MonoBehaviour
 			return false;
 		}
 
-		if (!string.IsNullOrEmpty (ifStarCrazy.text) && int.Parse(ifStarCrazy.text) > SyncDataUtil.MAX_LEVEL) {
-			UpdateStutus ("Level Stars Crazy bị vượt quá level max");
+		if (!string.IsNullOrEmpty (ifStarHard.text) && int.Parse(ifStarHard.text) > SyncDataUtil.MAX_LEVEL) {
+			UpdateStutus ("Level Stars Hard bị vượt quá level max");
 			return false;
 		}
 

@@ -42,6 +42,7 @@ public class MGDummyTest : MonoBehaviour {
             }
         }
         MGDebugHotkey.instance.toggleEnablePlayerCol.isOn = false;
+        finishedAll = false;
         results = new float[10];
         resultsDps = new float[10];
         mgBoss.SetHPMult(MGDebugHotkey.instance.hpMult);

@@ -366,6 +366,7 @@ public class MGEncryptedData {
         {
             if( encData == null ){
                 Debug.LogError("ERROR: MGEncryptedData HasKey NULL encdata");
+                return false;
             }else{
                 if( encData.floats == null )
                     Debug.LogError("ERROR: MGEncryptedData HasKey NULL floats.");

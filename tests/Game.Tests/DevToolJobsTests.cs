@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -87,6 +88,42 @@ public class DevToolJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // The data tool's scene: the save store's loader and the tool's form.
+    static MGDataTool DataTool()
+    {
+        new GameObject("CryptoLoader").AddComponent<MGCryptoLoader>();
+        MGDataTool tool = new GameObject("DataTool").AddComponent<MGDataTool>();
+        Fill(tool);
+        return tool;
+    }
+
+    [Fact]
+    public void DataToolClearsASaveWhoseStoreCannotBeRead()
+    {
+        Start(false);
+        PlayerPrefs.SetString(MGEncryptedData.CRYPTO_DATA_KEY, MGCryptography.Encrypt("000001" + new string('x', 100)));
+        MGDebug.settingsLoaded = false;
+        EngineHost.RegisterScene("DataTool", () => { });
+        DataTool().OnClickClearData();
+        MGEncryptedData.SetInt("gold", 50);
+        Assert.Equal(50, MGEncryptedData.GetInt("gold"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DataToolRejectsAStarHardLevelAboveTheMaxLevel()
+    {
+        Start(false);
+        MGDataTool tool = DataTool();
+        tool.ifDeviceID.text = "device-1";
+        tool.dAccountType.options = new List<Dropdown.OptionData> { new Dropdown.OptionData("None"), new Dropdown.OptionData("Device") };
+        tool.dAccountType.value = 1;
+        tool.ifStarHard.text = "121";
+        tool.OnClickChangeData();
+        Assert.Equal("\nLevel Stars Hard bị vượt quá level max", tool.status.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     static void Press(KeyCode key)
     {
         EngineHost.SetKey(key, true);
@@ -158,6 +195,18 @@ public class DevToolJobsTests
         float dps = (boss.maxHp - boss.hp) / (Time.time - start);
         Assert.True(dps > 0);
         Assert.Equal("DPS: " + dps.ToString("F1"), dummy.txtDps.text);
+
+        // A run that has ended on the last ship is followed by a new run that records its ships again.
+        Player.Instance.laserSkills = new[] { BossJobsTests.Child("Laser", Player.Instance.transform) };
+        Player.Instance.lazeMainLeft10 = BossJobsTests.Child("Left10", Player.Instance.transform).AddComponent<LineRenderer>();
+        Player.Instance.lazeMainRight10 = BossJobsTests.Child("Right10", Player.Instance.transform).AddComponent<LineRenderer>();
+        dummy.StartTest(9);
+        dummy.OnFinishTest();
+        dummy.StartTest(0);
+        EngineHost.StepSeconds(1f);
+        dummy.OnFinishTest();
+        Assert.Equal(1, dummy.curShip);
+        Assert.StartsWith("Ship 1: Time 1, DPS: ", dummy.txtResults.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
