@@ -126,7 +126,7 @@ public class MGLoadBundle : MonoBehaviour
 	}
 
 	public void GetPrefab(string bundleId, string prefabId, Action<GameObject> callback, bool isLocal) {
-		StartCoroutine(_GetPrefab(bundleId, prefabId, callback, false));
+		StartCoroutine(_GetPrefab(bundleId, prefabId, callback, isLocal));
 	}
 
 	public static bool DownloadByLevel(int levelIndex, Action<bool> callback = null) {
@@ -222,7 +222,7 @@ public class MGLoadBundle : MonoBehaviour
 			StartCoroutine( LoadBundle( bundleNames[i] ) );
 		}
 
-		// 1 = still downloading, 2 = all finished, 0 = a bundle failed
+		// 1 = still downloading, 2 = all finished, 0 = a bundle failed or the wait timed out
 		int doneAll = 1;
 
 		while( doneAll == 1 ) {
@@ -237,6 +237,9 @@ public class MGLoadBundle : MonoBehaviour
 					Debug.LogError("DOWNLOAD ALL ERROR: Failed bundle " + pair.Key);
 					break;
 				}
+			}
+			if (doneAll == 1 && CheckTimedOutAll()) {
+				doneAll = 0;
 			}
 			if (doneAll == 1) {
 
@@ -330,6 +333,7 @@ public class MGLoadBundle : MonoBehaviour
 				}
 				
 				if (bundle != null) {
+					cacheBundles[bundleId] = bundle;
 					loadedAsset = bundle.LoadAsset<GameObject>(prefabId);
 				}
 			}

@@ -98,4 +98,44 @@ public class BundleJobsTests
         Assert.False(done);
         Assert.Equal(0, loader.isDownloadedAll);
     }
+
+    [Fact]
+    public void APackShippedWithTheBuildHandsOverEachOfItsPrefabs()
+    {
+        GameObject level = EngineHost.CreatePrefab("Level100");
+        GameObject next = EngineHost.CreatePrefab("Level101");
+        MGLoadBundle loader = Loader(EngineHost.CreatePrefab("Level90"), EngineHost.CreatePrefab("Boss25"));
+        string local = Application.streamingAssetsPath;
+        try
+        {
+            EngineHost.BuildAssetBundles(local, new Dictionary<string, Object[]> { { "pack0", new Object[] { level, next } } });
+            GameObject got = null, gotNext = null;
+            loader.GetPrefab("pack0", "Level100", prefab => got = prefab, true);
+            loader.GetPrefab("pack0", "Level101", prefab => gotNext = prefab, true);
+            EngineHost.Step(5);
+            Assert.Same(level, got);
+            Assert.Same(next, gotNext);
+        }
+        finally
+        {
+            Directory.Delete(local, true);
+        }
+    }
+
+    [Fact]
+    public void DownloadAllGivesUpOnAStalledPackAfterItsTimeOut()
+    {
+        MGLoadBundle loader = Loader(EngineHost.CreatePrefab("Level100"), EngineHost.CreatePrefab("Boss25"));
+        bool? done = null;
+        MGLoadBundle.DownloadAll(ok => done = ok);
+        EngineHost.DownloadBytesPerFrame = 0;
+        loader.OnClickDownloadAll();
+        EngineHost.StepSeconds(299f);
+        Assert.Null(done);
+        EngineHost.StepSeconds(2f);
+        Assert.False(done);
+        Assert.True(loader.objTimedOut.activeSelf);
+        Assert.Equal("DOWNLOAD", loader.txtDownload.text);
+        Assert.Equal(0, loader.isDownloadedAll);
+    }
 }
