@@ -14,6 +14,8 @@ public class ToolJobsTests
         Assert.Equal("classic assessment", MGProfanityFilter.Parse("classic assessment"));
         Assert.False(MGProfanityFilter.Check("what the fuck"));
         Assert.True(MGProfanityFilter.Check("Captain Nova"));
+        Assert.Equal("you ****", MGProfanityFilter.Parse("you Bastard"));
+        Assert.False(MGProfanityFilter.Check("WHAT THE FUCK"));
     }
 
     [Fact]
