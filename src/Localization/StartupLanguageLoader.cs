@@ -39,19 +39,19 @@ namespace Localization
 
             itemManager.enabled = true;
 
-            // Loading is enabled once loadDoneCounter reaches 5.
-            OnLoadDone();
-
             // Fallback that enables loading after 15 seconds. It is cancelled if the counter
-            // reaches 5 first.
+            // reaches 1 first.
             Invoke("ForceLoad", 15);
+
+            // Loading is enabled once loadDoneCounter reaches 1.
+            OnLoadDone();
         }
 
         private void OnLoadDone()
         {
             loadDoneCounter++;
 
-            if (loadDoneCounter >= 5)
+            if (loadDoneCounter >= 1)
             {
                 CancelInvoke("ForceLoad");
 

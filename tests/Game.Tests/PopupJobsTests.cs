@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -305,6 +306,7 @@ public class PopupJobsTests
         Assert.Empty(EngineHost.Exceptions);
         Assert.True(Localization.LocalizationManager.Instance.GetIsReady());
         Assert.True(items.enabled);
+        Assert.True((bool)typeof(LoadingController).GetField("loadEnable", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loading));
         Assert.True(TSingleton<GameContext>.Instance.isTutorial);
         Assert.Equal(0, MGEncryptedData.GetInt("loadAds", -1));
         EngineHost.Step();
