@@ -63,7 +63,7 @@ public class MGPrimitiveArray
 
 		//이미 본 인덱스가 아니라, 새로운 인덱스인지 확인하고 parse한다.
 		if (!savedVals_Float.ContainsKey(index))
-			savedVals_Float[index] = float.Parse(array[index]);
+			savedVals_Float[index] = float.Parse(array[index], System.Globalization.CultureInfo.InvariantCulture);
 
 		return savedVals_Float[index];
 	}

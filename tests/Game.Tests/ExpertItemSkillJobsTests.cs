@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -171,8 +172,12 @@ public class ExpertItemSkillJobsTests
         Assert.Equal(Player.Instance.transform.position, spin.transform.position);
         Assert.Equal(1f, spin.transform.position.x, 3);
 
+        // A device whose locale writes decimals with a comma reads the item's values all the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         selectors[0].ddName.value = 3;
         EngineHost.StepSeconds(0.6f);
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(0.2f, GameManager.Instance.mod_ShieldBreakChance.total, 4);
         selectors[0].ddName.value = 0;
         Assert.Equal(0f, GameManager.Instance.mod_ShieldBreakChance.total);
