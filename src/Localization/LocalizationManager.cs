@@ -82,7 +82,7 @@ namespace Localization
                         langSetting = LanguageSetting.Vietnamese;
                         break;
                     case SystemLanguage.Thai:
-                        langSetting = LanguageSetting.English;
+                        langSetting = LanguageSetting.Thai;
                         break;
                     case SystemLanguage.Turkish:
                         langSetting = LanguageSetting.Turkish;
