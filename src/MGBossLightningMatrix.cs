@@ -50,13 +50,12 @@ public class MGBossLightningMatrix : MonoBehaviour
 	IEnumerator ReleaseBalls()
 	{
 		InitMatrix();
-		// The ball count is taken from the range in maxBalls.
-		ballCount = maxBalls.GetRandomBetween();
+		// The ball count is taken from the range in maxBalls, at most one ball per cell.
+		ballCount = Mathf.Min(maxBalls.GetRandomBetween(), cells.Count);
 		balls = new List<MGBossLightningMatrix_Ball>();
 		for (int i = 0; i < ballCount; i++) 
 		{
-			// Assumes ballCount does not exceed nRows * nCols; each ball takes a cell that no
-			// other ball can reuse.
+			// Each ball takes a cell that no other ball can reuse.
 			_ball = PoolUtils.Spawn(
 					prefabBall, 
 					ballSpawnPoints.GetRandomELement().position, 

@@ -31,10 +31,8 @@ public class BossSkillJobsTests
         get { return Player.Instance.gameObject.activeSelf; }
     }
 
-    [Fact]
-    public void LightningMatrixLineDestroysTheShipItCrosses()
+    static Transform LightningBall()
     {
-        Level();
         GameObject ball = EngineHost.CreatePrefab("LightningBall");
         ball.tag = "Ebull";
         MGBossLightningMatrix_Ball b = ball.AddComponent<MGBossLightningMatrix_Ball>();
@@ -45,6 +43,14 @@ public class BossSkillJobsTests
         b.lrDetonate.positionCount = 2;
         b.col = ball.AddComponent<CircleCollider2D>();
         b.col.isTrigger = true;
+        return ball.transform;
+    }
+
+    [Fact]
+    public void LightningMatrixLineDestroysTheShipItCrosses()
+    {
+        Level();
+        Transform ball = LightningBall();
 
         // One 12-unit cell: the ball sits at (-6, -6), and the line to it from (6, -3) crosses the ship at (0, -4.5).
         GameObject go = Child("LightningMatrix", null, false);
@@ -55,7 +61,7 @@ public class BossSkillJobsTests
         matrix.nCols = 1;
         matrix.cellWidth = 12f;
         matrix.targetLayerMask = LayerMask.GetMask("Default");
-        matrix.prefabBall = ball.transform;
+        matrix.prefabBall = ball;
         matrix.ballSpawnPoints = new[] { Child("SpawnPoint", null).transform };
         matrix.ballSpawnPoints[0].position = new Vector3(-6f, -6f, 0f);
         go.SetActive(true);
@@ -65,6 +71,25 @@ public class BossSkillJobsTests
         EngineHost.StepSeconds(0.2f);
         Assert.False(ShipAlive);
         Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void LightningMatrixOfDefaultSizeFillsEachOfItsCellsOnce()
+    {
+        Level();
+        // The default 14 to 20 balls (17 here) on the default 5 x 3 grid, spawned above the ship.
+        GameObject go = Child("LightningMatrix", null, false);
+        go.transform.position = new Vector3(0f, 4f, 0f);
+        MGBossLightningMatrix matrix = BossJobsTests.Add<MGBossLightningMatrix>(go);
+        matrix.prefabBall = LightningBall();
+        matrix.ballSpawnPoints = new[] { go.transform };
+        Random.InitState(1);
+        go.SetActive(true);
+
+        EngineHost.StepSeconds(2f);
+        Assert.Equal(15, matrix.balls.Count);
+        Assert.Equal(15, matrix.balls.Select(b => b.targetPos).Distinct().Count());
         Assert.Empty(EngineHost.Exceptions);
     }
 
