@@ -73,6 +73,14 @@ public class MGCloaking : MonoBehaviour
         {
             twn.Kill(false);
         }
+        // Disabling stops the auto-disengage timer, so the hitboxes hidden by the cloak come back
+        // here and a later Engage can cloak again.
+        foreach (var m in mods)
+        {
+            m.hitBox.enabled = true;
+        }
+        mods.Clear();
+        isCloaked = false;
         if (visibleOnDisable)
         {
             alpha = 1f;

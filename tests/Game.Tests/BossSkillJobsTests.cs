@@ -148,6 +148,38 @@ public class BossSkillJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void CloakTurnedOffWhileCloakedGivesTheBossItsHitBoxBackAndCloaksAgainLater()
+    {
+        EngineHost.Reset();
+        GameObject bossObject = new GameObject("Boss");
+        bossObject.SetActive(false);
+        MGBossController_OLD boss = bossObject.AddComponent<MGBossController_OLD>();
+        GameObject part = Child("Part", null, false);
+        boss.childModules = new[] { BossJobsTests.Add<MGBaseModule>(part) };
+        boss.childModules[0].hitBox = part.AddComponent<BoxCollider2D>();
+        part.SetActive(true);
+        GameObject go = Child("Cloak", null, false);
+        go.AddComponent<SpriteRenderer>();
+        MGCloakingInstance cloak = BossJobsTests.Add<MGCloakingInstance>(go);
+        cloak.mat = new Material(Shader.Find("Sprites/Default"));
+        cloak.boss = boss;
+        go.SetActive(true);
+
+        Collider2D hitBox = boss.childModules[0].hitBox;
+        cloak.Engage();
+        Assert.False(hitBox.enabled);
+        EngineHost.StepSeconds(1f);
+        go.SetActive(false);
+        Assert.True(hitBox.enabled);
+        go.SetActive(true);
+        cloak.Engage();
+        Assert.False(hitBox.enabled);
+        EngineHost.StepSeconds(5.5f);
+        Assert.True(hitBox.enabled);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // The boss's worm spawner, off until a clip enables it: from 0.5 s on a worm every 0.6 s from the top, linked to the ship, to heal target.
     static MGSpawnWorms Worms(Enemy target)
     {
