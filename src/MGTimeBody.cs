@@ -100,8 +100,8 @@ public class MGTimeBody : MonoBehaviour
         // Playback stops recording, so the recorded list stays fixed while it is replayed.
         StopRecording();
 
-        // On an empty list the bounds cross, and Mathf.Clamp returns the upper bound of -1. The
-        // forward loop then runs points[-1].
+        // On an empty list the bounds cross, and Mathf.Clamp returns the upper bound of -1, so
+        // neither loop below reads a point.
         fromIndex = Mathf.Clamp(fromIndex, 0, points.Count - 1);
 
         if (rewind)
@@ -120,7 +120,7 @@ public class MGTimeBody : MonoBehaviour
         }
         else
         {
-            for (int i = fromIndex; i < points.Count; i++)
+            for (int i = Mathf.Max(fromIndex, 0); i < points.Count; i++)
             {
                 playIndex = i;
                 GoToPoint(points[i]);

@@ -278,6 +278,9 @@ public class PlayerExtrasJobsTests
         EngineHost.Reset();
         GameObject piece = new GameObject("Piece");
         MGTimeBody body = piece.AddComponent<MGTimeBody>();
+        // Played before anything is recorded, it has nothing to replay.
+        body.PlayForward();
+        Assert.Empty(EngineHost.Exceptions);
         body.StartRecording();
         Assert.True(MGTimeBody.isPlayingRewind);
         for (int i = 1; i <= 20; i++)
