@@ -174,6 +174,9 @@ public class MGTimeBody : MonoBehaviour
     {
         if (points.Count > 0)
             timeRecorded += Time.time - points[points.Count - 1].time;
+        // Past the longest recording the oldest points are dropped.
+        if (timeRecorded > maxRecordTime)
+            TrimRange();
 
         points.Add(new MGPointInTime(mTransform.position, mTransform.rotation,
             mTransform.localScale, Time.time));

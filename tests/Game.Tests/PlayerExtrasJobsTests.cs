@@ -302,6 +302,17 @@ public class PlayerExtrasJobsTests
         body.PlayForward(true);
         EngineHost.Step(25);
         Assert.Equal(2f, piece.transform.position.y, 3);
+
+        // Two seconds of climbing recorded with a half-second limit replay from the last half second.
+        MGTimeBody.SetDuration(0.5f);
+        body.StartRecording();
+        for (int i = 1; i <= 120; i++)
+        {
+            piece.transform.position = new Vector3(0f, i * 0.01f, 0f);
+            EngineHost.Step();
+        }
+        body.PlayForward(true);
+        Assert.InRange(piece.transform.position.y, 0.85f, 0.95f);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
