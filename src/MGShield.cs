@@ -18,8 +18,8 @@ public class MGShield : MonoBehaviour {
 
     protected virtual void Awake ()
     {
-        if (psImpact != null) {
-            mainMod = psImpact.main;
+        if (psShield != null) {
+            mainMod = psShield.main;
             cOn = mainMod.startColor.color;
             // cOff is cOn with zero alpha, so fades change only transparency.
             cOff = new Color (mainMod.startColor.color.r, mainMod.startColor.color.g, mainMod.startColor.color.b, 0);

@@ -180,6 +180,33 @@ public class BossSkillJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void ShieldFadesItsOwnParticlesInAndOut()
+    {
+        EngineHost.Reset();
+        GameObject go = Child("Shield", null, false);
+        MGShield shield = BossJobsTests.Add<MGShield>(go);
+        shield.fadeDur = 1f;
+        shield.psShield = Fx("Bubble", go.transform);
+        shield.psImpact = Fx("Impact", go.transform);
+        shield.col = go.AddComponent<CircleCollider2D>();
+        go.SetActive(true);
+
+        shield.Engage(true);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(0.5f, shield.psShield.main.startColor.color.a, 1);
+        Assert.Equal(1f, shield.psImpact.main.startColor.color.a);
+        EngineHost.StepSeconds(0.6f);
+        shield.Engage(false);
+        Assert.False(shield.col.enabled);
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(shield.psShield.isPlaying);
+        Assert.Equal(0.5f, shield.psShield.main.startColor.color.a, 1);
+        EngineHost.StepSeconds(0.6f);
+        Assert.False(shield.psShield.isPlaying);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // The boss's worm spawner, off until a clip enables it: from 0.5 s on a worm every 0.6 s from the top, linked to the ship, to heal target.
     static MGSpawnWorms Worms(Enemy target)
     {
