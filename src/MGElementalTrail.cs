@@ -16,6 +16,8 @@ public class MGElementalTrail : MonoBehaviour {
     public void ActivateTrail(bool isOn, float duration = -1) {
         if (psElemTrail == null) InitTrail();
         if (duration >= 0) this.duration = duration;
+        // None has no trail to play or stop.
+        if (psElemTrail == null) return;
         if (isOn) {
             psElemTrail.Play(true);
             if (this.duration > 0)
@@ -42,8 +44,7 @@ public class MGElementalTrail : MonoBehaviour {
             }
         }
 
-        // None has no trail, so psElemTrail stays null; later Play or Stop calls depend on it
-        // being set.
+        // None has no trail, so psElemTrail stays null and the trail calls do nothing.
         if (elemType == ElementType.None) return;
             
         psElemTrail = ((GameObject)GameObject.Instantiate(Resources.Load("MG/ElemTrail_"+elemType))).GetComponent<ParticleSystem>();
@@ -55,7 +56,7 @@ public class MGElementalTrail : MonoBehaviour {
     }
 
     public void Clear(){
-        psElemTrail.Clear(true);
+        if (psElemTrail != null) psElemTrail.Clear(true);
     }
 
     void Awake(){

@@ -273,6 +273,31 @@ public class PlayerExtrasJobsTests
     }
 
     [Fact]
+    public void ElementalTrailPlaysTheTrailOfItsElementAndNoneHasNone()
+    {
+        EngineHost.Reset();
+        GameObject fire = EngineHost.CreatePrefab("Fire");
+        fire.AddComponent<ParticleSystem>();
+        EngineHost.RegisterResource("MG/ElemTrail_Fire", fire);
+        var trails = new MGElementalTrail[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject go = new GameObject("Trail" + i);
+            go.SetActive(false);
+            trails[i] = go.AddComponent<MGElementalTrail>();
+            trails[i].elemType = i == 0 ? ElementType.Fire : ElementType.None;
+            trails[i].activateOnEnabled = true;
+            go.SetActive(true);
+        }
+
+        Assert.True(trails[0].psElemTrail.isPlaying);
+        Assert.Equal("ElemTrail_Fire", trails[0].psElemTrail.name);
+        Assert.Null(trails[1].psElemTrail);
+        trails[1].ActivateTrail(false);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void TimeBodyRewindsTheRecordedFlight()
     {
         EngineHost.Reset();
