@@ -20,12 +20,15 @@ public class MGElementalTrail : MonoBehaviour {
         if (psElemTrail == null) return;
         if (isOn) {
             psElemTrail.Play(true);
+            // A new activation drops the earlier one's timed stop.
+            if (corStop != null) StopCoroutine(corStop);
             if (this.duration > 0)
-            	StartCoroutine (DelayStopTrail (this.duration));
+            	corStop = StartCoroutine (DelayStopTrail (this.duration));
         } else {
             psElemTrail.Stop(true);
         }
     }
+    Coroutine corStop;
     IEnumerator DelayStopTrail(float delay){
     	yield return new WaitForSeconds(delay);
     	ActivateTrail(false);
