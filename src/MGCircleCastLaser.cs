@@ -10,13 +10,12 @@ public class MGCircleCastLaser : MonoBehaviour
     public LayerMask targetLayers;
     [Tooltip("Laser's LineRenderer.")]
     public LineRenderer line;
-    RaycastHit2D[] hits;
+    RaycastHit2D[] hits = new RaycastHit2D[10];
 
     void Update()
     {
-        // CircleCastNonAlloc writes into the hits buffer, so the array must be allocated with a
-        // capacity before this runs.
+        // CircleCastNonAlloc writes into the hits buffer, up to its capacity of 10 targets.
         int hitCount = Physics2D.CircleCastNonAlloc(transform.position, width / 2f, transform.up, hits, length, targetLayers);
-        bool hasHit = hits.Length > 0;
+        bool hasHit = hitCount > 0;
     }
 }

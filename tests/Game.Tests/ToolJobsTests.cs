@@ -140,6 +140,18 @@ public class ToolJobsTests
     }
 
     [Fact]
+    public void CircleCastLaserCastsAtItsTargetEveryFrame()
+    {
+        EngineHost.Reset();
+        MGCircleCastLaser laser = new GameObject("Laser").AddComponent<MGCircleCastLaser>();
+        laser.targetLayers = LayerMask.GetMask("Default");
+        new GameObject("Target").AddComponent<CircleCollider2D>().transform.position = new Vector3(0f, 5f, 0f);
+
+        EngineHost.Step(2);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void TweenPositionPingPongsFromItsStartAndReplaysOnEnable()
     {
         EngineHost.Reset();
