@@ -57,7 +57,9 @@ public class MGJetSpawner : MonoBehaviour {
     /// component's coroutines are stopped.
     /// </summary>
     IEnumerator SpawnLoop() {
-        Spawn();
+        // A pass with maxPlanes planes out spawns none; the next pass tries again.
+        if (planes.Count < maxPlanes)
+            Spawn();
         yield return new WaitForSeconds(spawnInterval.GetRandomWithin());
         StartCoroutine(SpawnLoop());
     }
@@ -85,7 +87,7 @@ public class MGJetSpawner : MonoBehaviour {
         jp.snapTurnRate = snapTurnRate;
         jp.spawner = this;
 
-        // maxPlanes is not checked here, so this list grows with every spawn.
+        // Planes take themselves off this list when disabled, which frees room under maxPlanes.
         planes.Add(jp);
 
         jp.Spawn(Player.Instance.transform);

@@ -225,6 +225,36 @@ public class MinigameJobsTests
     }
 
     [Fact]
+    public void JetSpawnerKeepsAtMostItsMaxPlanesOutAndReplacesOneShotDown()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        LevelScene.Load(1);
+        EngineHost.Step();
+        GameObject jet = EngineHost.CreatePrefab("JetPlane");
+        jet.AddComponent<MGJetPlane>().enemy = jet.AddComponent<Enemy>();
+        GameObject go = new GameObject("JetSpawner");
+        go.SetActive(false);
+        MGJetSpawner spawner = go.AddComponent<MGJetSpawner>();
+        spawner.prefabJetPlane = jet.transform;
+        spawner.startDelay = 0f;
+        spawner.spawnInterval = new[] { 0.2f, 0.2f };
+        spawner.maxPlanes = 2;
+        go.SetActive(true);
+
+        // The planes wait at the top for 2 s or more before they launch.
+        EngineHost.StepSeconds(1f);
+        Assert.Equal(2, spawner.planes.Count);
+        MGJetPlane downed = spawner.planes[0];
+        downed.enemy.TakeDame(100);
+        Assert.False(downed.gameObject.activeSelf);
+        Assert.Single(spawner.planes);
+        EngineHost.StepSeconds(0.3f);
+        Assert.Equal(2, spawner.planes.Count);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void BoxesFallArePushedByShotsAndAMatchingRowBombsAndPaysRewards()
     {
         Sprite gold = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
