@@ -162,8 +162,8 @@ public class MGWorm : MonoBehaviour
 		SnakeSim();
 
 		if (webber.isLinked) {
-			actualHealPercent += healPerSec * Time.deltaTime;
-			// This fraction is not capped, so the worm keeps growing the longer the link lasts.
+			// The charge stops at maxHealPercent, so the worm grows no further once fully charged.
+			actualHealPercent = Mathf.Min(actualHealPercent + healPerSec * Time.deltaTime, maxHealPercent);
 			chargeProgress = actualHealPercent / this.maxHealPercent;
 			foreach (MGWormNode node in nodes) {
 				node.container.localScale = Vector3.one * (initScale + this.chargeProgress * this.fatAddScale);

@@ -272,6 +272,21 @@ public class BossSkillJobsTests
     }
 
     [Fact]
+    public void WormLinkedPastItsChargeTimeGrowsToItsFullSizeOnly()
+    {
+        Level();
+        MGSpawnWorms spawner = Worms(null);
+        spawner.wormPrefab.GetComponent<MGWorm>().chargeTime = 1f;
+        spawner.gameObject.SetActive(true);
+
+        // The first worm, linked from 0.5 s, is fully charged at 1.5 s and still linked at 2.5 s.
+        EngineHost.StepSeconds(2.5f);
+        Assert.True(spawner.worms[0].webber.isLinked);
+        Assert.Equal(1.25f, spawner.worms[0].nodes[1].container.localScale.x, 3);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void WormsWithNoHealTargetFadeAtTheBottom()
     {
         Level();
