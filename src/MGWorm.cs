@@ -124,6 +124,8 @@ public class MGWorm : MonoBehaviour
 				nodes[i].transform.SetParent(nodes[0].transform.parent);
 				// Each node draws one order below the previous so the head is on top.
 				nodes[i].GetComponent<SpriteRenderer>().sortingOrder = nodes[0].GetComponent<SpriteRenderer>().sortingOrder - i;
+				// Added after Awake, the node takes the shared fade material here.
+				nodes[i].GetComponent<SpriteRenderer>().material = fadeMatInstance;
 			}
 
 			// The tail gets the lowest sorting order after the inserts push it back.

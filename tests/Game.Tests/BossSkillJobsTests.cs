@@ -287,6 +287,28 @@ public class BossSkillJobsTests
     }
 
     [Fact]
+    public void WormBodyNodesAddedOnSpawnDrawWithTheWormsFadeMaterial()
+    {
+        Level();
+        MGSpawnWorms spawner = Worms(null);
+        MGWorm prefab = spawner.wormPrefab.GetComponent<MGWorm>();
+        GameObject node = EngineHost.CreatePrefab("Node");
+        node.AddComponent<MGWormNode>().container = Child("Container", node.transform).transform;
+        node.AddComponent<SpriteRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+        prefab.prefabNode = node;
+        prefab.nodeCount = 3;
+        spawner.gameObject.SetActive(true);
+
+        // The first worm gets its third node when it comes at 0.5 s, and draws it with the material its fade drives.
+        EngineHost.StepSeconds(1f);
+        MGWorm worm = spawner.worms[0];
+        Assert.Equal(3, worm.nodes.Count);
+        Material body = worm.nodes[1].GetComponent<SpriteRenderer>().sharedMaterial;
+        Assert.Same(worm.nodes[0].GetComponent<SpriteRenderer>().sharedMaterial, body);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void WormsWithNoHealTargetFadeAtTheBottom()
     {
         Level();
