@@ -74,6 +74,7 @@ public class MGChainBullet : MonoBehaviour
         if (startTransform == null)
         {
             this.startPos = startPosition;
+            this.startTrans = null;
         }
         else
         {
