@@ -63,11 +63,13 @@ public class MGTimeBodyGroup : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys the game objects of the previous bodies before taking the new array.
+    /// With destroyBodiesOnSet, destroys the game objects of the previous bodies before taking the
+    /// new array.
     /// </summary>
     public void SetBodies(MGTimeBody[] bodies)
     {
-        Clear();
+        if (destroyBodiesOnSet)
+            Clear();
 
         this.bodies = bodies;
     }
