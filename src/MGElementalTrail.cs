@@ -16,14 +16,19 @@ public class MGElementalTrail : MonoBehaviour {
     public void ActivateTrail(bool isOn, float duration = -1) {
         if (psElemTrail == null) InitTrail();
         if (duration >= 0) this.duration = duration;
+        // None has no trail to play or stop.
+        if (psElemTrail == null) return;
         if (isOn) {
             psElemTrail.Play(true);
+            // A new activation drops the earlier one's timed stop.
+            if (corStop != null) StopCoroutine(corStop);
             if (this.duration > 0)
-            	StartCoroutine (DelayStopTrail (this.duration));
+            	corStop = StartCoroutine (DelayStopTrail (this.duration));
         } else {
             psElemTrail.Stop(true);
         }
     }
+    Coroutine corStop;
     IEnumerator DelayStopTrail(float delay){
     	yield return new WaitForSeconds(delay);
     	ActivateTrail(false);
@@ -42,8 +47,7 @@ public class MGElementalTrail : MonoBehaviour {
             }
         }
 
-        // None has no trail, so psElemTrail stays null; later Play or Stop calls depend on it
-        // being set.
+        // None has no trail, so psElemTrail stays null and the trail calls do nothing.
         if (elemType == ElementType.None) return;
             
         psElemTrail = ((GameObject)GameObject.Instantiate(Resources.Load("MG/ElemTrail_"+elemType))).GetComponent<ParticleSystem>();
@@ -55,7 +59,7 @@ public class MGElementalTrail : MonoBehaviour {
     }
 
     public void Clear(){
-        psElemTrail.Clear(true);
+        if (psElemTrail != null) psElemTrail.Clear(true);
     }
 
     void Awake(){

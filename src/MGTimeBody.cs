@@ -100,8 +100,8 @@ public class MGTimeBody : MonoBehaviour
         // Playback stops recording, so the recorded list stays fixed while it is replayed.
         StopRecording();
 
-        // On an empty list the bounds cross, and Mathf.Clamp returns the upper bound of -1. The
-        // forward loop then runs points[-1].
+        // On an empty list the bounds cross, and Mathf.Clamp returns the upper bound of -1, so
+        // neither loop below reads a point.
         fromIndex = Mathf.Clamp(fromIndex, 0, points.Count - 1);
 
         if (rewind)
@@ -120,7 +120,7 @@ public class MGTimeBody : MonoBehaviour
         }
         else
         {
-            for (int i = fromIndex; i < points.Count; i++)
+            for (int i = Mathf.Max(fromIndex, 0); i < points.Count; i++)
             {
                 playIndex = i;
                 GoToPoint(points[i]);
@@ -174,6 +174,9 @@ public class MGTimeBody : MonoBehaviour
     {
         if (points.Count > 0)
             timeRecorded += Time.time - points[points.Count - 1].time;
+        // Past the longest recording the oldest points are dropped.
+        if (timeRecorded > maxRecordTime)
+            TrimRange();
 
         points.Add(new MGPointInTime(mTransform.position, mTransform.rotation,
             mTransform.localScale, Time.time));

@@ -124,6 +124,8 @@ public class MGWorm : MonoBehaviour
 				nodes[i].transform.SetParent(nodes[0].transform.parent);
 				// Each node draws one order below the previous so the head is on top.
 				nodes[i].GetComponent<SpriteRenderer>().sortingOrder = nodes[0].GetComponent<SpriteRenderer>().sortingOrder - i;
+				// Added after Awake, the node takes the shared fade material here.
+				nodes[i].GetComponent<SpriteRenderer>().material = fadeMatInstance;
 			}
 
 			// The tail gets the lowest sorting order after the inserts push it back.
@@ -162,8 +164,8 @@ public class MGWorm : MonoBehaviour
 		SnakeSim();
 
 		if (webber.isLinked) {
-			actualHealPercent += healPerSec * Time.deltaTime;
-			// This fraction is not capped, so the worm keeps growing the longer the link lasts.
+			// The charge stops at maxHealPercent, so the worm grows no further once fully charged.
+			actualHealPercent = Mathf.Min(actualHealPercent + healPerSec * Time.deltaTime, maxHealPercent);
 			chargeProgress = actualHealPercent / this.maxHealPercent;
 			foreach (MGWormNode node in nodes) {
 				node.container.localScale = Vector3.one * (initScale + this.chargeProgress * this.fatAddScale);

@@ -31,10 +31,8 @@ public class BossSkillJobsTests
         get { return Player.Instance.gameObject.activeSelf; }
     }
 
-    [Fact]
-    public void LightningMatrixLineDestroysTheShipItCrosses()
+    static Transform LightningBall()
     {
-        Level();
         GameObject ball = EngineHost.CreatePrefab("LightningBall");
         ball.tag = "Ebull";
         MGBossLightningMatrix_Ball b = ball.AddComponent<MGBossLightningMatrix_Ball>();
@@ -45,6 +43,14 @@ public class BossSkillJobsTests
         b.lrDetonate.positionCount = 2;
         b.col = ball.AddComponent<CircleCollider2D>();
         b.col.isTrigger = true;
+        return ball.transform;
+    }
+
+    [Fact]
+    public void LightningMatrixLineDestroysTheShipItCrosses()
+    {
+        Level();
+        Transform ball = LightningBall();
 
         // One 12-unit cell: the ball sits at (-6, -6), and the line to it from (6, -3) crosses the ship at (0, -4.5).
         GameObject go = Child("LightningMatrix", null, false);
@@ -55,7 +61,7 @@ public class BossSkillJobsTests
         matrix.nCols = 1;
         matrix.cellWidth = 12f;
         matrix.targetLayerMask = LayerMask.GetMask("Default");
-        matrix.prefabBall = ball.transform;
+        matrix.prefabBall = ball;
         matrix.ballSpawnPoints = new[] { Child("SpawnPoint", null).transform };
         matrix.ballSpawnPoints[0].position = new Vector3(-6f, -6f, 0f);
         go.SetActive(true);
@@ -65,6 +71,25 @@ public class BossSkillJobsTests
         EngineHost.StepSeconds(0.2f);
         Assert.False(ShipAlive);
         Assert.Equal(GameManager.State.GameOver, GameManager.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void LightningMatrixOfDefaultSizeFillsEachOfItsCellsOnce()
+    {
+        Level();
+        // The default 14 to 20 balls (17 here) on the default 5 x 3 grid, spawned above the ship.
+        GameObject go = Child("LightningMatrix", null, false);
+        go.transform.position = new Vector3(0f, 4f, 0f);
+        MGBossLightningMatrix matrix = BossJobsTests.Add<MGBossLightningMatrix>(go);
+        matrix.prefabBall = LightningBall();
+        matrix.ballSpawnPoints = new[] { go.transform };
+        Random.InitState(1);
+        go.SetActive(true);
+
+        EngineHost.StepSeconds(2f);
+        Assert.Equal(15, matrix.balls.Count);
+        Assert.Equal(15, matrix.balls.Select(b => b.targetPos).Distinct().Count());
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -120,6 +145,65 @@ public class BossSkillJobsTests
         Assert.Equal(1f, shared.GetFloat("_Progress"));
         EngineHost.StepSeconds(1f);
         Assert.Equal(1f, sr.sharedMaterial.GetFloat("_Progress"), 3);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void CloakTurnedOffWhileCloakedGivesTheBossItsHitBoxBackAndCloaksAgainLater()
+    {
+        EngineHost.Reset();
+        GameObject bossObject = new GameObject("Boss");
+        bossObject.SetActive(false);
+        MGBossController_OLD boss = bossObject.AddComponent<MGBossController_OLD>();
+        GameObject part = Child("Part", null, false);
+        boss.childModules = new[] { BossJobsTests.Add<MGBaseModule>(part) };
+        boss.childModules[0].hitBox = part.AddComponent<BoxCollider2D>();
+        part.SetActive(true);
+        GameObject go = Child("Cloak", null, false);
+        go.AddComponent<SpriteRenderer>();
+        MGCloakingInstance cloak = BossJobsTests.Add<MGCloakingInstance>(go);
+        cloak.mat = new Material(Shader.Find("Sprites/Default"));
+        cloak.boss = boss;
+        go.SetActive(true);
+
+        Collider2D hitBox = boss.childModules[0].hitBox;
+        cloak.Engage();
+        Assert.False(hitBox.enabled);
+        EngineHost.StepSeconds(1f);
+        go.SetActive(false);
+        Assert.True(hitBox.enabled);
+        go.SetActive(true);
+        cloak.Engage();
+        Assert.False(hitBox.enabled);
+        EngineHost.StepSeconds(5.5f);
+        Assert.True(hitBox.enabled);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ShieldFadesItsOwnParticlesInAndOut()
+    {
+        EngineHost.Reset();
+        GameObject go = Child("Shield", null, false);
+        MGShield shield = BossJobsTests.Add<MGShield>(go);
+        shield.fadeDur = 1f;
+        shield.psShield = Fx("Bubble", go.transform);
+        shield.psImpact = Fx("Impact", go.transform);
+        shield.col = go.AddComponent<CircleCollider2D>();
+        go.SetActive(true);
+
+        shield.Engage(true);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(0.5f, shield.psShield.main.startColor.color.a, 1);
+        Assert.Equal(1f, shield.psImpact.main.startColor.color.a);
+        EngineHost.StepSeconds(0.6f);
+        shield.Engage(false);
+        Assert.False(shield.col.enabled);
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(shield.psShield.isPlaying);
+        Assert.Equal(0.5f, shield.psShield.main.startColor.color.a, 1);
+        EngineHost.StepSeconds(0.6f);
+        Assert.False(shield.psShield.isPlaying);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -184,6 +268,43 @@ public class BossSkillJobsTests
         go.SetActive(false);
         Assert.Empty(spawner.worms);
         Assert.All(alive, x => Assert.False(x.gameObject.activeSelf));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WormLinkedPastItsChargeTimeGrowsToItsFullSizeOnly()
+    {
+        Level();
+        MGSpawnWorms spawner = Worms(null);
+        spawner.wormPrefab.GetComponent<MGWorm>().chargeTime = 1f;
+        spawner.gameObject.SetActive(true);
+
+        // The first worm, linked from 0.5 s, is fully charged at 1.5 s and still linked at 2.5 s.
+        EngineHost.StepSeconds(2.5f);
+        Assert.True(spawner.worms[0].webber.isLinked);
+        Assert.Equal(1.25f, spawner.worms[0].nodes[1].container.localScale.x, 3);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WormBodyNodesAddedOnSpawnDrawWithTheWormsFadeMaterial()
+    {
+        Level();
+        MGSpawnWorms spawner = Worms(null);
+        MGWorm prefab = spawner.wormPrefab.GetComponent<MGWorm>();
+        GameObject node = EngineHost.CreatePrefab("Node");
+        node.AddComponent<MGWormNode>().container = Child("Container", node.transform).transform;
+        node.AddComponent<SpriteRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+        prefab.prefabNode = node;
+        prefab.nodeCount = 3;
+        spawner.gameObject.SetActive(true);
+
+        // The first worm gets its third node when it comes at 0.5 s, and draws it with the material its fade drives.
+        EngineHost.StepSeconds(1f);
+        MGWorm worm = spawner.worms[0];
+        Assert.Equal(3, worm.nodes.Count);
+        Material body = worm.nodes[1].GetComponent<SpriteRenderer>().sharedMaterial;
+        Assert.Same(worm.nodes[0].GetComponent<SpriteRenderer>().sharedMaterial, body);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -349,11 +349,39 @@ public class PlayerExtrasJobsTests
     }
 
     [Fact]
+    public void ElementalTrailPlaysTheTrailOfItsElementAndNoneHasNone()
+    {
+        EngineHost.Reset();
+        GameObject fire = EngineHost.CreatePrefab("Fire");
+        fire.AddComponent<ParticleSystem>();
+        EngineHost.RegisterResource("MG/ElemTrail_Fire", fire);
+        var trails = new MGElementalTrail[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject go = new GameObject("Trail" + i);
+            go.SetActive(false);
+            trails[i] = go.AddComponent<MGElementalTrail>();
+            trails[i].elemType = i == 0 ? ElementType.Fire : ElementType.None;
+            trails[i].activateOnEnabled = true;
+            go.SetActive(true);
+        }
+
+        Assert.True(trails[0].psElemTrail.isPlaying);
+        Assert.Equal("ElemTrail_Fire", trails[0].psElemTrail.name);
+        Assert.Null(trails[1].psElemTrail);
+        trails[1].ActivateTrail(false);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void TimeBodyRewindsTheRecordedFlight()
     {
         EngineHost.Reset();
         GameObject piece = new GameObject("Piece");
         MGTimeBody body = piece.AddComponent<MGTimeBody>();
+        // Played before anything is recorded, it has nothing to replay.
+        body.PlayForward();
+        Assert.Empty(EngineHost.Exceptions);
         body.StartRecording();
         Assert.True(MGTimeBody.isPlayingRewind);
         for (int i = 1; i <= 20; i++)
@@ -375,6 +403,17 @@ public class PlayerExtrasJobsTests
         body.PlayForward(true);
         EngineHost.Step(25);
         Assert.Equal(2f, piece.transform.position.y, 3);
+
+        // Two seconds of climbing recorded with a half-second limit replay from the last half second.
+        MGTimeBody.SetDuration(0.5f);
+        body.StartRecording();
+        for (int i = 1; i <= 120; i++)
+        {
+            piece.transform.position = new Vector3(0f, i * 0.01f, 0f);
+            EngineHost.Step();
+        }
+        body.PlayForward(true);
+        Assert.InRange(piece.transform.position.y, 0.85f, 0.95f);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
