@@ -30,6 +30,13 @@ public class MGFadeMaterialValue : MonoBehaviour {
         twn = DOTween.To(() => matVal, x => matVal = x, targetValue, dur).SetEase(Ease.Linear);
     }
 
+    /// <summary>
+    /// A disabled fade stops where it is; the next enable starts it again.
+    /// </summary>
+    void OnDisable() {
+        MGUtils.KillTween(twn);
+    }
+
     public void SetVal(float val) {
         mat.SetFloat(propName, val);
     }

@@ -305,6 +305,8 @@ public class BossSkillJobsTests
         Assert.Equal(3, worm.nodes.Count);
         Material body = worm.nodes[1].GetComponent<SpriteRenderer>().sharedMaterial;
         Assert.Same(worm.nodes[0].GetComponent<SpriteRenderer>().sharedMaterial, body);
+        // The worm shows in full until it dies.
+        Assert.Equal(1f, body.GetFloat("_Progress"));
         Assert.Empty(EngineHost.Exceptions);
     }
 
