@@ -94,6 +94,8 @@ public class GameManager : MonoBehaviour
     bool checkGameOver = false;
     public GameObject obPause;
     int percentDrop;
+    // The crystal caps as the game ships them; a VIP start raises each one from here.
+    static readonly int[] baseValueCr = (int[])SyncDataUtil.maxValueCr.Clone();
 
     public static int countSave = 0;
     public int score = 0; // diem chien dau hine tai
@@ -174,15 +176,15 @@ public class GameManager : MonoBehaviour
 
         countSave = 0;
 
-        // At vip above 2, every non-zero crystal cap is raised by one. The static array is changed
-        // in place, so each Start adds another one while it stays loaded.
+        // At vip above 2, every non-zero crystal cap is one above its shipped value, however many
+        // sessions start while the app stays loaded.
         if (ItemManager.vip > 2)
         {
             for (int i = 0; i < SyncDataUtil.maxValueCr.Length; i++)
             {
                 if (SyncDataUtil.maxValueCr[i] != 0)
                 {
-                    SyncDataUtil.maxValueCr[i]++;
+                    SyncDataUtil.maxValueCr[i] = baseValueCr[i] + 1;
                 }
             }
         }
@@ -777,9 +779,8 @@ public class GameManager : MonoBehaviour
                 return false;
             }
 
-            // The cap index is levelScene / 4 - 1, so levels 4 to 7 use index 0; level 1 to 3
-            // gives -1 and the array lookup throws.
-            if (PlayerPrefs.GetInt("CrystalDrop" + difficultLevelBoss + GameManager.levelScene, 0) >= SyncDataUtil.maxValueCr[GameManager.levelScene / 4 - 1])
+            // The cap index is levelScene / 4 - 1, at least 0, so levels 1 to 7 use index 0.
+            if (PlayerPrefs.GetInt("CrystalDrop" + difficultLevelBoss + GameManager.levelScene, 0) >= SyncDataUtil.maxValueCr[Mathf.Max(GameManager.levelScene / 4 - 1, 0)])
             {
                 return false;
             }
@@ -854,8 +855,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            // Campaign only rejects on the roll and never returns true, so it falls through to the
-            // final false.
+            // Campaign rejects only on the roll.
             if (GameManager.difficultLevelCampaign == 0 && (percentDrop >= 20))
             {
                 return false;
@@ -868,6 +868,7 @@ public class GameManager : MonoBehaviour
             {
                 return false;
             }
+            return true;
         }
 
         return false;
