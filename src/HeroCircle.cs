@@ -28,7 +28,8 @@ public class HeroCircle : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.CompareTag("HeroMine"))
+        // Once hp is gone the circle is only waiting to be destroyed and takes no more hits.
+        if (collision.CompareTag("HeroMine") && totalHP > 0)
         {
             totalHP--;
             // The decrement comes first, so 5 hp uses bars 4 to 0 and hpBar needs baseHP entries.

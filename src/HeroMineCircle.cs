@@ -23,6 +23,12 @@ public class HeroMineCircle : MonoBehaviour
         });
     }
 
+    // A mine back in the pool drops its rise, so the rise cannot despawn it again once reused.
+    private void OnDisable()
+    {
+        mTrans.DOKill();
+    }
+
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if(collision.CompareTag("flore"))
