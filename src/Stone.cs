@@ -294,6 +294,8 @@ public class Stone : MonoBehaviour {
 						return;
 					}
 				}
+				// Below -4 the rock goes back to the pool without its special shot.
+				PoolUtils.Despawn (mTransform, true);
 			} else {
 				// All three type colliders and effects are switched off so that the next SetInfo
 				// enables only the one for its type.
