@@ -219,7 +219,7 @@ public class LevelManager : SingletonGame<LevelManager>
             // or int.Parse throws.
             if (coutWave == waveLength)
             {
-                if (int.Parse(levelEvent[i]) <= 72 || int.Parse(levelEvent[i]) >= 40)
+                if (int.Parse(levelEvent[i]) <= 72 && int.Parse(levelEvent[i]) >= 40)
                 {
                     wave = Resources.Load("DataBossCampaign/LevelBoss" + levelEvent[i] + "-3") as GameObject;
                     NameBossView.Instance.Show((int.Parse(levelEvent[i]) / 4), 2);
