@@ -34,9 +34,9 @@ public class MiniBossMeteorite : MonoBehaviour
         yield return waitCheck;
 
         // The checks only work with exactly 6 pieces. Each branch removes one piece and adds one
-        // bullet to each circle, at most one per second, so a sharp hp drop is handled over
-        // several checks.
-        if (enemy.hp <= hpCheck * 5f && enemy.hp >= hpCheck*4f && totalPiece == 6)
+        // bullet to each circle once hp is below its band, at most one per second, so a sharp hp
+        // drop past several bands is handled over several checks.
+        if (enemy.hp <= hpCheck * 5f && totalPiece == 6)
         {
             BulletController.SpawnImpact("EffDie", mTrans.position, Quaternion.identity);
 
@@ -46,7 +46,7 @@ public class MiniBossMeteorite : MonoBehaviour
             circle2._BulletNum = 6;
             circle3._BulletNum = 6;
         }
-        else if (enemy.hp < hpCheck * 4f && enemy.hp >= hpCheck * 3f && totalPiece == 5)
+        else if (enemy.hp < hpCheck * 4f && totalPiece == 5)
         {
             BulletController.SpawnImpact("EffDie", mTrans.position, Quaternion.identity);
 
@@ -56,7 +56,7 @@ public class MiniBossMeteorite : MonoBehaviour
             circle2._BulletNum = 7;
             circle3._BulletNum = 7;
         }
-        else if (enemy.hp < hpCheck * 3f && enemy.hp >= hpCheck * 2f && totalPiece == 4)
+        else if (enemy.hp < hpCheck * 3f && totalPiece == 4)
         {
             BulletController.SpawnImpact("EffDie", mTrans.position, Quaternion.identity);
 
@@ -67,7 +67,7 @@ public class MiniBossMeteorite : MonoBehaviour
             circle3._BulletNum = 8;
             gun2.SetActive(true);
         }
-        else if (enemy.hp < hpCheck * 2f && enemy.hp >= hpCheck && totalPiece == 3)
+        else if (enemy.hp < hpCheck * 2f && totalPiece == 3)
         {
             BulletController.SpawnImpact("EffDie", mTrans.position, Quaternion.identity);
 
