@@ -163,11 +163,13 @@ public class Player : MonoBehaviour
     void DeactiveShield()
     {
         safeSpaceShip8.SetActive(false);
-        safeLife = false;
+        // A safe zone still showing keeps the ship immune until DeactiveSafeZone ends it.
+        safeLife = IsInvoking("DeactiveSafeZone");
     }
     /// <summary>
-    /// This gives two seconds of immunity through safeLife. DeactiveShield also hides the ship-8
-    /// shield object, which clears that shield early if it is active.
+    /// This gives two seconds of immunity through safeLife, or longer while a safe zone shows.
+    /// DeactiveShield also hides the ship-8 shield object, which clears that shield early if it is
+    /// active.
     /// </summary>
     public void Invisiable()
     {
