@@ -204,8 +204,8 @@ public class MiniShipController : MonoBehaviour
                 waitFire = new WaitForSeconds(0.1f);
                 break;
             case 4:
-                // The first laser fires after 1 s. After that, FireMiniShip4 replaces this value
-                // with 5 - L/10 seconds.
+                // The first laser fires after 1 s. Each laser then sets this value to 5 - L/10
+                // seconds as it starts.
                 shootDelay = 1f;
                 damage = dmgBulletMini4[levelPower];
                 // Beam width grows by 0.03 per level: 0.2 at L=0 and 0.5 at L=10. The edge
@@ -824,12 +824,13 @@ public class MiniShipController : MonoBehaviour
     /// </summary>
     IEnumerator FireMiniShip4()
     {
+        // The next laser waits the full delay, longer than this one's 3.5 s, so lasers never overlap.
+        shootDelay = 5f - (float)levelPower / 10;
         yield return new WaitForSeconds(1);
         SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_MINI_4);
         laserObj.SetActive(true);
         StartCoroutine(DmgFireMiniShip4());
         yield return waitFire;
-        shootDelay = 5f - (float)levelPower / 10;
         laserObj.SetActive(false);
 
 
