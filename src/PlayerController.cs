@@ -367,17 +367,17 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	private void Update()
 	{
 		// countMove acts as a phase. At 0 it moves straight to 2, which is play. At 3 the ship
-		// slides down and then moves to 4. At 4 it flies up to y 1300 and then moves to 5.
-		// Shooting happens only in phase 2.
+		// slides down and then moves to 4. At 4 it flies up to y 1300 and then moves to 5. Each
+		// move starts once, when no move of the ship is running. Shooting happens only in phase 2.
 		if(GameManager.Instance.countMove == 0)
 		{
 			GameManager.Instance.countMove = 2;
-		} else if(GameManager.Instance.countMove == 3)
+		} else if(GameManager.Instance.countMove == 3 && !DOTween.IsTweening(mTransform))
 		{
 			mTransform.DOLocalMoveY(mTransform.localPosition.y - 100, 0.8f).SetEase(Ease.Linear).OnComplete(()=>{
 				GameManager.Instance.countMove = 4;
 			});
-		}else if(GameManager.Instance.countMove == 4)
+		}else if(GameManager.Instance.countMove == 4 && !DOTween.IsTweening(mTransform))
 		{
 			mTransform.DOLocalMoveY(1300, 1f).SetEase(Ease.Linear).OnComplete(()=>{
 				GameManager.Instance.countMove = 5;
@@ -462,6 +462,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 					SingletonGame<PowerController>.Instance.UpdateText();
 				}
 				timesuper = 0f;
+				checkFade = false;
 				for( int i = 0; i < mTransform.childCount; i++ )
 				{
 					if( mTransform.GetChild( i ).childCount > 0 )

@@ -54,6 +54,18 @@ namespace DG.Tweening
             return count;
         }
 
+        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
+        {
+            foreach (Tween t in tweens)
+            {
+                if (t.active && t.parent == null && ReferenceEquals(t.target, targetOrId) && (!alsoCheckIfIsPlaying || !t.paused))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         internal static int SetPaused(object target, bool paused)
         {
             int count = 0;
