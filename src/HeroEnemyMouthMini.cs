@@ -22,7 +22,8 @@ public class HeroEnemyMouthMini : MonoBehaviour
     WaitForSeconds waitAttack2;
     Transform mTrans;
 
-    private void Start()
+    // Runs on every spawn, so a mini reused from the pool attacks again.
+    private void OnEnable()
     {
         mTrans = gameObject.transform;
 
