@@ -75,6 +75,8 @@ public class BulletController : MonoBehaviour
     private void OnEnable()
     {
         randomY10 = UnityEngine.Random.Range(3f, 6f);
+        // A time-out left from the bullet's last use must not end this one.
+        CancelInvoke("Destroy");
     }
 
     private void ChangeMainBullet9BoxSize(int box, int levelBullet)
@@ -151,6 +153,7 @@ public class BulletController : MonoBehaviour
         {
             isSkill10 = true;
             fxSkill10.SetActive(true);
+            mRigidbody2D.gravityScale = 0f;
             mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
         }
         else
@@ -369,7 +372,7 @@ public class BulletController : MonoBehaviour
         if (c.CompareTag("ShieldEnemy"))
         {
             PoolUtils.Spawn("EffHitBull8", mTransform.position, Quaternion.identity);
-            PoolUtils.Despawn(mTransform);
+            Destroy2(true);
         }
         if (GameManager.state != GameManager.State.Playing)
         {
