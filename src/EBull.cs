@@ -12,7 +12,7 @@ public class EBull : MonoBehaviour {
     float x, y;
     public void Move(float speed)
     {
-        
+        this.speed = speed;
         GetComponent<SpriteRenderer>().sprite = sprites[Random.Range(0, sprites.Length)];
     }
 

@@ -13,6 +13,7 @@ public class MGPlayerUbhShot : MonoBehaviour
 		ubhShot.Shot();
 		if (isPlayer)
 		{
+			bullet = ubhShot._BulletPrefab.GetComponent<BulletController>();
 			// Damage = baseDamage + powerBonusMult × levelBull. With 5, 2 and level 3 that is 11.
 			bullet.dmg = baseDamage + powerBonusMult * PlayerController.Instance.levelBull;
 		}

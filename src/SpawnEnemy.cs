@@ -57,8 +57,8 @@ public class SpawnEnemy : MonoBehaviour {
 			en.timeLoop = float.Parse (data [i] ["timeLoop"].ToString ());
 			en.delayStartFire = float.Parse (data [i] ["delayStartFire"].ToString ());
 			en.speedBullet = float.Parse (data [i] ["speedBullet"].ToString ());
-			// The shield fields are read only when the entry has more than 10 keys.
-			if (data[i].Count > 10) {
+			// The shield fields are read only when the entry has them.
+			if (data[i].ContainsKey ("isShield")) {
 				en.isShield = bool.Parse (data [i] ["isShield"].ToString ());
 				en.timeDelayShield = float.Parse (data [i] ["timeDelayShield"].ToString ());
             }
