@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Jobs 1-8 and 11: the "Level" scene the example builds (LevelScene), played through the game's classes.
@@ -324,5 +325,69 @@ public class LevelJobsTests
         Assert.False(GameManager.Instance.DefeatPopup.activeSelf);
         Assert.Equal(2, GameManager.levelScene);
         Assert.Equal(GameManager.Instance.score.ToString(), GameManager.Instance.VictoryPopup.GetComponent<UIVictoryManager>().txtGold.text);
+    }
+
+    // A wave prefab of four enemies in a row at the top of the screen.
+    static GameObject FourEnemies(string name)
+    {
+        GameObject wave = EngineHost.CreatePrefab(name);
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject go = BossJobsTests.Child("Enemy" + i, wave.transform);
+            go.transform.localPosition = new Vector3(-1.5f + i, 3f, 0f);
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<CircleCollider2D>();
+            LevelScene.Enemyish(go, 0.6f);
+            go.AddComponent<Enemy>().hp = 3f;
+        }
+        return wave;
+    }
+
+    [Fact]
+    public void EnemiesShotDownDropCrystalsInTheCampaignAndAnEarlyBossCampaignLevel()
+    {
+        // Campaign level 2 at difficulty 0 counts its crystals under "CrystalDrop12".
+        EngineHost.Reset();
+        UnityEngine.Random.InitState(4);
+        Load(2, FourEnemies("Level2-1"));
+        Assert.True(PlayUntil(() => PlayerPrefs.GetInt("CrystalDrop12", 0) > 0, 20));
+
+        // So does boss campaign level 2 at boss difficulty 1.
+        EngineHost.Reset();
+        UnityEngine.Random.InitState(4);
+        EngineHost.RegisterResource("DataBossCampaign/LevelBoss2-1", FourEnemies("LevelBoss2-1"));
+        EngineHost.RegisterScene("BossCampaign", () =>
+        {
+            LevelScene.Build();
+            GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            gm.isCampaign = false;
+            gm.bossCampaign = true;
+        });
+        GameManager.levelScene = 2;
+        GameManager.difficultLevelBoss = 1;
+        SceneManager.LoadScene("BossCampaign");
+        frame = 0;
+        Assert.True(PlayUntil(() => PlayerPrefs.GetInt("CrystalDrop12", 0) > 0, 20));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void VipCrystalCapsStayOneAboveTheirBaseHoweverManySessionsStart()
+    {
+        int[] shipped = (int[])SyncDataUtil.maxValueCr.Clone();
+        ItemManager.vip = 3;
+        try
+        {
+            Start(1);
+            EngineHost.Step();
+            Start(1);
+            EngineHost.Step();
+            Assert.Equal(shipped.Select(cap => cap + 1), SyncDataUtil.maxValueCr);
+        }
+        finally
+        {
+            ItemManager.vip = 0;
+            shipped.CopyTo(SyncDataUtil.maxValueCr, 0);
+        }
     }
 }
