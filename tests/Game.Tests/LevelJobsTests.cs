@@ -390,4 +390,35 @@ public class LevelJobsTests
             shipped.CopyTo(SyncDataUtil.maxValueCr, 0);
         }
     }
+
+    [Fact]
+    public void EventLevelBelowFortyEndsWithItsDifficultyTwoBoss()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        GameObject level = LevelScene.LevelPrefab(12, 1);
+        LevelManager levels = level.GetComponent<LevelManager>();
+        levels.isEvent = true;
+        levels.levelEvent = new[] { "12" };
+        EngineHost.RegisterResource("DataEvent/Level12", level);
+        foreach (string boss in new[] { "LevelBoss12-2", "LevelBoss12-3" })
+        {
+            EngineHost.RegisterResource("DataBossCampaign/" + boss, EngineHost.CreatePrefab(boss));
+        }
+        EngineHost.RegisterScene("Event", () =>
+        {
+            LevelScene.Build();
+            UnityEngine.Object.FindObjectOfType<GameManager>().isEvent = true;
+        });
+        GameManager.levelScene = 12;
+        SceneManager.LoadScene("Event");
+        EngineHost.Step(2);
+
+        // The boss wave waits hidden for its title.
+        string[] loaded = UnityEngine.Object.FindObjectsOfType<Transform>(true).Select(t => t.name).ToArray();
+        Assert.Contains("LevelBoss12-2(Clone)", loaded);
+        Assert.DoesNotContain("LevelBoss12-3(Clone)", loaded);
+        Assert.Equal(3, NameBossView.Instance.typeBossNow);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
