@@ -134,6 +134,13 @@ public class EnemyKindsJobsTests
         meteorite = Object.FindObjectOfType<MiniBossMeteorite>();
         Assert.Equal(3, meteorite.pieceMeteorite.Count(p => !p.activeSelf));
         Assert.Equal(8, meteorite.circle1._BulletNum);
+
+        // A burst takes hp past the whole next band (10 hp each): the two pieces still break, one a second.
+        meteorite.enemy.TakeDame((int)meteorite.enemy.hp - 9);
+        EngineHost.StepSeconds(2.1f);
+        Assert.True(meteorite.enemy.hp > 0);
+        Assert.Equal(5, meteorite.pieceMeteorite.Count(p => !p.activeSelf));
+        Assert.Equal(10, meteorite.circle1._BulletNum);
         Assert.Empty(EngineHost.Exceptions);
     }
 
