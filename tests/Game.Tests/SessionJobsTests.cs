@@ -102,4 +102,24 @@ public class SessionJobsTests
         Assert.Equal(1, LevelManager.Instance.GetWave());
         Assert.Equal(GameManager.State.Playing, GameManager.state);
     }
+
+    [Fact]
+    public void ShipHitInEndlessStaysImmuneWhileItsSafeZoneShows()
+    {
+        EngineHost.Reset();
+        RegisterEndless();
+        SceneManager.LoadScene("Endless");
+        EngineHost.Step();
+        EngineHost.StepSeconds(1.1f);
+        PoolUtils.Spawn("EBull", PlayerController.Instance.transform.position, Quaternion.identity);
+        EngineHost.StepSeconds(2.5f);
+        Assert.Equal(2, GameManager.Instance.endlessLife);
+        Assert.True(Player.Instance.safeZone.activeSelf);
+
+        // A second bullet inside the shown shield costs nothing.
+        PoolUtils.Spawn("EBull", PlayerController.Instance.transform.position, Quaternion.identity);
+        EngineHost.StepSeconds(0.2f);
+        Assert.Equal(2, GameManager.Instance.endlessLife);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
