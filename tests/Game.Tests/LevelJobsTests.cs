@@ -421,4 +421,53 @@ public class LevelJobsTests
         Assert.Equal(3, NameBossView.Instance.typeBossNow);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void LaserDronePickupFiresOneFullLaserAtATime()
+    {
+        Start(1);
+        PlayerPrefs.SetInt("MiniShip4", 1); // the only drone owned
+        Player ship = Player.Instance;
+        ship.miniShip = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            ship.miniShip[i] = new GameObject("MiniShip" + (i + 1));
+            ship.miniShip[i].transform.SetParent(ship.transform, false);
+            ship.miniShip[i].SetActive(false);
+        }
+        MiniShipController mini = ship.miniShip[3].AddComponent<MiniShipController>();
+        mini.typeMiniShip = 4;
+        mini.playerTrans = ship.transform;
+        mini.imgTimeLife = mini.gameObject.AddComponent<UnityEngine.UI.Image>();
+        mini.targetLeft1 = mini.targetLeft2 = mini.targetRight1 = mini.targetRight2 = ship.transform;
+        mini.laserObj = new GameObject("Laser");
+        mini.laserObj.transform.SetParent(mini.transform, false);
+        mini.laserObj.SetActive(false);
+        mini.bulletLaser = mini.laserObj.AddComponent<LineRenderer>();
+        GameObject pickup = EngineHost.CreatePrefab("BonusMini");
+        pickup.AddComponent<SpriteRenderer>();
+        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
+        pickup.AddComponent<BonusMiniController>().sprites = new Sprite[5];
+        UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
+        EngineHost.Step(10);
+
+        PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(0);
+        // Each laser the drone turns on stays on for its full 2.5 s before the next one.
+        List<float> beams = new List<float>();
+        float since = 0f;
+        for (int f = 0; f < 12 * 60; f++)
+        {
+            bool was = mini.laserObj.activeSelf;
+            EngineHost.Step();
+            since = was ? since + EngineHost.FrameTime : 0f;
+            if (was && !mini.laserObj.activeSelf)
+            {
+                beams.Add(since);
+            }
+        }
+        Assert.True(mini.gameObject.activeSelf);
+        Assert.Equal(2, beams.Count);
+        Assert.All(beams, b => Assert.InRange(b, 2.4f, 2.6f));
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
