@@ -106,4 +106,31 @@ public class PhysicsJobsTests
         Assert.InRange(hit.position.y, 1f, 2f);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void SpecialModeRockFallingOffTheBottomGoesBackToThePool()
+    {
+        EngineHost.Reset();
+        GameManager.state = GameManager.State.Playing;
+        GameObject rockPrefab = new GameObject("Rock");
+        rockPrefab.SetActive(false);
+        rockPrefab.AddComponent<SpriteRenderer>();
+        rockPrefab.AddComponent<Stone>();
+        SpawnPool pool = NewPool(rockPrefab);
+        ItemManager.isSpecialMode = true;
+        try
+        {
+            Stone rock = PoolUtils.Spawn<Stone>("Rock", new Vector3(0f, -7f, 0f), Quaternion.identity);
+            rock.speed = 5f;
+            EngineHost.StepSeconds(0.5f);
+
+            Assert.False(rock.gameObject.activeSelf);
+            Assert.False(pool.IsSpawned(rock.transform));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+        finally
+        {
+            ItemManager.isSpecialMode = false;
+        }
+    }
 }
