@@ -247,4 +247,39 @@ public class EnemyKindsJobsTests
         Assert.Equal(0.5f, again.localScale.x, 2);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void MouthMiniReusedFromThePoolPulsesItsRingAgain()
+    {
+        EngineHost.Reset();
+        Random.InitState(7);
+        GameObject miniPrefab = EngineHost.CreatePrefab("HeroEnemyMouthMini3");
+        HeroEnemyMouthMini miniType = miniPrefab.AddComponent<HeroEnemyMouthMini>();
+        miniType.typeMouth = 3;
+        miniType.ringFx = BossJobsTests.Child("Ring", miniPrefab.transform).transform;
+        miniType.enemyMove = miniPrefab.AddComponent<BossMoveRandom>();
+        Pool(miniPrefab);
+        GameObject mouthObject = new GameObject("HeroEnemyMouth");
+        mouthObject.SetActive(false);
+        HeroEnemyMouth mouth = mouthObject.AddComponent<HeroEnemyMouth>();
+        mouth.typeMouth = 3;
+        mouth.numMini = 1;
+        mouth.maxMini = 1;
+        mouth.posSpawn = mouthObject.transform;
+        mouth.anim = mouthObject.AddComponent<Animator>();
+        mouthObject.SetActive(true);
+        EngineHost.StepSeconds(4.5f);
+        HeroEnemyMouthMini first = Object.FindObjectOfType<HeroEnemyMouthMini>();
+        Assert.NotNull(first);
+
+        // The mouth goes and takes its mini back to the pool; back again, it sends the same mini.
+        mouthObject.SetActive(false);
+        EngineHost.Step();
+        mouthObject.SetActive(true);
+        EngineHost.StepSeconds(4.5f);
+        Assert.Same(first, Object.FindObjectOfType<HeroEnemyMouthMini>());
+        EngineHost.StepSeconds(3f);
+        Assert.True(first.ringFx.localScale.x > 1.2f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
