@@ -282,4 +282,73 @@ public class EnemyKindsJobsTests
         Assert.True(first.ringFx.localScale.x > 1.2f);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    // The mine trap's pool: mines (rising to y 8 in a second, despawned when they touch the floor) and their explosion.
+    static SpawnPool MinePool()
+    {
+        GameObject mine = EngineHost.CreatePrefab("HeroMine");
+        mine.tag = "HeroMine";
+        mine.AddComponent<Rigidbody2D>().isKinematic = true;
+        mine.AddComponent<CircleCollider2D>().radius = 0.2f;
+        mine.AddComponent<HeroMineCircle>();
+        return Pool(mine, EngineHost.CreatePrefab("Explosion"));
+    }
+
+    [Fact]
+    public void MinesBreakTheCircleBarByBarAndOneMoreDuringItsDeathHitsNothing()
+    {
+        EngineHost.Reset();
+        MinePool();
+        GameObject parent = new GameObject("CircleTrap");
+        GameObject circleObject = BossJobsTests.Child("Circle", parent.transform);
+        circleObject.transform.position = new Vector3(0f, 2f, 0f);
+        CircleCollider2D col = circleObject.AddComponent<CircleCollider2D>();
+        col.radius = 1f;
+        col.isTrigger = true;
+        HeroCircle circle = circleObject.AddComponent<HeroCircle>();
+        circle.parentCircle = parent;
+        circle.hpBar = Enumerable.Range(0, 5).Select(i => BossJobsTests.Child("Hp" + i, circleObject.transform)).ToArray();
+        circle.laser = Enumerable.Range(0, 4).Select(i => BossJobsTests.Child("Laser" + i, circleObject.transform, false)).ToArray();
+        circle.flash = BossJobsTests.Child("Flash", circleObject.transform, false);
+        circle.flash2 = BossJobsTests.Child("Flash2", circleObject.transform, false);
+        circle.fxDie = BossJobsTests.Child("FxDie", circleObject.transform, false);
+        EngineHost.Step();
+
+        for (int i = 0; i < 6; i++)
+        {
+            PoolUtils.Spawn("HeroMine", Vector3.zero, Quaternion.identity);
+            EngineHost.StepSeconds(0.2f);
+        }
+        Assert.All(circle.hpBar, bar => Assert.False(bar.activeSelf));
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(circle.fxDie.activeSelf);
+        EngineHost.StepSeconds(1f);
+        Assert.True(parent == null);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void MineReusedAfterTouchingTheFloorRisesItsFullSecond()
+    {
+        EngineHost.Reset();
+        SpawnPool pool = MinePool();
+        GameObject floor = new GameObject("Floor");
+        floor.tag = "flore";
+        floor.transform.position = new Vector3(0f, 1f, 0f);
+        BoxCollider2D floorCol = floor.AddComponent<BoxCollider2D>();
+        floorCol.size = new Vector2(4f, 0.5f);
+        floorCol.isTrigger = true;
+        Transform mine = PoolUtils.Spawn("HeroMine", Vector3.zero, Quaternion.identity);
+        EngineHost.StepSeconds(0.3f);
+        Assert.False(pool.IsSpawned(mine));
+
+        floor.SetActive(false);
+        Assert.Same(mine, PoolUtils.Spawn("HeroMine", Vector3.zero, Quaternion.identity));
+        EngineHost.StepSeconds(0.9f);
+        Assert.True(pool.IsSpawned(mine));
+        EngineHost.StepSeconds(0.2f);
+        Assert.False(pool.IsSpawned(mine));
+        Assert.Equal(8f, mine.position.y, 2);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
