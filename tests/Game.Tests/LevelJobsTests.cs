@@ -318,6 +318,11 @@ public class LevelJobsTests
     {
         Start(1);
 
+        // The exit slide takes the ship down 100 units, once.
+        Assert.True(PlayUntil(() => GameManager.Instance.countMove == 3, 90));
+        float y = PlayerController.Instance.transform.localPosition.y;
+        Assert.True(PlayUntil(() => GameManager.Instance.countMove == 4, 2));
+        Assert.Equal(y - 100f, PlayerController.Instance.transform.localPosition.y, 1);
         Assert.True(PlayUntil(() => GameManager.state == GameManager.State.Win, 90));
         EngineHost.Step();
 
