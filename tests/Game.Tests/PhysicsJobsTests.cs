@@ -1,3 +1,4 @@
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 using Xunit;
@@ -132,5 +133,28 @@ public class PhysicsJobsTests
         {
             ItemManager.isSpecialMode = false;
         }
+    }
+
+    [Fact]
+    public void PooledNightmareBombReusedAsSkill10ShotFliesAtItsOwnSpeed()
+    {
+        EngineHost.Reset();
+        GameManager.state = GameManager.State.Playing;
+        GameObject prefab = BulletPrefab();
+        BulletController template = prefab.GetComponent<BulletController>();
+        template.imageBull = new Sprite[57];
+        template.coll = Enumerable.Repeat(template.coll[0], 15).ToArray();
+        NewPool(prefab);
+        BulletController bomb = PoolUtils.Spawn<BulletController>("BullPlayer", Vector3.zero, Quaternion.identity);
+        bomb.setBull(39, 9, 0.5f, 4f, null, BulletController.NIGHT_MARE, 0, 3, 10, 0);
+        EngineHost.StepSeconds(0.2f);
+        bomb.Destroy2(true);
+
+        BulletController shot = PoolUtils.Spawn<BulletController>("BullPlayer", Vector3.zero, Quaternion.identity);
+        Assert.Same(bomb, shot);
+        shot.setBull(56, 14, 10f, 17f, null, BulletController.BULLET_SKILL10);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(8.5f, shot.GetComponent<Rigidbody2D>().velocity.y, 3);
+        Assert.Empty(EngineHost.Exceptions);
     }
 }
