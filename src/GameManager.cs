@@ -752,8 +752,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A drop needs the roll under a mode threshold and a stored drop count under the cap in
-    /// SyncDataUtil.maxValueCr. A subscription multiplies only the boss campaign thresholds by 1.5,
+    /// A drop needs the roll under a mode threshold and, outside the campaign, a stored drop count
+    /// under the cap in SyncDataUtil.maxValueCr. A subscription multiplies only the boss campaign thresholds by 1.5,
     /// for example 20 becomes 30, so rolls 0 to 29 pass.
     /// </summary>
     public bool CheckDropCrystal()
