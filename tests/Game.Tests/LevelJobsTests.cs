@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Jobs 1-8 and 11: the "Level" scene the example builds (LevelScene), played through the game's classes.
@@ -317,6 +318,11 @@ public class LevelJobsTests
     {
         Start(1);
 
+        // The exit slide takes the ship down 100 units, once.
+        Assert.True(PlayUntil(() => GameManager.Instance.countMove == 3, 90));
+        float y = PlayerController.Instance.transform.localPosition.y;
+        Assert.True(PlayUntil(() => GameManager.Instance.countMove == 4, 2));
+        Assert.Equal(y - 100f, PlayerController.Instance.transform.localPosition.y, 1);
         Assert.True(PlayUntil(() => GameManager.state == GameManager.State.Win, 90));
         EngineHost.Step();
 
@@ -324,5 +330,149 @@ public class LevelJobsTests
         Assert.False(GameManager.Instance.DefeatPopup.activeSelf);
         Assert.Equal(2, GameManager.levelScene);
         Assert.Equal(GameManager.Instance.score.ToString(), GameManager.Instance.VictoryPopup.GetComponent<UIVictoryManager>().txtGold.text);
+    }
+
+    // A wave prefab of four enemies in a row at the top of the screen.
+    static GameObject FourEnemies(string name)
+    {
+        GameObject wave = EngineHost.CreatePrefab(name);
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject go = BossJobsTests.Child("Enemy" + i, wave.transform);
+            go.transform.localPosition = new Vector3(-1.5f + i, 3f, 0f);
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<CircleCollider2D>();
+            LevelScene.Enemyish(go, 0.6f);
+            go.AddComponent<Enemy>().hp = 3f;
+        }
+        return wave;
+    }
+
+    [Fact]
+    public void EnemiesShotDownDropCrystalsInTheCampaignAndAnEarlyBossCampaignLevel()
+    {
+        // Campaign level 2 at difficulty 0 counts its crystals under "CrystalDrop12".
+        EngineHost.Reset();
+        UnityEngine.Random.InitState(4);
+        Load(2, FourEnemies("Level2-1"));
+        Assert.True(PlayUntil(() => PlayerPrefs.GetInt("CrystalDrop12", 0) > 0, 20));
+
+        // So does boss campaign level 2 at boss difficulty 1.
+        EngineHost.Reset();
+        UnityEngine.Random.InitState(4);
+        EngineHost.RegisterResource("DataBossCampaign/LevelBoss2-1", FourEnemies("LevelBoss2-1"));
+        EngineHost.RegisterScene("BossCampaign", () =>
+        {
+            LevelScene.Build();
+            GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            gm.isCampaign = false;
+            gm.bossCampaign = true;
+        });
+        GameManager.levelScene = 2;
+        GameManager.difficultLevelBoss = 1;
+        SceneManager.LoadScene("BossCampaign");
+        frame = 0;
+        Assert.True(PlayUntil(() => PlayerPrefs.GetInt("CrystalDrop12", 0) > 0, 20));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void VipCrystalCapsStayOneAboveTheirBaseHoweverManySessionsStart()
+    {
+        int[] shipped = (int[])SyncDataUtil.maxValueCr.Clone();
+        ItemManager.vip = 3;
+        try
+        {
+            Start(1);
+            EngineHost.Step();
+            Start(1);
+            EngineHost.Step();
+            Assert.Equal(shipped.Select(cap => cap + 1), SyncDataUtil.maxValueCr);
+        }
+        finally
+        {
+            ItemManager.vip = 0;
+            shipped.CopyTo(SyncDataUtil.maxValueCr, 0);
+        }
+    }
+
+    [Fact]
+    public void EventLevelBelowFortyEndsWithItsDifficultyTwoBoss()
+    {
+        EngineHost.Reset();
+        LevelScene.Register();
+        GameObject level = LevelScene.LevelPrefab(12, 1);
+        LevelManager levels = level.GetComponent<LevelManager>();
+        levels.isEvent = true;
+        levels.levelEvent = new[] { "12" };
+        EngineHost.RegisterResource("DataEvent/Level12", level);
+        foreach (string boss in new[] { "LevelBoss12-2", "LevelBoss12-3" })
+        {
+            EngineHost.RegisterResource("DataBossCampaign/" + boss, EngineHost.CreatePrefab(boss));
+        }
+        EngineHost.RegisterScene("Event", () =>
+        {
+            LevelScene.Build();
+            UnityEngine.Object.FindObjectOfType<GameManager>().isEvent = true;
+        });
+        GameManager.levelScene = 12;
+        SceneManager.LoadScene("Event");
+        EngineHost.Step(2);
+
+        // The boss wave waits hidden for its title.
+        string[] loaded = UnityEngine.Object.FindObjectsOfType<Transform>(true).Select(t => t.name).ToArray();
+        Assert.Contains("LevelBoss12-2(Clone)", loaded);
+        Assert.DoesNotContain("LevelBoss12-3(Clone)", loaded);
+        Assert.Equal(3, NameBossView.Instance.typeBossNow);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void LaserDronePickupFiresOneFullLaserAtATime()
+    {
+        Start(1);
+        PlayerPrefs.SetInt("MiniShip4", 1); // the only drone owned
+        Player ship = Player.Instance;
+        ship.miniShip = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            ship.miniShip[i] = new GameObject("MiniShip" + (i + 1));
+            ship.miniShip[i].transform.SetParent(ship.transform, false);
+            ship.miniShip[i].SetActive(false);
+        }
+        MiniShipController mini = ship.miniShip[3].AddComponent<MiniShipController>();
+        mini.typeMiniShip = 4;
+        mini.playerTrans = ship.transform;
+        mini.imgTimeLife = mini.gameObject.AddComponent<UnityEngine.UI.Image>();
+        mini.targetLeft1 = mini.targetLeft2 = mini.targetRight1 = mini.targetRight2 = ship.transform;
+        mini.laserObj = new GameObject("Laser");
+        mini.laserObj.transform.SetParent(mini.transform, false);
+        mini.laserObj.SetActive(false);
+        mini.bulletLaser = mini.laserObj.AddComponent<LineRenderer>();
+        GameObject pickup = EngineHost.CreatePrefab("BonusMini");
+        pickup.AddComponent<SpriteRenderer>();
+        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
+        pickup.AddComponent<BonusMiniController>().sprites = new Sprite[5];
+        UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
+        EngineHost.Step(10);
+
+        PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(0);
+        // Each laser the drone turns on stays on for its full 2.5 s before the next one.
+        List<float> beams = new List<float>();
+        float since = 0f;
+        for (int f = 0; f < 12 * 60; f++)
+        {
+            bool was = mini.laserObj.activeSelf;
+            EngineHost.Step();
+            since = was ? since + EngineHost.FrameTime : 0f;
+            if (was && !mini.laserObj.activeSelf)
+            {
+                beams.Add(since);
+            }
+        }
+        Assert.True(mini.gameObject.activeSelf);
+        Assert.Equal(2, beams.Count);
+        Assert.All(beams, b => Assert.InRange(b, 2.4f, 2.6f));
+        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 using Xunit;
@@ -104,6 +105,56 @@ public class PhysicsJobsTests
         Transform hit = GameObject.Find("Pool/EffHitBull8(Clone)")?.transform;
         Assert.NotNull(hit);
         Assert.InRange(hit.position.y, 1f, 2f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void SpecialModeRockFallingOffTheBottomGoesBackToThePool()
+    {
+        EngineHost.Reset();
+        GameManager.state = GameManager.State.Playing;
+        GameObject rockPrefab = new GameObject("Rock");
+        rockPrefab.SetActive(false);
+        rockPrefab.AddComponent<SpriteRenderer>();
+        rockPrefab.AddComponent<Stone>();
+        SpawnPool pool = NewPool(rockPrefab);
+        ItemManager.isSpecialMode = true;
+        try
+        {
+            Stone rock = PoolUtils.Spawn<Stone>("Rock", new Vector3(0f, -7f, 0f), Quaternion.identity);
+            rock.speed = 5f;
+            EngineHost.StepSeconds(0.5f);
+
+            Assert.False(rock.gameObject.activeSelf);
+            Assert.False(pool.IsSpawned(rock.transform));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+        finally
+        {
+            ItemManager.isSpecialMode = false;
+        }
+    }
+
+    [Fact]
+    public void PooledNightmareBombReusedAsSkill10ShotFliesAtItsOwnSpeed()
+    {
+        EngineHost.Reset();
+        GameManager.state = GameManager.State.Playing;
+        GameObject prefab = BulletPrefab();
+        BulletController template = prefab.GetComponent<BulletController>();
+        template.imageBull = new Sprite[57];
+        template.coll = Enumerable.Repeat(template.coll[0], 15).ToArray();
+        NewPool(prefab);
+        BulletController bomb = PoolUtils.Spawn<BulletController>("BullPlayer", Vector3.zero, Quaternion.identity);
+        bomb.setBull(39, 9, 0.5f, 4f, null, BulletController.NIGHT_MARE, 0, 3, 10, 0);
+        EngineHost.StepSeconds(0.2f);
+        bomb.Destroy2(true);
+
+        BulletController shot = PoolUtils.Spawn<BulletController>("BullPlayer", Vector3.zero, Quaternion.identity);
+        Assert.Same(bomb, shot);
+        shot.setBull(56, 14, 10f, 17f, null, BulletController.BULLET_SKILL10);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(8.5f, shot.GetComponent<Rigidbody2D>().velocity.y, 3);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
