@@ -282,7 +282,7 @@ public class MGBossController_OLD : MGBaseModule
             MGBossMove_OLD = GetComponentInChildren<MGBossMove_OLD>(true);
         }
 
-        if (oriJumpDur == 0)
+        if (oriJumpDur == 0 && MGBossMove_OLD != null)
         {
             oriJumpDur = MGBossMove_OLD.jumpDuration;
         }

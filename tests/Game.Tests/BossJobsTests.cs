@@ -408,6 +408,23 @@ public class BossJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void BossWithoutMovementStartsAndDiesIntoWaitWin()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 1f });
+        UnityEngine.Object.DestroyImmediate(boss.ctrl.GetComponent<MGBossMove_OLD>());
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        boss.parts[0].TakeDame(1800);
+        EngineHost.Step(2);
+        Assert.True(boss.root == null);
+        Assert.Equal(GameManager.State.WaitWin, GameManager.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     internal static int LiveBullets()
     {
         return UbhObjectPool.Instance.GetComponentsInChildren<UbhBullet>().Length;
