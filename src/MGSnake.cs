@@ -319,13 +319,14 @@ public class MGSnake : MonoBehaviour
 	{
 		isSplitted = true;
 		MGSnakeNode node;
-		for (int i = 1; i < nodes.Count - 1; i++)
+		// Each removal moves the next body up to index 1, so the first bodies split off in turn.
+		for (int i = 1; nodes.Count > 2; i++)
 		{
 			if (i > splitMatrix[0].transforms.Length)
 			{
 				break;
 			}
-			node = nodes[i];
+			node = nodes[1];
 			// Detached without despawning, so the same objects can be reattached by StopSkill_2.
 			RemoveNode(node, false);
 			splittedNodes.Add(node);
@@ -337,11 +338,12 @@ public class MGSnake : MonoBehaviour
 
 	/// <summary>
 	/// A dead split node leaves the list, so it is not rejoined and stops counting toward
-	/// maxNodeCount.
+	/// maxNodeCount; a turn it has not finished is dropped, so it does not fire.
 	/// </summary>
 	public void SplittedNodeDie(MGSnakeNode node)
 	{
 		splittedNodes.Remove(node);
+		node.container.DOKill();
 	}
 
 	IEnumerator MatrixInnerLoop()
@@ -369,8 +371,10 @@ public class MGSnake : MonoBehaviour
 
 		for (int index = 0; index < splittedNodes.Count; index++)
 		{
-			// The index is copied so each callback keeps its own value.
+			// The index and the node are copied so each callback keeps its own node, even after
+			// another split node dies and leaves the list.
 			int i = index;
+			MGSnakeNode node = splittedNodes[i];
 			splittedNodes[i].transform.DOKill();
 			splittedNodes[i].splitted = true;
 			if (i != 0)
@@ -398,7 +402,7 @@ public class MGSnake : MonoBehaviour
 				matrixMoveDur * 0.3f)
 				.OnComplete(() =>
 				{
-					splittedNodes[i].DelayTrackFire(matrixMoveDur * 0.7f);
+					node.DelayTrackFire(matrixMoveDur * 0.7f);
 				});
 		}
 	}

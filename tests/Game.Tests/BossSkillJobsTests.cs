@@ -363,4 +363,59 @@ public class BossSkillJobsTests
         Assert.Equal(2, mines.Count(m => m.expired));
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    // A snake segment as its prefab holds it: hit box, body and wing sprites, the container it turns, the warning.
+    static MGSnakeNode SnakeNode(string name, bool active)
+    {
+        GameObject go = Child(name, null, false);
+        MGSnakeNode node = BossJobsTests.Add<MGSnakeNode>(go);
+        node.anim = go.AddComponent<Animator>();
+        node.enemy = BossJobsTests.Add<Enemy>(Child("Enemy", go.transform));
+        node.container = Child("Container", go.transform).transform;
+        node.bodyPieces = new[] { Child("Body", node.container).AddComponent<SpriteRenderer>() };
+        node.wingPieces = new[] { Child("Wing", node.container).AddComponent<SpriteRenderer>() };
+        node.nextNodePos = Child("Next", go.transform).transform;
+        node.matrixShotWarn = Child("Warn", go.transform, false);
+        go.SetActive(active);
+        return node;
+    }
+
+    [Fact]
+    public void SnakeSplitsOffItsFirstBodiesAndTheLiveOnesTurnAndFire()
+    {
+        Level();
+        GameObject bossObject = Child("Boss", null, false);
+        MGBossController_OLD boss = bossObject.AddComponent<MGBossController_OLD>();
+        boss.anim = bossObject.AddComponent<Animator>();
+        MGSnakeNode head = SnakeNode("Head", true), tail = SnakeNode("Tail", true);
+        head.transform.position = new Vector3(0f, 3f, 0f);
+        MGSnake snake = BossJobsTests.Add<MGSnake>(head.gameObject);
+        snake.boss = boss;
+        snake.nodes = new List<MGSnakeNode> { head, tail };
+        snake.tail = tail;
+        snake.prefabBody = SnakeNode("SnakeBody", false).gameObject;
+        snake.nodeContainer = new GameObject("Nodes").transform;
+        snake.splitMatrix = new[] { new MGArrayTransform { transforms = new Transform[3] } };
+        for (int i = 0; i < 3; i++)
+        {
+            snake.splitMatrix[0].transforms[i] = Child("Point" + i, null).transform;
+            snake.splitMatrix[0].transforms[i].position = new Vector3(2f * i - 2f, 1f, 0f);
+        }
+        EngineHost.Step();
+        MGSnakeNode[] bodies = snake.nodes.GetRange(1, 4).ToArray();
+
+        // the split (StartMatrixLoop): the first three bodies leave the chain, the fourth stays between head and tail
+        snake.StartMatrixLoop();
+        for (int frame = 0; frame < 18 * 60 && snake.nodes.Count == 6; frame++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(new[] { head, bodies[3], tail }, snake.nodes);
+
+        // the first split body dies while the others turn to their points: those two track the ship and fire
+        bodies[0].Die();
+        EngineHost.StepSeconds(1.1f);
+        Assert.True(bodies[1].isTrackingPlayer && bodies[2].isTrackingPlayer);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
