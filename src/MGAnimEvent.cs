@@ -176,8 +176,10 @@ public class MGAnimEvent : MGBaseAnimEvent {
 				}
 			}
 
-			// If every child is inactive or excludes the state, the list is empty here.
-			rndChildAnim.GetRandomElement().Play(idOpt, -1, 0f);
+			// If every child is inactive or excludes the state, no child plays it.
+			if (rndChildAnim.Count > 0) {
+				rndChildAnim.GetRandomElement().Play(idOpt, -1, 0f);
+			}
 		} else if (idOpt.Contains("|")) {
 			_splits = idOpt.Split('|');
 

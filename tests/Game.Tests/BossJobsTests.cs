@@ -485,6 +485,29 @@ public class BossJobsTests
     }
 
     [Fact]
+    public void RandomChildPlayGoesToAnActiveChildThatTakesTheState()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 1f });
+        MGAnimEvent animEvent = Add<MGAnimEvent>(boss.ctrl.gameObject);
+        Animator left = Child("Left", boss.ctrl.transform).AddComponent<Animator>();
+        Animator right = Child("Right", boss.ctrl.transform, false).AddComponent<Animator>();
+        animEvent.childAnims = new[] { left, right };
+        animEvent.childAnimDisabledStates[left] = new List<string> { "Open" };
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        // the clip's OnPlayChildrenAnim("Open|rnd") while the only shown child leaves "Open" out: no child opens
+        animEvent.OnPlayChildrenAnim("Open|rnd");
+        Assert.False(left.GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        right.gameObject.SetActive(true);
+        animEvent.OnPlayChildrenAnim("Open|rnd");
+        Assert.True(right.GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void PhaseTimerRunsOutIntoARagingPhase()
     {
         EngineHost.Reset();
