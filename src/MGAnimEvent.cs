@@ -95,6 +95,7 @@ public class MGAnimEvent : MGBaseAnimEvent {
 
 			if (dicBaseShots.ContainsKey(ubs.name)) {
 				Debug.LogError("ERROR: Duplicated UbhBaseShot_OLD name: " + ubs.name);
+				continue;
 			}
 
 			dicBaseShots.Add(ubs.name, ubs);
@@ -104,6 +105,7 @@ public class MGAnimEvent : MGBaseAnimEvent {
 		foreach (UbhShotCtrl_OLD ubs in shotCtrls) {
 			if (dicShotCtrls.ContainsKey(ubs.name)) {
 				Debug.LogError("ERROR: Duplicated UbhShotCtrl name: " + ubs.name);
+				continue;
 			}
 			
 			dicShotCtrls.Add(ubs.name, ubs);
