@@ -26,8 +26,9 @@ public class MGBossES2019_P0_P1 : MonoBehaviour
 		{
 			foreach(Transform wingP in mirrors.transform.GetChildren())
 			{
-				// Find returns null when wingPath is absent; Explode skips null pieces.
-				wings.Add(wingP.Find(wingPath));
+				// A mirrored part without wingPath has no wing to detach and adds none.
+				Transform wing = wingP.Find(wingPath);
+				if(wing != null) wings.Add(wing);
 			}
 		}
 

@@ -418,4 +418,30 @@ public class BossSkillJobsTests
         Assert.True(bodies[1].isTrackingPlayer && bodies[2].isTrackingPlayer);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void WingFinaleDetachesThreeWingsWhenAMirroredPartHasNone()
+    {
+        EngineHost.Reset();
+        Random.InitState(1);
+        GameObject boss = new GameObject("Boss");
+        GameObject mirror = Child("Mirror", boss.transform);
+        mirror.AddComponent<MGMirrorContainer>();
+        var sprites = new List<Transform>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject part = Child("Part" + i, mirror.transform);
+            if (i < 3) sprites.Add(Child("Sprite", Child("C", part.transform).transform).transform);
+        }
+        MGBossES2019_P0_P1 finale = BossJobsTests.Add<MGBossES2019_P0_P1>(Child("Finale", boss.transform));
+        finale.psDetach = Fx("Detach", boss.transform);
+
+        // the clip's first three Next events each detach one wing from the boss
+        for (int i = 0; i < 3; i++)
+        {
+            finale.Next();
+        }
+        Assert.All(sprites, s => Assert.Same(finale.pieceContainer, s.parent));
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
