@@ -229,7 +229,9 @@ public class MGBossController_OLD : MGBaseModule
         float floatMult = animSpeedMult + curAngryRateAnim + (isGriefing ? grief_animSpdIncr: 0);
         foreach (Animator t in anims)
         {
-            t.speed = oriAnimSpeed * floatMult;
+            // A stunned animator stays still; RemoveStun gives it the new speed.
+            if (preStun_animSpeed.ContainsKey(t)) preStun_animSpeed[t] = oriAnimSpeed * floatMult;
+            else t.speed = oriAnimSpeed * floatMult;
         }
 
         if (shotCtrls == null || shotCtrls.Length == 0)

@@ -517,6 +517,9 @@ public class BossJobsTests
         boss.ctrl.phaseAngry = new[] { false, true };
         boss.ctrl.angryIncrAnim = 0.1f;
         boss.ctrl.txtPhaseTimer = Add<Text>(Child("Timer", boss.root.transform));
+        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", boss.root.transform));
+        ring.owner = boss.ctrl;
+        ring.stunDuration = 2f;
         boss.root.SetActive(true);
         EngineHost.StepSeconds(0.5f);
 
@@ -531,6 +534,14 @@ public class BossJobsTests
         float speed = boss.anim.speed;
         EngineHost.StepSeconds(2f);
         Assert.True(speed > 1.05f);
+        Assert.True(boss.anim.speed > speed + 0.15f);
+
+        // a ring blow stuns the raging boss: it holds still for the whole stun, then goes on faster still
+        speed = boss.anim.speed;
+        ring.Blow();
+        EngineHost.StepSeconds(1.9f);
+        Assert.Equal(0f, boss.anim.speed);
+        EngineHost.StepSeconds(0.2f);
         Assert.True(boss.anim.speed > speed + 0.15f);
         Assert.Empty(EngineHost.Exceptions);
     }
