@@ -408,6 +408,7 @@ public class MGBossController_OLD : MGBaseModule
         {
             if (currentHP.Length > i)
             {
+                childModules[i].hp = currentHP[i];
                 Debug.LogError("SET BOSS PART HP: " + childModules[i].name + ": " + currentHP[i]);
             }
         }

@@ -425,6 +425,21 @@ public class BossJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void SyncedPartHpIsWhatEachPartGets()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.5f, 0.5f });
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        boss.ctrl.Multi_SetBossHP(0, new long[] { 300, 100 });
+        Assert.Equal(400f, boss.ctrl.hp);
+        Assert.Equal(new long[] { 300, 100 }, boss.ctrl.Multi_GetBossHP());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     internal static int LiveBullets()
     {
         return UbhObjectPool.Instance.GetComponentsInChildren<UbhBullet>().Length;
