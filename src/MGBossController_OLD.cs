@@ -1560,9 +1560,9 @@ public class MGBossController_OLD : MGBaseModule
             {
                 if (phaseObjects.Count > i && phaseAngry[i])
                 {
-                    // Raging phases get the same hp fraction with ±10% jitter, clamped to 0..1;
-                    // with totalHP 0 this divides by zero.
-                    float hpPercent = currentHP / totalHP;
+                    // Raging phases get the same fraction of the boss's max hp with ±10% jitter,
+                    // clamped to 0..1.
+                    float hpPercent = currentHP / maxHp;
                     foreach (MGBaseModule child in phaseObjects[i])
                     {
                         child.hp = child.maxHp * Mathf.Clamp(hpPercent * UnityEngine.Random.Range(0.9f, 1.1f), 0, 1);

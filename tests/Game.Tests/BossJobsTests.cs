@@ -440,6 +440,22 @@ public class BossJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void WorldBossHpGivesRagingPartsTheSameFraction()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.5f }, new[] { 0.5f });
+        boss.ctrl.phaseAngry = new[] { false, true };
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        // half of the 1800 max hp left: the raging part keeps about half of its 900
+        boss.ctrl.SetHP_BossWorld(900);
+        Assert.InRange(boss.parts[1].hp, 405f, 495f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     internal static int LiveBullets()
     {
         return UbhObjectPool.Instance.GetComponentsInChildren<UbhBullet>().Length;
