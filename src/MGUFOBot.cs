@@ -111,9 +111,8 @@ public class MGUFOBot : MonoBehaviour {
         MGBaseModule result = null;
         foreach(MGBaseModule module in boss.childModules) {
             if(module != null && !module.isDead && module.gameObject.activeInHierarchy) {
-                // The first live, active module is taken unconditionally, and later ones replace
-                // it only if repairable and lower in hp. FixedUpdate drops an unrepairable pick.
-                if(result == null || (IsModuleRepairable(module) && module.hpPercent < result.hpPercent)) {
+                // The repairable module lowest in hp is taken.
+                if(IsModuleRepairable(module) && (result == null || module.hpPercent < result.hpPercent)) {
                     result = module;
                 }
             }

@@ -216,6 +216,7 @@ public class BossSkillJobsTests
             boss.childModules[i].hp = boss.childModules[i].maxHp = 10000f;
             part.SetActive(true);
         }
+        boss.childModules[0].TakeDame(8000);
         boss.childModules[1].TakeDame(3000);
         boss.childModules[2].TakeDame(6000);
 
@@ -228,6 +229,8 @@ public class BossSkillJobsTests
         disc.SetActive(false);
         bot.disc = disc.AddComponent<MGBoss_Disc>();
         bot.disc.mainShotSets.Add(BossJobsTests.Add<MGBossShotSet>(Child("Set", disc.transform)));
+        // the most damaged part is firing the disc's current shot set, so it is not the one repaired
+        bot.disc.mainShotSets[0].modules = new[] { boss.childModules[0] };
 
         bot.OnDoneIntro();
         EngineHost.StepSeconds(1.5f);
