@@ -383,31 +383,30 @@ public class MGBossVariant : MonoBehaviour
             float sum = 0f;
             for (int i = 0; i < attachToEnemy.Length; i++) sum += attachToEnemy[i].hp;
             Debug.Log("Total hp old: " + sum);
-            // The deactivation, invoke and reparent steps repeat once for every enemy, so each
-            // invoke fires once per enemy.
             foreach (var item in attachToEnemy)
             {
                 item.hp = (item.hp / sum) * maxHP;
                 Debug.Log("BOSSS.HP: " + item.hp);
-                foreach (var path in deactivatedObjects)
-                {
-                    if (!string.IsNullOrEmpty(path))
-                        instObject.transform.Find(path).gameObject.SetActive(false);
-                }
-                foreach (var s in invokes)
-                {
-                    if (!string.IsNullOrEmpty(s))
-                    {
-                        string[] split = s.Split('|');
-                        instObject.transform.Find(split[0]).GetComponent<MonoBehaviour>()
-                                       .Invoke(split[1], 0);
-                    }
-                }
-
-                instObject.transform.SetParent(this.transform);
-                instObject.transform.localPosition = Vector3.zero;
-                instObject.AddComponent<MGAttachExistance>().target = this.gameObject;
             }
+            // The deactivation, invoke and reparent steps run once for the whole object.
+            foreach (var path in deactivatedObjects)
+            {
+                if (!string.IsNullOrEmpty(path))
+                    instObject.transform.Find(path).gameObject.SetActive(false);
+            }
+            foreach (var s in invokes)
+            {
+                if (!string.IsNullOrEmpty(s))
+                {
+                    string[] split = s.Split('|');
+                    instObject.transform.Find(split[0]).GetComponent<MonoBehaviour>()
+                                   .Invoke(split[1], 0);
+                }
+            }
+
+            instObject.transform.SetParent(this.transform);
+            instObject.transform.localPosition = Vector3.zero;
+            instObject.AddComponent<MGAttachExistance>().target = this.gameObject;
         }
         return instObject;
     }

@@ -659,6 +659,34 @@ public class BossJobsTests
     }
 
     [Fact]
+    public void VariantOfEnemiesWithoutBossRunsEachInvokeOnce()
+    {
+        EngineHost.Reset();
+        BossScene();
+        GameObject prefab = EngineHost.CreatePrefab("LevelBoss9-1");
+        for (int i = 0; i < 2; i++)
+        {
+            Add<Enemy>(Child("Enemy" + i, prefab.transform)).hp = 50;
+        }
+        UbhCircleShot_OLD gun = Add<UbhCircleShot_OLD>(Child("Gun", prefab.transform));
+        gun._BulletPrefab = EngineHost.CreatePrefab("EBullet");
+        gun._BulletNum = 1;
+        var variantObject = new GameObject("Variant");
+        variantObject.SetActive(false);
+        MGBossVariant variant = Add<MGBossVariant>(variantObject);
+        variant.prefab = prefab;
+        variant.maxHP = 300;
+        variant.invokes = new[] { "Gun|Shot" };
+        variantObject.SetActive(true);
+        EngineHost.Step(2);
+
+        // the two enemies share the variant's hp, and the gun fires once
+        Assert.Equal(new[] { 150f, 150f }, variantObject.GetComponentsInChildren<Enemy>().Select(e => e.hp).ToArray());
+        Assert.Equal(1, LiveBullets());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void ShieldHoldsUntilItsLastGeneratorPartDies()
     {
         EngineHost.Reset();
