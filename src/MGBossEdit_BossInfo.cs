@@ -35,7 +35,7 @@ public class MGBossEdit_BossInfo : MonoBehaviour
 			info.module = boss.childModules[i];
 			info.minHP = minDistH;
 			// A paired group shares its maximum, because every member is set to the same share.
-			info.maxHP = maxDistH / ((info.module.pairedModules.Length > 0) ? info.module.pairedModules.Length : 1);
+			info.maxHP = maxDistH / (info.module.pairedModules.Length + 1);
 		}
 	}
 	public MGBossEdit_ModuleInfo GetInfoFromMod(MGBaseModule mod)

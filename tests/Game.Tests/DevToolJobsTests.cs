@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -184,6 +185,36 @@ public class DevToolJobsTests
         Assert.Equal(1.5f * hp, boss.hp, 2);
         EngineHost.Step();
         Assert.Equal("TOTAL HP: " + boss.maxHp + " (150.0%)", editor.txtSliderHP.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void BossEditorKeepsAPairedPartsShareWithinTheWholeHp()
+    {
+        Start(false);
+        new GameObject("Camera").AddComponent<Camera>().tag = "MainCamera";
+        BossJobsTests.BossScene();
+        GameObject root = new GameObject("LevelBoss1-1");
+        root.SetActive(false);
+        BossJobsTests.Boss boss = BossJobsTests.BuildBoss(root, 1000, new[] { 0.25f, 0.25f, 0.5f });
+        boss.parts[0].pairedModules = new[] { boss.parts[1] };
+        boss.parts[1].pairedModules = new[] { boss.parts[0] };
+        root.SetActive(true);
+        GameObject panel = new GameObject("BossEditor");
+        panel.SetActive(false);
+        MGBossEdit_BossInfo editor = panel.AddComponent<MGBossEdit_BossInfo>();
+        Fill(editor);
+        editor.boss = boss.ctrl;
+        editor.prefabModInfo = EngineHost.CreatePrefab("MGModuleInfo");
+        Fill(editor.prefabModInfo.AddComponent<MGBossEdit_ModuleInfo>());
+        panel.SetActive(true);
+        EngineHost.Step();
+
+        // the paired part's slider pulled to 90%: the pair takes all but the third part's minimum
+        editor.moduleInfos[0].OnSliderHPChange(0.9f);
+        Assert.Equal(0.49f, boss.parts[0].parentHealthShare, 3);
+        Assert.Equal(0.49f, boss.parts[1].parentHealthShare, 3);
+        Assert.Equal(boss.ctrl.maxHp, boss.parts.Sum(p => p.maxHp), 1);
         Assert.Empty(EngineHost.Exceptions);
     }
 
