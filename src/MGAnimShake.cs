@@ -14,11 +14,13 @@ public class MGAnimShake : MonoBehaviour {
 	/// </summary>
 	public static List<Transform> targets = new List<Transform>();
 	bool isUp;
+	bool hasClaim;
 
 	void OnEnable() {
 		if(targets.Contains(target)) return;
 		
 		targets.Add(target);
+		hasClaim = true;
 		StartCoroutine(DelayMove());
 	}
 
@@ -34,7 +36,8 @@ public class MGAnimShake : MonoBehaviour {
 	}
 
 	void OnDisable() {
-		if(targets.Contains(target)) {
+		if(hasClaim) {
+			hasClaim = false;
 			targets.Remove(target);
 			StopAllCoroutines();
 			// Frees the target for other shakers and puts it back at its rest position.
