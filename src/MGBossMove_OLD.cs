@@ -216,7 +216,7 @@ public class MGBossMove_OLD : BossMove_OLD
                 // A random jump is considered only while the boss is tilted less than 30 degrees
                 // either way.
                 if (isJumpQueued || ((PlayerController.Instance != null
-                                   && (owner.transform.localRotation.eulerAngles.z > -30 && owner.transform.localRotation.eulerAngles.z < 30)
+                                   && Mathf.Abs(Mathf.DeltaAngle(0, owner.transform.localRotation.eulerAngles.z)) < 30
                                    && (jumbRate >= UnityEngine.Random.value))))
                 {
                     // The jump is deferred while the current clip name lacks "_S0" or too few main
