@@ -1621,7 +1621,10 @@ public class MGBossController_OLD : MGBaseModule
                 spin.enabled = false;
             }
 
-            MGBossMove_OLD.StopMoving();
+            if (MGBossMove_OLD != null)
+            {
+                MGBossMove_OLD.StopMoving();
+            }
             preStun_usingBeam = isUsingBeam;
             // isUsingBeam is forced on during stun and restored from preStun_usingBeam afterwards.
             isUsingBeam = true;
@@ -1688,7 +1691,10 @@ public class MGBossController_OLD : MGBaseModule
                 }
             }
             preStun_mGSpins.Clear();
-            MGBossMove_OLD.OnCompleteMove();
+            if (MGBossMove_OLD != null)
+            {
+                MGBossMove_OLD.OnCompleteMove();
+            }
 
             isUsingBeam = preStun_usingBeam;
 
@@ -1725,11 +1731,13 @@ public class MGBossController_OLD : MGBaseModule
     {
         isPlayingDieAnim = true;
         anim.Play("Die", -1, 0);
-        MGBossMove_OLD.miniMove.enabled = false;
         isUsingBeam = true;
-        MGBossMove_OLD.StopMoving(true);
-        
-        MGBossMove_OLD.enabled = false;
+        if (MGBossMove_OLD != null)
+        {
+            MGBossMove_OLD.miniMove.enabled = false;
+            MGBossMove_OLD.StopMoving(true);
+            MGBossMove_OLD.enabled = false;
+        }
     }
 
     /// <summary>

@@ -415,11 +415,19 @@ public class BossJobsTests
         BossScene();
         Boss boss = BuildBoss(1000, new[] { 1f });
         UnityEngine.Object.DestroyImmediate(boss.ctrl.GetComponent<MGBossMove_OLD>());
+        boss.ctrl.hasDieAnim = true;
+        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", boss.root.transform));
+        ring.owner = boss.ctrl;
+        ring.stunDuration = 1f;
         boss.root.SetActive(true);
         EngineHost.Step();
 
+        // a stun holds it and wears off; shot down, it plays its die animation and goes
+        ring.Blow();
+        EngineHost.StepSeconds(1.2f);
+        Assert.Equal(1f, boss.anim.speed);
         boss.parts[0].TakeDame(1800);
-        EngineHost.Step(2);
+        EngineHost.StepSeconds(2f);
         Assert.True(boss.root == null);
         Assert.Equal(GameManager.State.WaitWin, GameManager.state);
         Assert.Empty(EngineHost.Exceptions);
