@@ -95,6 +95,7 @@ public class MGAnimEvent : MGBaseAnimEvent {
 
 			if (dicBaseShots.ContainsKey(ubs.name)) {
 				Debug.LogError("ERROR: Duplicated UbhBaseShot_OLD name: " + ubs.name);
+				continue;
 			}
 
 			dicBaseShots.Add(ubs.name, ubs);
@@ -104,6 +105,7 @@ public class MGAnimEvent : MGBaseAnimEvent {
 		foreach (UbhShotCtrl_OLD ubs in shotCtrls) {
 			if (dicShotCtrls.ContainsKey(ubs.name)) {
 				Debug.LogError("ERROR: Duplicated UbhShotCtrl name: " + ubs.name);
+				continue;
 			}
 			
 			dicShotCtrls.Add(ubs.name, ubs);
@@ -176,8 +178,10 @@ public class MGAnimEvent : MGBaseAnimEvent {
 				}
 			}
 
-			// If every child is inactive or excludes the state, the list is empty here.
-			rndChildAnim.GetRandomElement().Play(idOpt, -1, 0f);
+			// If every child is inactive or excludes the state, no child plays it.
+			if (rndChildAnim.Count > 0) {
+				rndChildAnim.GetRandomElement().Play(idOpt, -1, 0f);
+			}
 		} else if (idOpt.Contains("|")) {
 			_splits = idOpt.Split('|');
 

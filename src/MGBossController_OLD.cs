@@ -229,7 +229,9 @@ public class MGBossController_OLD : MGBaseModule
         float floatMult = animSpeedMult + curAngryRateAnim + (isGriefing ? grief_animSpdIncr: 0);
         foreach (Animator t in anims)
         {
-            t.speed = oriAnimSpeed * floatMult;
+            // A stunned animator stays still; RemoveStun gives it the new speed.
+            if (preStun_animSpeed.ContainsKey(t)) preStun_animSpeed[t] = oriAnimSpeed * floatMult;
+            else t.speed = oriAnimSpeed * floatMult;
         }
 
         if (shotCtrls == null || shotCtrls.Length == 0)
@@ -282,7 +284,7 @@ public class MGBossController_OLD : MGBaseModule
             MGBossMove_OLD = GetComponentInChildren<MGBossMove_OLD>(true);
         }
 
-        if (oriJumpDur == 0)
+        if (oriJumpDur == 0 && MGBossMove_OLD != null)
         {
             oriJumpDur = MGBossMove_OLD.jumpDuration;
         }
@@ -406,6 +408,7 @@ public class MGBossController_OLD : MGBaseModule
         {
             if (currentHP.Length > i)
             {
+                childModules[i].hp = currentHP[i];
                 Debug.LogError("SET BOSS PART HP: " + childModules[i].name + ": " + currentHP[i]);
             }
         }
@@ -1557,9 +1560,9 @@ public class MGBossController_OLD : MGBaseModule
             {
                 if (phaseObjects.Count > i && phaseAngry[i])
                 {
-                    // Raging phases get the same hp fraction with ±10% jitter, clamped to 0..1;
-                    // with totalHP 0 this divides by zero.
-                    float hpPercent = currentHP / totalHP;
+                    // Raging phases get the same fraction of the boss's max hp with ±10% jitter,
+                    // clamped to 0..1.
+                    float hpPercent = currentHP / maxHp;
                     foreach (MGBaseModule child in phaseObjects[i])
                     {
                         child.hp = child.maxHp * Mathf.Clamp(hpPercent * UnityEngine.Random.Range(0.9f, 1.1f), 0, 1);
@@ -1618,7 +1621,10 @@ public class MGBossController_OLD : MGBaseModule
                 spin.enabled = false;
             }
 
-            MGBossMove_OLD.StopMoving();
+            if (MGBossMove_OLD != null)
+            {
+                MGBossMove_OLD.StopMoving();
+            }
             preStun_usingBeam = isUsingBeam;
             // isUsingBeam is forced on during stun and restored from preStun_usingBeam afterwards.
             isUsingBeam = true;
@@ -1685,7 +1691,10 @@ public class MGBossController_OLD : MGBaseModule
                 }
             }
             preStun_mGSpins.Clear();
-            MGBossMove_OLD.OnCompleteMove();
+            if (MGBossMove_OLD != null)
+            {
+                MGBossMove_OLD.OnCompleteMove();
+            }
 
             isUsingBeam = preStun_usingBeam;
 
@@ -1722,11 +1731,13 @@ public class MGBossController_OLD : MGBaseModule
     {
         isPlayingDieAnim = true;
         anim.Play("Die", -1, 0);
-        MGBossMove_OLD.miniMove.enabled = false;
         isUsingBeam = true;
-        MGBossMove_OLD.StopMoving(true);
-        
-        MGBossMove_OLD.enabled = false;
+        if (MGBossMove_OLD != null)
+        {
+            MGBossMove_OLD.miniMove.enabled = false;
+            MGBossMove_OLD.StopMoving(true);
+            MGBossMove_OLD.enabled = false;
+        }
     }
 
     /// <summary>

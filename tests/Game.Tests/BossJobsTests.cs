@@ -408,6 +408,62 @@ public class BossJobsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void BossWithoutMovementStartsAndDiesIntoWaitWin()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 1f });
+        UnityEngine.Object.DestroyImmediate(boss.ctrl.GetComponent<MGBossMove_OLD>());
+        boss.ctrl.hasDieAnim = true;
+        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", boss.root.transform));
+        ring.owner = boss.ctrl;
+        ring.stunDuration = 1f;
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        // a stun holds it and wears off; shot down, it plays its die animation and goes
+        ring.Blow();
+        EngineHost.StepSeconds(1.2f);
+        Assert.Equal(1f, boss.anim.speed);
+        boss.parts[0].TakeDame(1800);
+        EngineHost.StepSeconds(2f);
+        Assert.True(boss.root == null);
+        Assert.Equal(GameManager.State.WaitWin, GameManager.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void SyncedPartHpIsWhatEachPartGets()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.5f, 0.5f });
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        boss.ctrl.Multi_SetBossHP(0, new long[] { 300, 100 });
+        Assert.Equal(400f, boss.ctrl.hp);
+        Assert.Equal(new long[] { 300, 100 }, boss.ctrl.Multi_GetBossHP());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WorldBossHpGivesRagingPartsTheSameFraction()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 0.5f }, new[] { 0.5f });
+        boss.ctrl.phaseAngry = new[] { false, true };
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        // half of the 1800 max hp left: the raging part keeps about half of its 900
+        boss.ctrl.SetHP_BossWorld(900);
+        Assert.InRange(boss.parts[1].hp, 405f, 495f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     internal static int LiveBullets()
     {
         return UbhObjectPool.Instance.GetComponentsInChildren<UbhBullet>().Length;
@@ -468,6 +524,29 @@ public class BossJobsTests
     }
 
     [Fact]
+    public void RandomChildPlayGoesToAnActiveChildThatTakesTheState()
+    {
+        EngineHost.Reset();
+        BossScene();
+        Boss boss = BuildBoss(1000, new[] { 1f });
+        MGAnimEvent animEvent = Add<MGAnimEvent>(boss.ctrl.gameObject);
+        Animator left = Child("Left", boss.ctrl.transform).AddComponent<Animator>();
+        Animator right = Child("Right", boss.ctrl.transform, false).AddComponent<Animator>();
+        animEvent.childAnims = new[] { left, right };
+        animEvent.childAnimDisabledStates[left] = new List<string> { "Open" };
+        boss.root.SetActive(true);
+        EngineHost.Step();
+
+        // the clip's OnPlayChildrenAnim("Open|rnd") while the only shown child leaves "Open" out: no child opens
+        animEvent.OnPlayChildrenAnim("Open|rnd");
+        Assert.False(left.GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        right.gameObject.SetActive(true);
+        animEvent.OnPlayChildrenAnim("Open|rnd");
+        Assert.True(right.GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void PhaseTimerRunsOutIntoARagingPhase()
     {
         EngineHost.Reset();
@@ -477,6 +556,9 @@ public class BossJobsTests
         boss.ctrl.phaseAngry = new[] { false, true };
         boss.ctrl.angryIncrAnim = 0.1f;
         boss.ctrl.txtPhaseTimer = Add<Text>(Child("Timer", boss.root.transform));
+        MGRingBlowPhysic ring = Add<MGRingBlowPhysic>(Child("Ring", boss.root.transform));
+        ring.owner = boss.ctrl;
+        ring.stunDuration = 2f;
         boss.root.SetActive(true);
         EngineHost.StepSeconds(0.5f);
 
@@ -491,6 +573,14 @@ public class BossJobsTests
         float speed = boss.anim.speed;
         EngineHost.StepSeconds(2f);
         Assert.True(speed > 1.05f);
+        Assert.True(boss.anim.speed > speed + 0.15f);
+
+        // a ring blow stuns the raging boss: it holds still for the whole stun, then goes on faster still
+        speed = boss.anim.speed;
+        ring.Blow();
+        EngineHost.StepSeconds(1.9f);
+        Assert.Equal(0f, boss.anim.speed);
+        EngineHost.StepSeconds(0.2f);
         Assert.True(boss.anim.speed > speed + 0.15f);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -573,6 +663,34 @@ public class BossJobsTests
             Assert.Equal(900f, b.maxHp);
             Assert.Equal(2f, b.anim.speed);
         }
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void VariantOfEnemiesWithoutBossRunsEachInvokeOnce()
+    {
+        EngineHost.Reset();
+        BossScene();
+        GameObject prefab = EngineHost.CreatePrefab("LevelBoss9-1");
+        for (int i = 0; i < 2; i++)
+        {
+            Add<Enemy>(Child("Enemy" + i, prefab.transform)).hp = 50;
+        }
+        UbhCircleShot_OLD gun = Add<UbhCircleShot_OLD>(Child("Gun", prefab.transform));
+        gun._BulletPrefab = EngineHost.CreatePrefab("EBullet");
+        gun._BulletNum = 1;
+        var variantObject = new GameObject("Variant");
+        variantObject.SetActive(false);
+        MGBossVariant variant = Add<MGBossVariant>(variantObject);
+        variant.prefab = prefab;
+        variant.maxHP = 300;
+        variant.invokes = new[] { "Gun|Shot" };
+        variantObject.SetActive(true);
+        EngineHost.Step(2);
+
+        // the two enemies share the variant's hp, and the gun fires once
+        Assert.Equal(new[] { 150f, 150f }, variantObject.GetComponentsInChildren<Enemy>().Select(e => e.hp).ToArray());
+        Assert.Equal(1, LiveBullets());
         Assert.Empty(EngineHost.Exceptions);
     }
 

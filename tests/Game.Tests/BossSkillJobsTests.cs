@@ -339,6 +339,7 @@ public class BossSkillJobsTests
             boss.childModules[i].hp = boss.childModules[i].maxHp = 10000f;
             part.SetActive(true);
         }
+        boss.childModules[0].TakeDame(8000);
         boss.childModules[1].TakeDame(3000);
         boss.childModules[2].TakeDame(6000);
 
@@ -351,6 +352,8 @@ public class BossSkillJobsTests
         disc.SetActive(false);
         bot.disc = disc.AddComponent<MGBoss_Disc>();
         bot.disc.mainShotSets.Add(BossJobsTests.Add<MGBossShotSet>(Child("Set", disc.transform)));
+        // the most damaged part is firing the disc's current shot set, so it is not the one repaired
+        bot.disc.mainShotSets[0].modules = new[] { boss.childModules[0] };
 
         bot.OnDoneIntro();
         EngineHost.StepSeconds(1.5f);
@@ -484,6 +487,87 @@ public class BossSkillJobsTests
         Assert.Equal(3, mines.Count);
         Assert.Equal(3, mines.Max(m => m.level));
         Assert.Equal(2, mines.Count(m => m.expired));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // A snake segment as its prefab holds it: hit box, body and wing sprites, the container it turns, the warning.
+    static MGSnakeNode SnakeNode(string name, bool active)
+    {
+        GameObject go = Child(name, null, false);
+        MGSnakeNode node = BossJobsTests.Add<MGSnakeNode>(go);
+        node.anim = go.AddComponent<Animator>();
+        node.enemy = BossJobsTests.Add<Enemy>(Child("Enemy", go.transform));
+        node.container = Child("Container", go.transform).transform;
+        node.bodyPieces = new[] { Child("Body", node.container).AddComponent<SpriteRenderer>() };
+        node.wingPieces = new[] { Child("Wing", node.container).AddComponent<SpriteRenderer>() };
+        node.nextNodePos = Child("Next", go.transform).transform;
+        node.matrixShotWarn = Child("Warn", go.transform, false);
+        go.SetActive(active);
+        return node;
+    }
+
+    [Fact]
+    public void SnakeSplitsOffItsFirstBodiesAndTheLiveOnesTurnAndFire()
+    {
+        Level();
+        GameObject bossObject = Child("Boss", null, false);
+        MGBossController_OLD boss = bossObject.AddComponent<MGBossController_OLD>();
+        boss.anim = bossObject.AddComponent<Animator>();
+        MGSnakeNode head = SnakeNode("Head", true), tail = SnakeNode("Tail", true);
+        head.transform.position = new Vector3(0f, 3f, 0f);
+        MGSnake snake = BossJobsTests.Add<MGSnake>(head.gameObject);
+        snake.boss = boss;
+        snake.nodes = new List<MGSnakeNode> { head, tail };
+        snake.tail = tail;
+        snake.prefabBody = SnakeNode("SnakeBody", false).gameObject;
+        snake.nodeContainer = new GameObject("Nodes").transform;
+        snake.splitMatrix = new[] { new MGArrayTransform { transforms = new Transform[3] } };
+        for (int i = 0; i < 3; i++)
+        {
+            snake.splitMatrix[0].transforms[i] = Child("Point" + i, null).transform;
+            snake.splitMatrix[0].transforms[i].position = new Vector3(2f * i - 2f, 1f, 0f);
+        }
+        EngineHost.Step();
+        MGSnakeNode[] bodies = snake.nodes.GetRange(1, 4).ToArray();
+
+        // the split (StartMatrixLoop): the first three bodies leave the chain, the fourth stays between head and tail
+        snake.StartMatrixLoop();
+        for (int frame = 0; frame < 18 * 60 && snake.nodes.Count == 6; frame++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(new[] { head, bodies[3], tail }, snake.nodes);
+
+        // the first split body dies while the others turn to their points: those two track the ship and fire
+        bodies[0].Die();
+        EngineHost.StepSeconds(1.1f);
+        Assert.True(bodies[1].isTrackingPlayer && bodies[2].isTrackingPlayer);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void WingFinaleDetachesThreeWingsWhenAMirroredPartHasNone()
+    {
+        EngineHost.Reset();
+        Random.InitState(1);
+        GameObject boss = new GameObject("Boss");
+        GameObject mirror = Child("Mirror", boss.transform);
+        mirror.AddComponent<MGMirrorContainer>();
+        var sprites = new List<Transform>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject part = Child("Part" + i, mirror.transform);
+            if (i < 3) sprites.Add(Child("Sprite", Child("C", part.transform).transform).transform);
+        }
+        MGBossES2019_P0_P1 finale = BossJobsTests.Add<MGBossES2019_P0_P1>(Child("Finale", boss.transform));
+        finale.psDetach = Fx("Detach", boss.transform);
+
+        // the clip's first three Next events each detach one wing from the boss
+        for (int i = 0; i < 3; i++)
+        {
+            finale.Next();
+        }
+        Assert.All(sprites, s => Assert.Same(finale.pieceContainer, s.parent));
         Assert.Empty(EngineHost.Exceptions);
     }
 }
