@@ -260,11 +260,7 @@ public class LevelJobsTests
             mini.targetRight2 = points[3];
             ship.miniShip[i] = drone;
         }
-        GameObject pickup = EngineHost.CreatePrefab("BonusMini");
-        pickup.AddComponent<SpriteRenderer>();
-        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
-        pickup.AddComponent<BonusMiniController>().sprites = new Sprite[5];
-        UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
+        DronePickupPool();
         EngineHost.Step(10);
 
         PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(0);
@@ -333,6 +329,16 @@ public class LevelJobsTests
     }
 
     // A wave prefab of four enemies in a row at the top of the screen.
+    // The drone pickup the pool hands out, as its prefab carries it.
+    static void DronePickupPool()
+    {
+        GameObject pickup = EngineHost.CreatePrefab("BonusMini");
+        pickup.AddComponent<SpriteRenderer>();
+        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
+        pickup.AddComponent<BonusMiniController>().sprites = new Sprite[5];
+        UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
+    }
+
     static GameObject FourEnemies(string name)
     {
         GameObject wave = EngineHost.CreatePrefab(name);
@@ -449,11 +455,7 @@ public class LevelJobsTests
         mini.laserObj.transform.SetParent(mini.transform, false);
         mini.laserObj.SetActive(false);
         mini.bulletLaser = mini.laserObj.AddComponent<LineRenderer>();
-        GameObject pickup = EngineHost.CreatePrefab("BonusMini");
-        pickup.AddComponent<SpriteRenderer>();
-        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
-        pickup.AddComponent<BonusMiniController>().sprites = new Sprite[5];
-        UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
+        DronePickupPool();
         EngineHost.Step(10);
 
         PoolUtils.Spawn<BonusMiniController>("BonusMini", ship.transform.position, Quaternion.identity).SetType(0);
