@@ -328,7 +328,6 @@ public class LevelJobsTests
         Assert.Equal(GameManager.Instance.score.ToString(), GameManager.Instance.VictoryPopup.GetComponent<UIVictoryManager>().txtGold.text);
     }
 
-    // A wave prefab of four enemies in a row at the top of the screen.
     // The drone pickup the pool hands out, as its prefab carries it.
     static void DronePickupPool()
     {
@@ -339,6 +338,7 @@ public class LevelJobsTests
         UnityEngine.Object.FindObjectOfType<PathologicalGames.SpawnPool>().CreatePrefabPool(new PathologicalGames.PrefabPool(pickup.transform));
     }
 
+    // A wave prefab of four enemies in a row at the top of the screen.
     static GameObject FourEnemies(string name)
     {
         GameObject wave = EngineHost.CreatePrefab(name);
