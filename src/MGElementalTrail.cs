@@ -8,6 +8,7 @@ public class MGElementalTrail : MonoBehaviour {
 
     public bool activateOnEnabled;
     public float duration;
+    Coroutine corStop;
 
     /// <summary>
     /// A non-negative duration replaces the stored one; after that a positive stored duration stops
@@ -28,7 +29,6 @@ public class MGElementalTrail : MonoBehaviour {
             psElemTrail.Stop(true);
         }
     }
-    Coroutine corStop;
     IEnumerator DelayStopTrail(float delay){
     	yield return new WaitForSeconds(delay);
     	ActivateTrail(false);
