@@ -329,9 +329,9 @@ public static class LevelScene
         return go;
     }
 
-    static MGProgressBar Bar(string name, Transform prefab)
+    static MGProgressBar Bar(string name, Transform parent)
     {
-        MGProgressBar bar = Prefab(name, prefab, true).AddComponent<MGProgressBar>();
+        MGProgressBar bar = Prefab(name, parent, true).AddComponent<MGProgressBar>();
         bar.imgFill = Prefab("Fill", bar.transform, true).AddComponent<Image>();
         return bar;
     }
