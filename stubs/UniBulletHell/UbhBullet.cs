@@ -73,10 +73,9 @@ public class UbhBullet : UbhMonoBehaviour
             _Camera = Camera.main;
             _CameraFrame = Time.frameCount;
         }
-        Camera cam = _Camera;
-        if (cam != null)
+        if (_Camera != null)
         {
-            Vector3 vp = cam.WorldToViewportPoint(transform.position);
+            Vector3 vp = _Camera.WorldToViewportPoint(transform.position);
             if (vp.x < -OFF_SCREEN_MARGIN || vp.x > 1f + OFF_SCREEN_MARGIN || vp.y < -OFF_SCREEN_MARGIN || vp.y > 1f + OFF_SCREEN_MARGIN)
             {
                 UbhObjectPool.Instance.ReleaseGameObject(gameObject);
