@@ -118,38 +118,38 @@ namespace UnityEngine
                     }
                     continue;
                 }
-                object y = top.Current;
+                object yielded = top.Current;
                 readyFrame = Time.frames + 1;
-                if (y is IEnumerator)
+                if (yielded is IEnumerator)
                 {
-                    stack.Push((IEnumerator)y);
+                    stack.Push((IEnumerator)yielded);
                     continue;
                 }
-                if (y is WaitForSeconds)
+                if (yielded is WaitForSeconds)
                 {
                     wait = Wait.Seconds;
-                    resumeTime = Time.now + ((WaitForSeconds)y).seconds;
+                    resumeTime = Time.now + ((WaitForSeconds)yielded).seconds;
                 }
-                else if (y is WaitForEndOfFrame)
+                else if (yielded is WaitForEndOfFrame)
                 {
                     wait = Wait.EndOfFrame;
                     readyFrame = EngineHost.phase == 2 ? Time.frames + 1 : Time.frames;
                 }
-                else if (y is WaitForFixedUpdate)
+                else if (yielded is WaitForFixedUpdate)
                 {
                     wait = Wait.Fixed;
                     readyFixedStep = EngineHost.fixedStepCount + 1;
                 }
-                else if (y is Coroutine && !((Coroutine)y).done)
+                else if (yielded is Coroutine && !((Coroutine)yielded).done)
                 {
                     wait = Wait.Routine;
-                    waitingOn = y;
-                    ((Coroutine)y).waiters.Add(this);
+                    waitingOn = yielded;
+                    ((Coroutine)yielded).waiters.Add(this);
                 }
-                else if (y is AsyncOperation)
+                else if (yielded is AsyncOperation)
                 {
                     wait = Wait.Async;
-                    waitingOn = y;
+                    waitingOn = yielded;
                 }
                 else
                 {
