@@ -94,7 +94,7 @@ public class MGRandomLaserGroup : MonoBehaviour
         cNumLaser.Remove(laserCount);
 
         // Active lasers are spaced evenly, e.g. 5 lasers sit 72° apart, laid out clockwise.
-        angleGap = 360f / (float) laserCount;
+        angleGap = 360f / laserCount;
         
         for (int i = 0; i < lasers.Length; i++)
         {
