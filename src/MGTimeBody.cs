@@ -25,7 +25,7 @@ public class MGPointInTime
 /// </summary>
 public class MGTimeBody : MonoBehaviour
 {
-    static float recordGap = 1 / 60f;
+    static float recordGap = 1f / pointsPerSec;
     public static float maxRecordTime = 1.45f; //seconds //default 1.45
     static float trimTime = maxRecordTime * .1f;
     /// <summary>
