@@ -139,8 +139,8 @@ public class MGWhackThemAll : MonoBehaviour {
         // Holes are only ever added, never destroyed; spare ones beyond the current layout are
         // deactivated instead.
         if (holes.Count < currentSpawnSet.trans.Length) {
-            int 需要新增 = currentSpawnSet.trans.Length - holes.Count;
-            for (int i = 0; i < 需要新增; i++)
+            int holesToAdd = currentSpawnSet.trans.Length - holes.Count;
+            for (int i = 0; i < holesToAdd; i++)
                 holes.Add(Instantiate(prefabHole, holeContainer, true).GetComponent<MGWTA_Hole>());
         }
         for (int i = 0; i < holes.Count; i++) {
