@@ -223,37 +223,37 @@ public class MGWhackThemAll : MonoBehaviour {
         StopAllCoroutines();
     }
 
-    public void AddScore(int s, Vector3 fromPos) {
-        if (s > 0) {
+    public void AddScore(int points, Vector3 fromPos) {
+        if (points > 0) {
             // The combo multiplier applies before the combo increments, so the hit that crosses a
             // level still uses the old rate.
-            s = Mathf.RoundToInt(s * comboRate[comboLevel]);
-            score += s;
+            points = Mathf.RoundToInt(points * comboRate[comboLevel]);
+            score += points;
             AddCombo();
 
             psTakeItem.transform.position = fromPos;
             psTakeItem.Play();
 
             // Coin count is half the scaled score, 1 to 100: a score of 15 gives 7 coins.
-            int count = Mathf.Clamp(s / 2, 1, 100);
+            int count = Mathf.Clamp(points / 2, 1, 100);
             for (int i = 0; i < count; i++) {
                 MGHomingCoin coin = PoolUtils.Spawn(homingCoinPrefab, fromPos, Quaternion.identity).GetComponent<MGHomingCoin>();
                 coin.target = homingCoinTarget;
             }
 
-        } else if (s < 0) {
-            score += s;
+        } else if (points < 0) {
+            score += points;
             // Score never drops below zero, but the float-up text still shows the full penalty.
             if (score < 0) score = 0;
 
             CancelCombo(fromPos);
         }
-        if (s != 0) {
+        if (points != 0) {
             MGFloatUpText floatUpText = PoolUtils.Spawn(floatUpTextPrefab, fromPos, Quaternion.identity).GetComponent<MGFloatUpText>();
             floatUpText.transform.SetParent(uiContainer);
             floatUpText.transform.localScale = Vector3.one;
-            floatUpText.text.color = ((s > 0) ? cPosText : cNegText);
-            floatUpText.Float((s > 0 ? "+" : "") + s, 2f, 100f);
+            floatUpText.text.color = ((points > 0) ? cPosText : cNegText);
+            floatUpText.Float((points > 0 ? "+" : "") + points, 2f, 100f);
         }
     }
 
