@@ -166,9 +166,9 @@ public class MGWorm : MonoBehaviour
 		if (webber.isLinked) {
 			// The charge stops at maxHealPercent, so the worm grows no further once fully charged.
 			actualHealPercent = Mathf.Min(actualHealPercent + healPerSec * Time.deltaTime, maxHealPercent);
-			chargeProgress = actualHealPercent / this.maxHealPercent;
+			chargeProgress = actualHealPercent / maxHealPercent;
 			foreach (MGWormNode node in nodes) {
-				node.container.localScale = Vector3.one * (initScale + this.chargeProgress * this.fatAddScale);
+				node.container.localScale = Vector3.one * (initScale + chargeProgress * fatAddScale);
 			}
 			psChargeLink.transform.position = Player.Instance.transform.position;
 			if (!psChargeLink.gameObject.activeSelf)
@@ -189,19 +189,19 @@ public class MGWorm : MonoBehaviour
 		if (nodes.Count < 2)
 			return;
 		for (int i = 1; i < nodes.Count; i++) {
-			this.curBodyPart = nodes[i].transform;
-			this.prevBodyPos = nodes[i - 1].transform.position + nodes[i - 1].transform.up * (i == 1 ? this.headNextY : this.bodyNextY);
-			this.targRot = Quaternion.LookRotation(Vector3.forward, this.curBodyPart.position - this.prevBodyPos);
-			this.prevNodeRotZ = this.nodes[i - 1].transform.rotation.eulerAngles.z;
+			curBodyPart = nodes[i].transform;
+			prevBodyPos = nodes[i - 1].transform.position + nodes[i - 1].transform.up * (i == 1 ? headNextY : bodyNextY);
+			targRot = Quaternion.LookRotation(Vector3.forward, curBodyPart.position - prevBodyPos);
+			prevNodeRotZ = nodes[i - 1].transform.rotation.eulerAngles.z;
 			// Each segment may turn at most maxBendAngle relative to the segment ahead, which
 			// stops the body folding back on itself.
-			if (Mathf.Abs(Mathf.DeltaAngle(this.targRot.eulerAngles.z, this.prevNodeRotZ)) > this.maxBendAngle) {
-				this.targRotE = this.targRot.eulerAngles;
-				this.targRotE.z = MGUtils.ClampAngle(this.targRotE.z, this.prevNodeRotZ - this.maxBendAngle, this.prevNodeRotZ + this.maxBendAngle);
-				this.targRot.eulerAngles = this.targRotE;
+			if (Mathf.Abs(Mathf.DeltaAngle(targRot.eulerAngles.z, prevNodeRotZ)) > maxBendAngle) {
+				targRotE = targRot.eulerAngles;
+				targRotE.z = MGUtils.ClampAngle(targRotE.z, prevNodeRotZ - maxBendAngle, prevNodeRotZ + maxBendAngle);
+				targRot.eulerAngles = targRotE;
 			}
-			this.curBodyPart.rotation = Quaternion.Lerp(this.curBodyPart.rotation, this.targRot, Time.deltaTime * this.nodeRotaSpeed);
-			this.curBodyPart.position = Vector3.Lerp(this.curBodyPart.position, this.prevBodyPos, Time.deltaTime * this.nodeMoveSpeed);
+			curBodyPart.rotation = Quaternion.Lerp(curBodyPart.rotation, targRot, Time.deltaTime * nodeRotaSpeed);
+			curBodyPart.position = Vector3.Lerp(curBodyPart.position, prevBodyPos, Time.deltaTime * nodeMoveSpeed);
 		}
 	}
 }
