@@ -178,9 +178,9 @@ public class MGShipSkin : MonoBehaviour {
     public void ActivateLasers(bool isOn) {
         isLasersActivated = isOn;
         if (laserContainers != null) {
-            foreach (var obj in laserContainers) {
-                if (obj != null) {
-                    obj.SetActive(isOn);
+            foreach (var laserContainer in laserContainers) {
+                if (laserContainer != null) {
+                    laserContainer.SetActive(isOn);
                 }
             }
         }
@@ -218,17 +218,17 @@ public class MGShipSkin : MonoBehaviour {
         if (rewind) {
             pieces = new List<GameObject>();
         }
-        foreach (var obj in deadExpPieces) {
-            if (obj != null) {
-                var piece = Instantiate(obj);
+        foreach (var deadPiece in deadExpPieces) {
+            if (deadPiece != null) {
+                var piece = Instantiate(deadPiece);
                 if (rewind) {
                     pieces.Add(piece);
                 }
                 piece.SetActive(true);
                 piece.transform.parent = null;
-                piece.transform.position = obj.transform.position;
+                piece.transform.position = deadPiece.transform.position;
                 // lossyScale gives the unparented copy the same world size as the source piece.
-                piece.transform.localScale = obj.transform.lossyScale;
+                piece.transform.localScale = deadPiece.transform.lossyScale;
                 var rb = piece.GetOrAddComponent<Rigidbody2D>();
                 // Extrapolate is set only for pieces that will be recorded for rewind.
                 rb.interpolation = rewind ? RigidbodyInterpolation2D.Extrapolate : RigidbodyInterpolation2D.None;
@@ -381,15 +381,15 @@ public class MGShipSkin : MonoBehaviour {
         set {
             flashMult = value;
             if (!useFlashImg) {
-                foreach (var obj in flashes) {
-                    if (obj != null) {
-                        obj.SetAlpha(flashMult);
+                foreach (var flash in flashes) {
+                    if (flash != null) {
+                        flash.SetAlpha(flashMult);
                     }
                 }
             } else {
-                foreach (var obj in flashesImg) {
-                    if (obj != null) {
-                        obj.SetAlpha(flashMult);
+                foreach (var flashImg in flashesImg) {
+                    if (flashImg != null) {
+                        flashImg.SetAlpha(flashMult);
                     }
                 }
             }
