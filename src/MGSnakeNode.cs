@@ -165,12 +165,12 @@ public class MGSnakeNode : MonoBehaviour
         {
             // Staggers the idle cycle by a quarter per index, kept to the fractional part: index 5
             // gives 1.25, which becomes 0.25.
-            float dur = index * 0.25f;
-            if (dur > 1)
+            float normalizedTime = index * 0.25f;
+            if (normalizedTime > 1)
             {
-                dur = dur - Mathf.FloorToInt(dur);
+                normalizedTime = normalizedTime - Mathf.FloorToInt(normalizedTime);
             }
-            anim.Play("Idle", -1, dur);
+            anim.Play("Idle", -1, normalizedTime);
         }
     }
 
@@ -212,9 +212,9 @@ public class MGSnakeNode : MonoBehaviour
     {
         enemy.health = enemy.maxHp;
         enemy.gameObject.SetActive(true);
-        foreach (GameObject obj in chargeLevels)
+        foreach (GameObject chargeLevel in chargeLevels)
         {
-            obj.SetActive(false);
+            chargeLevel.SetActive(false);
         }
         // The whole vector is scaled by 0.8, so the x position is pulled toward the centre as well
         // as the random y.
@@ -270,9 +270,9 @@ public class MGSnakeNode : MonoBehaviour
         // Hiding the enemy here means the node cannot be hit while it flies back to the head.
         isMerging = true;
         enemy.gameObject.SetActive(false);
-        foreach (GameObject obj in chargeLevels)
+        foreach (GameObject chargeLevel in chargeLevels)
         {
-            obj.SetActive(false);
+            chargeLevel.SetActive(false);
         }
     }
 
