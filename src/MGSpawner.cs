@@ -83,11 +83,11 @@ public class MGSpawner : MGSimpleSpawner
                     spawnEffect.Play();
                 }
 
-                var obj = Spawn();
-                obj.parentSpawner = this;
+                var ship = Spawn();
+                ship.parentSpawner = this;
                 if (owner != null)
                 {
-                    var healer = obj.GetComponent<MGHealer>();
+                    var healer = ship.GetComponent<MGHealer>();
                     if (healer != null)
                     {
                         healer.targetShip = owner;
