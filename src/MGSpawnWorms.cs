@@ -20,12 +20,12 @@ public class MGSpawnWorms : MonoBehaviour
     public List<MGWorm> worms = new List<MGWorm>();
     public Transform wormPrefab;
 
-    private float x;
+    private float spawnX;
     public void Spawn()
     {
         // Keeps spawns within the middle 80 percent of the screen width.
-        x = Random.Range(-GameManager.screenHalfWidth, GameManager.screenHalfWidth) * 0.8f;
-        var worm = PoolUtils.Spawn(wormPrefab, new Vector3(x, GameManager.screenHalfHeight)).GetComponent<MGWorm>();
+        spawnX = Random.Range(-GameManager.screenHalfWidth, GameManager.screenHalfWidth) * 0.8f;
+        var worm = PoolUtils.Spawn(wormPrefab, new Vector3(spawnX, GameManager.screenHalfHeight)).GetComponent<MGWorm>();
         worm.transform.SetParent(wormContainer);
         // Pooled worms keep their spawner, so each one is registered in worms only the first time.
         if (worm.spawner == null)
@@ -36,7 +36,7 @@ public class MGSpawnWorms : MonoBehaviour
         worm.enemy.health = worm.enemy.maxHp;
         // Tilts the first node by up to 10 degrees toward the centre, depending on which half of
         // the screen it spawned in.
-        worm.nodes[0].transform.localRotation = x < 0 ? 
+        worm.nodes[0].transform.localRotation = spawnX < 0 ? 
             Quaternion.Euler(0, 0, Random.Range(0, 10))
             : Quaternion.Euler(0, 0, Random.Range(0, -10));
         worm.healTarget = healTarget;
