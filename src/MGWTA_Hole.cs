@@ -9,13 +9,12 @@ public class MGWTA_Hole : MonoBehaviour {
     public float animDur = 0.3f;
     public ParticleSystem psOpen, psClose;
 
-	Tween twnI, twnO, twnC;
+	Tween twnItem, twnPsOpen, twnPsClose;
 
 	/// <summary>
 	/// -1 means idle; any value above -1 and at or below 0 triggers one close.
 	/// </summary>
 	private float timeTillClose = -1f;
-    private float _animDur { get { return animDur; } }
 
     private void Update() {
 		if(timeTillClose > 0f) {
@@ -39,32 +38,32 @@ public class MGWTA_Hole : MonoBehaviour {
 		isOpen = true;
 		// Killing pending close tweens stops their callbacks from hiding the item or removing this
 		// hole after it reopens.
-		MGUtils.KillTween(twnI);
-		MGUtils.KillTween(twnO);
-		MGUtils.KillTween(twnC);
+		MGUtils.KillTween(twnItem);
+		MGUtils.KillTween(twnPsOpen);
+		MGUtils.KillTween(twnPsClose);
 		psOpen.Play();
 		holeItem.gameObject.SetActive(true);
-		twnI = holeItem.transform.DOScale(1f, _animDur * 1.5f).SetEase(Ease.OutElastic);
-		twnO = psOpen.transform.DOScale(fullSize, _animDur * 1.5f).SetEase(Ease.OutElastic);
-		twnC = psClose.transform.DOScale(0.001f, _animDur).OnComplete(() => psClose.Stop());
+		twnItem = holeItem.transform.DOScale(1f, animDur * 1.5f).SetEase(Ease.OutElastic);
+		twnPsOpen = psOpen.transform.DOScale(fullSize, animDur * 1.5f).SetEase(Ease.OutElastic);
+		twnPsClose = psClose.transform.DOScale(0.001f, animDur).OnComplete(() => psClose.Stop());
 		timeTillClose = MGWhackThemAll.instance.holeKeepOpenDur.GetRandomWithin() * MGWhackThemAll.instance.durMult;
 		holeItem.SetRandomHoleItem();
 	}
 
 	public void Close() {
 		isOpen = false;
-		MGUtils.KillTween(twnI);
-		MGUtils.KillTween(twnO);
-		MGUtils.KillTween(twnC);
-		twnI = holeItem.transform.DOScale(0.001f, _animDur).OnComplete(() => holeItem.gameObject.SetActive(false));
-		twnO = psOpen.transform.DOScale(0.001f, _animDur).OnComplete(() => {
+		MGUtils.KillTween(twnItem);
+		MGUtils.KillTween(twnPsOpen);
+		MGUtils.KillTween(twnPsClose);
+		twnItem = holeItem.transform.DOScale(0.001f, animDur).OnComplete(() => holeItem.gameObject.SetActive(false));
+		twnPsOpen = psOpen.transform.DOScale(0.001f, animDur).OnComplete(() => {
 			psOpen.Stop();
 			// The hole leaves openedHoles only after the shrink finishes, not when Close is
 			// called.
 			MGWhackThemAll.instance.openedHoles.RemoveSafely(this);
 		});
 		psClose.Play();
-		twnC = psClose.transform.DOScale(fullSize, _animDur);
+		twnPsClose = psClose.transform.DOScale(fullSize, animDur);
 		timeTillClose = -1f;
 	}
 
