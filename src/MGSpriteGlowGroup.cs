@@ -24,9 +24,9 @@ public class MGSpriteGlowGroup : MonoBehaviour
         set
         {
             drawOutside = value;
-            foreach (var item in spriteGlows)
+            foreach (var glow in spriteGlows)
             {
-                if (item != null) item.DrawOutside = drawOutside;
+                if (glow != null) glow.DrawOutside = drawOutside;
             }
         }
     }
@@ -50,9 +50,9 @@ public class MGSpriteGlowGroup : MonoBehaviour
         set
         {
             brightnessMult = value;
-            foreach (var item in spriteGlows)
+            foreach (var glow in spriteGlows)
             {
-                if (item != null) item.GlowBrightness = glowBrightness * brightnessMult;
+                if (glow != null) glow.GlowBrightness = glowBrightness * brightnessMult;
             }
         }
     }
@@ -74,9 +74,9 @@ public class MGSpriteGlowGroup : MonoBehaviour
         set
         {
             glowColor = value;
-            foreach (var item in spriteGlows)
+            foreach (var glow in spriteGlows)
             {
-                if (item != null) item.GlowColor = glowColor;
+                if (glow != null) glow.GlowColor = glowColor;
             }
         }
     }
@@ -90,9 +90,9 @@ public class MGSpriteGlowGroup : MonoBehaviour
         set
         {
             glowBrightness = value;
-            foreach (var item in spriteGlows)
+            foreach (var glow in spriteGlows)
             {
-                if (item != null) item.GlowBrightness = glowBrightness;
+                if (glow != null) glow.GlowBrightness = glowBrightness;
             }
         }
     }
@@ -105,9 +105,9 @@ public class MGSpriteGlowGroup : MonoBehaviour
         set
         {
             outlineWidth = value;
-            foreach (var item in spriteGlows)
+            foreach (var glow in spriteGlows)
             {
-                if (item != null) item.OutlineWidth = outlineWidth;
+                if (glow != null) glow.OutlineWidth = outlineWidth;
             }
         }
     }
@@ -120,9 +120,9 @@ public class MGSpriteGlowGroup : MonoBehaviour
         set
         {
             alphaThreshold = value;
-            foreach (var item in spriteGlows)
+            foreach (var glow in spriteGlows)
             {
-                if (item != null) item.AlphaThreshold = alphaThreshold;
+                if (glow != null) glow.AlphaThreshold = alphaThreshold;
             }
         }
     }
