@@ -10,28 +10,28 @@ public class MGShotGroupSetting : MonoBehaviour {
 	/// </summary>
 	public void Apply(MGBossVariant_ShotSetting setting)
 	{
-		foreach (UbhBaseShot_OLD ubsb in shots)
+		foreach (UbhBaseShot_OLD shot in shots)
 		{
-			if (ubsb != null)
+			if (shot != null)
 			{
 				if (setting.bulletNum > 0)
 				{
-					ubsb._BulletNum = setting.bulletNum;
+					shot._BulletNum = setting.bulletNum;
 				}
 				if (setting.acceSpeed >= 0)
 				{
-					ubsb._AccelerationSpeed = setting.acceSpeed;
+					shot._AccelerationSpeed = setting.acceSpeed;
 				}
 				if (setting.bulletSpeed >=0)
 				{
-					ubsb._BulletSpeed = setting.bulletSpeed;
+					shot._BulletSpeed = setting.bulletSpeed;
 				}
 				if (setting.homingAngleSpeed >= 0)
 				{
-					UbhHomingShot uhs = ubsb.GetComponent<UbhHomingShot>();
-					if (uhs != null)
+					UbhHomingShot homingShot = shot.GetComponent<UbhHomingShot>();
+					if (homingShot != null)
 					{
-						uhs._HomingAngleSpeed = setting.homingAngleSpeed;
+						homingShot._HomingAngleSpeed = setting.homingAngleSpeed;
 					}
 				}
 			}
