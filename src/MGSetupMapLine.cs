@@ -35,15 +35,15 @@ public class MGSetupMapLine : MonoBehaviour {
 
     GameObject CreateLine (Vector3 from, Vector3 to)
     {
-        Transform go = Instantiate (linePrefab).GetComponent<Transform> ();
-        go.SetParent (transform);
-        go.position = from + Vector3.up * offsetY;
+        Transform line = Instantiate (linePrefab).GetComponent<Transform> ();
+        line.SetParent (transform);
+        line.position = from + Vector3.up * offsetY;
         // Turns the line's Y axis, which the scale below stretches, toward the next node.
-        go.rotation = Quaternion.LookRotation (Vector3.forward, to - from);
+        line.rotation = Quaternion.LookRotation (Vector3.forward, to - from);
         // Stretches Y by distance over defaultWidth, e.g. nodes 96 apart with width 32 give a Y
         // scale of 3.
-        go.localScale = new Vector3 (1, (from - to).magnitude / defaultWidth, 1);
-        lines.Add (go);
-        return go.gameObject;
+        line.localScale = new Vector3 (1, (from - to).magnitude / defaultWidth, 1);
+        lines.Add (line);
+        return line.gameObject;
     }
 }
