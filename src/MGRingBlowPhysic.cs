@@ -58,9 +58,9 @@ public class MGRingBlowPhysic : MonoBehaviour
         foreach (GameObject piece in pieces)
         {
             Animator[] anims = piece.GetComponentsInChildren<Animator>();
-            foreach(Animator a in anims)
+            foreach(Animator anim in anims)
             {
-                a.enabled = false;
+                anim.enabled = false;
             }
             // Pieces are unparented so deactivating their owners does not hide them; their
             // animators are turned off so physics can move them.

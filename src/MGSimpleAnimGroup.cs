@@ -6,11 +6,11 @@ public class MGSimpleAnimGroup : MonoBehaviour
 
 	public void Play(string clipName)
 	{
-		foreach (Animator a in anims)
+		foreach (Animator anim in anims)
 		{
 			// Layer -1 lets the animator find the state by name. Time 0 restarts the clip from the
 			// beginning.
-			a.Play(clipName, -1, 0);
+			anim.Play(clipName, -1, 0);
 		}
 	}
 }
