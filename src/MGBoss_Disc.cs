@@ -118,21 +118,21 @@ public class MGBoss_Disc : MonoBehaviour
 		// Each round sits a quarter turn clockwise from the last, so round 2 targets -180 degrees.
 		qt = Quaternion.Euler(0f, 0f, -(curRound * 90));
 
-		float _a = Mathf.DeltaAngle(rotContainer.localRotation.eulerAngles.z, qt.eulerAngles.z);
+		float deltaAngle = Mathf.DeltaAngle(rotContainer.localRotation.eulerAngles.z, qt.eulerAngles.z);
 
 		// At exactly 180 degrees DeltaAngle always gives +180, so half the time the spin is
 		// flipped to go the other way.
-		if (Mathf.RoundToInt(_a) == 180)
+		if (Mathf.RoundToInt(deltaAngle) == 180)
 		{
 			if (Random.value < 0.5f)
 			{
-				_a = -180;
+				deltaAngle = -180;
 			}
 		}
 
 		// Adds one extra full turn in the same direction as the shortest path. From 0 to round 1
 		// gives -90 + -360 = -450.
-		curRotation = rotContainer.localRotation.eulerAngles.z + _a + (_a > 0f ? 360 : -360);
+		curRotation = rotContainer.localRotation.eulerAngles.z + deltaAngle + (deltaAngle > 0f ? 360 : -360);
 
 		if (!useRotSpeed)
 		{
