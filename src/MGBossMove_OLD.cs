@@ -172,7 +172,7 @@ public class MGBossMove_OLD : BossMove_OLD
         {
             if (seqJump != null && seqJump.IsActive()) seqJump.Kill();
             Vector3 wpos = transform.position - transform.up * leapDistance;
-            float heightOffset = (float)(transform.position.y - wpos.y);
+            float heightOffset = transform.position.y - wpos.y;
             // Height offsets strictly between -1 and 1 are pushed out to a magnitude of 1, keeping
             // their sign; an offset of exactly 0 is left unchanged. The offset is the leap's arc, up
             // to maxLeapPower either way.
@@ -209,7 +209,7 @@ public class MGBossMove_OLD : BossMove_OLD
         try
         {
             // A phase with no entry in jumpRate gets a jump chance of 0.
-            float jumbRate = owner.jumpRate.Length >= owner.currentPhase + 1 ? owner.jumpRate[owner.currentPhase] : 0;
+            float jumpChance = owner.jumpRate.Length >= owner.currentPhase + 1 ? owner.jumpRate[owner.currentPhase] : 0;
 
             if (!isMoveQueued)
             {
@@ -217,7 +217,7 @@ public class MGBossMove_OLD : BossMove_OLD
                 // either way.
                 if (isJumpQueued || ((PlayerController.Instance != null
                                    && Mathf.Abs(Mathf.DeltaAngle(0, owner.transform.localRotation.eulerAngles.z)) < 30
-                                   && (jumbRate >= UnityEngine.Random.value))))
+                                   && (jumpChance >= UnityEngine.Random.value))))
                 {
                     // The jump is deferred while the current clip name lacks "_S0" or too few main
                     // shots have fired; Update keeps retrying it.
