@@ -302,7 +302,7 @@ public class MGBaseModule : Enemy
 					// The burning effect is created once and reused on later deaths.
 					if (effectBurning == null)
 					{
-						effectBurning = ((GameObject)Instantiate(prefabBurning)).GetComponent<ParticleSystem>();
+						effectBurning = Instantiate(prefabBurning).GetComponent<ParticleSystem>();
 						effectBurning.transform.SetParent(transform);
 						if (placeholderBurning != null)
 						{
