@@ -37,20 +37,20 @@ public class MGBossTest : MonoBehaviour
                 SceneManager.LoadScene("BossCampaign");
     }
 
-    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (bossInstance != null)
         {
             // Walks the scene chain Buffer -> LoadStart, and Home -> BossCampaign, and spawns the
             // boss when BossCampaign loads.
-            if (arg0.name == "Buffer") SceneManager.LoadScene("LoadStart");
+            if (scene.name == "Buffer") SceneManager.LoadScene("LoadStart");
 
-            if (arg0.name == "BossCampaign")
+            if (scene.name == "BossCampaign")
             {
                 Instantiate(bossInstance, Vector3.zero, Quaternion.identity).SetActive(true);
             }
 
-            if (arg0.name == "Home") SceneManager.LoadScene("BossCampaign");
+            if (scene.name == "Home") SceneManager.LoadScene("BossCampaign");
         }
     }
 }
