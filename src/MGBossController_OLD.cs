@@ -159,17 +159,17 @@ public class MGBossController_OLD : MGBaseModule
             healthMult = mult;
         }
 
-        float _maxHp = 0;
-        float _hp = 0;
+        float totalMaxHp = 0;
+        float totalHp = 0;
 
         foreach (MGBaseModule childModule in childModules)
         {
-            _maxHp += childModule.maxHp;
-            _hp += childModule.hp;
+            totalMaxHp += childModule.maxHp;
+            totalHp += childModule.hp;
         }
 
-        maxHp = _maxHp;
-        hp = _hp;
+        maxHp = totalMaxHp;
+        hp = totalHp;
 
         foreach (MGSpawner spawner in spawners)
         {
@@ -227,11 +227,11 @@ public class MGBossController_OLD : MGBaseModule
         // Combined factor: base multiplier plus rage plus grief bonus, e.g. 1 + 0.05 + 1 = 2.05
         // while griefing.
         float floatMult = animSpeedMult + curAngryRateAnim + (isGriefing ? grief_animSpdIncr: 0);
-        foreach (Animator t in anims)
+        foreach (Animator animator in anims)
         {
             // A stunned animator stays still; RemoveStun gives it the new speed.
-            if (preStun_animSpeed.ContainsKey(t)) preStun_animSpeed[t] = oriAnimSpeed * floatMult;
-            else t.speed = oriAnimSpeed * floatMult;
+            if (preStun_animSpeed.ContainsKey(animator)) preStun_animSpeed[animator] = oriAnimSpeed * floatMult;
+            else animator.speed = oriAnimSpeed * floatMult;
         }
 
         if (shotCtrls == null || shotCtrls.Length == 0)
@@ -359,16 +359,16 @@ public class MGBossController_OLD : MGBaseModule
     {
         Debug.Log("DISTRIBUTE HEALTH; forced: " + forced);
         maxHp = hp;
-        foreach (MGBaseModule t in childModules)
+        foreach (MGBaseModule module in childModules)
         {
-            if (!t.isMaxHPFixed || forced)
+            if (!module.isMaxHPFixed || forced)
             {
-                if (t.parentHealthShare > 0)
+                if (module.parentHealthShare > 0)
                 {
                     // e.g. hp 2000 and share 0.25 gives the module 500 max hp, filled to full.
-                    t.maxHp = hp * t.parentHealthShare;
-                    t.hp = t.maxHp;
-                    Debug.Log("Distribute health: " + t.name + ": " + t.hp);
+                    module.maxHp = hp * module.parentHealthShare;
+                    module.hp = module.maxHp;
+                    Debug.Log("Distribute health: " + module.name + ": " + module.hp);
                 }
             }
         }
@@ -1055,9 +1055,9 @@ public class MGBossController_OLD : MGBaseModule
         currentPhase = toPhase;
         if (phaseObjects != null && phaseObjects.Count >= toPhase + 1 && phaseObjects[toPhase] != null)
         {
-            foreach (var b in phaseObjects[toPhase])
+            foreach (var module in phaseObjects[toPhase])
             {
-                b.gameObject.SetActive(true);
+                module.gameObject.SetActive(true);
             }
         }
 
@@ -1295,9 +1295,9 @@ public class MGBossController_OLD : MGBaseModule
                 deadExpPieces[i] = wrapper;
             }
 
-            foreach (var i in removeMaskOnDes)
+            foreach (var spriteRenderer in removeMaskOnDes)
             {
-                i.maskInteraction = SpriteMaskInteraction.None;
+                spriteRenderer.maskInteraction = SpriteMaskInteraction.None;
             }
 
             foreach (var piece in deadExpPieces)
@@ -1505,9 +1505,9 @@ public class MGBossController_OLD : MGBaseModule
                 objDialog.SetActive(true);
             }
 
-            foreach (var i in stars)
+            foreach (var star in stars)
             {
-                i.enabled = false;
+                star.enabled = false;
             }
 
             return true;
@@ -1593,16 +1593,16 @@ public class MGBossController_OLD : MGBaseModule
                 }
             }
 
-            foreach (Animator t in anims)
+            foreach (Animator animator in anims)
             {
-                if (t == null)
+                if (animator == null)
                 {
                     continue;
                 }
 
                 // Original speeds are stored per animator so RemoveStun can restore them.
-                preStun_animSpeed.Add(t, t.speed);
-                t.speed = 0;
+                preStun_animSpeed.Add(animator, animator.speed);
+                animator.speed = 0;
             }
 
             foreach (MGSpin spin in mGSpins)
@@ -1671,15 +1671,15 @@ public class MGBossController_OLD : MGBaseModule
                 }
             }
 
-            foreach (Animator t in anims)
+            foreach (Animator animator in anims)
             {
-                if (t == null)
+                if (animator == null)
                 {
                     continue;
                 }
                 // Assumes anims has not changed since the stun; a new animator has no stored speed
                 // and throws.
-                t.speed = preStun_animSpeed[t];
+                animator.speed = preStun_animSpeed[animator];
             }
             preStun_animSpeed.Clear();
 
@@ -1698,11 +1698,11 @@ public class MGBossController_OLD : MGBaseModule
 
             isUsingBeam = preStun_usingBeam;
 
-            foreach (var a in preStun_psLifePlaying)
+            foreach (var ps in preStun_psLifePlaying)
             {
-                if (a != null && psLife.Contains(a))
+                if (ps != null && psLife.Contains(ps))
                 {
-                    a.Play(true);
+                    ps.Play(true);
                 }
             }
             preStun_psLifePlaying.Clear();
