@@ -799,12 +799,12 @@ public class MGBossController_OLD : MGBaseModule
     /// </summary>
     public void InitTmpDisabledShots()
     {
-        if (initedTDS)
+        if (tmpDisabledShotsInited)
         {
             return;
         }
         MGDebug.Log(DevId.Thanh, "InitTmpDisabledShots");
-        initedTDS = true;
+        tmpDisabledShotsInited = true;
         if (tmpDisabledShots == null)
         {
             tmpDisabledShots = new List<MGListInt>();
@@ -2088,7 +2088,7 @@ public class MGBossController_OLD : MGBaseModule
     public float healthMult = 1;
     public float bulletSpeedMult = 1;
     public float animSpeedMult = 1;
-    Dictionary<UbhShotCtrl_OLD.ShotInfo, float> shotCtrlInfoADlayOri = new Dictionary<UbhShotCtrl_OLD.ShotInfo, float>();
+    Dictionary<UbhShotCtrl_OLD.ShotInfo, float> shotCtrlInfoAfterDelayOri = new Dictionary<UbhShotCtrl_OLD.ShotInfo, float>();
     float oriDiscRotDur = -1;
 
     [HideInInspector]
@@ -2099,7 +2099,7 @@ public class MGBossController_OLD : MGBaseModule
     public List<MGListInt> tmpDisabledShots = new List<MGListInt>();
     public bool ignoreInactiveKillPhase = true;
     int pvpSkill_countdown = 2;
-    bool initedTDS = false;
+    bool tmpDisabledShotsInited = false;
     public int mainShotCount = 0;
 
     private bool isBossDestroyed = false;
