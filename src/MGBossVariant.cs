@@ -157,17 +157,17 @@ public class MGBossVariant : MonoBehaviour
                 else
                     instObjects[i].transform.position = new Vector3(duoBoss_posOffset.x, duoBoss_posOffset.y);
 
-                var listtranform = instObjects[i].GetComponentInChildren<BossMove_OLD>()
+                var waypoints = instObjects[i].GetComponentInChildren<BossMove_OLD>()
                                                  .listtranform;
-                foreach (var item in listtranform)
+                foreach (var waypoint in waypoints)
                 {
                     // Waypoints are squeezed horizontally so the copies stay on their own side;
                     // x=5 becomes 3 at 0.6. Waypoints shared by the copies would be scaled more
                     // than once.
-                    item.localPosition = new Vector3(
-                        item.localPosition.x * duoBoss_posMult,
-                        item.localPosition.y,
-                        item.localPosition.z);
+                    waypoint.localPosition = new Vector3(
+                        waypoint.localPosition.x * duoBoss_posMult,
+                        waypoint.localPosition.y,
+                        waypoint.localPosition.z);
                 }
 
                 MGBossController_OLD ctrl = instObjects[i].GetComponentInChildren<MGBossController_OLD>();
@@ -222,7 +222,7 @@ public class MGBossVariant : MonoBehaviour
                     var controller = cloneBoss.GetComponentInChildren<MGBossController_OLD>(true);
                     controller.sibling = null;
 
-                    var etc = cloneBoss.GetComponentInChildren<BossCampain>();
+                    var campaign = cloneBoss.GetComponentInChildren<BossCampain>();
                     lstInstObjs.Add(cloneBoss);
                 }
             }
@@ -296,13 +296,13 @@ public class MGBossVariant : MonoBehaviour
                     bossController.transform.Find(path).gameObject.SetActive(false);
             }
             bossController.SetColorChangeAmount(colorChangeAmount);
-            foreach (var s in invokes)
+            foreach (var invoke in invokes)
             {
-                if (!string.IsNullOrEmpty(s))
+                if (!string.IsNullOrEmpty(invoke))
                 {
                     // Each entry has the form "childPath|MethodName"; the method is invoked on the
                     // first MonoBehaviour found on that child.
-                    string[] split = s.Split('|');
+                    string[] split = invoke.Split('|');
                     bossController.transform.Find(split[0]).GetComponent<MonoBehaviour>()
                                    .Invoke(split[1], 0);
                 }
@@ -394,11 +394,11 @@ public class MGBossVariant : MonoBehaviour
                 if (!string.IsNullOrEmpty(path))
                     instObject.transform.Find(path).gameObject.SetActive(false);
             }
-            foreach (var s in invokes)
+            foreach (var invoke in invokes)
             {
-                if (!string.IsNullOrEmpty(s))
+                if (!string.IsNullOrEmpty(invoke))
                 {
-                    string[] split = s.Split('|');
+                    string[] split = invoke.Split('|');
                     instObject.transform.Find(split[0]).GetComponent<MonoBehaviour>()
                                    .Invoke(split[1], 0);
                 }
