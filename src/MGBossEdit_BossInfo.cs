@@ -137,7 +137,7 @@ public class MGBossEdit_BossInfo : MonoBehaviour
 
 	public void SetModuleHP(MGBossEdit_ModuleInfo moduleInfo, float hpPercent)
 	{
-		var _infos = new List<MGBossEdit_ModuleInfo>(moduleInfos);
+		var otherInfos = new List<MGBossEdit_ModuleInfo>(moduleInfos);
 		var mod = moduleInfo.module;
 		// Keeps the current health fraction, so a half-damaged module stays half-damaged after its
 		// max changes.
@@ -149,34 +149,34 @@ public class MGBossEdit_BossInfo : MonoBehaviour
 		// before the change.
 		var rbefore = 1.0f - mod.parentHealthShare * (1 + mod.pairedModules.Length);
 		mod.parentHealthShare = hpPercent;
-		_infos.Remove(moduleInfo);
+		otherInfos.Remove(moduleInfo);
 		// Iterates backwards because items are removed during the loop.
-		for (int i = _infos.Count-1; i >= 0; i--) 
+		for (int i = otherInfos.Count-1; i >= 0; i--) 
 		{
-			var info = _infos[i];
+			var info = otherInfos[i];
 			if(info.toggleLock.isOn)
 			{
 				remainder -= info.module.parentHealthShare;
 				rbefore -= info.module.parentHealthShare;
-				_infos.Remove(info);
+				otherInfos.Remove(info);
 			}
 		}
-		for (int i = _infos.Count-1; i >= 0; i--) 
+		for (int i = otherInfos.Count-1; i >= 0; i--) 
 		{
-			var info = _infos[i];
-			if(mod.pairedModules.Contains(info.module)) _infos.Remove(info);
+			var info = otherInfos[i];
+			if(mod.pairedModules.Contains(info.module)) otherInfos.Remove(info);
 		}
-		foreach(var mod2 in mod.pairedModules)
+		foreach(var pairedMod in mod.pairedModules)
 		{
-			hpRemainder = mod2.hp / mod2.maxHp;
-			mod2.maxHp = mod.maxHp;
-			mod2.hp = hpRemainder * mod2.maxHp;
-			mod2.parentHealthShare = Mathf.Clamp(hpPercent, minDistH, maxDistH);
+			hpRemainder = pairedMod.hp / pairedMod.maxHp;
+			pairedMod.maxHp = mod.maxHp;
+			pairedMod.hp = hpRemainder * pairedMod.maxHp;
+			pairedMod.parentHealthShare = Mathf.Clamp(hpPercent, minDistH, maxDistH);
 			// Each partner takes the same share as the edited module, out of what is left for the
 			// others.
 			remainder -= hpPercent;
 		}
-		foreach(var info in _infos)
+		foreach(var info in otherInfos)
 		{
 			// The free modules split the remainder in proportion to their old shares, each clamped
 			// to the allowed range.
