@@ -88,27 +88,27 @@ public class MGAnimEvent : MGBaseAnimEvent {
 
 	void Start() {
 		dicBaseShots = new Dictionary<string, UbhBaseShot_OLD>();
-		foreach (UbhBaseShot_OLD ubs in baseShots) {
-			if (ubs == null) {
+		foreach (UbhBaseShot_OLD shot in baseShots) {
+			if (shot == null) {
                 continue;
             }
 
-			if (dicBaseShots.ContainsKey(ubs.name)) {
-				Debug.LogError("ERROR: Duplicated UbhBaseShot_OLD name: " + ubs.name);
+			if (dicBaseShots.ContainsKey(shot.name)) {
+				Debug.LogError("ERROR: Duplicated UbhBaseShot_OLD name: " + shot.name);
 				continue;
 			}
 
-			dicBaseShots.Add(ubs.name, ubs);
+			dicBaseShots.Add(shot.name, shot);
 		}
 
 		dicShotCtrls = new Dictionary<string, UbhShotCtrl_OLD>();
-		foreach (UbhShotCtrl_OLD ubs in shotCtrls) {
-			if (dicShotCtrls.ContainsKey(ubs.name)) {
-				Debug.LogError("ERROR: Duplicated UbhShotCtrl name: " + ubs.name);
+		foreach (UbhShotCtrl_OLD shotCtrl in shotCtrls) {
+			if (dicShotCtrls.ContainsKey(shotCtrl.name)) {
+				Debug.LogError("ERROR: Duplicated UbhShotCtrl name: " + shotCtrl.name);
 				continue;
 			}
 			
-			dicShotCtrls.Add(ubs.name, ubs);
+			dicShotCtrls.Add(shotCtrl.name, shotCtrl);
 		}
 	}
 
@@ -546,15 +546,15 @@ public class MGAnimEvent : MGBaseAnimEvent {
 		// Child events are collected only when none were assigned, and only from animators that
 		// carry an MGAnimEvent.
 		if (childAnims.Length > 0 && childAnimEvents.Count == 0) {
-			MGAnimEvent mae;
+			MGAnimEvent childEvent;
 			foreach (Animator anim in childAnims) {
 				if (anim == null) {
 					continue;
 				}
 
-				mae = anim.GetComponent<MGAnimEvent>();
-				if (mae != null) {
-					childAnimEvents.Add(mae);
+				childEvent = anim.GetComponent<MGAnimEvent>();
+				if (childEvent != null) {
+					childAnimEvents.Add(childEvent);
 				}
 			}
 		}
