@@ -142,8 +142,8 @@ public class MGBossLightningMatrix : MonoBehaviour
 	{
 		// Offsets the grid so it is centred on the local origin, e.g. 3 columns of 2.0 give an x
 		// offset of 3.
-		var oX = cellWidth*nCols/2.0f;
-		var oY = cellWidth*nRows/2.0f;
+		var offsetX = cellWidth*nCols/2.0f;
+		var offsetY = cellWidth*nRows/2.0f;
 		cells = new List<MGBossLightningMatrix_Cell>();
 		for (int i = 0; i < nRows; i++)
 		{
@@ -152,7 +152,7 @@ public class MGBossLightningMatrix : MonoBehaviour
 				var newCell = new MGBossLightningMatrix_Cell();
 				// The cell position goes into targetPos unchanged, so it is treated as a world
 				// position.
-				newCell.pos = new Vector2(cellWidth*j-oX, cellWidth*i-oY);
+				newCell.pos = new Vector2(cellWidth*j-offsetX, cellWidth*i-offsetY);
 				cells.Add(newCell);
 			}
 		}
