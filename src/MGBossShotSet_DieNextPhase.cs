@@ -12,17 +12,17 @@ public class MGBossShotSet_DieNextPhase : MonoBehaviour
     /// </summary>
     public void OnDie()
     {
-        bool blIsOkToChange = true;
-        foreach (var item in modules)
+        bool allDead = true;
+        foreach (var module in modules)
         {
-            if (item.hp > 0)
+            if (module.hp > 0)
             {
-                blIsOkToChange = false;
+                allDead = false;
                 break;
             }
         }
 
-        if (blIsOkToChange)
+        if (allDead)
         {
             manager.SetPhase(toPhase);
         }
