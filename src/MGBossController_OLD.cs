@@ -199,10 +199,10 @@ public class MGBossController_OLD : MGBaseModule
             }
         }
 
-        float floatMult = bulletSpeedMult + curAngryRateBullet + (isGriefing ? grief_bulletSpdIncr : 0);
+        float combinedMult = bulletSpeedMult + curAngryRateBullet + (isGriefing ? grief_bulletSpdIncr : 0);
         foreach (KeyValuePair<UbhBaseShot_OLD, float> shot in oriBulletSpeed)
         {
-            shot.Key._BulletSpeed = shot.Value * floatMult;
+            shot.Key._BulletSpeed = shot.Value * combinedMult;
         }
     }
 
@@ -226,12 +226,12 @@ public class MGBossController_OLD : MGBaseModule
 
         // Combined factor: base multiplier plus rage plus grief bonus, e.g. 1 + 0.05 + 1 = 2.05
         // while griefing.
-        float floatMult = animSpeedMult + curAngryRateAnim + (isGriefing ? grief_animSpdIncr: 0);
+        float combinedMult = animSpeedMult + curAngryRateAnim + (isGriefing ? grief_animSpdIncr: 0);
         foreach (Animator animator in anims)
         {
             // A stunned animator stays still; RemoveStun gives it the new speed.
-            if (preStun_animSpeed.ContainsKey(animator)) preStun_animSpeed[animator] = oriAnimSpeed * floatMult;
-            else animator.speed = oriAnimSpeed * floatMult;
+            if (preStun_animSpeed.ContainsKey(animator)) preStun_animSpeed[animator] = oriAnimSpeed * combinedMult;
+            else animator.speed = oriAnimSpeed * combinedMult;
         }
 
         if (shotCtrls == null || shotCtrls.Length == 0)
@@ -241,19 +241,19 @@ public class MGBossController_OLD : MGBaseModule
 
         // Durations and delays scale by the inverse so timing keeps pace with animation; a
         // combined factor of 2 halves them.
-        float invFloatMult = 1f / floatMult;
+        float invCombinedMult = 1f / combinedMult;
 
         foreach (MGFadeOutLaser fadeOutLaser in fadeOutLasers)
         {
             if (fadeOutLaser != null)
             {
-                fadeOutLaser.durationMult = invFloatMult;
+                fadeOutLaser.durationMult = invCombinedMult;
             }
         }
 
         foreach (MGLaserMatrix laserMatrix in allLaserMatrixes)
         {
-            laserMatrix.timeMult = invFloatMult;
+            laserMatrix.timeMult = invCombinedMult;
         }
 
         if (animGrps == null || animGrps.Length == 0)
@@ -262,7 +262,7 @@ public class MGBossController_OLD : MGBaseModule
         }
         foreach (MGAnimGroup animGrp in animGrps)
         {
-            animGrp.shotDelayMult = invFloatMult;
+            animGrp.shotDelayMult = invCombinedMult;
         }
 
         if (animFires == null || animFires.Length == 0)
@@ -271,7 +271,7 @@ public class MGBossController_OLD : MGBaseModule
         }
         foreach (MGAnimFire animFire in animFires)
         {
-            animFire.shotDelayMult = invFloatMult;
+            animFire.shotDelayMult = invCombinedMult;
         }
 
         if (bossMove == null)
@@ -306,7 +306,7 @@ public class MGBossController_OLD : MGBaseModule
 
             foreach (AudioSource audio in audioSources)
             {
-                audio.pitch = oriPitch[audio] * floatMult;
+                audio.pitch = oriPitch[audio] * combinedMult;
             }
         }
 
@@ -338,7 +338,7 @@ public class MGBossController_OLD : MGBaseModule
         {
             foreach (MGShuffleShot shuffleShot in shuffleShots)
             {
-                shuffleShot.fixedGapMult = invFloatMult;
+                shuffleShot.fixedGapMult = invCombinedMult;
             }
         }
 
@@ -346,7 +346,7 @@ public class MGBossController_OLD : MGBaseModule
         {
             foreach (MGBombDetonator detonator in detonators)
             {
-                detonator.gapMult = invFloatMult;
+                detonator.gapMult = invCombinedMult;
             }
         }
     }
