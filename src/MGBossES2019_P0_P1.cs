@@ -24,10 +24,10 @@ public class MGBossES2019_P0_P1 : MonoBehaviour
 		// both sides share one random pool.
 		foreach(MGMirrorContainer mirrors in transform.parent.GetComponentsInChildren<MGMirrorContainer>(true))
 		{
-			foreach(Transform wingP in mirrors.transform.GetChildren())
+			foreach(Transform mirroredPart in mirrors.transform.GetChildren())
 			{
 				// A mirrored part without wingPath has no wing to detach and adds none.
-				Transform wing = wingP.Find(wingPath);
+				Transform wing = mirroredPart.Find(wingPath);
 				if(wing != null) wings.Add(wing);
 			}
 		}
@@ -104,8 +104,7 @@ public class MGBossES2019_P0_P1 : MonoBehaviour
 			piece.SetParent(pieceContainer);
 			Rigidbody2D rig = piece.gameObject.GetOrAddComponent<Rigidbody2D>();
 			rig.gravityScale = expGrav;
-			var d = piece.transform.up;
-			rig.AddForce(d * expForce * Random.Range(0.7f,1.0f), ForceMode2D.Impulse);
+			rig.AddForce(piece.up * expForce * Random.Range(0.7f,1.0f), ForceMode2D.Impulse);
 			// Picks a spin direction at random, with magnitude between expTorque[0] and
 			// expTorque[1], e.g. 2 to 3 or -2 to -3.
 			rig.AddTorque(Random.value > 0.5f ? Random.Range(expTorque[0], expTorque[1]) : Random.Range(-expTorque[0], -expTorque[1]), ForceMode2D.Impulse);
