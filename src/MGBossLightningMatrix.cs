@@ -41,9 +41,9 @@ public class MGBossLightningMatrix : MonoBehaviour
 		else
 		{
 			StopAllCoroutines();
-			foreach(var b in balls)
+			foreach(var ball in balls)
 			{
-				b.Explode();
+				ball.Explode();
 			}
 		}
 	}
@@ -78,12 +78,12 @@ public class MGBossLightningMatrix : MonoBehaviour
 		line.transform.position = transform.position;
 		line.gameObject.SetActive(true);
 		balls.Shuffle();
-		foreach (var b in balls) 
+		foreach (var ball in balls) 
 		{
-			line.target = b.transform;
+			line.target = ball.transform;
 			yield return new WaitForSeconds(detonateGap);
-			line.transform.position = b.transform.position;
-			b.Flicker();
+			line.transform.position = ball.transform.position;
+			ball.Flicker();
 		}
 		line.gameObject.SetActive(false);
 		StartCoroutine(Detonate());
@@ -91,51 +91,51 @@ public class MGBossLightningMatrix : MonoBehaviour
 	IEnumerator Detonate2()
 	{
 		balls.Shuffle();
-		foreach (var b in balls) 
+		foreach (var ball in balls) 
 		{
-			b.lrDetonate.SetPosition(0, transform.position);
-			b.lrDetonate.SetPosition(1, b.transform.position);
-            b.lrDetonate.enabled = true;
-			dir = b.transform.position - transform.position;
+			ball.lrDetonate.SetPosition(0, transform.position);
+			ball.lrDetonate.SetPosition(1, ball.transform.position);
+            ball.lrDetonate.enabled = true;
+			dir = ball.transform.position - transform.position;
 			// Casts along the lightning line from this object to the ball.
 			foreach (var hit in Physics2D.CircleCastAll(transform.position, lineRadius,dir,dir.magnitude,targetLayerMask)) 
 			{
 				if(hit.collider.gameObject == Player.Instance.gameObject)
 				{
 					// The line hurts the ship as the ball's blast does.
-					Player.Instance.SendMessage("OnTriggerEnter2D", b.col);
+					Player.Instance.SendMessage("OnTriggerEnter2D", ball.col);
 					break;
 				}
 			}
 			yield return new WaitForSeconds(detonateGap);
-            b.lrDetonate.enabled = false;
-			b.Explode();
+            ball.lrDetonate.enabled = false;
+			ball.Explode();
 		}
 	}
 	IEnumerator Detonate()
 	{
 		for(int i=0;i<4;i++)
 		{
-			foreach (var b in balls) 
+			foreach (var ball in balls) 
 			{
-				b.lrDetonate.SetPosition(0, transform.position);
-				b.lrDetonate.SetPosition(1, b.transform.position);
-				b.lrDetonate.enabled = true;
-				dir = b.transform.position - transform.position;
+				ball.lrDetonate.SetPosition(0, transform.position);
+				ball.lrDetonate.SetPosition(1, ball.transform.position);
+				ball.lrDetonate.enabled = true;
+				dir = ball.transform.position - transform.position;
 				foreach (var hit in Physics2D.CircleCastAll(transform.position, lineRadius,dir,dir.magnitude,targetLayerMask)) 
 				{
 					if(hit.collider.gameObject == Player.Instance.gameObject)
 					{
-						Player.Instance.SendMessage("OnTriggerEnter2D", b.col);
+						Player.Instance.SendMessage("OnTriggerEnter2D", ball.col);
 						break;
 					}
 				}
 			}
 			yield return new WaitForSeconds(0.05f);
 		}
-		foreach (var b in balls) 
+		foreach (var ball in balls) 
 		{
-			b.Explode();
+			ball.Explode();
 		}
 	}
 	public void InitMatrix()
