@@ -66,9 +66,9 @@ public class MGBombDetonator : MonoBehaviour
 
 		fxMuzzle.Play();
 		// The laser is drawn for one gap length and follows the bomb every frame in case it moves.
-		float t = Time.time + gap * gapMult;
+		float endTime = Time.time + gap * gapMult;
 		Collider2D bombCol = bomb.GetComponentInParent<Collider2D>();
-		while(Time.time < t)
+		while(Time.time < endTime)
 		{
 			lrLaser.SetPosition(0, transform.position);
 			lrLaser.SetPosition(1, bomb.transform.position);
