@@ -113,12 +113,12 @@ public class MGBoss_Disc : MonoBehaviour
 		if (twn != null && twn.IsActive())
 			twn.Kill();
 
-		Quaternion qt;
+		Quaternion targetRot;
 
 		// Each round sits a quarter turn clockwise from the last, so round 2 targets -180 degrees.
-		qt = Quaternion.Euler(0f, 0f, -(curRound * 90));
+		targetRot = Quaternion.Euler(0f, 0f, -(curRound * 90));
 
-		float deltaAngle = Mathf.DeltaAngle(rotContainer.localRotation.eulerAngles.z, qt.eulerAngles.z);
+		float deltaAngle = Mathf.DeltaAngle(rotContainer.localRotation.eulerAngles.z, targetRot.eulerAngles.z);
 
 		// At exactly 180 degrees DeltaAngle always gives +180, so half the time the spin is
 		// flipped to go the other way.
