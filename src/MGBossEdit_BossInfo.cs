@@ -205,11 +205,11 @@ public class MGBossEdit_BossInfo : MonoBehaviour
 		foreach (var info in moduleInfos)
 		{
 			var path = info.GetPath();
-			var it = new LitJson.JsonData();
+			var moduleJson = new LitJson.JsonData();
 			// Modules are keyed by hierarchy path, so two modules with the same path overwrite
 			// each other.
-			hBossInfo["modules"][path] = it;
-			it["hp"] = (double)info.module.parentHealthShare;
+			hBossInfo["modules"][path] = moduleJson;
+			moduleJson["hp"] = (double)info.module.parentHealthShare;
 		}
 		return hBossInfo.ToJson();
 	}
