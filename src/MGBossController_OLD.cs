@@ -200,9 +200,9 @@ public class MGBossController_OLD : MGBaseModule
         }
 
         float combinedMult = bulletSpeedMult + curAngryRateBullet + (isGriefing ? grief_bulletSpdIncr : 0);
-        foreach (KeyValuePair<UbhBaseShot_OLD, float> shot in oriBulletSpeed)
+        foreach (KeyValuePair<UbhBaseShot_OLD, float> entry in oriBulletSpeed)
         {
-            shot.Key._BulletSpeed = shot.Value * combinedMult;
+            entry.Key._BulletSpeed = entry.Value * combinedMult;
         }
     }
 
@@ -1925,10 +1925,10 @@ public class MGBossController_OLD : MGBaseModule
 
     public void SetColorChangeAmount(float amount)
     {
-        foreach (_2dxFX_ColorChange c in colorChange)
+        foreach (_2dxFX_ColorChange colorChanger in colorChange)
         {
-            c._Tolerance = amount;
-            c.UpdateChildren();
+            colorChanger._Tolerance = amount;
+            colorChanger.UpdateChildren();
         }
     }
 
