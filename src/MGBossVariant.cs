@@ -338,11 +338,11 @@ public class MGBossVariant : MonoBehaviour
                         if (ubs != null) set.ApplySettings(ubs);
                         else
                         {
-                            MGShotGroupSetting mgsg = tmpTf.GetComponent<MGShotGroupSetting>();
+                            MGShotGroupSetting groupSetting = tmpTf.GetComponent<MGShotGroupSetting>();
                             // A path without a shot falls back to a shot group setting; if neither
                             // is present, the setting is skipped silently.
-                            if (mgsg != null)
-                                mgsg.Apply(set);
+                            if (groupSetting != null)
+                                groupSetting.Apply(set);
                         }
                     }
                     else
