@@ -159,17 +159,17 @@ public class MGBossController_OLD : MGBaseModule
             healthMult = mult;
         }
 
-        float _maxHp = 0;
-        float _hp = 0;
+        float totalMaxHp = 0;
+        float totalHp = 0;
 
         foreach (MGBaseModule childModule in childModules)
         {
-            _maxHp += childModule.maxHp;
-            _hp += childModule.hp;
+            totalMaxHp += childModule.maxHp;
+            totalHp += childModule.hp;
         }
 
-        maxHp = _maxHp;
-        hp = _hp;
+        maxHp = totalMaxHp;
+        hp = totalHp;
 
         foreach (MGSpawner spawner in spawners)
         {
@@ -199,10 +199,10 @@ public class MGBossController_OLD : MGBaseModule
             }
         }
 
-        float floatMult = bulletSpeedMult + curAngryRateBullet + (isGriefing ? grief_bulletSpdIncr : 0);
-        foreach (KeyValuePair<UbhBaseShot_OLD, float> shot in oriBulletSpeed)
+        float combinedMult = bulletSpeedMult + curAngryRateBullet + (isGriefing ? grief_bulletSpdIncr : 0);
+        foreach (KeyValuePair<UbhBaseShot_OLD, float> entry in oriBulletSpeed)
         {
-            shot.Key._BulletSpeed = shot.Value * floatMult;
+            entry.Key._BulletSpeed = entry.Value * combinedMult;
         }
     }
 
@@ -226,12 +226,12 @@ public class MGBossController_OLD : MGBaseModule
 
         // Combined factor: base multiplier plus rage plus grief bonus, e.g. 1 + 0.05 + 1 = 2.05
         // while griefing.
-        float floatMult = animSpeedMult + curAngryRateAnim + (isGriefing ? grief_animSpdIncr: 0);
-        foreach (Animator t in anims)
+        float combinedMult = animSpeedMult + curAngryRateAnim + (isGriefing ? grief_animSpdIncr: 0);
+        foreach (Animator animator in anims)
         {
             // A stunned animator stays still; RemoveStun gives it the new speed.
-            if (preStun_animSpeed.ContainsKey(t)) preStun_animSpeed[t] = oriAnimSpeed * floatMult;
-            else t.speed = oriAnimSpeed * floatMult;
+            if (preStun_animSpeed.ContainsKey(animator)) preStun_animSpeed[animator] = oriAnimSpeed * combinedMult;
+            else animator.speed = oriAnimSpeed * combinedMult;
         }
 
         if (shotCtrls == null || shotCtrls.Length == 0)
@@ -241,19 +241,19 @@ public class MGBossController_OLD : MGBaseModule
 
         // Durations and delays scale by the inverse so timing keeps pace with animation; a
         // combined factor of 2 halves them.
-        float invFloatMult = 1f / floatMult;
+        float invCombinedMult = 1f / combinedMult;
 
         foreach (MGFadeOutLaser fadeOutLaser in fadeOutLasers)
         {
             if (fadeOutLaser != null)
             {
-                fadeOutLaser.durationMult = invFloatMult;
+                fadeOutLaser.durationMult = invCombinedMult;
             }
         }
 
         foreach (MGLaserMatrix laserMatrix in allLaserMatrixes)
         {
-            laserMatrix.timeMult = invFloatMult;
+            laserMatrix.timeMult = invCombinedMult;
         }
 
         if (animGrps == null || animGrps.Length == 0)
@@ -262,7 +262,7 @@ public class MGBossController_OLD : MGBaseModule
         }
         foreach (MGAnimGroup animGrp in animGrps)
         {
-            animGrp.shotDelayMult = invFloatMult;
+            animGrp.shotDelayMult = invCombinedMult;
         }
 
         if (animFires == null || animFires.Length == 0)
@@ -271,7 +271,7 @@ public class MGBossController_OLD : MGBaseModule
         }
         foreach (MGAnimFire animFire in animFires)
         {
-            animFire.shotDelayMult = invFloatMult;
+            animFire.shotDelayMult = invCombinedMult;
         }
 
         if (bossMove == null)
@@ -306,7 +306,7 @@ public class MGBossController_OLD : MGBaseModule
 
             foreach (AudioSource audio in audioSources)
             {
-                audio.pitch = oriPitch[audio] * floatMult;
+                audio.pitch = oriPitch[audio] * combinedMult;
             }
         }
 
@@ -338,7 +338,7 @@ public class MGBossController_OLD : MGBaseModule
         {
             foreach (MGShuffleShot shuffleShot in shuffleShots)
             {
-                shuffleShot.fixedGapMult = invFloatMult;
+                shuffleShot.fixedGapMult = invCombinedMult;
             }
         }
 
@@ -346,7 +346,7 @@ public class MGBossController_OLD : MGBaseModule
         {
             foreach (MGBombDetonator detonator in detonators)
             {
-                detonator.gapMult = invFloatMult;
+                detonator.gapMult = invCombinedMult;
             }
         }
     }
@@ -359,16 +359,16 @@ public class MGBossController_OLD : MGBaseModule
     {
         Debug.Log("DISTRIBUTE HEALTH; forced: " + forced);
         maxHp = hp;
-        foreach (MGBaseModule t in childModules)
+        foreach (MGBaseModule module in childModules)
         {
-            if (!t.isMaxHPFixed || forced)
+            if (!module.isMaxHPFixed || forced)
             {
-                if (t.parentHealthShare > 0)
+                if (module.parentHealthShare > 0)
                 {
                     // e.g. hp 2000 and share 0.25 gives the module 500 max hp, filled to full.
-                    t.maxHp = hp * t.parentHealthShare;
-                    t.hp = t.maxHp;
-                    Debug.Log("Distribute health: " + t.name + ": " + t.hp);
+                    module.maxHp = hp * module.parentHealthShare;
+                    module.hp = module.maxHp;
+                    Debug.Log("Distribute health: " + module.name + ": " + module.hp);
                 }
             }
         }
@@ -799,12 +799,12 @@ public class MGBossController_OLD : MGBaseModule
     /// </summary>
     public void InitTmpDisabledShots()
     {
-        if (initedTDS)
+        if (tmpDisabledShotsInited)
         {
             return;
         }
         MGDebug.Log(DevId.Thanh, "InitTmpDisabledShots");
-        initedTDS = true;
+        tmpDisabledShotsInited = true;
         if (tmpDisabledShots == null)
         {
             tmpDisabledShots = new List<MGListInt>();
@@ -1055,9 +1055,9 @@ public class MGBossController_OLD : MGBaseModule
         currentPhase = toPhase;
         if (phaseObjects != null && phaseObjects.Count >= toPhase + 1 && phaseObjects[toPhase] != null)
         {
-            foreach (var b in phaseObjects[toPhase])
+            foreach (var module in phaseObjects[toPhase])
             {
-                b.gameObject.SetActive(true);
+                module.gameObject.SetActive(true);
             }
         }
 
@@ -1295,9 +1295,9 @@ public class MGBossController_OLD : MGBaseModule
                 deadExpPieces[i] = wrapper;
             }
 
-            foreach (var i in removeMaskOnDes)
+            foreach (var spriteRenderer in removeMaskOnDes)
             {
-                i.maskInteraction = SpriteMaskInteraction.None;
+                spriteRenderer.maskInteraction = SpriteMaskInteraction.None;
             }
 
             foreach (var piece in deadExpPieces)
@@ -1505,9 +1505,9 @@ public class MGBossController_OLD : MGBaseModule
                 objDialog.SetActive(true);
             }
 
-            foreach (var i in stars)
+            foreach (var star in stars)
             {
-                i.enabled = false;
+                star.enabled = false;
             }
 
             return true;
@@ -1593,16 +1593,16 @@ public class MGBossController_OLD : MGBaseModule
                 }
             }
 
-            foreach (Animator t in anims)
+            foreach (Animator animator in anims)
             {
-                if (t == null)
+                if (animator == null)
                 {
                     continue;
                 }
 
                 // Original speeds are stored per animator so RemoveStun can restore them.
-                preStun_animSpeed.Add(t, t.speed);
-                t.speed = 0;
+                preStun_animSpeed.Add(animator, animator.speed);
+                animator.speed = 0;
             }
 
             foreach (MGSpin spin in mGSpins)
@@ -1671,15 +1671,15 @@ public class MGBossController_OLD : MGBaseModule
                 }
             }
 
-            foreach (Animator t in anims)
+            foreach (Animator animator in anims)
             {
-                if (t == null)
+                if (animator == null)
                 {
                     continue;
                 }
                 // Assumes anims has not changed since the stun; a new animator has no stored speed
                 // and throws.
-                t.speed = preStun_animSpeed[t];
+                animator.speed = preStun_animSpeed[animator];
             }
             preStun_animSpeed.Clear();
 
@@ -1698,11 +1698,11 @@ public class MGBossController_OLD : MGBaseModule
 
             isUsingBeam = preStun_usingBeam;
 
-            foreach (var a in preStun_psLifePlaying)
+            foreach (var ps in preStun_psLifePlaying)
             {
-                if (a != null && psLife.Contains(a))
+                if (ps != null && psLife.Contains(ps))
                 {
-                    a.Play(true);
+                    ps.Play(true);
                 }
             }
             preStun_psLifePlaying.Clear();
@@ -1925,10 +1925,10 @@ public class MGBossController_OLD : MGBaseModule
 
     public void SetColorChangeAmount(float amount)
     {
-        foreach (_2dxFX_ColorChange c in colorChange)
+        foreach (_2dxFX_ColorChange colorChanger in colorChange)
         {
-            c._Tolerance = amount;
-            c.UpdateChildren();
+            colorChanger._Tolerance = amount;
+            colorChanger.UpdateChildren();
         }
     }
 
@@ -2088,7 +2088,7 @@ public class MGBossController_OLD : MGBaseModule
     public float healthMult = 1;
     public float bulletSpeedMult = 1;
     public float animSpeedMult = 1;
-    Dictionary<UbhShotCtrl_OLD.ShotInfo, float> shotCtrlInfoADlayOri = new Dictionary<UbhShotCtrl_OLD.ShotInfo, float>();
+    Dictionary<UbhShotCtrl_OLD.ShotInfo, float> shotCtrlInfoAfterDelayOri = new Dictionary<UbhShotCtrl_OLD.ShotInfo, float>();
     float oriDiscRotDur = -1;
 
     [HideInInspector]
@@ -2099,7 +2099,7 @@ public class MGBossController_OLD : MGBaseModule
     public List<MGListInt> tmpDisabledShots = new List<MGListInt>();
     public bool ignoreInactiveKillPhase = true;
     int pvpSkill_countdown = 2;
-    bool initedTDS = false;
+    bool tmpDisabledShotsInited = false;
     public int mainShotCount = 0;
 
     private bool isBossDestroyed = false;

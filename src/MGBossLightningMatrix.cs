@@ -41,9 +41,9 @@ public class MGBossLightningMatrix : MonoBehaviour
 		else
 		{
 			StopAllCoroutines();
-			foreach(var b in balls)
+			foreach(var ball in balls)
 			{
-				b.Explode();
+				ball.Explode();
 			}
 		}
 	}
@@ -78,12 +78,12 @@ public class MGBossLightningMatrix : MonoBehaviour
 		line.transform.position = transform.position;
 		line.gameObject.SetActive(true);
 		balls.Shuffle();
-		foreach (var b in balls) 
+		foreach (var ball in balls) 
 		{
-			line.target = b.transform;
+			line.target = ball.transform;
 			yield return new WaitForSeconds(detonateGap);
-			line.transform.position = b.transform.position;
-			b.Flicker();
+			line.transform.position = ball.transform.position;
+			ball.Flicker();
 		}
 		line.gameObject.SetActive(false);
 		StartCoroutine(Detonate());
@@ -91,59 +91,59 @@ public class MGBossLightningMatrix : MonoBehaviour
 	IEnumerator Detonate2()
 	{
 		balls.Shuffle();
-		foreach (var b in balls) 
+		foreach (var ball in balls) 
 		{
-			b.lrDetonate.SetPosition(0, transform.position);
-			b.lrDetonate.SetPosition(1, b.transform.position);
-            b.lrDetonate.enabled = true;
-			dir = b.transform.position - transform.position;
+			ball.lrDetonate.SetPosition(0, transform.position);
+			ball.lrDetonate.SetPosition(1, ball.transform.position);
+            ball.lrDetonate.enabled = true;
+			dir = ball.transform.position - transform.position;
 			// Casts along the lightning line from this object to the ball.
 			foreach (var hit in Physics2D.CircleCastAll(transform.position, lineRadius,dir,dir.magnitude,targetLayerMask)) 
 			{
 				if(hit.collider.gameObject == Player.Instance.gameObject)
 				{
 					// The line hurts the ship as the ball's blast does.
-					Player.Instance.SendMessage("OnTriggerEnter2D", b.col);
+					Player.Instance.SendMessage("OnTriggerEnter2D", ball.col);
 					break;
 				}
 			}
 			yield return new WaitForSeconds(detonateGap);
-            b.lrDetonate.enabled = false;
-			b.Explode();
+            ball.lrDetonate.enabled = false;
+			ball.Explode();
 		}
 	}
 	IEnumerator Detonate()
 	{
 		for(int i=0;i<4;i++)
 		{
-			foreach (var b in balls) 
+			foreach (var ball in balls) 
 			{
-				b.lrDetonate.SetPosition(0, transform.position);
-				b.lrDetonate.SetPosition(1, b.transform.position);
-				b.lrDetonate.enabled = true;
-				dir = b.transform.position - transform.position;
+				ball.lrDetonate.SetPosition(0, transform.position);
+				ball.lrDetonate.SetPosition(1, ball.transform.position);
+				ball.lrDetonate.enabled = true;
+				dir = ball.transform.position - transform.position;
 				foreach (var hit in Physics2D.CircleCastAll(transform.position, lineRadius,dir,dir.magnitude,targetLayerMask)) 
 				{
 					if(hit.collider.gameObject == Player.Instance.gameObject)
 					{
-						Player.Instance.SendMessage("OnTriggerEnter2D", b.col);
+						Player.Instance.SendMessage("OnTriggerEnter2D", ball.col);
 						break;
 					}
 				}
 			}
 			yield return new WaitForSeconds(0.05f);
 		}
-		foreach (var b in balls) 
+		foreach (var ball in balls) 
 		{
-			b.Explode();
+			ball.Explode();
 		}
 	}
 	public void InitMatrix()
 	{
 		// Offsets the grid so it is centred on the local origin, e.g. 3 columns of 2.0 give an x
 		// offset of 3.
-		var oX = cellWidth*nCols/2.0f;
-		var oY = cellWidth*nRows/2.0f;
+		var offsetX = cellWidth*nCols/2.0f;
+		var offsetY = cellWidth*nRows/2.0f;
 		cells = new List<MGBossLightningMatrix_Cell>();
 		for (int i = 0; i < nRows; i++)
 		{
@@ -152,7 +152,7 @@ public class MGBossLightningMatrix : MonoBehaviour
 				var newCell = new MGBossLightningMatrix_Cell();
 				// The cell position goes into targetPos unchanged, so it is treated as a world
 				// position.
-				newCell.pos = new Vector2(cellWidth*j-oX, cellWidth*i-oY);
+				newCell.pos = new Vector2(cellWidth*j-offsetX, cellWidth*i-offsetY);
 				cells.Add(newCell);
 			}
 		}
