@@ -8,8 +8,8 @@ public class MGHealer : MGEnemy {
     public MGBaseModule targetModule;
 
     public float healingRate = 0.01f;
-    private float acTarcDelay = 2;
-    private float curAcTarcdelay = -1;
+    private float acquireTargetDelay = 2;
+    private float curAcquireTargetDelay = -1;
     public bool isHealing;
 
     protected void Start() {
@@ -21,33 +21,33 @@ public class MGHealer : MGEnemy {
     /// null means no target.
     /// </summary>
     public MGBaseModule AcquireTarget() {
-        MGBaseModule tar = null;
+        MGBaseModule target = null;
         if (targetShip != null && GameManager.state == GameManager.State.Playing) {
             float minHealthPerc = 0;
             foreach (MGBaseModule m in targetShip.childModules) {
                 // Fraction is share over max, for example 30 / 120 gives 0.25.
-                float _currHp = m.parentHealthShare / m.maxHp;
-                if (_currHp > 0) {
+                float healthPerc = m.parentHealthShare / m.maxHp;
+                if (healthPerc > 0) {
                     // minHealthPerc starts at 0 to mean none chosen yet, so the first living
                     // module always wins.
-                    if (minHealthPerc <= 0 || _currHp < minHealthPerc) {
-                        minHealthPerc = _currHp;
-                        tar = m;
+                    if (minHealthPerc <= 0 || healthPerc < minHealthPerc) {
+                        minHealthPerc = healthPerc;
+                        target = m;
                     }
                 }
             }
         }
-        return tar;
+        return target;
     }
 
     protected void Update() {
         base.Update();
         // Targets are picked again only every 2 seconds, not every frame.
-        if (curAcTarcdelay > 0) {
-            curAcTarcdelay -= Time.deltaTime;
+        if (curAcquireTargetDelay > 0) {
+            curAcquireTargetDelay -= Time.deltaTime;
         }
         else {
-            curAcTarcdelay = acTarcDelay;
+            curAcquireTargetDelay = acquireTargetDelay;
             targetModule = AcquireTarget();
         }
         if (targetModule != null) {
