@@ -28,7 +28,7 @@ public class MGInstantiateOnAwake : MonoBehaviour {
                 ParticleSystemRenderer psRend;
                 // Used only when setOrder is on, and it needs a ParticleSystemRenderer on this
                 // object.
-                ParticleSystemRenderer selfProbsRend = GetComponent<ParticleSystemRenderer>();
+                ParticleSystemRenderer selfPsRend = GetComponent<ParticleSystemRenderer>();
                 foreach (ParticleSystem p in psList) {
                     psMain = p.main;
                     psRend = p.GetComponent<ParticleSystemRenderer>();
@@ -36,8 +36,8 @@ public class MGInstantiateOnAwake : MonoBehaviour {
                         psMain.simulationSpace = psSimSpace;
                     }
                     if (setOrder) {
-                        psRend.sortingLayerID = selfProbsRend.sortingLayerID;
-                        psRend.sortingOrder = selfProbsRend.sortingOrder;
+                        psRend.sortingLayerID = selfPsRend.sortingLayerID;
+                        psRend.sortingOrder = selfPsRend.sortingOrder;
                     }
                     if (disablePSOnAwake) {
                         psMain.playOnAwake = false;
