@@ -174,14 +174,14 @@ public class MGMinigame_ConvoyDefense : MonoBehaviour
 
 	IEnumerator LoopSpawnEnemy () {
 		// Horizontal offset ranges from -2.5 to +2.5 around the enemy spawn point.
-		SpawnEnemy( spawnPoint_Enemy.position + Vector3.right * UnityEngine.Random.Range(-2.5f, enemySpawnLimitX));
+		SpawnEnemy( spawnPoint_Enemy.position + Vector3.right * UnityEngine.Random.Range(-enemySpawnLimitX, enemySpawnLimitX));
 		yield return new WaitForSeconds(spawnInterval_Enemy.GetRandomWithin());
 		StartCoroutine( LoopSpawnEnemy() );
 	}
 
 	public void SpawnAlly(int laneIndex) {
 		// Lane 2 with a gap of 2 spawns 4 units above the spawn point.
-		Vector3 pos = spawnPoint_Ally.position + Vector3.up * (float)laneIndex * allySpawnGapY;
+		Vector3 pos = spawnPoint_Ally.position + Vector3.up * laneIndex * allySpawnGapY;
 		pos.x = UnityEngine.Random.value < spawnDirChance ? spawnPoint_Ally.position.x : -spawnPoint_Ally.position.x;
         // After a spawn at positive x the chance moves halfway to 1, so 0.5 becomes 0.75.
         // Otherwise it halves, so 0.5 becomes 0.25.
