@@ -75,7 +75,7 @@ public class MGPushableBoxManager : MonoBehaviour
         List<MGPushableBox> expBoxes = new List<MGPushableBox>();
         // Indexed by boxIndex, one slot per column. Each index holds at most one box: a higher box
         // with the same index overwrites a lower one.
-        MGPushableBox[] boxesTemp = new MGPushableBox[boxesPerRow];
+        MGPushableBox[] alignedByIndex = new MGPushableBox[boxesPerRow];
 
         for (int i = 0; i < boxes.Count; i++)
         {
@@ -84,11 +84,11 @@ public class MGPushableBoxManager : MonoBehaviour
 
             if (alignedUp)
             {
-                boxesTemp[boxes[i].boxIndex] = boxes[i];
+                alignedByIndex[boxes[i].boxIndex] = boxes[i];
             }
         }
 
-        foreach (MGPushableBox box in boxesTemp)
+        foreach (MGPushableBox box in alignedByIndex)
         {
             if (box != null)
             {
@@ -193,11 +193,11 @@ public class MGPushableBoxManager : MonoBehaviour
 
     public void CorrectPos(MGPushableBox box)
     {
-        float prevPos = GetLowestPos();
+        float lowestPos = GetLowestPos();
         // Snaps the box height onto a grid of pushDistance steps anchored at the lowest box.
         // Example: lowest box at 1.0, this box at 1.6, pushDistance 0.25 gives 0.6 / 0.25 = 2.4,
         // rounded to 2, so the new height is 1.5.
-        float newPos = Mathf.Round((box.transform.position.y - prevPos) / pushDistance) * pushDistance + prevPos;
+        float newPos = Mathf.Round((box.transform.position.y - lowestPos) / pushDistance) * pushDistance + lowestPos;
         if (newPos != box.transform.position.y)
         {
             box.transform.position = new Vector3(box.transform.position.x, newPos, box.transform.position.z);

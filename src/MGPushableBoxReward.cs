@@ -27,18 +27,18 @@ public class MGPushableBoxReward
     /// </summary>
     public bool Check(Dictionary<Sprite, List<MGPushableBox>> matches)
     {
-        bool val = true;
+        bool passed = true;
         // An empty requirements array passes the check.
         foreach (MGSpriteCombination sc in requirements)
         {
             if (!matches.ContainsKey(sc.sprite) || matches[sc.sprite].Count < sc.count)
             {
-                val = false;
+                passed = false;
                 break;
             }
         }
 
-        if (val)
+        if (passed)
         {
             float yTotal = 0f;
             int yCount = 0;
@@ -53,11 +53,11 @@ public class MGPushableBoxReward
             }
             // yCount is at least 1 only if some list is non-empty; with an empty matches and no
             // requirements this divides by zero and the y becomes NaN.
-            yTotal /= (float)yCount;
+            yTotal /= yCount;
             pos = new Vector3(0f, yTotal);
         }
 
-        return val;
+        return passed;
     }
 }
 
