@@ -83,10 +83,10 @@ public class MGPlayerAI : MonoBehaviour
     {
         if (lrAim == null)
         {
-            GameObject linegobj = new GameObject();
-            linegobj.transform.SetParent(transform);
-            linegobj.name = "Line";
-            lrAim = linegobj.AddComponent<LineRenderer>();
+            GameObject lineObj = new GameObject();
+            lineObj.transform.SetParent(transform);
+            lineObj.name = "Line";
+            lrAim = lineObj.AddComponent<LineRenderer>();
             lrAim.widthMultiplier = 0.02f;
         }
         StartCoroutine(ChangeOffset());
@@ -242,7 +242,7 @@ public class MGPlayerAI : MonoBehaviour
         {
             // When the ship is already at its target, the target is moved 1 unit along the escape
             // direction so the next frame moves it.
-            targetPos = (Vector2)PlayerController.Instance.transform.position + escapeDir.normalized * 1f;
+            targetPos = (Vector2)PlayerController.Instance.transform.position + escapeDir.normalized;
         }
 
         if (lrAim.enabled && aimCol != null)
@@ -285,7 +285,7 @@ public class MGPlayerAI : MonoBehaviour
                 // Sweeps a small box along each bullet's last per-refresh displacement, scaled by
                 // sensitivity. Every sensor it touches is switched off for delayReactive seconds.
                 var hits = Physics2D.BoxCastAll(bull.transform.position, defaultBoxCastSize, 0, bullVelocity[bull].normalized,
-                bullVelocity[bull].magnitude * sensitivity * 1, sensorLayer);
+                bullVelocity[bull].magnitude * sensitivity, sensorLayer);
                 foreach (var hit in hits)
                 {
                     StartCoroutine(ReactiveSensor(hit.collider));
@@ -318,7 +318,7 @@ public class MGPlayerAI : MonoBehaviour
         float nearestDist = screenWidth + screenHeight;
         Collider2D nearestSafe = null;
 
-        float predPos;
+        float horDist;
         float verDist;
         float totalDist;
 
@@ -388,7 +388,7 @@ public class MGPlayerAI : MonoBehaviour
                 // Horizontal gap to where the enemy is predicted to be. Dividing by deltaTime*60
                 // brings per-frame motion back to a 60 fps base, so a lower frame rate does not
                 // shrink the lead.
-                predPos =
+                horDist =
                     Mathf.Abs(col.transform.position.x -
                     (aimCol.bounds.center.x + (eMove.x *
                         predictFactor[(int)PlayerController.Instance.typeBull] *
@@ -398,10 +398,10 @@ public class MGPlayerAI : MonoBehaviour
             {
                 // With no target, drift toward the column whose sensors have seen the most
                 // enemies, or toward x = 0.
-                predPos = Mathf.Abs(col.transform.position.x - (highestHitSensor != null ? highestHitSensor.transform.position.x : 0));
+                horDist = Mathf.Abs(col.transform.position.x - (highestHitSensor != null ? highestHitSensor.transform.position.x : 0));
             }
                 verDist = Mathf.Abs(col.transform.position.y - botMinPos);
-                totalDist = predPos + verDist;
+                totalDist = horDist + verDist;
 
             if (nearestDist > totalDist)
             {
