@@ -584,17 +584,17 @@ public class MGPlayerAI : MonoBehaviour
 
         float finalDist = surroundDist;
         float baseScanRadius = surroundDist * 0;
-        float scanMultRight = surroundDist * (0.6f);
-        float scanMultLeft = surroundDist * (0.4f);
+        float scanMultUp = surroundDist * (0.6f);
+        float scanMultVertical = surroundDist * (0.4f);
 
         for (int i = 0; i < surroundSteps; i++)
         {
             dir = Quaternion.Euler(0, 0, rotStep * i) * Vector3.right;
-            // Ray length depends on direction. It is longest straight up (1.2 + 0 = 1.2 with
-            // surroundDist 2), 0.8 sideways and 0.4 straight down, so danger ahead is seen sooner.
+            // Ray length depends on direction. It is longest straight up (1.2 + 0.8 = 2 with
+            // surroundDist 2), 0.8 straight down and 0.6 sideways, so danger ahead is seen sooner.
             finalDist = baseScanRadius 
-                + (scanMultRight) * ((dir.y + 1) * 0.5f) 
-                + (scanMultLeft) * (1 - Mathf.Abs(dir.x));
+                + (scanMultUp) * ((dir.y + 1) * 0.5f) 
+                + (scanMultVertical) * (1 - Mathf.Abs(dir.x));
 
             RaycastHit2D hit = Physics2D.CircleCast(
                 PlayerController.Instance.transform.position,
