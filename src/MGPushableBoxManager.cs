@@ -315,8 +315,7 @@ public class MGPushableBoxManager : MonoBehaviour
         {
             // Tilt is a whole number of degrees from -70 to 69, because the int overload of
             // Random.Range excludes its upper bound.
-            Transform trans = PoolUtils.Spawn(prefabReward.transform, reward.pos, Quaternion.Euler(0f, 0f, Random.Range(-70, 70)));
-            MGPushableBoxRewardObject rewardObj = trans.GetComponent<MGPushableBoxRewardObject>();
+            MGPushableBoxRewardObject rewardObj = PoolUtils.Spawn(prefabReward.transform, reward.pos, Quaternion.Euler(0f, 0f, Random.Range(-70, 70))).GetComponent<MGPushableBoxRewardObject>();
             rewardObj.transform.SetParent(transform);
             rewardObj.sr.sprite = reward.rewardSprite;
             // Motion is zeroed so each reward starts from rest before its impulse, whatever state
