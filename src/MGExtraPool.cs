@@ -65,9 +65,9 @@ public class MGExtraPool : MonoBehaviour {
     /// </summary>
     public static void CreatePool(string id) {
         if (!createdExtraPools.ContainsKey(id) || createdExtraPools[id] == null) {
-            GameObject _extraPool = Resources.Load<GameObject>("ExtraPool/" + id);
-            if (_extraPool != null) {
-                createdExtraPools[id] = Instantiate(_extraPool);
+            GameObject extraPoolPrefab = Resources.Load<GameObject>("ExtraPool/" + id);
+            if (extraPoolPrefab != null) {
+                createdExtraPools[id] = Instantiate(extraPoolPrefab);
                 createdExtraPools[id].name = id;
             }
             else {

@@ -20,10 +20,10 @@ public class MGGreenScreen : MonoBehaviour {
     /// <summary>
     /// Shows this group and hides the others, or the other way round.
     /// </summary>
-    public void OnToggle(bool val) {
-        cg.alpha = val ? 1 : 0;
+    public void OnToggle(bool isOn) {
+        cg.alpha = isOn ? 1 : 0;
         foreach(CanvasGroup c in others) {
-            c.alpha = val ? 0 : 1;
+            c.alpha = isOn ? 0 : 1;
         }
     }
 }

@@ -51,9 +51,9 @@ public class MGMiniBoss : MonoBehaviour
             if ( ! anim.gameObject.activeSelf ) {
                 return "";
             }
-            AnimatorClipInfo[] aci = anim.GetCurrentAnimatorClipInfo(0);
-            if( aci.Length > 0) {
-                return aci[0].clip.name;
+            AnimatorClipInfo[] clipInfos = anim.GetCurrentAnimatorClipInfo(0);
+            if( clipInfos.Length > 0) {
+                return clipInfos[0].clip.name;
             } else {
                 return "";
             }
