@@ -196,9 +196,7 @@ public class BulletController : MonoBehaviour
         var isSkinDamage = ItemManager.indexSkinSpaceship7 == 2;
         if (isSkinDamage)
         {
-            var skinDamage = dmg;
-            skinDamage += skinDamage * 0.5f;
-            dmg = skinDamage;
+            dmg += dmg * 0.5f;
         }
         this.dmg = dmg;
 
@@ -308,11 +306,11 @@ public class BulletController : MonoBehaviour
     {
         var angle = 0f;
         if (fromTrans == null || toTrans == null) return angle;
-        var num = toTrans.position.x - fromTrans.position.x;
-        var num2 = toTrans.position.y - fromTrans.position.y;
+        var deltaX = toTrans.position.x - fromTrans.position.x;
+        var deltaY = toTrans.position.y - fromTrans.position.y;
         // Atan2(x, y) measures from +Y; negating it fits Unity's counter-clockwise z, so a target
         // to the right gives -90.
-        angle = Mathf.Atan2(num, num2) * 57.29578f;
+        angle = Mathf.Atan2(deltaX, deltaY) * Mathf.Rad2Deg;
         angle = -Get360Angle(angle);
         return angle;
     }
@@ -363,8 +361,7 @@ public class BulletController : MonoBehaviour
     {
         var supBulletDef = PoolUtils.Spawn<BulletController>("BullPlayer", mTransform.position,
             Quaternion.Euler(new Vector3(0, 0, 0f)));
-        var bullDamage = dmg * 0.5f;
-        supBulletDef.setBull(15, 7, bullDamage, speed, null, 2);
+        supBulletDef.setBull(15, 7, dmg * 0.5f, speed, null, 2);
     }
 
     private void OnTriggerEnter2D(Collider2D c)
@@ -439,8 +436,7 @@ public class BulletController : MonoBehaviour
             var fireBall = GetComponentInChildren<FireBallParticle>();
             if (fireBall != null)
             {
-                var fireToDes = fireBall.transform;
-                PoolUtils.Despawn(fireToDes, false);
+                PoolUtils.Despawn(fireBall.transform, false);
             }
         }
 
@@ -456,8 +452,7 @@ public class BulletController : MonoBehaviour
         var fireBall = GetComponentInChildren<FireBallParticle>();
         if (fireBall != null)
         {
-            var fireToDes = fireBall.transform;
-            PoolUtils.Despawn(fireToDes, false);
+            PoolUtils.Despawn(fireBall.transform, false);
         }
     }
 
