@@ -97,12 +97,11 @@ public class BonusController : MonoBehaviour
     public static int GetRandomType(int typeBullet, int levelBullet, float duration)
     {
         var isCanSpawDrop = true;
-        var currentBullLevel = levelBullet;
         var limitPower = PlayerPrefs.GetInt($"LimitPower{(typeBullet + 1)}", 0);
         // Ship drops open once the bullet level reaches 9 plus the stored limit, e.g. limit 2
         // needs level 11.
         var bullLimitPowerUp = 9 + limitPower;
-        if (currentBullLevel < bullLimitPowerUp) isCanSpawDrop = false;
+        if (levelBullet < bullLimitPowerUp) isCanSpawDrop = false;
         var checkId = 20;
         if (GameManager.levelScene == 0 || ItemManager.isSpecialMode)
         {
@@ -155,10 +154,9 @@ public class BonusController : MonoBehaviour
     public static int GetRandomTypeForStone(int typeBullet, int levelBullet, float duration)
     {
         var isCanSpawDrop = true;
-        var currentBullLevel = levelBullet;
         var limitPower = PlayerPrefs.GetInt($"LimitPower{(typeBullet + 1)}", 0);
         var bullLimitPowerUp = 9 + limitPower;
-        if (currentBullLevel < bullLimitPowerUp) isCanSpawDrop = false;
+        if (levelBullet < bullLimitPowerUp) isCanSpawDrop = false;
         var checkId = 20;
         if (GameManager.levelScene == 0 || ItemManager.isSpecialMode)
         {
@@ -209,8 +207,7 @@ public class BonusController : MonoBehaviour
     {
         var currentTime = Time.realtimeSinceStartup;
         var lastSpawnTime = TSingleton<GameContext>.Instance.lastSpawShipTime;
-        var isTimeDrop = currentTime - lastSpawnTime >= duration;
-        return isTimeDrop;
+        return currentTime - lastSpawnTime >= duration;
     }
 
     private void Update()
@@ -260,10 +257,9 @@ public class BonusController : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            var num = BULLET_ITEM_INDEX;
             // A pickup that matches the current bullet type also levels it up instead of swapping
             // ships.
-            if (mPlayerController.typeBull == type || type == num)
+            if (mPlayerController.typeBull == type || type == BULLET_ITEM_INDEX)
             {
                 mPlayerController.LevelBullUp();
             }
