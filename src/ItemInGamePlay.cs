@@ -28,38 +28,38 @@ public class ItemInGamePlay : Singleton<ItemInGamePlay>
             StartCoroutine(CreateBoom(Random.Range(0f, 1.5f)));
         }
         // Targets are collected once at click time, so anything spawned later is not hit.
-        Enemy[] ens = FindObjectsOfType<Enemy>();
-        Stone[] ss = FindObjectsOfType<Stone>();
-        for (int i = 0; i < ens.Length; i++)
+        Enemy[] enemies = FindObjectsOfType<Enemy>();
+        Stone[] stones = FindObjectsOfType<Stone>();
+        for (int i = 0; i < enemies.Length; i++)
         {
-            StartCoroutine(DestroyEnemy(Random.Range(0f, 1f), ens[i]));
+            StartCoroutine(DestroyEnemy(Random.Range(0f, 1f), enemies[i]));
         }
 
-        for (int i = 0; i < ss.Length; i++)
+        for (int i = 0; i < stones.Length; i++)
         {
-            StartCoroutine(DestroyStone(Random.Range(0f, 1f), ss[i]));
+            StartCoroutine(DestroyStone(Random.Range(0f, 1f), stones[i]));
         }
         HiddenItem();
         checkShow = true;
         StartCoroutine(EndBoom());
     }
 
-    IEnumerator DestroyEnemy(float delayTime, Enemy ene)
+    IEnumerator DestroyEnemy(float delayTime, Enemy target)
     {
         yield return new WaitForSeconds(delayTime);
         float time = 5;
-        int last = PlayerPrefs.GetInt("CardSheildTime", 0);
-        if(last != 0)
+        int cardLevel = PlayerPrefs.GetInt("CardSheildTime", 0);
+        if(cardLevel != 0)
         {
             // Bonus is 1 plus the level, so level 2 gives 5 + 3 = 8.
-            time += (1 + last);
+            time += (1 + cardLevel);
         }
-        ene.TakeDamageByLazer(1000f, time);
+        target.TakeDamageByLazer(1000f, time);
     }
-    IEnumerator DestroyStone(float delayTime, Stone ene)
+    IEnumerator DestroyStone(float delayTime, Stone target)
     {
         yield return new WaitForSeconds(delayTime);
-        ene.TakeDamageByLaser(1000f);
+        target.TakeDamageByLaser(1000f);
     }
 
     IEnumerator CreateBoom(float delayTime)
@@ -92,19 +92,19 @@ public class ItemInGamePlay : Singleton<ItemInGamePlay>
         // Buttons appear only while time is slowed; at normal speed this returns without showing
         // anything.
         if (Time.timeScale == 1) return;
-        int cout = 0;
+        int shownCount = 0;
         if (ItemManager.activeBoom)
         {
             objBoom.SetActive(true);
-            cout += 1;
+            shownCount += 1;
         }
         if (ItemManager.activeInvi)
         {
             objInvisiable.SetActive(true);
-            cout += 1;
+            shownCount += 1;
         }
-        if (cout == 0) return;
-        if (cout == 1)
+        if (shownCount == 0) return;
+        if (shownCount == 1)
         {
             objBoom.transform.localPosition = new Vector3(0, 150, 0);
             objInvisiable.transform.localPosition = new Vector3(0, 150, 0);
@@ -135,15 +135,15 @@ public class ItemInGamePlay : Singleton<ItemInGamePlay>
     IEnumerator StartInvi()
     {
         float time = 10;
-        int last = PlayerPrefs.GetInt("CardSheildTime", 0);
-        if(last != 0)
+        int cardLevel = PlayerPrefs.GetInt("CardSheildTime", 0);
+        if(cardLevel != 0)
         {
             // Each level adds 2 seconds, so level 3 gives 10 + 6 = 16 seconds.
-            time += (last * 2);
-            DownTimeShield dS = gameObject.GetComponentInChildren<DownTimeShield>();
-            if (dS != null)
+            time += (cardLevel * 2);
+            DownTimeShield shieldCountdown = gameObject.GetComponentInChildren<DownTimeShield>();
+            if (shieldCountdown != null)
             {
-                dS.timeShield = time;
+                shieldCountdown.timeShield = time;
             }
         }
         yield return new WaitForSeconds(time);
