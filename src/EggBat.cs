@@ -54,11 +54,11 @@ public class EggBat : MonoBehaviour
     {
         yield return timeWait;
         BulletController.SpawnImpact("FxEnemyTele", mTrans.position, Quaternion.identity);
-        Transform obj = BulletController.SpawnImpact("HeroEnemyEgg", mTrans.position, Quaternion.identity);
-        obj.SetParent(transform.parent);
+        Transform egg = BulletController.SpawnImpact("HeroEnemyEgg", mTrans.position, Quaternion.identity);
+        egg.SetParent(transform.parent);
         // The hatched egg gets ten times this bat's hp, and maxSpawn 1 limits it to one bat.
-        obj.GetComponent<Enemy>().hp = transform.GetComponent<Enemy>().hp * 10;
-        obj.GetComponent<HeroEnemyEgg>().maxSpawn = 1;
+        egg.GetComponent<Enemy>().hp = transform.GetComponent<Enemy>().hp * 10;
+        egg.GetComponent<HeroEnemyEgg>().maxSpawn = 1;
         Destroy(gameObject);
     }
 

@@ -49,10 +49,10 @@ public class HeroEnemyEgg : MonoBehaviour
         // counting.
         if (mTrans.position.x > -3.5f && mTrans.position.x < 3.5f && mTrans.position.y < 5f && mTrans.position.y > -2.5f)
         {
-            Transform obj = BulletController.SpawnImpact("EggBat", mTrans.position, Quaternion.identity);
-            obj.parent = mTrans.parent;
+            Transform bat = BulletController.SpawnImpact("EggBat", mTrans.position, Quaternion.identity);
+            bat.parent = mTrans.parent;
             // A bat gets a twentieth of the egg's hp, e.g. 200 gives 10.
-            obj.GetComponent<Enemy>().hp = transform.GetComponent<Enemy>().hp / 20;
+            bat.GetComponent<Enemy>().hp = transform.GetComponent<Enemy>().hp / 20;
             countSpawn++;
         }
         if (countSpawn < maxSpawn)
