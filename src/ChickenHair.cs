@@ -7,7 +7,7 @@ public class ChickenHair : MonoBehaviour {
     public float speedMove;
     float time;
     Transform mTransform;
-    int x,x1,x2;
+    int lastDir, dir, nextDir;
     void Awake() {
         mTransform = transform;
     }
@@ -20,37 +20,37 @@ public class ChickenHair : MonoBehaviour {
     void AutoMove()
     {
         time = Random.Range(2.0f, 2.5f);
-        x2 = Random.Range(0, 2);
+        nextDir = Random.Range(0, 2);
         if(mTransform.position.x + 2 > 3.6f)
         {
-            x2 = 0;
+            nextDir = 0;
         }
         if (mTransform.position.x - 2 < -3.6f)
         {
-            x2 = 1;
+            nextDir = 1;
         }
-        if(x2 == x1 && x == x1)
+        if(nextDir == dir && lastDir == dir)
         {
-            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.Linear).OnComplete(EndMove);
+            mTransform.DOMoveX(mTransform.position.x + (2 * dir - 1), time).SetEase(Ease.Linear).OnComplete(EndMove);
         }
-        if (x2 == x1 && x != x1)
+        if (nextDir == dir && lastDir != dir)
         {
-            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.InQuad).OnComplete(EndMove);
+            mTransform.DOMoveX(mTransform.position.x + (2 * dir - 1), time).SetEase(Ease.InQuad).OnComplete(EndMove);
         }
-        if(x2 != x1 && x != x1)
+        if(nextDir != dir && lastDir != dir)
         {
-            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.InOutQuad).OnComplete(EndMove);
+            mTransform.DOMoveX(mTransform.position.x + (2 * dir - 1), time).SetEase(Ease.InOutQuad).OnComplete(EndMove);
         }
-        if (x2 != x1 && x == x1)
+        if (nextDir != dir && lastDir == dir)
         {
-            mTransform.DOMoveX(mTransform.position.x + (2 * x1 - 1), time).SetEase(Ease.OutQuad).OnComplete(EndMove);
+            mTransform.DOMoveX(mTransform.position.x + (2 * dir - 1), time).SetEase(Ease.OutQuad).OnComplete(EndMove);
         }
         mTransform.DOMoveY(mTransform.position.y + Random.Range(-2.0f, 0.1f), time).SetEase(Ease.Linear);
     }
     void EndMove()
     {
-        x = x1;
-        x1 = x2;
+        lastDir = dir;
+        dir = nextDir;
         AutoMove();
     }
 
