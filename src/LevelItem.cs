@@ -9,7 +9,7 @@ public class LevelItem : MonoBehaviour {
     bool isClicked = false;
     bool isFade = false;
     bool active = true;
-    int x = 1;
+    int fadeDirection = 1;
     public Image img;
     public GameObject obMove;
     public GameObject star;
@@ -97,11 +97,11 @@ public class LevelItem : MonoBehaviour {
             }
         }
 
-        GameObject ob = Instantiate(star, mTransform.position, Quaternion.identity);
-        ob.transform.SetParent(mTransform, false);
-        ob.transform.localPosition = new Vector3(0f, -15f, 0f);
+        GameObject starView = Instantiate(star, mTransform.position, Quaternion.identity);
+        starView.transform.SetParent(mTransform, false);
+        starView.transform.localPosition = new Vector3(0f, -15f, 0f);
         // A level never written to prefs counts as 1 star.
-        ob.GetComponent<StarOfLevel>().Show(PlayerPrefs.GetInt("PassCampaign" + level, 1));
+        starView.GetComponent<StarOfLevel>().Show(PlayerPrefs.GetInt("PassCampaign" + level, 1));
     }
 
     void ShowFriend()
@@ -120,13 +120,13 @@ public class LevelItem : MonoBehaviour {
         if (isFade)
         {
             // Alpha moves at 2 units per second, bouncing between about 0.4 and 1.
-            color.a += Time.deltaTime * x * 2;
+            color.a += Time.deltaTime * fadeDirection * 2;
             if (color.a >= 0.99f)
             {
-                x = -1;
+                fadeDirection = -1;
             }
             if (color.a <= 0.399f)
-                x = 1;
+                fadeDirection = 1;
 
             img.color = color;
         }
