@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class ConfigEndless : MonoBehaviour {
     Transform mTransform;
-    SpawnEnemy se;
-    SpawnRock sr;
+    SpawnEnemy spawnEnemy;
+    SpawnRock spawnRock;
     
 	void Awake () {
         mTransform = transform;
@@ -11,17 +11,17 @@ public class ConfigEndless : MonoBehaviour {
 	
 	public void IsEndLess(int check)
     {
-        se = GetComponent<SpawnEnemy>();
-        sr = GetComponent<SpawnRock>();
-        if(se != null)
+        spawnEnemy = GetComponent<SpawnEnemy>();
+        spawnRock = GetComponent<SpawnRock>();
+        if(spawnEnemy != null)
         {
-            se.IsEndLess(check);
+            spawnEnemy.IsEndLess(check);
         }
         else
         {
-            if(sr != null)
+            if(spawnRock != null)
             {
-                sr.IsEndLess(check);
+                spawnRock.IsEndLess(check);
             }
             else
             {
@@ -32,15 +32,15 @@ public class ConfigEndless : MonoBehaviour {
 
     public void IsEndLess2(int check)
     {
-        se = GetComponent<SpawnEnemy>();
-        sr = GetComponent<SpawnRock>();
-        if(se != null)
+        spawnEnemy = GetComponent<SpawnEnemy>();
+        spawnRock = GetComponent<SpawnRock>();
+        if(spawnEnemy != null)
         {
-            se.IsEndLess2(check);
+            spawnEnemy.IsEndLess2(check);
         }
-        else if(sr != null)
+        else if(spawnRock != null)
         {
-            sr.IsEndLess2(check);
+            spawnRock.IsEndLess2(check);
         }
         else
         {
@@ -50,34 +50,34 @@ public class ConfigEndless : MonoBehaviour {
 
     void UpBonus(int lvl)
     {
-        int temp = 10 + (lvl / 10 - 1) * 3 - lvl % 10;
+        int hpBonus = 10 + (lvl / 10 - 1) * 3 - lvl % 10;
         
         for (int i = 0; i < mTransform.childCount; i++)
         {
             if (mTransform.GetChild(i).GetComponent<Enemy>() != null)
             {
-                mTransform.GetChild(i).GetComponent<Enemy>().UpHp(temp);
+                mTransform.GetChild(i).GetComponent<Enemy>().UpHp(hpBonus);
             }
             else if (mTransform.GetChild(i).GetComponent<Stone>() != null)
             {
-                mTransform.GetChild(i).GetComponent<Stone>().UpHp(temp);
+                mTransform.GetChild(i).GetComponent<Stone>().UpHp(hpBonus);
             }
         }
     }
 
     void UpBonus2(int lvl)
     {
-        int temp = (lvl / 4) * 4 - 2 * (lvl % 4);
+        int hpBonus = (lvl / 4) * 4 - 2 * (lvl % 4);
 
         for (int i = 0; i < mTransform.childCount; i++)
         {
             if (mTransform.GetChild(i).GetComponent<Enemy>() != null)
             {
-                mTransform.GetChild(i).GetComponent<Enemy>().UpHp(temp);
+                mTransform.GetChild(i).GetComponent<Enemy>().UpHp(hpBonus);
             }
             else if (mTransform.GetChild(i).GetComponent<Stone>() != null)
             {
-                mTransform.GetChild(i).GetComponent<Stone>().UpHp(temp);
+                mTransform.GetChild(i).GetComponent<Stone>().UpHp(hpBonus);
             }
         }
     }
