@@ -67,22 +67,21 @@ public class FlyMother : MonoBehaviour
 
     void SpawnMiniEnemy()
     {
-        int index = Random.Range(0, 5);
+        int sharedType = Random.Range(0, 5);
         // Half the waves give each mini its own type; the rest share one type from 0 to 4.
-        int index2 = Random.Range(0, 2);
+        int typeRoll = Random.Range(0, 2);
         for (int i = 0; i < miniEnemy; i++)
         {
             Enemy baseEnemy = PoolUtils.Spawn<Enemy>("MiniEnemy", posSpawn.position, Quaternion.identity);
             baseEnemy.hp = miniEnemyHp;
             SpawnEnemy.count++;
-            if(index2 == 0)
+            if(typeRoll == 0)
             {
-                int index3 = Random.Range(0, 5);
-                baseEnemy.typeEnemy = index3;
+                baseEnemy.typeEnemy = Random.Range(0, 5);
             }
             else
             {
-                baseEnemy.typeEnemy = index;
+                baseEnemy.typeEnemy = sharedType;
             }
 
         }
