@@ -15,7 +15,7 @@ public class EffectRelease : MonoBehaviour {
 
     System.Collections.IEnumerator DestroyAfferDelay(float delay)
     {
-        yield return new WaitForSeconds((float)delay);
+        yield return new WaitForSeconds(delay);
         PoolUtils.Despawn(mTransform);
     }
 }
