@@ -13,7 +13,7 @@ public class LevelManager : SingletonGame<LevelManager>
     GameObject wave;
     public int waveLength;
     public int level;
-    int i;
+    int waveIndex;
     bool check;
     public GameObject titleWave;
     bool startCheckNull;
@@ -65,8 +65,8 @@ public class LevelManager : SingletonGame<LevelManager>
 
     public void StartFromSaveWave()
     {
-        // The saved wave is one-based and i is zero-based, so SaveWave 5 resumes at i = 4.
-        i = PlayerPrefs.GetInt("SaveWave") - 1;
+        // The saved wave is one-based and waveIndex zero-based, so SaveWave 5 resumes at index 4.
+        waveIndex = PlayerPrefs.GetInt("SaveWave") - 1;
         CreateEndless(true);
     }
 
@@ -99,10 +99,10 @@ public class LevelManager : SingletonGame<LevelManager>
         {
             if (check)
             {
-                i++;
+                waveIndex++;
                 check = false;
                 // Reaching waveLength means every wave is cleared, so no further wave is spawned.
-                if (i == waveLength)
+                if (waveIndex == waveLength)
                 {
                     GameManager.state = GameManager.State.WaitWin;
                     return;
@@ -128,23 +128,23 @@ public class LevelManager : SingletonGame<LevelManager>
             waveNum = Random.Range(0, 4);
         }
         // Every ten waves move to the next block of four maps, and waveNum (0–3) picks one map in
-        // the block. For example, i = 23 gives 2*4+5+waveNum, which is 13–16.
-        int map = (i / 10) * 4 + 5 + waveNum;
-        // Every tenth wave uses a boss map. For example, i = 9 gives map 4 and prefab "Level4-10",
+        // the block. For example, waveIndex = 23 gives 2*4+5+waveNum, which is 13–16.
+        int map = (waveIndex / 10) * 4 + 5 + waveNum;
+        // Every tenth wave uses a boss map. For example, index 9 gives map 4 and prefab "Level4-10",
         // with boss index 1.
-        if (((i + 1) % 10) == 0)
+        if (((waveIndex + 1) % 10) == 0)
         {
-            map = 4 * ((i / 10) + 1);
+            map = 4 * ((waveIndex / 10) + 1);
             NameBossView.Instance.Show((map / 4), 1);
         }
-        wave = Resources.Load("Level" + map + "-" + ((i % 10) + 1)) as GameObject;
+        wave = Resources.Load("Level" + map + "-" + ((waveIndex % 10) + 1)) as GameObject;
         checkWave = Instantiate(wave, Vector3.zero, wave.transform.rotation);
         // The wave prefab must carry ConfigEndless. It stays inactive until Show runs after the
         // title delay.
-        checkWave.GetComponent<ConfigEndless>().IsEndLess(i);
+        checkWave.GetComponent<ConfigEndless>().IsEndLess(waveIndex);
         checkWave.SetActive(false);
         startCheckNull = true;
-        coutWave = i + 1;
+        coutWave = waveIndex + 1;
         // Progress is saved each time a wave is spawned, not when it is cleared.
         GameManager.Instance.SaveEndless();
     }
@@ -162,7 +162,7 @@ public class LevelManager : SingletonGame<LevelManager>
     void Create()
     {
         // coutWave is the one-based wave number that is compared with waveLength.
-        coutWave = i + 1;
+        coutWave = waveIndex + 1;
         if (!isEvent)
         {
             if (GameContext.Instance.isTutorial)
@@ -192,7 +192,7 @@ public class LevelManager : SingletonGame<LevelManager>
                 }
                 else
                 {
-                    wave = Resources.Load("Level" + level + "-" + (i + 1)) as GameObject;
+                    wave = Resources.Load("Level" + level + "-" + (waveIndex + 1)) as GameObject;
                 }
                 if (coutWave == waveLength && level % 4 == 0)
                 {
@@ -200,34 +200,34 @@ public class LevelManager : SingletonGame<LevelManager>
                 }
             }
             checkWave = Instantiate(wave, Vector3.zero, wave.transform.rotation);
-            if (level == 72 && i > 2)
+            if (level == 72 && waveIndex > 2)
             {
-                // Level 72 passes i*1000 from the fourth wave onward (i > 2).
-                checkWave.GetComponent<ConfigEndless>().IsEndLess(i * 1000);
+                // Level 72 passes waveIndex*1000 from the fourth wave onward (waveIndex > 2).
+                checkWave.GetComponent<ConfigEndless>().IsEndLess(waveIndex * 1000);
             }
             else if (level >= 52 && GameManager.Instance.GetGameMode() != GamePlayMode.Campaign)
             {
-                // The argument falls as waves advance: i = 0 passes 10 and i = 3 passes 7.
-                checkWave.GetComponent<ConfigEndless>().IsEndLess(10-i);
+                // The argument falls as waves advance: index 0 passes 10 and index 3 passes 7.
+                checkWave.GetComponent<ConfigEndless>().IsEndLess(10-waveIndex);
             }
             checkWave.SetActive(false);
             startCheckNull = true;
         }
         else
         {
-            // In event mode, levelEvent[i] names wave i. The last entry must parse as an integer,
-            // or int.Parse throws.
+            // In event mode, levelEvent[waveIndex] names that wave. The last entry must parse as an
+            // integer, or int.Parse throws.
             if (coutWave == waveLength)
             {
-                if (int.Parse(levelEvent[i]) <= 72 && int.Parse(levelEvent[i]) >= 40)
+                if (int.Parse(levelEvent[waveIndex]) <= 72 && int.Parse(levelEvent[waveIndex]) >= 40)
                 {
-                    wave = Resources.Load("DataBossCampaign/LevelBoss" + levelEvent[i] + "-3") as GameObject;
-                    NameBossView.Instance.Show((int.Parse(levelEvent[i]) / 4), 2);
+                    wave = Resources.Load("DataBossCampaign/LevelBoss" + levelEvent[waveIndex] + "-3") as GameObject;
+                    NameBossView.Instance.Show((int.Parse(levelEvent[waveIndex]) / 4), 2);
                 }
                 else
                 {
-                    wave = Resources.Load("DataBossCampaign/LevelBoss" + levelEvent[i] + "-2") as GameObject;
-                    NameBossView.Instance.Show((int.Parse(levelEvent[i]) / 4), 3);
+                    wave = Resources.Load("DataBossCampaign/LevelBoss" + levelEvent[waveIndex] + "-2") as GameObject;
+                    NameBossView.Instance.Show((int.Parse(levelEvent[waveIndex]) / 4), 3);
 
                 }
 
@@ -236,7 +236,7 @@ public class LevelManager : SingletonGame<LevelManager>
             {
                 // Non-final entries are appended to "Level" as is, so they must already hold the
                 // "level-wave" suffix.
-                wave = Resources.Load("Level" + levelEvent[i]) as GameObject;
+                wave = Resources.Load("Level" + levelEvent[waveIndex]) as GameObject;
             }
             checkWave = Instantiate(wave, Vector3.zero, wave.transform.rotation);
             checkWave.SetActive(false);
@@ -260,11 +260,11 @@ public class LevelManager : SingletonGame<LevelManager>
         {
             // Endless and four-player modes show only the wave number. Other modes show it as
             // "3/10".
-            waveText.text = "" + (i + 1);
+            waveText.text = "" + (waveIndex + 1);
         }
         else
         {
-            waveText.text = (i + 1) + "/" + waveLength;
+            waveText.text = (waveIndex + 1) + "/" + waveLength;
         }
         check = true;
         titleWave.SetActive(true);
