@@ -50,12 +50,12 @@ public class CreateDataChicken : MonoBehaviour {
 
     public void WriteJson(string to_fileName_dot_json, JsonData content)
     {
-        string str = Application.dataPath + "/Resources/DataEnemy/" + to_fileName_dot_json + ".txt";
-        if (File.Exists(str))
+        string path = Application.dataPath + "/Resources/DataEnemy/" + to_fileName_dot_json + ".txt";
+        if (File.Exists(path))
         {
-            File.Delete(str);
+            File.Delete(path);
         }
-        StreamWriter streamWriter = File.CreateText(str);
+        StreamWriter streamWriter = File.CreateText(path);
         streamWriter.Write(content.ToJson());
         streamWriter.Close();
     }

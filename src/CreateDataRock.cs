@@ -24,14 +24,14 @@ public class CreateDataRock : MonoBehaviour {
         for (int i = 0; i < mTransform.childCount; i++)
         {
             StoneObject so = new StoneObject();
-            Stone temp = mTransform.GetChild(i).GetComponent<Stone>();
+            Stone stone = mTransform.GetChild(i).GetComponent<Stone>();
             so.x = mTransform.GetChild(i).localPosition.x;
-            so.percentDrop = temp.percentBonus;
-            so.isDrop = temp.dropBonus;
-            so.point = temp.pointForDie;
-            so.type = temp.percentBonus/5;
-            so.hp = temp.hp;
-            so.speed = temp.speed;
+            so.percentDrop = stone.percentBonus;
+            so.isDrop = stone.dropBonus;
+            so.point = stone.pointForDie;
+            so.type = stone.percentBonus/5;
+            so.hp = stone.hp;
+            so.speed = stone.speed;
             so.delayTime = (mTransform.GetChild(i).localPosition.y - 8) / so.speed;
 
             JsonData dt = new JsonData();
@@ -51,12 +51,12 @@ public class CreateDataRock : MonoBehaviour {
     public void WriteJson(string to_fileName_dot_json, JsonData content)
     {
         //只一次性写入fileName中，会清除以前的数据
-        string str = Application.dataPath + "/Resources/DataRockWave/"+ to_fileName_dot_json + ".txt";
-        if (File.Exists(str))
+        string path = Application.dataPath + "/Resources/DataRockWave/"+ to_fileName_dot_json + ".txt";
+        if (File.Exists(path))
         {
-            File.Delete(str);
+            File.Delete(path);
         }
-        StreamWriter streamWriter = File.CreateText(str);
+        StreamWriter streamWriter = File.CreateText(path);
         streamWriter.Write(content.ToJson());
         streamWriter.Close();
     }
