@@ -28,16 +28,16 @@ public class BulletAutoRelease : MonoBehaviour
     public void CheckChild()
     {
         if (!bull) return;
-        var child = false;
+        var anyChildActive = false;
         for (var i = 0; i < mTransform.childCount; i++)
         {
             if (this.mTransform.GetChild(i).gameObject.activeInHierarchy)
             {
-                child = true;
+                anyChildActive = true;
             }
         }
 
-        if (!child)
+        if (!anyChildActive)
         {
             gameObject.SetActive(false);
         }

@@ -30,12 +30,12 @@ public class CheckingTouch : MonoBehaviour {
             if (check == false)
             {
                 check = true;
-                Color temp = Color.white;
-                temp.a = 1;
-                title.color = temp;
-                content.color = temp;
+                Color color = Color.white;
+                color.a = 1;
+                title.color = color;
+                content.color = color;
                 boxButton.enabled = true;
-                clButton.color = temp;
+                clButton.color = color;
             }
         }
         else
@@ -43,12 +43,12 @@ public class CheckingTouch : MonoBehaviour {
             if (check == true)
             {
                 check = false;
-                Color temp = Color.white;
-                temp.a = 0.3f;
-                title.color = temp;
-                content.color = temp;
+                Color color = Color.white;
+                color.a = 0.3f;
+                title.color = color;
+                content.color = color;
                 boxButton.enabled = false;
-                clButton.color = temp;
+                clButton.color = color;
             }
         }
     }

@@ -92,8 +92,8 @@ public class LineBeamAnimator : MonoBehaviour {
         float widthDiff = maxMult > 1 ? (maxWidth - minWidth) / (maxMult - 1) : 0;
 
         if(updateSize) {
-            float w = minWidth + widthDiff * (widthMult - 1);
-            line.SetWidth(w, w);
+            float width = minWidth + widthDiff * (widthMult - 1);
+            line.SetWidth(width, width);
         }
 
         float length = 0f;
