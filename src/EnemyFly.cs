@@ -129,18 +129,18 @@ public class EnemyFly : MonoBehaviour
         {
             if (newType)
             {
-                Vector3 vT = player.TransformPref.position;
+                Vector3 target = player.TransformPref.position;
                 // Hovers 3 units above the player, and a target above 6.4 is pulled to 6.2 to stay
                 // in range.
-                vT.y += 3;
-                if (vT.y > 6.4f)
+                target.y += 3;
+                if (target.y > 6.4f)
                 {
-                    vT.y = 6.2f;
+                    target.y = 6.2f;
                 }
-                vT.x += Random.Range(-0.8f, 0.8f);
+                target.x += Random.Range(-0.8f, 0.8f);
                 // Random.Range with ints returns -1 or 0, so the duration is shortened by 0 or 1
                 // second, never lengthened.
-                mTransform.DOMove(vT, durationMoveToChar + Random.Range(-1, 1), false).SetEase((Ease.InBack)).OnComplete(MoveToChar);
+                mTransform.DOMove(target, durationMoveToChar + Random.Range(-1, 1), false).SetEase((Ease.InBack)).OnComplete(MoveToChar);
                 return;
             }
             mTransform.DOMove(player.TransformPref.position, durationMoveToChar + Random.Range(-1, 1), false).SetEase((Ease.Linear)).OnComplete(MoveToChar);

@@ -52,22 +52,22 @@ public class HeroEnemyEyeFire : MonoBehaviour
     {
         yield return timeSpawnBullet;
 
-        Transform p1 = BulletController.SpawnImpact("BulletPortal", mTrans.position,Quaternion.identity);
-        Transform p2 = BulletController.SpawnImpact("BulletPortal", mTrans.position, Quaternion.identity);
-        var saveIndex = 0;
+        Transform portal1 = BulletController.SpawnImpact("BulletPortal", mTrans.position,Quaternion.identity);
+        Transform portal2 = BulletController.SpawnImpact("BulletPortal", mTrans.position, Quaternion.identity);
+        var firstSlot = 0;
 
         // Picks two different portal slots out of four; the retry loop below ends because four
         // slots always leave another free.
-        saveIndex = Random.Range(0, 4);
-        p1.position = posPortal[saveIndex];
+        firstSlot = Random.Range(0, 4);
+        portal1.position = posPortal[firstSlot];
 
-        var saveIndex2 = Random.Range(0, 4);
+        var secondSlot = Random.Range(0, 4);
 
-        while (saveIndex2 == saveIndex)
+        while (secondSlot == firstSlot)
         {
-            saveIndex2 = Random.Range(0, 4);
+            secondSlot = Random.Range(0, 4);
         }
-        p2.position = posPortal[saveIndex2];
+        portal2.position = posPortal[secondSlot];
     }
 
     /// <summary>
@@ -81,8 +81,8 @@ public class HeroEnemyEyeFire : MonoBehaviour
         for (int i = 0; i < numDrone; i++)
         {
             yield return timeSpawnBullet;
-            Transform drone1 = BulletController.SpawnImpact("HeroEnemyEyeFireMini", mTrans.position, Quaternion.identity);
-            drone1.parent = mTrans.parent;
+            Transform drone = BulletController.SpawnImpact("HeroEnemyEyeFireMini", mTrans.position, Quaternion.identity);
+            drone.parent = mTrans.parent;
         }
     }
 
