@@ -14,9 +14,9 @@ public class BossMove_OLD : MonoBehaviour
 
     public float coutMove;
 
-    private float x1;
+    private float swingRightX;
 
-    private float x2;
+    private float swingLeftX;
 
     public bool miniboss;
 
@@ -49,8 +49,8 @@ public class BossMove_OLD : MonoBehaviour
         if (speed == 0f) speed = 3f;
         if (!NewBossMove)
         {
-            x1 = startPoint.position.x + coutMove;
-            x2 = startPoint.position.x - coutMove;
+            swingRightX = startPoint.position.x + coutMove;
+            swingLeftX = startPoint.position.x - coutMove;
             twnMove = mTransform.DOMove(startPoint.position, speed).SetEase(Ease.OutQuint).OnComplete(Move);
         }
         else
@@ -88,19 +88,19 @@ public class BossMove_OLD : MonoBehaviour
         }
         else
         {
-            twnMove = mTransform.DOMoveX(x1, 3f).SetEase(Ease.Linear).OnComplete(Move2);
+            twnMove = mTransform.DOMoveX(swingRightX, 3f).SetEase(Ease.Linear).OnComplete(Move2);
         }
     }
 
     private void Move2()
     {
         // 6 s for 2×coutMove keeps the same speed as the 3 s first half-swing.
-        twnMove = mTransform.DOMoveX(x2, 6).SetEase(Ease.Linear).OnComplete(Move3);
+        twnMove = mTransform.DOMoveX(swingLeftX, 6).SetEase(Ease.Linear).OnComplete(Move3);
     }
 
     private void Move3()
     {
-        twnMove = mTransform.DOMoveX(x1, 6).SetEase(Ease.Linear).OnComplete(Move2);
+        twnMove = mTransform.DOMoveX(swingRightX, 6).SetEase(Ease.Linear).OnComplete(Move2);
     }
 
     private void move2_1()
