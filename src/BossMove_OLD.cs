@@ -41,7 +41,7 @@ public class BossMove_OLD : MonoBehaviour
         CountPoint = listtranform.Count;
         for (var i = 0; i < CountPoint; i++)
             listvector.Add(listtranform[i].position);
-        mTransform = base.transform;
+        mTransform = transform;
     }
 
     private void Start()

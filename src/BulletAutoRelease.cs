@@ -19,7 +19,7 @@ public class BulletAutoRelease : MonoBehaviour
     {
         if (mTransform.childCount == 0 && !bull)
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
             return;
         }
         CheckChild();
@@ -31,7 +31,7 @@ public class BulletAutoRelease : MonoBehaviour
         var anyChildActive = false;
         for (var i = 0; i < mTransform.childCount; i++)
         {
-            if (this.mTransform.GetChild(i).gameObject.activeInHierarchy)
+            if (mTransform.GetChild(i).gameObject.activeInHierarchy)
             {
                 anyChildActive = true;
             }

@@ -34,7 +34,7 @@ public class HeroMineCircle : MonoBehaviour
         if(collision.CompareTag("flore"))
         {
             // Touching the floor explodes the mine and despawns it.
-            BulletController.SpawnImpact("Explosion", base.transform.position, Quaternion.identity, ImpactType.BulletImpact, true);
+            BulletController.SpawnImpact("Explosion", transform.position, Quaternion.identity, ImpactType.BulletImpact, true);
             PoolUtils.Despawn(mTrans);
         }
     }
