@@ -14,7 +14,7 @@ public class LevelManager : SingletonGame<LevelManager>
     public int waveLength;
     public int level;
     int waveIndex;
-    bool check;
+    bool waveShown;
     public GameObject titleWave;
     bool startCheckNull;
     public bool endless;
@@ -86,21 +86,21 @@ public class LevelManager : SingletonGame<LevelManager>
         {
             return;
         }
-        // A destroyed wave compares equal to null. The check flag makes sure the title is shown
+        // A destroyed wave compares equal to null. The waveShown flag makes sure the title is shown
         // only once per wave.
         if (checkWave != null)
         {
-            if (!check)
+            if (!waveShown)
             {
                 ShowWave();
             }
         }
         else
         {
-            if (check)
+            if (waveShown)
             {
                 waveIndex++;
-                check = false;
+                waveShown = false;
                 // Reaching waveLength means every wave is cleared, so no further wave is spawned.
                 if (waveIndex == waveLength)
                 {
@@ -266,7 +266,7 @@ public class LevelManager : SingletonGame<LevelManager>
         {
             waveText.text = (waveIndex + 1) + "/" + waveLength;
         }
-        check = true;
+        waveShown = true;
         titleWave.SetActive(true);
         // Invoke is called by name, so renaming Show silently stops waves from activating.
         Invoke("Show", 2f);
