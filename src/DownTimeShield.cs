@@ -3,17 +3,17 @@ using UnityEngine;
 public class DownTimeShield : MonoBehaviour {
     public float timeShield;
     float sec;
-    bool check;
+    bool counting;
     public TextMesh mesh;
     void OnEnable()
     {
         mesh.text = "100%";
         sec = 0;
-        check = true;
+        counting = true;
     }
     void Update()
     {
-        if(check)
+        if(counting)
         {
             sec += Time.deltaTime;
             mesh.text = ((int)(100 - (sec / timeShield * 100))) + "%";
@@ -21,7 +21,7 @@ public class DownTimeShield : MonoBehaviour {
             {
                 sec = 0;
                 mesh.text = "0%";
-                check = false;
+                counting = false;
             }
         }
     }
