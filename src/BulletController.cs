@@ -359,9 +359,9 @@ public class BulletController : MonoBehaviour
 
     private void FireSubBullet()
     {
-        var supBulletDef = PoolUtils.Spawn<BulletController>("BullPlayer", mTransform.position,
+        var subBullet = PoolUtils.Spawn<BulletController>("BullPlayer", mTransform.position,
             Quaternion.Euler(new Vector3(0, 0, 0f)));
-        supBulletDef.setBull(15, 7, dmg * 0.5f, speed, null, 2);
+        subBullet.setBull(15, 7, dmg * 0.5f, speed, null, 2);
     }
 
     private void OnTriggerEnter2D(Collider2D c)
