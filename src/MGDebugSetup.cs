@@ -96,19 +96,18 @@ public class MGDebugSetup : MonoBehaviour {
 				PlayerPrefs.SetInt("MiniShip" + int.Parse(drone), 1);
 			}
 		}
-		string[] array4 = null;
+		string[] wingIds = null;
 		if (!string.IsNullOrEmpty(ifWingUnlocks.text)) {
 			// Spaces are removed first so "1, 2" parses; all wings 1 to 9 are cleared before the
 			// listed ones are set, so the list replaces rather than adds.
-			array4 = ifWingUnlocks.text.Replace(" ", "").Split(new char[] {
+			wingIds = ifWingUnlocks.text.Replace(" ", "").Split(new char[] {
 				','
 			});
-			for (int l = 1; l <= 9; l++) {
-				SetSuperWing(l, 0);
+			for (int wing = 1; wing <= 9; wing++) {
+				SetSuperWing(wing, 0);
 			}
-			for (int m = 0; m < array4.Length; m++) {
-				int num6 = int.Parse(array4[m]);
-				SetSuperWing(num6, 1);
+			for (int i = 0; i < wingIds.Length; i++) {
+				SetSuperWing(int.Parse(wingIds[i]), 1);
 			}
 		}
 		if (!string.IsNullOrEmpty(ifEndlessWaveStage.text)) {
@@ -122,13 +121,12 @@ public class MGDebugSetup : MonoBehaviour {
 		}
 		MGEncryptedData.SetInt("ServerTest", this.tServerTest.isOn ? 1 : 0, true, true);
 		if (!string.IsNullOrEmpty(this.ifPiece.text)) {
-			int num8 = int.Parse(this.ifPiece.text);
-			MGEncryptedData.SetInt("CheatPiece", num8, true, true);
-			Singleton<ItemManager>.Instance.AddPiece(num8);
+			int piece = int.Parse(this.ifPiece.text);
+			MGEncryptedData.SetInt("CheatPiece", piece, true, true);
+			Singleton<ItemManager>.Instance.AddPiece(piece);
 		}
 		if (!string.IsNullOrEmpty(this.ifHeroLevel.text)) {
-			int num9 = int.Parse(this.ifHeroLevel.text);
-			MGEncryptedData.SetInt("CheatHeroLevel", num9, true, true);
+			MGEncryptedData.SetInt("CheatHeroLevel", int.Parse(this.ifHeroLevel.text), true, true);
 		}
 		MGEncryptedData.SetInt("SkipTuts", this.tSkipTuts.isOn ? 1 : 0, true, true);
 		MGEncryptedData.SetInt("SkipSync", this.tSkipSync.isOn ? 1 : 0, true, true);
@@ -204,8 +202,8 @@ public class MGDebugSetup : MonoBehaviour {
 
 	private void WriteCode(int value, string key) {
 		// Stored as binary text of value*32+5, e.g. 3 becomes 101 in decimal, "1100101".
-		string value2 = Convert.ToString((long)(value * 32 + 5), 2);
-		MGEncryptedData.SetString(key, value2, true, true);
+		string code = Convert.ToString((long)(value * 32 + 5), 2);
+		MGEncryptedData.SetString(key, code, true, true);
 	}
 
 	private int ReadCode(string key) {
@@ -215,11 +213,11 @@ public class MGDebugSetup : MonoBehaviour {
 		}
 		// Reverses WriteCode: ("1100101" = 101 - 5) / 32 = 3. An empty entry reads as "0", which
 		// gives -5/32 = 0; any negative result is clamped to 0.
-		int num = (int)((Convert.ToInt64(text, 2) - 5L) / 32L);
-		if (num < 0) {
-			num = 0;
+		int value = (int)((Convert.ToInt64(text, 2) - 5L) / 32L);
+		if (value < 0) {
+			value = 0;
 		}
-		return num;
+		return value;
 	}
 	
 	public void OnClickEditor() {
