@@ -110,25 +110,25 @@ public class MGDataTool : MonoBehaviour
 		if (!string.IsNullOrEmpty (ifGunUnlocks.text)) {
 			// Spaces are stripped before splitting, so "1, 2,3" gives [1,2,3]. A trailing comma
 			// leaves an empty entry, and int.Parse throws on it.
-			string[] temp0 = ifGunUnlocks.text.Replace (" ", "").Split (new char[]{ ',' });
-			int[] temp1 = new int[temp0.Length];
-			for (int i = 0; i < temp0.Length; i++) {
-				temp1 [i] = int.Parse (temp0 [i]);
+			string[] entries = ifGunUnlocks.text.Replace (" ", "").Split (new char[]{ ',' });
+			int[] shipIds = new int[entries.Length];
+			for (int i = 0; i < entries.Length; i++) {
+				shipIds [i] = int.Parse (entries [i]);
 			}
-			for (int i = 0; i < temp1.Length; i++) {
+			for (int i = 0; i < shipIds.Length; i++) {
 				// Ship ids must be within 1..10 inclusive; the first bad value is reported.
-				if (temp1 [i] > 10 || temp1 [i] < 1) {
-					UpdateStutus ("SpaceShip Unlock không vượt quá khoảng 1-> 10. Giá trị sai : " + temp1 [i]);
+				if (shipIds [i] > 10 || shipIds [i] < 1) {
+					UpdateStutus ("SpaceShip Unlock không vượt quá khoảng 1-> 10. Giá trị sai : " + shipIds [i]);
 					return false;
 				}
 			}
 		}
 
 		if (!string.IsNullOrEmpty (ifSkin.text)) {
-			string[] temp0 = ifSkin.text.Replace (" ", "").Split (new char[]{ ',' });
-			int[] temp1 = new int[temp0.Length];
-			for (int i = 0; i < temp0.Length; i++) {
-				temp1 [i] = int.Parse (temp0 [i]);
+			string[] entries = ifSkin.text.Replace (" ", "").Split (new char[]{ ',' });
+			int[] skinIds = new int[entries.Length];
+			for (int i = 0; i < entries.Length; i++) {
+				skinIds [i] = int.Parse (entries [i]);
 			}
 			// Valid skin ids are a tens digit of 1..10 followed by a units digit of 1..3, e.g.
 			// 11..13 up to 101..103.
@@ -137,15 +137,15 @@ public class MGDataTool : MonoBehaviour
 				51,52,53,61,62,63,
 				71,72,73,81,82,83,
 				91,92,93,101,102,103};
-			for (int i = 0; i < temp1.Length; i++) {
+			for (int i = 0; i < skinIds.Length; i++) {
 				bool isContains = false;
 				for (int j = 0; j < skins.Length; j++) {
-					if (temp1 [i] == skins [j]) {
+					if (skinIds [i] == skins [j]) {
 						isContains = true;
 					}
 				}
 				if (!isContains) {
-					UpdateStutus ("Skin sai : " + temp1 [i]);
+					UpdateStutus ("Skin sai : " + skinIds [i]);
 					return false;
 				}
 			}
