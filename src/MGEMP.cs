@@ -15,9 +15,9 @@ public class MGEMP : MonoBehaviour {
     }
 
     public void Activate() {
-        foreach (object obj in GameManager.aliveEnemies) {
+        foreach (Enemy enemy in GameManager.aliveEnemies) {
             // Each enemy takes the damage and is stunned for the duration.
-            ((Enemy)obj).TakeDamageByLazer(damage, duration);
+            enemy.TakeDamageByLazer(damage, duration);
         }
     }
 }
