@@ -58,9 +58,9 @@ public class MGBull7Sub : MonoBehaviour
 		if (instance == null || instance.b7subs == null)
 			return;
 
-		foreach (MGBull7Sub b in instance.b7subs)
+		foreach (MGBull7Sub sub in instance.b7subs)
 		{
-			b.SetSkin(ItemManager.indexSkinSpaceship7, true);
+			sub.SetSkin(ItemManager.indexSkinSpaceship7, true);
 		}
 	}
 

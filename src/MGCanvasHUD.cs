@@ -287,10 +287,10 @@ public class MGCanvasHUD : MonoBehaviour
         expertItems = new ExpertItemHUDSlot[2];
         for (int i = 0; i < expertItems.Length; ++i)
         {
-            var o = Instantiate(expertItemPrefab, expertItemContainer).GetComponent<ExpertItemHUDSlot>();
-            o.transform.localScale = Vector3.one; o.transform.localPosition = Vector3.zero;
-            o.gameObject.SetActive(false);
-            expertItems[i] = o;
+            var slot = Instantiate(expertItemPrefab, expertItemContainer).GetComponent<ExpertItemHUDSlot>();
+            slot.transform.localScale = Vector3.one; slot.transform.localPosition = Vector3.zero;
+            slot.gameObject.SetActive(false);
+            expertItems[i] = slot;
         }
     }
 

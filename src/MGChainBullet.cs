@@ -188,10 +188,10 @@ public class MGChainBullet : MonoBehaviour
         if (isTeleport)
         {
             RefreshPoints();
-            MGChainBullet_Hit psHit = PoolUtils.Spawn<MGChainBullet_Hit>(chainHitId, currentTarget.transform.position);
-            psHit.target = currentTarget.transform;
-            psHit.transform.position = currentTarget.transform.position;
-            psHit.ps.Play(true);
+            MGChainBullet_Hit hit = PoolUtils.Spawn<MGChainBullet_Hit>(chainHitId, currentTarget.transform.position);
+            hit.target = currentTarget.transform;
+            hit.transform.position = currentTarget.transform.position;
+            hit.ps.Play(true);
             transform.position = currentTarget.transform.position;
         }
         curJumps--;

@@ -57,23 +57,23 @@ public class MGEgg : MonoBehaviour {
 	}
 	
 	private void SpawnUnit() {
-		Transform trans = PoolUtils.Spawn(this.unitPrefab, Vector3.zero, Quaternion.identity);
-		MGEggSpawn mgEggSpawn = trans.gameObject.GetOrAddComponent<MGEggSpawn>();
+		Transform unit = PoolUtils.Spawn(unitPrefab, Vector3.zero, Quaternion.identity);
+		MGEggSpawn mgEggSpawn = unit.gameObject.GetOrAddComponent<MGEggSpawn>();
 		// Pooled units keep their id, so each unit is registered with the spawn manager only once.
 		if (string.IsNullOrEmpty(mgEggSpawn.id)) {
 			mgEggSpawn.id = spawnId;
 			MGEggSpawnManager.AddSpawn(mgEggSpawn);
 		}
-		trans.gameObject.SetActive(true);
-		MGBossController_OLD mgb = trans.GetComponentInChildren<MGBossController_OLD>();
-		if (mgb != null) {
+		unit.gameObject.SetActive(true);
+		MGBossController_OLD boss = unit.GetComponentInChildren<MGBossController_OLD>();
+		if (boss != null) {
 			// For bosses the child is placed at the egg while the root is moved to a random point
 			// within 2 units of the origin.
-			mgb.transform.position = base.transform.position;
-			trans.position = UnityEngine.Random.insideUnitCircle * 2;
-			mgb.SetLarva();
+			boss.transform.position = transform.position;
+			unit.position = UnityEngine.Random.insideUnitCircle * 2;
+			boss.SetLarva();
 		} else {
-			trans.position = base.transform.position;
+			unit.position = transform.position;
 		}
 	}
 
