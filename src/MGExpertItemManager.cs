@@ -214,20 +214,20 @@ public class MGExpertItemManager : MonoBehaviour {
 
     [ContextMenu("Test Gen Localize Text")]
     public void TestGenLocalizeText() {
-        string loc = "";
-        string loc2 = "";
+        string locJson = "";
+        string locLines = "";
         foreach (ExpertItemInfo info in readyExpertItemInfos) {
             if (localizeTestItems.Length == 0 || localizeTestItems.Contains<ExpertItemId> (info.itemId)) {
                 for (int i = 0; i < RARITY_COUNT; i++) {
                     // Writes one localization entry per rarity with key ei_<id lowercased><tier>;
                     // a missing descFormats entry throws.
-                    loc += "{\"key\":\"ei_" + info.itemId.ToString ().ToLower () + i + "\",\"value\":\"" + ReplaceDescFormat (info.descFormats[i]) + "\"},\n";
-                    loc2 += "ei_" + info.itemId.ToString ().ToLower () + i + " " + ReplaceDescFormat (info.descFormats[i]) + "\n";
+                    locJson += "{\"key\":\"ei_" + info.itemId.ToString ().ToLower () + i + "\",\"value\":\"" + ReplaceDescFormat (info.descFormats[i]) + "\"},\n";
+                    locLines += "ei_" + info.itemId.ToString ().ToLower () + i + " " + ReplaceDescFormat (info.descFormats[i]) + "\n";
                 }
             }
         }
-        Debug.Log (loc);
-        Debug.Log (loc2);
+        Debug.Log (locJson);
+        Debug.Log (locLines);
     }
 
     /// <summary>
@@ -366,25 +366,25 @@ public class ExpertItemInfo {
     /// An empty array gives 0; a rarity past the end falls back to tier 0, so one entry serves
     /// every rarity.
     /// </summary>
-    public float GetTieredFloatValue (ExpertItemRarity rarity, ExpertItem_FloatValues array) {
-        int i = (int) rarity;
-        if (array.array.Length == 0) {
+    public float GetTieredFloatValue (ExpertItemRarity rarity, ExpertItem_FloatValues values) {
+        int tier = (int) rarity;
+        if (values.array.Length == 0) {
             return 0;
-        } else if (array.array.Length > i) {
-            return array.array[i];
+        } else if (values.array.Length > tier) {
+            return values.array[tier];
         } else {
-            return array.array[0];
+            return values.array[0];
         }
     }
 
-    public int GetTieredIntValue (ExpertItemRarity rarity, ExpertItem_IntValues array) {
-        int i = (int) rarity;
-        if (array.array.Length == 0) {
+    public int GetTieredIntValue (ExpertItemRarity rarity, ExpertItem_IntValues values) {
+        int tier = (int) rarity;
+        if (values.array.Length == 0) {
             return 0;
-        } else if (array.array.Length > i) {
-            return array.array[i];
+        } else if (values.array.Length > tier) {
+            return values.array[tier];
         } else {
-            return array.array[0];
+            return values.array[0];
         }
     }
 
