@@ -54,9 +54,9 @@ public class MGBouncingBullet : MonoBehaviour
         if (curBounceCooldown > 0f)
             return;
 
-        RaycastHit2D ray = Physics2D.Raycast(transform.position, transform.up, rayLength, layer);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.up, rayLength, layer);
 
-        CheckBounce(ray);
+        CheckBounce(hit);
     }
 
     void CheckBounce(RaycastHit2D hit)
