@@ -188,7 +188,7 @@ public class MGCloaking : MonoBehaviour
     {
         // The default of -2 means start from the current alpha; any from value of -1 or above is
         // used as given.
-        if ((from < -1))
+        if (from < -1)
         {
             from = alpha;
         }

@@ -70,7 +70,7 @@ public class MGDebug
 			if (!useDefault && MGEncryptedData.HasKey(enabledKey, true))
 			{
 				// Any stored value above 0 counts as enabled.
-				logEnabledDevs[devId] = MGEncryptedData.GetInt(enabledKey, 0, true) > 0 ? true : false;
+				logEnabledDevs[devId] = MGEncryptedData.GetInt(enabledKey, 0, true) > 0;
 			}
 			else
 			{

@@ -88,8 +88,7 @@ public class MGDummyTest : MonoBehaviour {
     }
     
     public void Record() {
-        float res = Time.time - startTime;
-        results[curShip] = res;
+        results[curShip] = Time.time - startTime;
         resultsDps[curShip] = dps;
         ShowResult();
     }

@@ -3,8 +3,8 @@ using UnityEngine;
 public class MGEMPTrap : MonoBehaviour {
     public float radius = 2f;
     public float duration = 1f;
-    public UnityEngine.Color colorTether = UnityEngine.Color.red;
-    public UnityEngine.Color colorNoTether = UnityEngine.Color.blue;
+    public Color colorTether = Color.red;
+    public Color colorNoTether = Color.blue;
     private float sqrRadius;
     private float sqrDist;
     public ParticleSystem psNoTether;
