@@ -489,12 +489,12 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			}
 			// In drag mode the ship is placed directly under the pointer each frame. With isBottom
 			// it sits 0.8 units above the finger so the finger does not hide it.
-			Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, 0f));
+			Vector3 pointerPos = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, 0f));
 			if (ItemManager.isBottom)
 			{
-				vector.y += 0.8f;
+				pointerPos.y += 0.8f;
 			}
-			mTransform.position = new Vector3(vector.x, vector.y, mTransform.position.z);
+			mTransform.position = new Vector3(pointerPos.x, pointerPos.y, mTransform.position.z);
 		}
 	}
 
@@ -560,9 +560,9 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		if (Input.GetMouseButtonDown(0))
 		{
 			this.checkTouch = true;
-			Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			this.xPos = vector.x;
-			this.yPos = vector.y;
+			Vector3 pointerPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			this.xPos = pointerPos.x;
+			this.yPos = pointerPos.y;
 			if (this.IsCanShowInGameItem())
 			{
 				Time.timeScale = 1f;
@@ -574,9 +574,9 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		{
 			if (Input.GetMouseButton(0))
 			{
-				Vector3 vector2 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-				this.xPos = vector2.x;
-				this.yPos = vector2.y;
+				Vector3 pointerPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				this.xPos = pointerPos.x;
+				this.yPos = pointerPos.y;
 				if (this.checkTouch)
 				{
 					// Movement is relative. The ship moves by the pointer's delta since the last
@@ -648,19 +648,19 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void Move(Vector2 direction)
 	{
-		Vector2 vector;
-		vector.x = -3.6f;
-		vector.y = -6.4f;
-		Vector2 vector2;
-		vector2.x = 3.6f;
-		vector2.y = 6.4f;
-		Vector2 vector3 = mTransform.position;
-		vector3 += direction;
+		Vector2 minPos;
+		minPos.x = -3.6f;
+		minPos.y = -6.4f;
+		Vector2 maxPos;
+		maxPos.x = 3.6f;
+		maxPos.y = 6.4f;
+		Vector2 newPos = mTransform.position;
+		newPos += direction;
 		// The ship is clamped to a fixed world box of ±3.6 on x and ±6.4 on y. The maxXAndY and
 		// minXAndY fields do not feed into this.
-		vector3.x = Mathf.Clamp(vector3.x, vector.x, vector2.x);
-		vector3.y = Mathf.Clamp(vector3.y, vector.y, vector2.y);
-		mTransform.position = vector3;
+		newPos.x = Mathf.Clamp(newPos.x, minPos.x, maxPos.x);
+		newPos.y = Mathf.Clamp(newPos.y, minPos.y, maxPos.y);
+		mTransform.position = newPos;
 	}
 
 	private void MoveTo(Vector3 newPos)
@@ -857,32 +857,32 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
     private void FireRed(Vector3 posFire, float rot, float dmg = 1f, float speed = 14f)
     {
-        int num = PlayerPrefs.GetInt("PowerUpShip" + 1, 0);
+        int upgradeLevel = PlayerPrefs.GetInt("PowerUpShip" + 1, 0);
         BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, rot)));
-        float num2 = dmg;
+        float damage = dmg;
         // Each PowerUpShip1 level adds 9 % of the base damage. Three levels on a base of 1 give
         // 1.27. Skin bonuses are also taken from the base, so they add to this rather than
         // multiply it.
-        num2 += dmg * (float)9 * (float)num / 100f;
-        int num3 = ItemManager.indexSkinSpaceship1;
-        int num4 = 0;
-        if (num3 == 1)
+        damage += dmg * UPGRADE_DAMAGE_PERCENTAGE * upgradeLevel / 100f;
+        int skin = ItemManager.indexSkinSpaceship1;
+        int skinType = 0;
+        if (skin == 1)
         {
-            num2 += dmg * 0.25f;
-            num4 = 24;
+            damage += dmg * 0.25f;
+            skinType = 24;
         }
-        if (num3 == 2)
+        if (skin == 2)
         {
-            num2 += dmg * 0.5f;
-            num4 = 25;
+            damage += dmg * 0.5f;
+            skinType = 25;
         }
-        if (num3 == 3)
+        if (skin == 3)
         {
-            num2 += dmg * 1f;
-            num4 = 26;
+            damage += dmg * 1f;
+            skinType = 26;
         }
 		// With no skin the bullet type is 0. Skins 1 to 3 switch to types 24 to 26.
-		bulletController.setBull((num3 == 0) ? 0 : num4, 8, num2, speed);
+		bulletController.setBull((skin == 0) ? 0 : skinType, 8, damage, speed);
     }
 
     private void FireRed(int level)
@@ -1971,11 +1971,11 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireBull9Rotate(Vector3 posFire, float rot, float dmg = 1f, float speed = 14f)
 	{
-		int num = PlayerPrefs.GetInt("PowerUpShip" + 1, 0);
+		int upgradeLevel = PlayerPrefs.GetInt("PowerUpShip" + 1, 0);
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, rot)));
-		float num2 = dmg;
-		num2 += dmg * (float)9 * (float)num / 100f;
-		bulletController.setBull(40, 0, num2, speed);
+		float damage = dmg;
+		damage += dmg * UPGRADE_DAMAGE_PERCENTAGE * upgradeLevel / 100f;
+		bulletController.setBull(40, 0, damage, speed);
 	}
 
 	private void FireBull6(Vector3 posFire, float dmg, float speed, int img = 11, int box = 6, int type = 1)
@@ -2107,47 +2107,47 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, rot)));
 		// The upgrade count is divided as an integer. Levels 0 to 9 add nothing, and 10 to 19 add
 		// 1.
-		float num = 1 + (float)(numUpSkill / 10);
-		int num2 = ItemManager.indexSkinSpaceship4;
-		int num3 = 10;
-		int num4 = 0;
+		float damage = 1 + (float)(numUpSkill / 10);
+		int skin = ItemManager.indexSkinSpaceship4;
+		int baseType = 10;
+		int skinTypeOffset = 0;
 		if (ItemManager.indexSkinSpaceship4 == 1)
 		{
 			// Skin 1 adds 50 % and skin 2 doubles the damage. Each also moves the bullet type from
 			// 10 to 38 or 49.
-			num += 0.5f * num;
-			num4 = 28;
+			damage += 0.5f * damage;
+			skinTypeOffset = 28;
 		}
 		if (ItemManager.indexSkinSpaceship4 == 2)
 		{
-			num += num * 1f;
-			num4 = 39;
+			damage += damage * 1f;
+			skinTypeOffset = 39;
 		}
-		bulletController.setBull((num2 == 0) ? num3 : (num3 + num4), 3, num, 15f, dir);
+		bulletController.setBull((skin == 0) ? baseType : (baseType + skinTypeOffset), 3, damage, 15f, dir);
 	}
 
 	private void FireBull4(Vector3 posFire, float rot, int type, float dmg, float speed)
 	{
 		int numUpSkill = PlayerPrefs.GetInt(ItemManager.GetSpaceShipPrefs(4), 0);
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, rot)));
-		float num = dmg;
+		float damage = dmg;
 		// Each upgrade level adds 8 %. Skin bonuses are then added from the unupgraded dmg.
-		num += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
-		int num2 = ItemManager.indexSkinSpaceship4;
-		int num3 = 0;
+		damage += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
+		int skin = ItemManager.indexSkinSpaceship4;
+		int skinTypeOffset = 0;
 		if (ItemManager.indexSkinSpaceship4 == 1)
 		{
-			num += 0.5f * dmg;
-			num3 = 28;
+			damage += 0.5f * dmg;
+			skinTypeOffset = 28;
 		}
 		if (ItemManager.indexSkinSpaceship4 == 2)
 		{
-			num += dmg;
-			num3 = 39;
+			damage += dmg;
+			skinTypeOffset = 39;
 		}
 		// Box is (type - 5) / 2 in integer math. Type 6 gives 0, types 7 and 8 give 1, and type 9
 		// gives 2. It uses the base type, not the skin-shifted one.
-		bulletController.setBull((num2 == 0) ? type : (type + num3), (type - 5) / 2, num, 23f);
+		bulletController.setBull((skin == 0) ? type : (type + skinTypeOffset), (type - 5) / 2, damage, 23f);
 	}
 
 	private Transform getDirRight()
@@ -2175,81 +2175,81 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireLaze(float[] dmgLaze, bool sp = false)
 	{
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(mTransform.position + Vector3.up / 2f, mTransform.up, 12.8f, (int)maskCheck);
+		RaycastHit2D centreHit = Physics2D.Raycast(mTransform.position + Vector3.up / 2f, mTransform.up, 12.8f, (int)maskCheck);
 		// The two side rays move outward as the level rises. The offset is 0.1 + 0.02 * level,
 		// which is 0.36 at level 13.
-		RaycastHit2D raycastHit2D2 = Physics2D.Raycast(mTransform.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, (int)maskCheck);
-		RaycastHit2D raycastHit2D3 = Physics2D.Raycast(mTransform.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, (int)maskCheck);
+		RaycastHit2D leftHit = Physics2D.Raycast(mTransform.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, (int)maskCheck);
+		RaycastHit2D rightHit = Physics2D.Raycast(mTransform.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, (int)maskCheck);
 		Player.Instance.SetLevelLaze(false);
 		// levelBull must stay within 0..13 because the damage tables have 14 entries. Super always
 		// reads the last entry.
-		float num = dmgLaze[levelBull];
+		float damage = dmgLaze[levelBull];
 		if (sp)
 		{
-			num = dmgLaze[13];
+			damage = dmgLaze[13];
 		}
 		if (ItemManager.indexSkinSpaceship5 == 1)
 		{
-			num += num * 0.7f;
+			damage += damage * 0.7f;
 		}
-		int num2 = PlayerPrefs.GetInt("PowerUpShip" + 10, 0);
+		int upgradeLevel = PlayerPrefs.GetInt("PowerUpShip" + 10, 0);
 		// Each PowerUpShip10 level adds 9 % of the laser damage. Three levels turn 12 into 12 +
 		// 3.24 = 15.24 before card bonuses.
-		num += (float)9 * (float)num2 * num / 100f;
-		BulletController.CalculateCardDamage(ref num);
+		damage += UPGRADE_DAMAGE_PERCENTAGE * upgradeLevel * damage / 100f;
+		BulletController.CalculateCardDamage(ref damage);
 		// Only the first ray that hits anything deals damage, in the order centre, left, right.
 		// The laser therefore damages one target per frame.
-		if (raycastHit2D.collider != null)
+		if (centreHit.collider != null)
 		{
-			Enemy component = raycastHit2D.collider.gameObject.GetComponent<Enemy>();
-			Stone component2 = raycastHit2D.collider.gameObject.GetComponent<Stone>();
-			if (component != null)
+			Enemy centreEnemy = centreHit.collider.gameObject.GetComponent<Enemy>();
+			Stone centreStone = centreHit.collider.gameObject.GetComponent<Stone>();
+			if (centreEnemy != null)
 			{
-				component.TakeDamageByLazer(num, 0f);
+				centreEnemy.TakeDamageByLazer(damage, 0f);
 			}
-			if (component2 != null)
+			if (centreStone != null)
 			{
-				component2.TakeDamageByLaser(num);
+				centreStone.TakeDamageByLaser(damage);
 			}
 		}
-		else if (raycastHit2D2.collider != null)
+		else if (leftHit.collider != null)
 		{
-			Enemy component3 = raycastHit2D2.collider.gameObject.GetComponent<Enemy>();
-			Stone component4 = raycastHit2D2.collider.gameObject.GetComponent<Stone>();
-			if (component3 != null)
+			Enemy leftEnemy = leftHit.collider.gameObject.GetComponent<Enemy>();
+			Stone leftStone = leftHit.collider.gameObject.GetComponent<Stone>();
+			if (leftEnemy != null)
 			{
-				component3.TakeDamageByLazer(num, 0f);
+				leftEnemy.TakeDamageByLazer(damage, 0f);
 			}
-			if (component4 != null)
+			if (leftStone != null)
 			{
-				component4.TakeDamageByLaser(num);
+				leftStone.TakeDamageByLaser(damage);
 			}
 		}
-		else if (raycastHit2D3.collider != null)
+		else if (rightHit.collider != null)
 		{
-			Enemy component5 = raycastHit2D3.collider.gameObject.GetComponent<Enemy>();
-			Stone component6 = raycastHit2D3.collider.gameObject.GetComponent<Stone>();
-			if (component5 != null)
+			Enemy rightEnemy = rightHit.collider.gameObject.GetComponent<Enemy>();
+			Stone rightStone = rightHit.collider.gameObject.GetComponent<Stone>();
+			if (rightEnemy != null)
 			{
-				component5.TakeDamageByLazer(num, 0f);
+				rightEnemy.TakeDamageByLazer(damage, 0f);
 			}
-			if (component6 != null)
+			if (rightStone != null)
 			{
-				component6.TakeDamageByLaser(num);
+				rightStone.TakeDamageByLaser(damage);
 			}
 		}
 	}
 
 	private void FireYellow(Vector3 posFire, float dmg, float speed)
 	{
-		int num = PlayerPrefs.GetInt("PowerUpShip" + 3, 0);
+		int upgradeLevel = PlayerPrefs.GetInt("PowerUpShip" + 3, 0);
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
 		// Each PowerUpShip3 level adds 9 %. Skin 1 then adds 50 % of the upgraded value and
 		// switches the bullet type from 5 to 42.
-		dmg += (float)9 * (float)num * dmg / 100f;
-		int num2 = ItemManager.indexSkinSpaceship3;
+		dmg += UPGRADE_DAMAGE_PERCENTAGE * upgradeLevel * dmg / 100f;
+		int skin = ItemManager.indexSkinSpaceship3;
 		int type = 5;
-		if (num2 == 1)
+		if (skin == 1)
 		{
 			dmg += dmg * 0.5f;
 			type = 42;
@@ -2384,24 +2384,24 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireGreen(Vector3 posFire, float rot, int type, float dmg, float speed)
 	{
-		int num = PlayerPrefs.GetInt("PowerUpShip" + 2, 0);
+		int upgradeLevel = PlayerPrefs.GetInt("PowerUpShip" + 2, 0);
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, rot)));
-		float num2 = dmg;
+		float damage = dmg;
 		// Each PowerUpShip2 level adds 9 % of the base damage. Skin 1 adds 60 % and skin 2 adds
 		// 150 %, also from the base.
-		num2 += (float)9 * (float)num * dmg / 100f;
-		int num3 = ItemManager.indexSkinSpaceship2;
-		if (num3 == 1)
+		damage += UPGRADE_DAMAGE_PERCENTAGE * upgradeLevel * dmg / 100f;
+		int skin = ItemManager.indexSkinSpaceship2;
+		if (skin == 1)
 		{
-			num2 += dmg * 0.6f;
+			damage += dmg * 0.6f;
 		}
-		if (num3 == 2)
+		if (skin == 2)
 		{
-			num2 += dmg * 1.5f;
+			damage += dmg * 1.5f;
 		}
 		// The integer division gives 0 for skin 0 and 1 for skins 1 and 2. The bullet type is
 		// therefore 1, 29 or 30.
-		bulletController.setBull(1 + (27 + num3) / 28 * (27 + num3), 1, num2, speed);
+		bulletController.setBull(1 + (27 + skin) / 28 * (27 + skin), 1, damage, speed);
 	}
 
 	private void FireGreen(int level)
@@ -2560,20 +2560,20 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireBull10(Vector3 posFire, float rot, int type, float dmg, float speed)
 	{
-		int num = 1;
+		int upgradeLevel = 1;
 		BulletController bul = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(0f, 0f, rot));
-		float num2 = dmg;
+		float damage = dmg;
 		// The upgrade count here is fixed at 1, so these shots always get exactly +10 %.
-		num2 += (float)(num * 10) * dmg / 100f;
+		damage += (float)(upgradeLevel * 10) * dmg / 100f;
 		if (!Player.Instance.ship10Controller.isRelife)
 		{
 			// After a relife the type base moves from 50 to 57, which selects the second image
 			// set.
-			bul.setBull(50 + type, 13, num2, speed, null, 50, 0, 0, 0, 0);
+			bul.setBull(50 + type, 13, damage, speed, null, 50, 0, 0, 0, 0);
 		}
 		else
 		{
-			bul.setBull(57 + type, 13, num2, speed, null, 50, 0, 0, 0, 0);
+			bul.setBull(57 + type, 13, damage, speed, null, 50, 0, 0, 0, 0);
 		}
 	}
 
@@ -2582,14 +2582,14 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		int numUpSkill = PlayerPrefs.GetInt(ItemManager.GetSpaceShipPrefs(10), 0);
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(0f, 0f, rot));
 		// The integer division means only whole tens of upgrade levels add damage.
-		float num = 1f + numUpSkill / 10;
+		float damage = 1f + numUpSkill / 10;
 		if (!Player.Instance.ship10Controller.isRelife)
 		{
-			bulletController.setBull(55, 1, num, 15f, dir);
+			bulletController.setBull(55, 1, damage, 15f, dir);
 		}
 		else
 		{
-			bulletController.setBull(62, 1, num, 15f, dir);
+			bulletController.setBull(62, 1, damage, 15f, dir);
 		}
 	}
 
@@ -2597,46 +2597,46 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	{
 		// Each beam aims from its start point toward its end point. The side rays start offset by
 		// 0.1 + 0.02 * level on x and 1 unit up, but keep the same direction.
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position, ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D raycastHit2D2 = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(-0.1f - 0.02f * (float)levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D raycastHit2D3 = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(0.1f + 0.02f * (float)levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D raycastHit2D4 = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position, ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D raycastHit2D5 = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(-0.1f - 0.02f * (float)levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D raycastHit2D6 = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(0.1f + 0.02f * (float)levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
+		RaycastHit2D leftBeamHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position, ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
+		RaycastHit2D leftBeamLeftHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
+		RaycastHit2D leftBeamRightHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
+		RaycastHit2D rightBeamHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position, ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
+		RaycastHit2D rightBeamLeftHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
+		RaycastHit2D rightBeamRightHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
 		Player.Instance.SetLevelLaze10(false);
 		// The ship 10 beams deal 60 % of the table value outside super. Super uses the full
 		// level-13 value.
-		float num = dmgLaze[levelBull] * 0.6f;
+		float damage = dmgLaze[levelBull] * 0.6f;
 		if (sp)
 		{
-			num = dmgLaze[13];
+			damage = dmgLaze[13];
 		}
-		int num2 = PlayerPrefs.GetInt("PowerUpShip" + 10, 0);
-		num += (float)9 * (float)num2 * num / 100f;
-		BulletController.CalculateCardDamage(ref num);
+		int upgradeLevel = PlayerPrefs.GetInt("PowerUpShip" + 10, 0);
+		damage += UPGRADE_DAMAGE_PERCENTAGE * upgradeLevel * damage / 100f;
+		BulletController.CalculateCardDamage(ref damage);
 		// Every one of the six rays applies damage separately, so one enemy crossed by several
 		// rays is hit several times in the same frame.
-		CheckHitRaycast(raycastHit2D, num);
-		CheckHitRaycast(raycastHit2D2, num);
-		CheckHitRaycast(raycastHit2D3, num);
-		CheckHitRaycast(raycastHit2D4, num);
-		CheckHitRaycast(raycastHit2D5, num);
-		CheckHitRaycast(raycastHit2D6, num);
+		CheckHitRaycast(leftBeamHit, damage);
+		CheckHitRaycast(leftBeamLeftHit, damage);
+		CheckHitRaycast(leftBeamRightHit, damage);
+		CheckHitRaycast(rightBeamHit, damage);
+		CheckHitRaycast(rightBeamLeftHit, damage);
+		CheckHitRaycast(rightBeamRightHit, damage);
 	}
 
 	private void CheckHitRaycast(RaycastHit2D hit, float dmg)
 	{
 		if (hit.collider != null)
 		{
-			Enemy component = hit.collider.gameObject.GetComponent<Enemy>();
-			Stone component2 = hit.collider.gameObject.GetComponent<Stone>();
-			if (component != null)
+			Enemy enemy = hit.collider.gameObject.GetComponent<Enemy>();
+			Stone stone = hit.collider.gameObject.GetComponent<Stone>();
+			if (enemy != null)
 			{
-				component.TakeDamageByLazer(dmg, 0f);
+				enemy.TakeDamageByLazer(dmg, 0f);
 			}
-			if (component2 != null)
+			if (stone != null)
 			{
-				component2.TakeDamageByLaser(dmg);
+				stone.TakeDamageByLaser(dmg);
 			}
 		}
 	}
