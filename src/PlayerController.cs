@@ -813,7 +813,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			this.shootDelay = 0.115f;
 			if (typeBull == 2 && levelBull > 4)
 			{
-				this.shootDelay = 0.12f - 0.0075f * (float)(levelBull - 4) * (float)(typeBull / 2);
+				this.shootDelay = 0.12f - 0.0075f * (levelBull - 4) * (typeBull / 2);
 			}
 			if (typeBull == 0)
 			{
@@ -826,7 +826,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			if (typeBull == 5)
 			{
 				// The delay shortens by 0.005 s per level, so level 13 fires every 0.085 s.
-				this.shootDelay = 0.15f - (float)levelBull * 0.005f;
+				this.shootDelay = 0.15f - levelBull * 0.005f;
 			}
 			if (typeBull == 6)
 			{
@@ -844,7 +844,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			{
 				// The delay shortens by 0.015 s per level, from 0.45 s to 0.255 s at level 13.
 				// Super halves the base to 0.225 s.
-				this.shootDelay = 0.45f - (float)levelBull * 0.015f;
+				this.shootDelay = 0.45f - levelBull * 0.015f;
 			}
 			if (this.sec < this.shootDelay)
 			{
@@ -1206,8 +1206,8 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			}
 			// Sub damage is level + 1 before upgrades. Level 4 gives 5, and 7.5 on the right with
 			// skin 2.
-			FireBull6(posFire3, (float)(level + 1) * dmg, 30f, typeBullet, 8, pushback);
-			FireBull6(posFire, (float)(level + 1), 30f, typeBullet, 8, DECREASE_DAMAGE_AFTER_HIT_ENEMY);
+			FireBull6(posFire3, (level + 1) * dmg, 30f, typeBullet, 8, pushback);
+			FireBull6(posFire, level + 1, 30f, typeBullet, 8, DECREASE_DAMAGE_AFTER_HIT_ENEMY);
 			checkFire = true;
 			// This side pair has its own cooldown of 0.8 - 0.05 * level seconds, so 0.8 s at level
 			// 0 and 0.15 s at level 13, regardless of the main fire rate.
@@ -1303,7 +1303,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			var type = 31;
 
 			// The same 8 % per upgrade level applies to the bomb. Five levels turn 0.5 into 0.7.
-			damage += ((float)(numUpSkill) * 10) * damage / 100 * 0.8f;
+			damage += numUpSkill * 10 * damage / 100 * 0.8f;
 			
 			// Boss World passes a near-zero value in the argument that is 3 elsewhere. The bomb is
 			// otherwise identical.
@@ -1452,26 +1452,26 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		yield return new WaitForSeconds(0f);
 		int numUpSkill = PlayerPrefs.GetInt(ItemManager.GetSpaceShipPrefs(8), 0);
 		BulletController bul = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.identity);
-		dmg += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
+		dmg += numUpSkill * 10 * dmg / 100f * 0.8f;
 		bul.setBull(22, 8, dmg, speed, null, DECREASE_DAMAGE_AFTER_HIT_ENEMY);
 	}
 
 	private void FireBull8(Vector3 posFire, float dmg, float speed)
 	{
 		int numUpSkill = PlayerPrefs.GetInt(ItemManager.GetSpaceShipPrefs(8), 0);
-		float damage = 1f;
+		float boost = 1f;
 		int typeBullet = 22;
 		int pushBack = DECREASE_DAMAGE_AFTER_HIT_ENEMY;
 		// Skin 2 multiplies the final damage by 1.4, applied after the upgrade bonus.
 		if (ItemManager.indexSkinSpaceship8 == 2) {
-			damage = 1.4f;
+			boost = 1.4f;
 			typeBullet = 63;
 			pushBack = 100;
 		}
 		BulletController bul = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.identity);
 		// The upgrade adds 8 % per level. Three levels on 4 give 4.96, and 6.944 with skin 2.
-		dmg += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
-		bul.setBull(typeBullet, 8, dmg * damage, speed, null, pushBack);
+		dmg += numUpSkill * 10 * dmg / 100f * 0.8f;
+		bul.setBull(typeBullet, 8, dmg * boost, speed, null, pushBack);
 	}
 
 	private IEnumerator Shooting7(Vector3 posFire, float dmg, float speed, float timedelay, int type)
@@ -1485,7 +1485,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		// The random tilt grows with level in integer steps. Level 0 gives ±4° and level 13 gives
 		// ±8°.
 		BulletController bullet7 = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(0f, 0f, Random.Range(-4 - levelBull / 3, 4 + levelBull / 3)));
-		dmg += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
+		dmg += numUpSkill * 10 * dmg / 100f * 0.8f;
 
 		int indexSkinL7 = ItemManager.indexSkinSpaceship7;
 		var addlifesteal = 0;
@@ -1517,7 +1517,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		}
 		int numUpSkill = PlayerPrefs.GetInt(ItemManager.GetSpaceShipPrefs(7), 0);
 		BulletController bul = PoolUtils.Spawn<BulletController>("BullPlayerNew2", posFire, Quaternion.Euler(0f, 0f, rot));
-		damage += (float)(numUpSkill * 10) * damage / 100f * 0.8f;
+		damage += numUpSkill * 10 * damage / 100f * 0.8f;
 		int indexSkinL7 = ItemManager.indexSkinSpaceship7;
 
 		if (indexSkinL7 == 2)
@@ -1535,7 +1535,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		}
 		int numUpSkill = PlayerPrefs.GetInt(ItemManager.GetSpaceShipPrefs(7), 0);
 		BulletController bul = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(0f, 0f, 0f));
-		damage += (float)(numUpSkill * 10) * damage / 100f * 0.8f;
+		damage += numUpSkill * 10 * damage / 100f * 0.8f;
 
 		int indexSkinL7 = ItemManager.indexSkinSpaceship7;
 		if (indexSkinL7 == 1)
@@ -1961,8 +1961,8 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	{
 		int numUpSkill = PlayerPrefs.GetInt(ItemManager.GetSpaceShipPrefs(9), 0);
 		BulletController bullet = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(0f, 0f, 0f));
-		dmg += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
-		dmgPerEnemy += (float)(numUpSkill * 10) * dmgPerEnemy / 100f * 0.8f;
+		dmg += numUpSkill * 10 * dmg / 100f * 0.8f;
+		dmgPerEnemy += numUpSkill * 10 * dmgPerEnemy / 100f * 0.8f;
 
 		bullet.setBull(img, box, dmg, speed, null, type, levelBull, 0f, 0f, dmgPerEnemy );
 		// The main bullet is parented to the ship, so it moves with the ship after it spawns.
@@ -1984,7 +1984,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
 		// Each upgrade level adds 8 % before the skin boost. Two levels on 8 give 9.28, and 12.064
 		// with skin 1.
-		dmg += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
+		dmg += numUpSkill * 10 * dmg / 100f * 0.8f;
 		float boost = 1;
 		if(ItemManager.indexSkinSpaceship6 == 1) {
 			boost = 1.3f;
@@ -2107,7 +2107,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, rot)));
 		// The upgrade count is divided as an integer. Levels 0 to 9 add nothing, and 10 to 19 add
 		// 1.
-		float damage = 1 + (float)(numUpSkill / 10);
+		float damage = 1 + numUpSkill / 10;
 		int skin = ItemManager.indexSkinSpaceship4;
 		int baseType = 10;
 		int skinTypeOffset = 0;
@@ -2132,7 +2132,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		BulletController bulletController = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(new Vector3(0f, 0f, rot)));
 		float damage = dmg;
 		// Each upgrade level adds 8 %. Skin bonuses are then added from the unupgraded dmg.
-		damage += (float)(numUpSkill * 10) * dmg / 100f * 0.8f;
+		damage += numUpSkill * 10 * dmg / 100f * 0.8f;
 		int skin = ItemManager.indexSkinSpaceship4;
 		int skinTypeOffset = 0;
 		if (ItemManager.indexSkinSpaceship4 == 1)
@@ -2564,7 +2564,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		BulletController bul = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(0f, 0f, rot));
 		float damage = dmg;
 		// The upgrade count here is fixed at 1, so these shots always get exactly +10 %.
-		damage += (float)(upgradeLevel * 10) * dmg / 100f;
+		damage += upgradeLevel * 10 * dmg / 100f;
 		if (!Player.Instance.ship10Controller.isRelife)
 		{
 			// After a relife the type base moves from 50 to 57, which selects the second image
