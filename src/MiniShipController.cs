@@ -79,8 +79,8 @@ public class MiniShipController : MonoBehaviour
     private Vector3 savePosition;
     private bool isSound;
     private float timeCurrent;
-    private RaycastHit2D hit;
-    private RaycastHit2D hit2;
+    private RaycastHit2D thunderHitLeft;
+    private RaycastHit2D thunderHitRight;
 
     private void OnEnable()
     {
@@ -855,62 +855,61 @@ public class MiniShipController : MonoBehaviour
     /// </summary>
     void FireLazeMini4()
     {
-        RaycastHit2D hit = Physics2D.Raycast(mTrans.position + Vector3.up / 2, mTrans.up, 12.8f, maskCheck);
-        RaycastHit2D hit2 = Physics2D.Raycast(mTrans.position + new Vector3(-widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
-        RaycastHit2D hit3 = Physics2D.Raycast(mTrans.position + new Vector3(widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
-
-        float maxdmg = damage;
+        RaycastHit2D centreHit = Physics2D.Raycast(mTrans.position + Vector3.up / 2, mTrans.up, 12.8f, maskCheck);
+        RaycastHit2D leftHit = Physics2D.Raycast(mTrans.position + new Vector3(-widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
+        RaycastHit2D rightHit = Physics2D.Raycast(mTrans.position + new Vector3(widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
 
 
 
-        if (hit.collider != null)
+
+        if (centreHit.collider != null)
         {
-            Enemy target = hit.collider.gameObject.GetComponent<Enemy>();
-            Stone stone = hit.collider.gameObject.GetComponent<Stone>();
+            Enemy target = centreHit.collider.gameObject.GetComponent<Enemy>();
+            Stone stone = centreHit.collider.gameObject.GetComponent<Stone>();
 
             if (target != null)
             {
-                target.TakeDamageByLazer(maxdmg, 0f);
+                target.TakeDamageByLazer(damage, 0f);
             }
             if (stone != null)
             {
-                stone.TakeDamageByLaser(maxdmg);
+                stone.TakeDamageByLaser(damage);
             }
 
             return;
 
         }
 
-       else if (hit2.collider != null)
+       else if (leftHit.collider != null)
         {
-            Enemy target = hit2.collider.gameObject.GetComponent<Enemy>();
-            Stone stone = hit2.collider.gameObject.GetComponent<Stone>();
+            Enemy target = leftHit.collider.gameObject.GetComponent<Enemy>();
+            Stone stone = leftHit.collider.gameObject.GetComponent<Stone>();
 
             if (target != null)
             {
-                target.TakeDamageByLazer(maxdmg, 0f);
+                target.TakeDamageByLazer(damage, 0f);
             }
             if (stone != null)
             {
-                stone.TakeDamageByLaser(maxdmg);
+                stone.TakeDamageByLaser(damage);
             }
 
             return;
 
         }
 
-        else if (hit3.collider != null)
+        else if (rightHit.collider != null)
         {
-            Enemy target = hit3.collider.gameObject.GetComponent<Enemy>();
-            Stone stone = hit3.collider.gameObject.GetComponent<Stone>();
+            Enemy target = rightHit.collider.gameObject.GetComponent<Enemy>();
+            Stone stone = rightHit.collider.gameObject.GetComponent<Stone>();
 
             if (target != null)
             {
-                target.TakeDamageByLazer(maxdmg, 0f);
+                target.TakeDamageByLazer(damage, 0f);
             }
             if (stone != null)
             {
-                stone.TakeDamageByLaser(maxdmg);
+                stone.TakeDamageByLaser(damage);
             }
 
             return;
@@ -933,14 +932,14 @@ public class MiniShipController : MonoBehaviour
     {
         if(levelPower >= 6)
         {
-            hit = Physics2D.CircleCast(mTrans.position + Vector3.left, 7.2f, mTrans.up, 12.8f, maskCheck);
+            thunderHitLeft = Physics2D.CircleCast(mTrans.position + Vector3.left, 7.2f, mTrans.up, 12.8f, maskCheck);
         } else
         {
-            hit = Physics2D.CircleCast(mTrans.position, 7.2f, mTrans.up, 12.8f, maskCheck);
+            thunderHitLeft = Physics2D.CircleCast(mTrans.position, 7.2f, mTrans.up, 12.8f, maskCheck);
         }  
-        if (hit.collider != null)
+        if (thunderHitLeft.collider != null)
         {
-            targetEnemy = hit.collider.gameObject;
+            targetEnemy = thunderHitLeft.collider.gameObject;
          
 
             lrThunderLeft.positionCount = 2;
@@ -976,13 +975,13 @@ public class MiniShipController : MonoBehaviour
     IEnumerator FireMiniShip5_Right()
     {
 
-        hit2 = Physics2D.CircleCast(mTrans.position + Vector3.right, 7.2f, mTrans.up, 12.8f, maskCheck);
+        thunderHitRight = Physics2D.CircleCast(mTrans.position + Vector3.right, 7.2f, mTrans.up, 12.8f, maskCheck);
 
 
 
-        if (hit2.collider != null)
+        if (thunderHitRight.collider != null)
         {
-            targetEnemy2 = hit2.collider.gameObject;
+            targetEnemy2 = thunderHitRight.collider.gameObject;
 
 
             lrThunderRight.positionCount = 2;
