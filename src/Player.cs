@@ -609,8 +609,8 @@ public class Player : MonoBehaviour
 
     public void SpawEffectTakeBonus()
     {
-        var obj = Instantiate(exTakeBonus, mTransform.position, Quaternion.identity);
-        obj.transform.parent = mTransform;
+        var effect = Instantiate(exTakeBonus, mTransform.position, Quaternion.identity);
+        effect.transform.parent = mTransform;
     }
     public void SetLevelLaze(bool sp=false)
     {
@@ -631,18 +631,18 @@ public class Player : MonoBehaviour
         }
         // The width grows 0.15 per level and is capped at 1. Level 2 gives 0.6, and level 5 or
         // higher reaches the cap.
-        float s = 0.3f + 0.15f * level;
-        if (s > 1f)
+        float width = 0.3f + 0.15f * level;
+        if (width > 1f)
         {
-            s = 1f;
+            width = 1f;
         }
         if (ItemManager.indexSkinSpaceship5 == 1)
         {
             // Skin 1 uses a larger base and has no cap, so at level 13 it gets 0.5 + 1.95 = 2.45.
-            s = 0.5f + 0.15f * level;
+            width = 0.5f + 0.15f * level;
         }
-        lazeMain[ItemManager.indexSkinSpaceship5].startWidth = s;
-        lazeMain[ItemManager.indexSkinSpaceship5].endWidth = s;
+        lazeMain[ItemManager.indexSkinSpaceship5].startWidth = width;
+        lazeMain[ItemManager.indexSkinSpaceship5].endWidth = width;
 
         float swirling_scale = 1.0f + 0.1f*level;
         // The scaled target is found by child position under laserSkills[0]'s parent, so
@@ -656,21 +656,21 @@ public class Player : MonoBehaviour
         {
             level = 13;
         }
-        float s = 0;
+        float width = 0;
         if (sp)
         {
-            s = 1.4f;
+            width = 1.4f;
         }
         else
         {
             // At level 13 this gives 0.5 + 0.975 = 1.475, just above the fixed 1.4 used when sp is
             // true.
-            s = 0.5f + 0.075f * level;
+            width = 0.5f + 0.075f * level;
         }
-        ship9MainFire.localScale = new Vector3(s, ship9MainFire.localScale.y, ship9MainFire.localScale.z);
+        ship9MainFire.localScale = new Vector3(width, ship9MainFire.localScale.y, ship9MainFire.localScale.z);
 
-        // The head flame always sits 0.7 above the main-fire width, so s = 1.4 gives 2.1.
-        float headFireScale = 0.7f + s;
+        // The head flame always sits 0.7 above the main-fire width, so a width of 1.4 gives 2.1.
+        float headFireScale = 0.7f + width;
         ship9HeadFire.localScale = new Vector3(headFireScale, headFireScale, headFireScale);
     }
     public void SetLevelLaze10(bool sp = false)
@@ -688,13 +688,13 @@ public class Player : MonoBehaviour
             level = 13;
         }
         // Both beams get this width. For example, level 4 gives 1.0 and forced level 13 gives 1.9.
-        float s = 0.6f + 0.1f * level;
+        float width = 0.6f + 0.1f * level;
         
-        lazeMainLeft10.startWidth = s;
-        lazeMainLeft10.endWidth = s;
+        lazeMainLeft10.startWidth = width;
+        lazeMainLeft10.endWidth = width;
 
-        lazeMainRight10.startWidth = s;
-        lazeMainRight10.endWidth = s;
+        lazeMainRight10.startWidth = width;
+        lazeMainRight10.endWidth = width;
     }
     public void ChangePlayer(int type)
     {
