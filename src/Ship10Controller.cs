@@ -189,12 +189,12 @@ public class Ship10Controller : MonoBehaviour
         int powerUp = PlayerPrefs.GetInt("PowerUpShip" + 10);
         BulletController ball = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.Euler(Vector3.zero));
 
-        float dame = dmg;
+        float damage = dmg;
         // Each power-up level adds 9% of the base in float arithmetic. For example, dmg 20 with
         // powerUp 3 gives 20 + 3*9*20/100 = 25.4.
-        dame = dame + (powerUp * 9 * dmg / 100);
+        damage = damage + (powerUp * PlayerController.UPGRADE_DAMAGE_PERCENTAGE * dmg / 100);
 
 
-        ball.setBull(56, 14, dame, 17, null, 56);
+        ball.setBull(56, 14, damage, 17, null, 56);
     }
 }
