@@ -65,7 +65,7 @@ public class SpawnEnemy : MonoBehaviour {
 			if (data [i].Keys.Contains ("typeEnemy")) {
 				en.typeEnemy = int.Parse (data [i] ["typeEnemy"].ToString ());
 			}
-            // The speed is clamped to 2..13 before SPawn adds speedBullBonus, so the final speed
+            // The speed is clamped to 2..13 before SpawnDelayed adds speedBullBonus, so the final speed
             // can exceed 13.
             if (en.speedBullet > 13)
             {
@@ -106,7 +106,7 @@ public class SpawnEnemy : MonoBehaviour {
 			if (nowEndMove) {
 				enFly.delayTimeStart = 0;
 			}
-			StartCoroutine (SPawn (en, enFly));
+			StartCoroutine (SpawnDelayed (en, enFly));
 
 		}
 		// With an empty data file, count is 0 and the spawner is destroyed on the first Playing
@@ -145,7 +145,7 @@ public class SpawnEnemy : MonoBehaviour {
 		speedBullBonus = 0.3f * (lvl / 4);
 	}
 
-	IEnumerator SPawn(EnemyObject ene,EnemyFlyObject eneFly)
+	IEnumerator SpawnDelayed(EnemyObject ene,EnemyFlyObject eneFly)
 	{
 		yield return new WaitForSeconds (eneFly.delayTimeStart);
 		Vector3 posSpawn = new Vector3 (8, 0, 0);

@@ -42,7 +42,7 @@ public class SpawnRock : MonoBehaviour {
 			sObject.hp = float.Parse (data [i] ["hp"].ToString ());
 			sObject.speed = float.Parse(data[i]["speed"].ToString());
 			sObject.delayTime = float.Parse (data [i] ["delayTime"].ToString ());
-			StartCoroutine (SPawn (sObject));
+			StartCoroutine (SpawnDelayed (sObject));
 		}
 	}
 
@@ -64,23 +64,23 @@ public class SpawnRock : MonoBehaviour {
 		hpBonus = (lvl / 4) * 4-2*(lvl%4);
 	}
 
-	IEnumerator SPawn(StoneObject stoneObject)
+	IEnumerator SpawnDelayed(StoneObject stoneObject)
 	{
-		bool checkRL = false;
-		// Every SPawn call resets the shared checkt before its first yield. Since all are started
+		bool returnedToReady = false;
+		// Every SpawnDelayed call resets the shared checkt before its first yield. Since all are started
 		// from the same Start loop, checkt counts seconds since Start.
 		checkt = 0;
 		while (GameManager.state == GameManager.State.Ready) {
 			yield return null;
 		}
 		yield return new WaitForSeconds (stoneObject.delayTime);
-		// checkRL records a return to Ready after the delay. The extra wait is then delayTime -
+		// returnedToReady records a return to Ready after the delay. The extra wait is then delayTime -
 		// (checkt - timeGameOver - 2): delayTime 5, checkt 20 and timeGameOver 12 give 5 - 6 = -1.
 		while (GameManager.state == GameManager.State.Ready) {
-			checkRL = true;
+			returnedToReady = true;
 			yield return null;
 		}
-		if(checkRL)
+		if(returnedToReady)
 		{
 			yield return new WaitForSeconds (stoneObject.delayTime - (checkt - GameManager.timeGameOver -2f));
 		}		
