@@ -3,8 +3,8 @@ using UnityEngine;
 public class SoundFollow : MonoBehaviour {
 	public static bool isMusic;
 	public static bool isSound;
-	bool checkMusic =false;
-	bool checkMusic2 = false;
+	bool musicPlaying =false;
+	bool musicPaused = false;
 	AudioSource mAudioSource;
 	public bool musicNotSound;
 	public bool playOnAwake;
@@ -42,38 +42,38 @@ public class SoundFollow : MonoBehaviour {
 	void Update () {
 		if (musicNotSound) {
 			if (Context.musicSetting == 0) {
-				// checkMusic and checkMusic2 make Play and Pause fire once per change of setting
+				// musicPlaying and musicPaused make Play and Pause fire once per change of setting
 				// rather than every frame.
-				if (!checkMusic) {
+				if (!musicPlaying) {
 					mAudioSource.Play();
 				}
-				checkMusic = true;
-				checkMusic2 = false;
+				musicPlaying = true;
+				musicPaused = false;
 			} else {
-				if (!checkMusic2) {
+				if (!musicPaused) {
 					mAudioSource.Pause();
 				}
-				checkMusic2 = true;
-				checkMusic = false;
+				musicPaused = true;
+				musicPlaying = false;
 
 			}
 		}
 	}
 
 	void PlayMusic(){
-		if (!checkMusic) {
+		if (!musicPlaying) {
 			mAudioSource.Play();
 		}
-		checkMusic = true;
-		checkMusic2 = false;
+		musicPlaying = true;
+		musicPaused = false;
 	}
 
 	void PauseMusic(){
-		if (!checkMusic2) {
+		if (!musicPaused) {
 			mAudioSource.Pause();
 		}
-		checkMusic2 = true;
-		checkMusic = false;
+		musicPaused = true;
+		musicPlaying = false;
 	}
 
 	public void PlaySound(){
