@@ -34,11 +34,11 @@ public class UIVictoryManager : MonoBehaviour
 		txtGold.text = GameManager.Instance.score.ToString();
 		// Next level is capped at maxTryNowLevel: level 49 saves 50, while level 50 caps to 50 and
 		// saves nothing.
-		int nlevel = GameManager.levelScene + 1;
-		if (nlevel >= PlayerPrefs.GetInt("maxTryNowLevel",50))
-			nlevel = PlayerPrefs.GetInt("maxTryNowLevel",50);
-		if (nlevel > GameManager.levelScene) {
-			GameManager.levelScene = nlevel;
+		int nextLevel = GameManager.levelScene + 1;
+		if (nextLevel >= PlayerPrefs.GetInt("maxTryNowLevel",50))
+			nextLevel = PlayerPrefs.GetInt("maxTryNowLevel",50);
+		if (nextLevel > GameManager.levelScene) {
+			GameManager.levelScene = nextLevel;
 			Global.player.level = GameManager.levelScene;
 			Data.Instance.SaveData (Global.player);
 		}

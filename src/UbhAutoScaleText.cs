@@ -24,7 +24,7 @@ public class UbhAutoScaleText : MonoBehaviour
 	{
 		float width = Screen.width / 600.0f;
 		float height = Screen.height / 450.0f;
-		float f = Screen.height < Screen.width ? height : width;
-		_Text.fontSize = (int)(_OrgFontSize * f);
+		float scale = Screen.height < Screen.width ? height : width;
+		_Text.fontSize = (int)(_OrgFontSize * scale);
 	}
 }

@@ -140,17 +140,17 @@ public class Util
             if (enumerable != null)
             {
                 int maxLength = 0;
-                foreach (var list in enumerable)
+                foreach (var item in enumerable)
                 {
                     maxLength += 1;
                 }
 
                 arrayFloats = new float[maxLength];
                 int index = 0;
-                foreach (var list in enumerable)
+                foreach (var item in enumerable)
                 {
                     // Unlike the single-value helpers, an unparsable element throws here.
-                    arrayFloats[index] = float.Parse(list.ToString());
+                    arrayFloats[index] = float.Parse(item.ToString());
                     index++;
                 }
             }
@@ -163,12 +163,12 @@ public class Util
         object value = null;
         dict.TryGetValue(key, out value);
 
-        int parrentId = 0;
+        int result = 0;
         if (value != null)
         {
-            int.TryParse(value.ToString(), out parrentId);
+            int.TryParse(value.ToString(), out result);
         }
-        return parrentId;
+        return result;
     }
 
     /// <summary>
