@@ -466,12 +466,12 @@ public class Player : MonoBehaviour
                     // Halves the power level on death, rounded up, then drops one more step. For
                     // example, level 7 gives (7+1)/2-1 = 3 and level 1 gives 0. The clamp below
                     // only fires when levelBull is negative.
-                    int addLevel = (playerCtrl.levelBull + 1) / 2 - 1;
-                    if (addLevel < 0)
+                    int levelAfterDeath = (playerCtrl.levelBull + 1) / 2 - 1;
+                    if (levelAfterDeath < 0)
                     {
-                        addLevel = 0;
+                        levelAfterDeath = 0;
                     }
-                    playerCtrl.DownBull(addLevel);
+                    playerCtrl.DownBull(levelAfterDeath);
                     if (playerCtrl.typeBull == 4)
                     {
                         SetLevelLaze(false);
@@ -556,12 +556,12 @@ public class Player : MonoBehaviour
         GameManager.Instance.SaveLife();
         UnityEngine.Object.Instantiate(explo, mTransform.position, Quaternion.identity);
         SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_EXPLOSE1);
-        int addLevel = (playerCtrl.levelBull + 1) / 2 - 1;
-        if (addLevel < 0)
+        int levelAfterDeath = (playerCtrl.levelBull + 1) / 2 - 1;
+        if (levelAfterDeath < 0)
         {
-            addLevel = 0;
+            levelAfterDeath = 0;
         }
-        playerCtrl.DownBull(addLevel);
+        playerCtrl.DownBull(levelAfterDeath);
         if (playerCtrl.typeBull == 4)
         {
             SetLevelLaze(false);

@@ -1292,12 +1292,12 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			posFire.y += 1f;
 			
 			BulletController bul = PoolUtils.Spawn<BulletController>("BullPlayer", posFire, Quaternion.identity);
-			var fbp = PoolUtils.Spawn<FireBallParticle>("fireball", posFire, Quaternion.identity);
+			var fireBall = PoolUtils.Spawn<FireBallParticle>("fireball", posFire, Quaternion.identity);
 			// The shield turns off at the moment a bomb is fired and comes back with the warning
 			// effect before the next bomb.
 			player.ActiveShieldBomb(false);
 			sheildCollider.enabled = false;
-			fbp.transform.parent = bul.RefTransform;
+			fireBall.transform.parent = bul.RefTransform;
 			var damage = 0.5f;
 			var speed = 4f;
 			var type = 31;
