@@ -10,7 +10,7 @@ public class SingletonGame<T> : MonoBehaviour where T : MonoBehaviour {
             if (_instance == null) {
                 _instance = (T)FindObjectOfType (typeof (T));
                 // When several objects of T exist, the first one found is returned without any
-                // check. Line 79 creates a new object only when none exist.
+                // check. A new object is created below only when none exist.
                 if(FindObjectsOfType(typeof(T)).Length>1)
                 {
                     return _instance;

@@ -13,10 +13,10 @@ public class TSingleton<T> : MonoBehaviour where T : MonoBehaviour
                 _instance = FindObjectOfType<T>();
                 if (_instance == null)
                 {
-                    GameObject obj = new GameObject();
-                    obj.name = "[" + typeof(T).Name + "]";
-                    DontDestroyOnLoad(obj);
-                    _instance = obj.AddComponent<T>();
+                    GameObject singletonObject = new GameObject();
+                    singletonObject.name = "[" + typeof(T).Name + "]";
+                    DontDestroyOnLoad(singletonObject);
+                    _instance = singletonObject.AddComponent<T>();
                 }
             }
             return _instance;

@@ -21,9 +21,9 @@ namespace Localization
 
                     if (_instance == null)
                     {
-                        GameObject obj = new GameObject();
-                        DontDestroyOnLoad(obj);
-                        _instance = obj.AddComponent<T>();
+                        GameObject singletonObject = new GameObject();
+                        DontDestroyOnLoad(singletonObject);
+                        _instance = singletonObject.AddComponent<T>();
                     }
                 }
                 return _instance;
