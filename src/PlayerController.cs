@@ -1186,14 +1186,14 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	private void FireSub8(int level)
 	{
 		if( checkFire == false ) {
-			Vector3 posFire2 = mTransform.position;
-			posFire2.y += 0.7f;
-			Vector3 posFire = posFire2;
-			posFire.x -= 0.38f;
-			posFire.y -= 0.2f;
-			Vector3 posFire3 = posFire2;
-			posFire3.x += 0.38f;
-			posFire3.y -= 0.2f;
+			Vector3 posCentre = mTransform.position;
+			posCentre.y += 0.7f;
+			Vector3 posLeft = posCentre;
+			posLeft.x -= 0.38f;
+			posLeft.y -= 0.2f;
+			Vector3 posRight = posCentre;
+			posRight.x += 0.38f;
+			posRight.y -= 0.2f;
 			var dmg = 1f;
 			int typeBullet = 23;
 			int pushback = DECREASE_DAMAGE_AFTER_HIT_ENEMY;
@@ -1206,8 +1206,8 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			}
 			// Sub damage is level + 1 before upgrades. Level 4 gives 5, and 7.5 on the right with
 			// skin 2.
-			FireBull6(posFire3, (level + 1) * dmg, 30f, typeBullet, 8, pushback);
-			FireBull6(posFire, level + 1, 30f, typeBullet, 8, DECREASE_DAMAGE_AFTER_HIT_ENEMY);
+			FireBull6(posRight, (level + 1) * dmg, 30f, typeBullet, 8, pushback);
+			FireBull6(posLeft, level + 1, 30f, typeBullet, 8, DECREASE_DAMAGE_AFTER_HIT_ENEMY);
 			checkFire = true;
 			// This side pair has its own cooldown of 0.8 - 0.05 * level seconds, so 0.8 s at level
 			// 0 and 0.15 s at level 13, regardless of the main fire rate.
@@ -1236,24 +1236,24 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		// not shorten the rocket interval. Level 0 waits 4 s and level 13 waits 1 s.
 		if (secSubAimBulet9 > bullet9SubArmDuration[levelBull])
 		{
-			Vector3 posFire2 = posFire;
-			posFire2.x -= 1f;
-			posFire2.y += 0f;
-			Vector3 posFire3 = posFire;
-			posFire3.x += 1f;
-			posFire3.y += 0f;
-			FireAimBull9(posFire2, bullet9RocketDamage[levelBull], 30f, getDirLeft());
-			FireAimBull9(posFire3, bullet9RocketDamage[levelBull], -30f, getDirRight());
-			Vector3 posFire4 = posFire;
-			posFire4.x -= 1f;
-			posFire4.y -= 1f;
-			Vector3 posFire5 = posFire;
-			posFire5.x += 1f;
-			posFire5.y -= 1f;
+			Vector3 posLeft = posFire;
+			posLeft.x -= 1f;
+			posLeft.y += 0f;
+			Vector3 posRight = posFire;
+			posRight.x += 1f;
+			posRight.y += 0f;
+			FireAimBull9(posLeft, bullet9RocketDamage[levelBull], 30f, getDirLeft());
+			FireAimBull9(posRight, bullet9RocketDamage[levelBull], -30f, getDirRight());
+			Vector3 posLowerLeft = posFire;
+			posLowerLeft.x -= 1f;
+			posLowerLeft.y -= 1f;
+			Vector3 posLowerRight = posFire;
+			posLowerRight.x += 1f;
+			posLowerRight.y -= 1f;
 			// The second pair starts 1 unit lower and is rotated 120° outward, so it leaves toward
 			// the sides and back.
-			FireAimBull9(posFire4, bullet9RocketDamage[levelBull], 120f, getDirLeft());
-			FireAimBull9(posFire5, bullet9RocketDamage[levelBull], -120f, getDirRight());
+			FireAimBull9(posLowerLeft, bullet9RocketDamage[levelBull], 120f, getDirLeft());
+			FireAimBull9(posLowerRight, bullet9RocketDamage[levelBull], -120f, getDirRight());
 			secSubAimBulet9 = 0f;
 		}
 	}
@@ -1819,10 +1819,10 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	{
 		Vector3 posFire = mTransform.position;
 		posFire.y += 0.7f;
-		Vector3 posFire2 = posFire;
-		posFire2.x -= 0.52f;
-		Vector3 posFire3 = posFire;
-		posFire3.x += 0.52f;
+		Vector3 posLeft = posFire;
+		posLeft.x -= 0.52f;
+		Vector3 posRight = posFire;
+		posRight.x += 0.52f;
 		int type = 16;
 		int type2 = 17;
 		int type3 = 18;
@@ -1845,75 +1845,75 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		switch (level)
 		{
 		case 0:
-			FireBull6(posFire3, 0.5f, 10f, type, 7, 0);
-			FireBull6(posFire2, 0.5f, 10f, type, 7, 0);
+			FireBull6(posRight, 0.5f, 10f, type, 7, 0);
+			FireBull6(posLeft, 0.5f, 10f, type, 7, 0);
 			// The centre shot's last argument rises with level, from 1 up to 16 in super. The two
 			// side shots always pass 0.
 			FireBull6(posFire, 1f, 20f, type4, 6, 1);
 			break;
 		case 1:
-			FireBull6(posFire3, 1f, 10f, type, 7, 0);
-			FireBull6(posFire2, 1f, 10f, type, 7, 0);
+			FireBull6(posRight, 1f, 10f, type, 7, 0);
+			FireBull6(posLeft, 1f, 10f, type, 7, 0);
 			FireBull6(posFire, 2f, 20f, type4, 6, 2);
 			break;
 		case 2:
-			FireBull6(posFire3, 1.5f, 10f, type, 7, 0);
-			FireBull6(posFire2, 1.5f, 10f, type, 7, 0);
+			FireBull6(posRight, 1.5f, 10f, type, 7, 0);
+			FireBull6(posLeft, 1.5f, 10f, type, 7, 0);
 			FireBull6(posFire, 3f, 20f, type4, 6, 3);
 			break;
 		case 3:
-			FireBull6(posFire3, 2f, 15f, type, 7, 0);
-			FireBull6(posFire2, 2f, 15f, type, 7, 0);
+			FireBull6(posRight, 2f, 15f, type, 7, 0);
+			FireBull6(posLeft, 2f, 15f, type, 7, 0);
 			FireBull6(posFire, 4f, 25f, type5, 6, 4);
 			break;
 		case 4:
-			FireBull6(posFire3, 2.5f, 15f, type2, 7, 0);
-			FireBull6(posFire2, 2.5f, 15f, type2, 7, 0);
+			FireBull6(posRight, 2.5f, 15f, type2, 7, 0);
+			FireBull6(posLeft, 2.5f, 15f, type2, 7, 0);
 			FireBull6(posFire, 5f, 25f, type5, 6, 5);
 			break;
 		case 5:
-			FireBull6(posFire3, 2.5f, 15f, type2, 7, 0);
-			FireBull6(posFire2, 2.5f, 15f, type2, 7, 0);
+			FireBull6(posRight, 2.5f, 15f, type2, 7, 0);
+			FireBull6(posLeft, 2.5f, 15f, type2, 7, 0);
 			FireBull6(posFire, 6f, 25f, type5, 6, 6);
 			break;
 		case 6:
-			FireBull6(posFire3, 2.5f, 20f, type2, 7, 0);
-			FireBull6(posFire2, 2.5f, 20f, type2, 7, 0);
+			FireBull6(posRight, 2.5f, 20f, type2, 7, 0);
+			FireBull6(posLeft, 2.5f, 20f, type2, 7, 0);
 			FireBull6(posFire, 7f, 25f, type6, 6, 7);
 			break;
 		case 7:
-			FireBull6(posFire3, 2.5f, 20f, type2, 7, 0);
-			FireBull6(posFire2, 2.5f, 20f, type2, 7, 0);
+			FireBull6(posRight, 2.5f, 20f, type2, 7, 0);
+			FireBull6(posLeft, 2.5f, 20f, type2, 7, 0);
 			FireBull6(posFire, 7.5f, 25f, type6, 6, 8);
 			break;
 		case 8:
-			FireBull6(posFire3, 2.5f, 20f, type3, 7, 0);
-			FireBull6(posFire2, 2.5f, 20f, type3, 7, 0);
+			FireBull6(posRight, 2.5f, 20f, type3, 7, 0);
+			FireBull6(posLeft, 2.5f, 20f, type3, 7, 0);
 			FireBull6(posFire, 8f, 25f, type6, 6, 9);
 			break;
 		case 9:
-			FireBull6(posFire3, 3f, 25f, type3, 7, 0);
-			FireBull6(posFire2, 3f, 25f, type3, 7, 0);
+			FireBull6(posRight, 3f, 25f, type3, 7, 0);
+			FireBull6(posLeft, 3f, 25f, type3, 7, 0);
 			FireBull6(posFire, 8f, 30f, type7, 6, 10);
 			break;
 		case 10:
-			FireBull6(posFire3, 3f, 25f, type3, 7, 0);
-			FireBull6(posFire2, 3f, 25f, type3, 7, 0);
+			FireBull6(posRight, 3f, 25f, type3, 7, 0);
+			FireBull6(posLeft, 3f, 25f, type3, 7, 0);
 			FireBull6(posFire, 8.5f, 30f, type7, 6, 11);
 			break;
 		case 11:
-			FireBull6(posFire3, 3.5f, 25f, type3, 7, 0);
-			FireBull6(posFire2, 3.5f, 25f, type3, 7, 0);
+			FireBull6(posRight, 3.5f, 25f, type3, 7, 0);
+			FireBull6(posLeft, 3.5f, 25f, type3, 7, 0);
 			FireBull6(posFire, 8.5f, 30f, type7, 6, 12);
 			break;
 		case 12:
-			FireBull6(posFire3, 3.5f, 30f, type3, 7, 0);
-			FireBull6(posFire2, 3.5f, 30f, type3, 7, 0);
+			FireBull6(posRight, 3.5f, 30f, type3, 7, 0);
+			FireBull6(posLeft, 3.5f, 30f, type3, 7, 0);
 			FireBull6(posFire, 9f, 30f, type7, 6, 13);
 			break;
 		case 13:
-			FireBull6(posFire3, 4f, 40f, type3, 7, 0);
-			FireBull6(posFire2, 4f, 40f, type3, 7, 0);
+			FireBull6(posRight, 4f, 40f, type3, 7, 0);
+			FireBull6(posLeft, 4f, 40f, type3, 7, 0);
 			FireBull6(posFire, 12f, 40f, type7, 6, 16);
 			break;
 		}
