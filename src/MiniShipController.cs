@@ -61,10 +61,10 @@ public class MiniShipController : MonoBehaviour
     public GameObject thunderObjRight;
     public LineRenderer lrThunderLeft;
     public LineRenderer lrThunderRight;
-    private bool isFireThunder1;
-    private bool isFireThunder2;
-    private GameObject targetEnemy;
-    private GameObject targetEnemy2;
+    private bool isFireThunderLeft;
+    private bool isFireThunderRight;
+    private GameObject thunderTargetLeft;
+    private GameObject thunderTargetRight;
 
     private Vector3 posThunder;
     private Vector3 posFire;
@@ -362,16 +362,16 @@ public class MiniShipController : MonoBehaviour
 
             // A bolt whose target has been destroyed is removed at once instead of waiting for its
             // 0.3 s.
-            if (isFireThunder1)
+            if (isFireThunderLeft)
             {
-                if (targetEnemy == null)
+                if (thunderTargetLeft == null)
                 {
                     StopThunder();
                 }
             }
-            if (isFireThunder2)
+            if (isFireThunderRight)
             {
-                if (targetEnemy2 == null)
+                if (thunderTargetRight == null)
                 {
                     StopThunder();
                 }
@@ -939,29 +939,29 @@ public class MiniShipController : MonoBehaviour
         }  
         if (thunderHitLeft.collider != null)
         {
-            targetEnemy = thunderHitLeft.collider.gameObject;
+            thunderTargetLeft = thunderHitLeft.collider.gameObject;
          
 
             lrThunderLeft.positionCount = 2;
 
             thunderObjLeft.SetActive(true);
-            if(targetEnemy.GetComponent<Enemy>() != null)
+            if(thunderTargetLeft.GetComponent<Enemy>() != null)
             {
-                targetEnemy.GetComponent<Enemy>().TakeDame((int)damage);
-            } else if(targetEnemy.GetComponent<Stone>() != null)
+                thunderTargetLeft.GetComponent<Enemy>().TakeDame((int)damage);
+            } else if(thunderTargetLeft.GetComponent<Stone>() != null)
             {
-                targetEnemy.GetComponent<Stone>().TakeDame((int)damage);
+                thunderTargetLeft.GetComponent<Stone>().TakeDame((int)damage);
             }
 
 
-            isFireThunder1 = true;
+            isFireThunderLeft = true;
             SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_MINI_5);
 
 
 
         } else
         {
-            targetEnemy = null;
+            thunderTargetLeft = null;
         }
 
 
@@ -981,30 +981,30 @@ public class MiniShipController : MonoBehaviour
 
         if (thunderHitRight.collider != null)
         {
-            targetEnemy2 = thunderHitRight.collider.gameObject;
+            thunderTargetRight = thunderHitRight.collider.gameObject;
 
 
             lrThunderRight.positionCount = 2;
 
             thunderObjRight.SetActive(true);
-            if (targetEnemy2.GetComponent<Enemy>() != null)
+            if (thunderTargetRight.GetComponent<Enemy>() != null)
             {
-                targetEnemy2.GetComponent<Enemy>().TakeDame((int)damage);
+                thunderTargetRight.GetComponent<Enemy>().TakeDame((int)damage);
             }
-            else if (targetEnemy2.GetComponent<Stone>() != null)
+            else if (thunderTargetRight.GetComponent<Stone>() != null)
             {
-                targetEnemy2.GetComponent<Stone>().TakeDame((int)damage);
+                thunderTargetRight.GetComponent<Stone>().TakeDame((int)damage);
             }
 
 
-            isFireThunder2 = true;
+            isFireThunderRight = true;
 
             SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_MINI_5);
 
         }
         else
         {
-            targetEnemy2 = null;
+            thunderTargetRight = null;
         }
 
         yield return waitFire;
@@ -1022,13 +1022,13 @@ public class MiniShipController : MonoBehaviour
         {
             lrThunderLeft.positionCount = 0;
             thunderObjLeft.SetActive(false);
-            isFireThunder1 = false;
+            isFireThunderLeft = false;
         }
         if (thunderObjRight.activeInHierarchy)
         {
             lrThunderRight.positionCount = 0;
             thunderObjRight.SetActive(false);
-            isFireThunder2 = false;
+            isFireThunderRight = false;
         }
     }
 }
