@@ -61,10 +61,10 @@ public class MiniShipController : MonoBehaviour
     public GameObject thunderObjRight;
     public LineRenderer lrThunderLeft;
     public LineRenderer lrThunderRight;
-    private bool isFireThunder1;
-    private bool isFireThunder2;
-    private GameObject targetEnemy;
-    private GameObject targetEnemy2;
+    private bool isFireThunderLeft;
+    private bool isFireThunderRight;
+    private GameObject thunderTargetLeft;
+    private GameObject thunderTargetRight;
 
     private Vector3 posThunder;
     private Vector3 posFire;
@@ -79,8 +79,8 @@ public class MiniShipController : MonoBehaviour
     private Vector3 savePosition;
     private bool isSound;
     private float timeCurrent;
-    private RaycastHit2D hit;
-    private RaycastHit2D hit2;
+    private RaycastHit2D thunderHitLeft;
+    private RaycastHit2D thunderHitRight;
 
     private void OnEnable()
     {
@@ -362,16 +362,16 @@ public class MiniShipController : MonoBehaviour
 
             // A bolt whose target has been destroyed is removed at once instead of waiting for its
             // 0.3 s.
-            if (isFireThunder1)
+            if (isFireThunderLeft)
             {
-                if (targetEnemy == null)
+                if (thunderTargetLeft == null)
                 {
                     StopThunder();
                 }
             }
-            if (isFireThunder2)
+            if (isFireThunderRight)
             {
-                if (targetEnemy2 == null)
+                if (thunderTargetRight == null)
                 {
                     StopThunder();
                 }
@@ -855,62 +855,61 @@ public class MiniShipController : MonoBehaviour
     /// </summary>
     void FireLazeMini4()
     {
-        RaycastHit2D hit = Physics2D.Raycast(mTrans.position + Vector3.up / 2, mTrans.up, 12.8f, maskCheck);
-        RaycastHit2D hit2 = Physics2D.Raycast(mTrans.position + new Vector3(-widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
-        RaycastHit2D hit3 = Physics2D.Raycast(mTrans.position + new Vector3(widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
-
-        float maxdmg = damage;
+        RaycastHit2D centreHit = Physics2D.Raycast(mTrans.position + Vector3.up / 2, mTrans.up, 12.8f, maskCheck);
+        RaycastHit2D leftHit = Physics2D.Raycast(mTrans.position + new Vector3(-widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
+        RaycastHit2D rightHit = Physics2D.Raycast(mTrans.position + new Vector3(widthLaser/2, 1, 0), mTrans.up, 12.8f, maskCheck);
 
 
 
-        if (hit.collider != null)
+
+        if (centreHit.collider != null)
         {
-            Enemy target = hit.collider.gameObject.GetComponent<Enemy>();
-            Stone stone = hit.collider.gameObject.GetComponent<Stone>();
+            Enemy target = centreHit.collider.gameObject.GetComponent<Enemy>();
+            Stone stone = centreHit.collider.gameObject.GetComponent<Stone>();
 
             if (target != null)
             {
-                target.TakeDamageByLazer(maxdmg, 0f);
+                target.TakeDamageByLazer(damage, 0f);
             }
             if (stone != null)
             {
-                stone.TakeDamageByLaser(maxdmg);
+                stone.TakeDamageByLaser(damage);
             }
 
             return;
 
         }
 
-       else if (hit2.collider != null)
+       else if (leftHit.collider != null)
         {
-            Enemy target = hit2.collider.gameObject.GetComponent<Enemy>();
-            Stone stone = hit2.collider.gameObject.GetComponent<Stone>();
+            Enemy target = leftHit.collider.gameObject.GetComponent<Enemy>();
+            Stone stone = leftHit.collider.gameObject.GetComponent<Stone>();
 
             if (target != null)
             {
-                target.TakeDamageByLazer(maxdmg, 0f);
+                target.TakeDamageByLazer(damage, 0f);
             }
             if (stone != null)
             {
-                stone.TakeDamageByLaser(maxdmg);
+                stone.TakeDamageByLaser(damage);
             }
 
             return;
 
         }
 
-        else if (hit3.collider != null)
+        else if (rightHit.collider != null)
         {
-            Enemy target = hit3.collider.gameObject.GetComponent<Enemy>();
-            Stone stone = hit3.collider.gameObject.GetComponent<Stone>();
+            Enemy target = rightHit.collider.gameObject.GetComponent<Enemy>();
+            Stone stone = rightHit.collider.gameObject.GetComponent<Stone>();
 
             if (target != null)
             {
-                target.TakeDamageByLazer(maxdmg, 0f);
+                target.TakeDamageByLazer(damage, 0f);
             }
             if (stone != null)
             {
-                stone.TakeDamageByLaser(maxdmg);
+                stone.TakeDamageByLaser(damage);
             }
 
             return;
@@ -933,36 +932,36 @@ public class MiniShipController : MonoBehaviour
     {
         if(levelPower >= 6)
         {
-            hit = Physics2D.CircleCast(mTrans.position + Vector3.left, 7.2f, mTrans.up, 12.8f, maskCheck);
+            thunderHitLeft = Physics2D.CircleCast(mTrans.position + Vector3.left, 7.2f, mTrans.up, 12.8f, maskCheck);
         } else
         {
-            hit = Physics2D.CircleCast(mTrans.position, 7.2f, mTrans.up, 12.8f, maskCheck);
+            thunderHitLeft = Physics2D.CircleCast(mTrans.position, 7.2f, mTrans.up, 12.8f, maskCheck);
         }  
-        if (hit.collider != null)
+        if (thunderHitLeft.collider != null)
         {
-            targetEnemy = hit.collider.gameObject;
+            thunderTargetLeft = thunderHitLeft.collider.gameObject;
          
 
             lrThunderLeft.positionCount = 2;
 
             thunderObjLeft.SetActive(true);
-            if(targetEnemy.GetComponent<Enemy>() != null)
+            if(thunderTargetLeft.GetComponent<Enemy>() != null)
             {
-                targetEnemy.GetComponent<Enemy>().TakeDame((int)damage);
-            } else if(targetEnemy.GetComponent<Stone>() != null)
+                thunderTargetLeft.GetComponent<Enemy>().TakeDame((int)damage);
+            } else if(thunderTargetLeft.GetComponent<Stone>() != null)
             {
-                targetEnemy.GetComponent<Stone>().TakeDame((int)damage);
+                thunderTargetLeft.GetComponent<Stone>().TakeDame((int)damage);
             }
 
 
-            isFireThunder1 = true;
+            isFireThunderLeft = true;
             SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_MINI_5);
 
 
 
         } else
         {
-            targetEnemy = null;
+            thunderTargetLeft = null;
         }
 
 
@@ -976,36 +975,36 @@ public class MiniShipController : MonoBehaviour
     IEnumerator FireMiniShip5_Right()
     {
 
-        hit2 = Physics2D.CircleCast(mTrans.position + Vector3.right, 7.2f, mTrans.up, 12.8f, maskCheck);
+        thunderHitRight = Physics2D.CircleCast(mTrans.position + Vector3.right, 7.2f, mTrans.up, 12.8f, maskCheck);
 
 
 
-        if (hit2.collider != null)
+        if (thunderHitRight.collider != null)
         {
-            targetEnemy2 = hit2.collider.gameObject;
+            thunderTargetRight = thunderHitRight.collider.gameObject;
 
 
             lrThunderRight.positionCount = 2;
 
             thunderObjRight.SetActive(true);
-            if (targetEnemy2.GetComponent<Enemy>() != null)
+            if (thunderTargetRight.GetComponent<Enemy>() != null)
             {
-                targetEnemy2.GetComponent<Enemy>().TakeDame((int)damage);
+                thunderTargetRight.GetComponent<Enemy>().TakeDame((int)damage);
             }
-            else if (targetEnemy2.GetComponent<Stone>() != null)
+            else if (thunderTargetRight.GetComponent<Stone>() != null)
             {
-                targetEnemy2.GetComponent<Stone>().TakeDame((int)damage);
+                thunderTargetRight.GetComponent<Stone>().TakeDame((int)damage);
             }
 
 
-            isFireThunder2 = true;
+            isFireThunderRight = true;
 
             SoundManager.instance.PlaySoundFx(GAMESTATE.SOUND_MINI_5);
 
         }
         else
         {
-            targetEnemy2 = null;
+            thunderTargetRight = null;
         }
 
         yield return waitFire;
@@ -1023,13 +1022,13 @@ public class MiniShipController : MonoBehaviour
         {
             lrThunderLeft.positionCount = 0;
             thunderObjLeft.SetActive(false);
-            isFireThunder1 = false;
+            isFireThunderLeft = false;
         }
         if (thunderObjRight.activeInHierarchy)
         {
             lrThunderRight.positionCount = 0;
             thunderObjRight.SetActive(false);
-            isFireThunder2 = false;
+            isFireThunderRight = false;
         }
     }
 }
