@@ -887,152 +887,152 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
     private void FireRed(int level)
     {
-        Vector3 a = mTransform.position;
-        a.y += 1f;
+        Vector3 firePos = mTransform.position;
+        firePos.y += 1f;
         if (level == 0)
         {
-            FireRed(a, 0f);
+            FireRed(firePos, 0f);
         }
         if (level == 1)
         {
-            FireRed(a + new Vector3(0.08f, 0f, 0f), 0f);
-            FireRed(a + new Vector3(-0.08f, 0f, 0f), 0f);
+            FireRed(firePos + new Vector3(0.08f, 0f, 0f), 0f);
+            FireRed(firePos + new Vector3(-0.08f, 0f, 0f), 0f);
         }
         if (level == 2)
         {
-            FireRed(a + new Vector3(0f, 0.1f, 0f), 0f);
-            FireRed(a + new Vector3(-0.16f, 0f, 0f), 0f);
-            FireRed(a + new Vector3(0.16f, 0f, 0f), 0f);
+            FireRed(firePos + new Vector3(0f, 0.1f, 0f), 0f);
+            FireRed(firePos + new Vector3(-0.16f, 0f, 0f), 0f);
+            FireRed(firePos + new Vector3(0.16f, 0f, 0f), 0f);
         }
         if (level == 3)
         {
-            FireRed(a, 2f);
-            FireRed(a, -2f);
-            FireRed(a, 5f);
-            FireRed(a, -5f);
+            FireRed(firePos, 2f);
+            FireRed(firePos, -2f);
+            FireRed(firePos, 5f);
+            FireRed(firePos, -5f);
         }
         if (level == 4)
         {
-            FireRed(a, 2.5f);
-            FireRed(a, -2.5f);
-            FireRed(a, 5f);
-            FireRed(a, -5f);
-            FireRed(a, 0f);
+            FireRed(firePos, 2.5f);
+            FireRed(firePos, -2.5f);
+            FireRed(firePos, 5f);
+            FireRed(firePos, -5f);
+            FireRed(firePos, 0f);
         }
         if (level == 5)
         {
-            FireRed(a, 2f);
-            FireRed(a, -2f);
-            FireRed(a, 4f);
-            FireRed(a, -4f);
-            FireRed(a, 6f);
-            FireRed(a, -6f);
+            FireRed(firePos, 2f);
+            FireRed(firePos, -2f);
+            FireRed(firePos, 4f);
+            FireRed(firePos, -4f);
+            FireRed(firePos, 6f);
+            FireRed(firePos, -6f);
         }
         if (level == 6)
         {
-            FireRed(a, 2.5f);
-            FireRed(a, -2.5f);
-            FireRed(a, 5f);
-            FireRed(a, -5f);
-            FireRed(a, 0f);
-            FireRed(a, 7.5f);
-            FireRed(a, -7.5f);
+            FireRed(firePos, 2.5f);
+            FireRed(firePos, -2.5f);
+            FireRed(firePos, 5f);
+            FireRed(firePos, -5f);
+            FireRed(firePos, 0f);
+            FireRed(firePos, 7.5f);
+            FireRed(firePos, -7.5f);
         }
         if (level == 7)
         {
-            FireRed(a, 2f);
-            FireRed(a, -2f);
-            FireRed(a, 4f);
-            FireRed(a, -4f);
-            FireRed(a, 6f);
-            FireRed(a, -6f);
-            FireRed(a, 8f);
-            FireRed(a, -8f);
+            FireRed(firePos, 2f);
+            FireRed(firePos, -2f);
+            FireRed(firePos, 4f);
+            FireRed(firePos, -4f);
+            FireRed(firePos, 6f);
+            FireRed(firePos, -6f);
+            FireRed(firePos, 8f);
+            FireRed(firePos, -8f);
         }
         if (level == 8)
         {
-            FireRed(a, 2.5f);
-            FireRed(a, -2.5f);
-            FireRed(a, 5f);
-            FireRed(a, -5f);
-            FireRed(a, 0f);
-            FireRed(a, 7.5f);
-            FireRed(a, -7.5f);
-            FireRed(a, 10f);
-            FireRed(a, -10f);
+            FireRed(firePos, 2.5f);
+            FireRed(firePos, -2.5f);
+            FireRed(firePos, 5f);
+            FireRed(firePos, -5f);
+            FireRed(firePos, 0f);
+            FireRed(firePos, 7.5f);
+            FireRed(firePos, -7.5f);
+            FireRed(firePos, 10f);
+            FireRed(firePos, -10f);
         }
         if (level == 9)
         {
-            FireRed(a, 2f);
-            FireRed(a, -2f);
-            FireRed(a, 4f);
-            FireRed(a, -4f);
-            FireRed(a, 6f);
-            FireRed(a, -6f);
-            FireRed(a, 8f);
-            FireRed(a, -8f);
-            FireRed(a, 10f);
-            FireRed(a, -10f);
+            FireRed(firePos, 2f);
+            FireRed(firePos, -2f);
+            FireRed(firePos, 4f);
+            FireRed(firePos, -4f);
+            FireRed(firePos, 6f);
+            FireRed(firePos, -6f);
+            FireRed(firePos, 8f);
+            FireRed(firePos, -8f);
+            FireRed(firePos, 10f);
+            FireRed(firePos, -10f);
         }
         if (level == 10)
         {
-            FireRed(a, 2.5f);
-            FireRed(a, -2.5f);
-            FireRed(a, 5f);
-            FireRed(a, -5f);
-            FireRed(a, 0f);
-            FireRed(a, 7.5f);
-            FireRed(a, -7.5f);
-            FireRed(a, 10f);
-            FireRed(a, -10f);
-            FireRed(a, 12.5f);
-            FireRed(a, -12.5f);
+            FireRed(firePos, 2.5f);
+            FireRed(firePos, -2.5f);
+            FireRed(firePos, 5f);
+            FireRed(firePos, -5f);
+            FireRed(firePos, 0f);
+            FireRed(firePos, 7.5f);
+            FireRed(firePos, -7.5f);
+            FireRed(firePos, 10f);
+            FireRed(firePos, -10f);
+            FireRed(firePos, 12.5f);
+            FireRed(firePos, -12.5f);
         }
         if (level == 11)
         {
-            FireRed(a, 1.5f);
-            FireRed(a, -1.5f);
-            FireRed(a, 3.5f);
-            FireRed(a, -3.5f);
-            FireRed(a, 5.5f);
-            FireRed(a, -5.5f);
-            FireRed(a, 7.5f);
-            FireRed(a, -7.5f);
-            FireRed(a, 9.5f);
-            FireRed(a, -9.5f);
-            FireRed(a, 11.5f);
-            FireRed(a, -11.5f);
+            FireRed(firePos, 1.5f);
+            FireRed(firePos, -1.5f);
+            FireRed(firePos, 3.5f);
+            FireRed(firePos, -3.5f);
+            FireRed(firePos, 5.5f);
+            FireRed(firePos, -5.5f);
+            FireRed(firePos, 7.5f);
+            FireRed(firePos, -7.5f);
+            FireRed(firePos, 9.5f);
+            FireRed(firePos, -9.5f);
+            FireRed(firePos, 11.5f);
+            FireRed(firePos, -11.5f);
         }
         if (level == 12)
         {
-            FireRed(a, 1.5f);
-            FireRed(a, -1.5f);
-            FireRed(a, 3.5f);
-            FireRed(a, -3.5f);
-            FireRed(a, 5.5f);
-            FireRed(a, -5.5f);
-            FireRed(a, 0f);
-            FireRed(a, 7.5f);
-            FireRed(a, -7.5f);
-            FireRed(a, 9.5f);
-            FireRed(a, -9.5f);
-            FireRed(a, 11.5f);
-            FireRed(a, -11.5f);
+            FireRed(firePos, 1.5f);
+            FireRed(firePos, -1.5f);
+            FireRed(firePos, 3.5f);
+            FireRed(firePos, -3.5f);
+            FireRed(firePos, 5.5f);
+            FireRed(firePos, -5.5f);
+            FireRed(firePos, 0f);
+            FireRed(firePos, 7.5f);
+            FireRed(firePos, -7.5f);
+            FireRed(firePos, 9.5f);
+            FireRed(firePos, -9.5f);
+            FireRed(firePos, 11.5f);
+            FireRed(firePos, -11.5f);
         }
         if (level == 13)
         {		
 			// Level 13, which is also what super uses, doubles damage and raises speed to 16.
-			FireRed(a, 2.5f, 2f, 16f);
-            FireRed(a, -2.5f, 2f, 16f);
-            FireRed(a, 5f, 2f, 16f);
-            FireRed(a, -5f, 2f, 16f);
-            FireRed(a, 0f, 2f, 16f);
-            FireRed(a, 7.5f, 2f, 16f);
-            FireRed(a, -7.5f, 2f, 16f);
-            FireRed(a, 10f, 2f, 16f);
-            FireRed(a, -10f, 2f, 16f);
-            FireRed(a, 12.5f, 2f, 16f);
-            FireRed(a, -12.5f, 2f, 16f);
+			FireRed(firePos, 2.5f, 2f, 16f);
+            FireRed(firePos, -2.5f, 2f, 16f);
+            FireRed(firePos, 5f, 2f, 16f);
+            FireRed(firePos, -5f, 2f, 16f);
+            FireRed(firePos, 0f, 2f, 16f);
+            FireRed(firePos, 7.5f, 2f, 16f);
+            FireRed(firePos, -7.5f, 2f, 16f);
+            FireRed(firePos, 10f, 2f, 16f);
+            FireRed(firePos, -10f, 2f, 16f);
+            FireRed(firePos, 12.5f, 2f, 16f);
+            FireRed(firePos, -12.5f, 2f, 16f);
         }
     }
 
@@ -2259,126 +2259,126 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireYellow(int level)
 	{
-		Vector3 a = mTransform.position;
-		a.y += 0.7f;
+		Vector3 firePos = mTransform.position;
+		firePos.y += 0.7f;
 		if (level == 0)
 		{
-			FireYellow(a, 1f, 14f);
+			FireYellow(firePos, 1f, 14f);
 		}
 		if (level == 1)
 		{
-			FireYellow(a + new Vector3(-0.1f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.1f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.1f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.1f, 0f, 0f), 1f, 14f);
 		}
 		if (level == 2)
 		{
-			FireYellow(a + new Vector3(0f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.28f, -0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.28f, -0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.28f, -0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.28f, -0.1f, 0f), 1f, 14f);
 		}
 		if (level == 3)
 		{
-			FireYellow(a + new Vector3(0.08f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.08f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.28f, -0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.28f, -0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.08f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.08f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.28f, -0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.28f, -0.1f, 0f), 1f, 14f);
 		}
 		if (level == 4)
 		{
-			FireYellow(a + new Vector3(0f, 0.03f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.15f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.15f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.28f, -0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.28f, -0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0f, 0.03f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.15f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.15f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.28f, -0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.28f, -0.1f, 0f), 1f, 14f);
 		}
 		if (level == 5)
 		{
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 14f);
 		}
 		if (level == 6)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 14f);
 		}
 		if (level == 7)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 2f, 14f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 14f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 2f, 14f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 14f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 14f);
 		}
 		if (level == 8)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 2f, 16f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 1f, 16f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 16f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 16f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 16f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 16f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 16f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 2f, 16f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 1f, 16f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 16f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 16f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 16f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 16f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 16f);
 		}
 		if (level == 9)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 1f, 18f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 1f, 18f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 18f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 18f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 18f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 18f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 18f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 1f, 18f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 1f, 18f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 18f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 18f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 18f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 18f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 18f);
 		}
 		if (level == 10)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 2f, 20f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 1f, 20f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 20f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 20f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 20f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 20f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 20f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 2f, 20f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 1f, 20f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 20f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 20f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 20f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 20f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 20f);
 		}
 		if (level == 11)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 2f, 22f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 2f, 22f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 22f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 22f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 22f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 22f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 22f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 2f, 22f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 2f, 22f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 22f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 22f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 22f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 22f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 22f);
 		}
 		if (level == 12)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 2f, 23f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 1f, 23f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 1f, 23f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 1f, 23f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 23f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 23f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1.5f, 23f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 2f, 23f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 1f, 23f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 1f, 23f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 1f, 23f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 23f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 23f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1.5f, 23f);
 		}
 		if (level == 13)
 		{
-			FireYellow(a + new Vector3(0f, 0.15f, 0f), 2f, 28f);
-			FireYellow(a + new Vector3(0.15f, 0.1f, 0f), 2f, 28f);
-			FireYellow(a + new Vector3(-0.15f, 0.1f, 0f), 2f, 28f);
-			FireYellow(a + new Vector3(0.32f, 0.05f, 0f), 2f, 28f);
-			FireYellow(a + new Vector3(-0.32f, 0.05f, 0f), 1f, 28f);
-			FireYellow(a + new Vector3(0.47f, 0f, 0f), 1f, 28f);
-			FireYellow(a + new Vector3(-0.47f, 0f, 0f), 1f, 28f);
+			FireYellow(firePos + new Vector3(0f, 0.15f, 0f), 2f, 28f);
+			FireYellow(firePos + new Vector3(0.15f, 0.1f, 0f), 2f, 28f);
+			FireYellow(firePos + new Vector3(-0.15f, 0.1f, 0f), 2f, 28f);
+			FireYellow(firePos + new Vector3(0.32f, 0.05f, 0f), 2f, 28f);
+			FireYellow(firePos + new Vector3(-0.32f, 0.05f, 0f), 1f, 28f);
+			FireYellow(firePos + new Vector3(0.47f, 0f, 0f), 1f, 28f);
+			FireYellow(firePos + new Vector3(-0.47f, 0f, 0f), 1f, 28f);
 		}
 	}
 
@@ -2406,155 +2406,155 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireGreen(int level)
 	{
-		Vector3 a = mTransform.position;
-		a.y += 1f;
+		Vector3 firePos = mTransform.position;
+		firePos.y += 1f;
 		if (level == 0)
 		{
-			FireGreen(a, 0f, 1, 1.1f, 14f);
+			FireGreen(firePos, 0f, 1, 1.1f, 14f);
 		}
 		if (level == 1)
 		{
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
 		}
 		if (level == 2)
 		{
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), 0f, 1, 1.1f, 14f);
 		}
 		if (level == 3)
 		{
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 7.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -7.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 7.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -7.5f, 1, 1.1f, 14f);
 		}
 		if (level == 4)
 		{
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
 		}
 		if (level == 5)
 		{
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 6.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -6.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 6.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -6.5f, 1, 1.1f, 14f);
 		}
 		if (level == 6)
 		{
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 6.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -6.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 6.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -6.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
 		}
 		if (level == 7)
 		{
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 6.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -6.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 6.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -6.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
 		}
 		if (level == 8)
 		{
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
 		}
 		if (level == 9)
 		{
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
 		}
 		if (level == 10)
 		{
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
 		}
 		if (level == 11)
 		{
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
 		}
 		if (level == 12)
 		{
-			FireGreen(a + new Vector3(-0.85f, -0.4f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.85f, -0.4f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.85f, -0.4f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 0f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -5f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.85f, -0.4f, 0f), -15f, 1, 1.1f, 14f);
 		}
 		if (level == 13)
 		{
-			FireGreen(a + new Vector3(-0.85f, -0.4f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.85f, -0.4f, 0f), 20f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 2.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 10f, 1, 2.1f, 14f);
-			FireGreen(a + new Vector3(-0.25f, 0f, 0f), 5f, 1, 2.1f, 14f);
-			FireGreen(a + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 2.2f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 0f, 1, 2.2f, 14f);
-			FireGreen(a + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 2.2f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -5f, 1, 2.2f, 14f);
-			FireGreen(a + new Vector3(0.25f, 0f, 0f), -10f, 1, 2.2f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 2.2f, 14f);
-			FireGreen(a + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.85f, -0.4f, 0f), -15f, 1, 1.1f, 14f);
-			FireGreen(a + new Vector3(0.85f, -0.4f, 0f), -20f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.85f, -0.4f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.85f, -0.4f, 0f), 20f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.65f, -0.1f, 0f), 10f, 1, 2.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 10f, 1, 2.1f, 14f);
+			FireGreen(firePos + new Vector3(-0.25f, 0f, 0f), 5f, 1, 2.1f, 14f);
+			FireGreen(firePos + new Vector3(0.075f, 0f, 0f), -2.5f, 1, 2.2f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 0f, 1, 2.2f, 14f);
+			FireGreen(firePos + new Vector3(-0.075f, 0f, 0f), 2.5f, 1, 2.2f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -5f, 1, 2.2f, 14f);
+			FireGreen(firePos + new Vector3(0.25f, 0f, 0f), -10f, 1, 2.2f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -10f, 1, 2.2f, 14f);
+			FireGreen(firePos + new Vector3(0.65f, -0.1f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.85f, -0.4f, 0f), -15f, 1, 1.1f, 14f);
+			FireGreen(firePos + new Vector3(0.85f, -0.4f, 0f), -20f, 1, 1.1f, 14f);
 		}
 	}
 
@@ -2643,8 +2643,8 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireBull10(int level)
 	{
-		Vector3 a = mTransform.position;
-		a.y += 1f;
+		Vector3 firePos = mTransform.position;
+		firePos.y += 1f;
 		// The table value is doubled. Level 13 gives 100 before the +10 % bonus.
 		float dmg = dmgBullet10[level] * 2f;
 		float speed = 40f;
@@ -2670,7 +2670,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		{
 			type = 4;
 		}
-		FireBull10(a, 0f, type, dmg, speed);
+		FireBull10(firePos, 0f, type, dmg, speed);
 	}
 
 	public Transform TransformPref
