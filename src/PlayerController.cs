@@ -296,9 +296,9 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	{
 		// Assigned in Awake so other scripts can find the controller during their Start.
 		mInstance = this;
-		mTransform = base.transform;
-		mAudioSource = base.GetComponent<AudioSource>();
-		player = base.GetComponent<Player>();
+		mTransform = transform;
+		mAudioSource = GetComponent<AudioSource>();
+		player = GetComponent<Player>();
 		mCameraFollow = FindObjectOfType<CameraFollow>();
 		isTutorial = TSingleton<GameContext>.Instance.isTutorial;
 	}
@@ -621,7 +621,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		castLaser5Rays_rad = minRadius + radiusPerLevel * this.levelBull;
 		// The cast starts one radius ahead of the origin so the circle begins in front of the
 		// ship. The radius grows with level: 0.2 + 0.022 * 13 = 0.486 at level 13.
-		return Physics2D.CircleCast(fromT.position + castLaser5Rays_dir * castLaser5Rays_rad, castLaser5Rays_rad, castLaser5Rays_dir, maxDist, (int)maskCheck);
+		return Physics2D.CircleCast(fromT.position + castLaser5Rays_dir * castLaser5Rays_rad, castLaser5Rays_rad, castLaser5Rays_dir, maxDist, maskCheck);
 	}
 
 	public void ShowItem()
@@ -1504,7 +1504,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireBull7(Vector3 posFire, float dmg, float speed, float timedelay, int type = 7)
 	{
-		base.StartCoroutine(Shooting7(posFire, dmg, speed, timedelay, type));
+		StartCoroutine(Shooting7(posFire, dmg, speed, timedelay, type));
 	}
 
 	private void FireAimBull7(Vector3 posFire, float damage, float rot, Transform dir, float speed = 10f)
@@ -2155,7 +2155,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		// The targeting cast is a wide circle of radius 7.2 that reaches 12.8 units ahead, offset
 		// one unit to the side. This returns the first collider in maskCheck, or null when nothing
 		// is found.
-		RaycastHit2D raycastHit2D = Physics2D.CircleCast(mTransform.position + Vector3.right, 7.2f, mTransform.up, 12.8f, (int)maskCheck);
+		RaycastHit2D raycastHit2D = Physics2D.CircleCast(mTransform.position + Vector3.right, 7.2f, mTransform.up, 12.8f, maskCheck);
 		if (raycastHit2D.collider != null)
 		{
 			return raycastHit2D.collider.transform;
@@ -2165,7 +2165,7 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private Transform getDirLeft()
 	{
-		RaycastHit2D raycastHit2D = Physics2D.CircleCast(mTransform.position + Vector3.left, 7.2f, mTransform.up, 12.8f, (int)maskCheck);
+		RaycastHit2D raycastHit2D = Physics2D.CircleCast(mTransform.position + Vector3.left, 7.2f, mTransform.up, 12.8f, maskCheck);
 		if (raycastHit2D.collider != null)
 		{
 			return raycastHit2D.collider.transform;
@@ -2175,11 +2175,11 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
 	private void FireLaze(float[] dmgLaze, bool sp = false)
 	{
-		RaycastHit2D centreHit = Physics2D.Raycast(mTransform.position + Vector3.up / 2f, mTransform.up, 12.8f, (int)maskCheck);
+		RaycastHit2D centreHit = Physics2D.Raycast(mTransform.position + Vector3.up / 2f, mTransform.up, 12.8f, maskCheck);
 		// The two side rays move outward as the level rises. The offset is 0.1 + 0.02 * level,
 		// which is 0.36 at level 13.
-		RaycastHit2D leftHit = Physics2D.Raycast(mTransform.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, (int)maskCheck);
-		RaycastHit2D rightHit = Physics2D.Raycast(mTransform.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, (int)maskCheck);
+		RaycastHit2D leftHit = Physics2D.Raycast(mTransform.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, maskCheck);
+		RaycastHit2D rightHit = Physics2D.Raycast(mTransform.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), mTransform.up, 12.8f, maskCheck);
 		Player.Instance.SetLevelLaze(false);
 		// levelBull must stay within 0..13 because the damage tables have 14 entries. Super always
 		// reads the last entry.
@@ -2597,12 +2597,12 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	{
 		// Each beam aims from its start point toward its end point. The side rays start offset by
 		// 0.1 + 0.02 * level on x and 1 unit up, but keep the same direction.
-		RaycastHit2D leftBeamHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position, ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D leftBeamLeftHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D leftBeamRightHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D rightBeamHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position, ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D rightBeamLeftHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
-		RaycastHit2D rightBeamRightHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, (int)maskCheck);
+		RaycastHit2D leftBeamHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position, ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, maskCheck);
+		RaycastHit2D leftBeamLeftHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, maskCheck);
+		RaycastHit2D leftBeamRightHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartLeft.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndLeft.position - (Vector2)Player.Instance.ship10Controller.posStartLeft.position).normalized, 10f, maskCheck);
+		RaycastHit2D rightBeamHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position, ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, maskCheck);
+		RaycastHit2D rightBeamLeftHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(-0.1f - 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, maskCheck);
+		RaycastHit2D rightBeamRightHit = Physics2D.Raycast(Player.Instance.ship10Controller.posStartRight.position + new Vector3(0.1f + 0.02f * levelBull, 1f, 0f), ((Vector2)Player.Instance.ship10Controller.posEndRight.position - (Vector2)Player.Instance.ship10Controller.posStartRight.position).normalized, 10f, maskCheck);
 		Player.Instance.SetLevelLaze10(false);
 		// The ship 10 beams deal 60 % of the table value outside super. Super uses the full
 		// level-13 value.
