@@ -2155,20 +2155,20 @@ public class PlayerController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		// The targeting cast is a wide circle of radius 7.2 that reaches 12.8 units ahead, offset
 		// one unit to the side. This returns the first collider in maskCheck, or null when nothing
 		// is found.
-		RaycastHit2D raycastHit2D = Physics2D.CircleCast(mTransform.position + Vector3.right, 7.2f, mTransform.up, 12.8f, maskCheck);
-		if (raycastHit2D.collider != null)
+		RaycastHit2D hit = Physics2D.CircleCast(mTransform.position + Vector3.right, 7.2f, mTransform.up, 12.8f, maskCheck);
+		if (hit.collider != null)
 		{
-			return raycastHit2D.collider.transform;
+			return hit.collider.transform;
 		}
 		return null;
 	}
 
 	private Transform getDirLeft()
 	{
-		RaycastHit2D raycastHit2D = Physics2D.CircleCast(mTransform.position + Vector3.left, 7.2f, mTransform.up, 12.8f, maskCheck);
-		if (raycastHit2D.collider != null)
+		RaycastHit2D hit = Physics2D.CircleCast(mTransform.position + Vector3.left, 7.2f, mTransform.up, 12.8f, maskCheck);
+		if (hit.collider != null)
 		{
-			return raycastHit2D.collider.transform;
+			return hit.collider.transform;
 		}
 		return null;
 	}
